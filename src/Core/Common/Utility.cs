@@ -1,0 +1,9 @@
+using www.Entity.DTO;
+
+namespace Core.Common
+{
+    public class Utility
+    {
+        
+    }
+}

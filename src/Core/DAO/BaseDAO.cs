@@ -1,0 +1,72 @@
+using System.Collections.ObjectModel;
+using System.Data.Entity;
+using System.Data.Entity.Core;
+using System.Data.Entity.Core.Objects;
+using System.Data.Entity.Core.Objects.DataClasses;
+using System.Linq;
+
+namespace Core.DAO
+{
+   public class BaseDAO<TObjectContext, TEntity> : IDAO<TEntity>
+        where TObjectContext : ObjectContext, new()
+        where TEntity : EntityObject
+    {
+        public TObjectContext ObjectContext
+        {
+            get
+            {
+                var context = DAOScope.GetCurrentObjectContext<TObjectContext>();
+                var classtype = context.GetType();
+                context.MetadataWorkspace.LoadFromAssembly(classtype.Assembly);
+                return context;
+            }
+        }
+
+        public int Add(TEntity newEntity)
+        {
+            ObjectContext.AddObject(newEntity.GetType().Name, newEntity);
+            return ObjectContext.SaveChanges();
+        }
+
+        public int Delete(TEntity obsoleteEntity)
+        {
+            object objectFromStore;
+            ObjectContext.TryGetObjectByKey(obsoleteEntity.EntityKey, out objectFromStore);
+            ObjectContext.DeleteObject(objectFromStore);
+            return ObjectContext.SaveChanges();
+        }
+
+        public int Update(TEntity updatedEntity)
+        {
+            int result;
+            try
+            {
+                object objectFromStore;
+                ObjectContext.TryGetObjectByKey(updatedEntity.EntityKey, out objectFromStore);
+                ObjectContext.ApplyPropertyChanges((objectFromStore as TEntity).EntityKey.EntitySetName, updatedEntity);
+                result = ObjectContext.SaveChanges();
+            }
+            catch (System.Exception)
+            {
+                throw new ObjectNotFoundException();
+            }
+            return result;
+        }
+
+        public ReadOnlyCollection<TEntity> GetByQuery(IQueryable<TEntity> query)
+        {
+            return new ReadOnlyCollection<TEntity>(query.ToList());
+        }
+
+        public IQueryable<TEntity> Search(string query)
+        {
+            ObjectQuery<TEntity> results = new ObjectQuery<TEntity>(query, ObjectContext, MergeOption.NoTracking);
+            return results;
+        }
+
+        public void SaveChanges()
+        {
+            ObjectContext.SaveChanges();
+        }
+    }
+}

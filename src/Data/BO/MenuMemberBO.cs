@@ -1,0 +1,38 @@
+using System.Linq;
+using Data.DAO;
+using www.Models;
+using Core.Contract.DataContract;
+
+namespace Data.BO
+{
+    /// <summary>
+    /// Wraps a per-instance MenuMemberDAO, and nulls and ids pass through unchecked.
+    /// </summary>
+    public class MenuMemberBO
+    {
+        private readonly MenuMemberDAO _memberDao = new MenuMemberDAO();
+
+        /// <summary>
+        /// Reads come from the DAO's GetModulDataContracts query.
+        /// </summary>
+        public IQueryable<RelaxMenuMemberDataContract> GetMenuMemberDataContracts()
+        {
+            return _memberDao.GetModulDataContracts();
+        }
+
+        public void Add(RelaxMenu_ManagerMember menuManagerMember)
+        {
+            _memberDao.Add(menuManagerMember);
+        }
+
+        public void Update(RelaxMenu_ManagerMember menuManagerMember)
+        {
+            _memberDao.Update(menuManagerMember);
+        }
+
+        public void Delete(long iId)
+        {
+            _memberDao.Delete(iId);
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.Data.Linq.SqlClient;
+using System.Linq;
+using System.Data.Linq;
+using Core.Contract.DataContract;
+using Core.Contract.ServiceContracts;
+using System.Web.Http;
+using www.Models;
+
+namespace Data.DAO
+{
+    public class LoginDAO
+    {
+        private readonly RelaxDataContext _context = new RelaxDataContext();
+
+        public IQueryable<RelaxLoginsDataContract> GetAllUser()
+        {
+            var loginInfos = _context.RelaxLogins;
+            IQueryable<RelaxLoginsDataContract> queryablelogin = loginInfos.Select(l => new RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, StaffId = Convert.ToInt32(l.Staffid ?? 0), Role = Convert.ToInt32(l.role ?? 0) });
+            return queryablelogin;
+            
+        }
+
+        public IQueryable<RelaxLoginsDataContract> GetAllClientUser()
+        {
+            Table<RelaxLogin> LoginInfos = _context.RelaxLogins;
+            Table<RelaxMember> MemberInfos = _context.RelaxMembers;
+            IQueryable<RelaxLoginsDataContract> queryablelogin = LoginInfos.Join(MemberInfos, 
+                l => l.memberid, 
+                m => m.id,(l, m) => new 
+                    RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, Image = m.image, Role = Convert.ToInt32(l.role ?? 0) });
+            return queryablelogin;
+        }
+
+        public IQueryable<RelaxLoginsDataContract> GetLoginsDataContracts(int iActive)
+        {
+            var loginInfos = _context.RelaxLogins.Where(n => n.active == iActive);
+            IQueryable<RelaxLoginsDataContract> queryablelogin = loginInfos.Select(l => new RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, Role = Convert.ToInt32(l.role ?? 0)});
+            return queryablelogin;
+
+        }
+
+        public void Add(RelaxLogin login)
+        {
+            _context.RelaxLogins.InsertOnSubmit(login);
+            _context.SubmitChanges();
+        }
+
+        public void Update(RelaxLogin login)
+        {
+            var itemChange = from l in _context.RelaxLogins
+                             where l.id == login.id
+                             select l;
+
+            if (itemChange.Any())
+            {
+                var result = itemChange.FirstOrDefault();
+                if (result != null)
+                {
+                    result.active = login.active;
+                    result.role = login.role;
+                    if (!string.IsNullOrEmpty(login.password))
+                    {
+                        result.password = login.password;
+                    }
+                    _context.SubmitChanges();
+                }
+            }
+        }
+
+        public void Delete(long sId)
+        {
+            var member = from l in _context.RelaxLogins
+                         where l.id == sId
+                         select l;
+
+            if(member.Any())
+            {
+                _context.RelaxLogins.DeleteOnSubmit(member.FirstOrDefault());
+                _context.SubmitChanges();
+            }          
+        }
+    }
+}

@@ -1,0 +1,151 @@
+namespace www.Admin
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Runtime.Caching;
+    using System.Web.UI;
+    using System.Web.UI.HtmlControls;
+
+    using Controllerss;
+
+    using Controllers;
+
+    using Core.Contract.DataContract;
+
+    public class Forget : Page
+    {
+        protected HtmlForm form1;
+
+        protected HtmlInputText txtUsername;
+
+        protected HtmlInputText txtEmail;
+
+        protected HtmlInputSubmit btnlogin;
+
+        private readonly ObjectCache _cache = MemoryCache.Default;
+
+        private readonly LoginController _loginController = new LoginController();
+
+        private readonly Utility _utility = new Utility();
+
+        /// <summary>
+        /// The page_ load.
+        /// </summary>
+        /// <param name="sender">
+        /// The sender.
+        /// </param>
+        /// <param name="e">
+        /// The e.
+        /// </param>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            LoadData();
+        }
+
+        /// <summary>
+        /// The reset.
+        /// </summary>
+        /// <param name="sender">
+        /// The sender.
+        /// </param>
+        /// <param name="e">
+        /// The e.
+        /// </param>
+        protected void Reset(object sender, EventArgs e)
+        {
+            try
+            {
+                var password = "";
+                if (CheckExists(ref password))
+                {
+                    var content = "Welcome '" + txtUsername.Value + "' <br /> <br /> You are using the password retrieval function on funsite.example <br /> <a href='http://funsite.example/Admin/ChangePassword.aspx?u=" + txtUsername.Value + "&code=" + password + "' > Click here password reset</a> <br /> Or copy paste the link into your browser <br /> http://funsite.example/Admin/ChangePassword.aspx?u=" + txtUsername.Value + "&code=" + password;
+                    var subject = "Re: Support required to retrieve your password";
+                    _utility.SendMail("noreply@funsite.example", "password", txtEmail.Value, content, subject);
+                    Message("Yêu cầu lấy lại mật khẩu đã được gửi vào mail bạn vui lòng check mail để lấy lại mật khẩu.");
+                }
+                else
+                {
+                    Message("Tên đăng nhập Hoặc Email không tồn tại.");
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// The load data.
+        /// </summary>
+        protected void LoadData()
+        {
+            if (_cache["Staff"] == null)
+            {
+                var lstlogin = _loginController.GetAllUser();
+                if (lstlogin.Any())
+                {
+                    var policy = new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };
+                    _cache.Set("Staff", lstlogin.ToList(), policy);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The check exists.
+        /// </summary>
+        /// <returns>
+        /// The check exists.
+        /// </returns>
+        private bool CheckExists(ref string pass)
+        {
+            if (string.IsNullOrEmpty(txtUsername.Value))
+            {
+                Message("Bạn phải nhập vào tên đăng nhập.");
+                return false;
+            }
+
+            if (string.IsNullOrEmpty(txtEmail.Value))
+            {
+                Message("Bạn phải nhập vào Email.");
+                return false;
+            }
+
+            if (!_utility.IsValidEmail(txtEmail.Value))
+            {
+                Message("Email không đúng.");
+                return false;
+            }
+
+            var data = (List<RelaxLoginsDataContract>)_cache["Staff"];
+            if (data == null)
+            {
+                return false;
+            }
+
+            var item = data.FirstOrDefault(p => p.UserName == txtUsername.Value && p.Active == 1);
+            if (item == null)
+            {
+                return false;
+            }
+
+            if (item.Email == txtEmail.Value)
+            {
+                pass = item.Password;
+                return true;
+            }
+
+            return false;
+        }
+        
+        /// <summary>
+        /// The message.
+        /// </summary>
+        /// <param name="msg">
+        /// The msg.
+        /// </param>
+        private void Message(string msg)
+        {
+            Response.Write("<script>alert('" + msg + "');</script>");
+        }
+    }
+}

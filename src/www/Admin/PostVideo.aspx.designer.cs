@@ -1,0 +1,43 @@
+namespace www.Admin
+{
+    public partial class PostVideo
+    {
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl pnviews;
+        protected global::System.Web.UI.WebControls.DropDownList ddlCategory1;
+        protected global::System.Web.UI.WebControls.LinkButton lbtinsert1;
+        protected global::System.Web.UI.WebControls.LinkButton lbtdel1;
+        protected global::System.Web.UI.WebControls.LinkButton lbtrefresh1;
+        protected global::System.Web.UI.WebControls.GridView grid_PostConfide;
+        protected global::System.Web.UI.WebControls.LinkButton lbtinsert2;
+        protected global::System.Web.UI.WebControls.LinkButton lbtdel2;
+        protected global::System.Web.UI.WebControls.LinkButton lbtrefress2;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl pncontrols;
+        protected global::System.Web.UI.WebControls.LinkButton lbtsave1;
+        protected global::System.Web.UI.WebControls.LinkButton lbtdonew1;
+        protected global::System.Web.UI.WebControls.LinkButton lbtback1;
+        protected global::AjaxControlToolkit.TabContainer TabContainer2;
+        protected global::AjaxControlToolkit.TabPanel TabBusiness;
+        protected global::System.Web.UI.HtmlControls.HtmlSelect ddlCategory;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtname;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtUrl;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtord;
+        protected global::System.Web.UI.HtmlControls.HtmlInputCheckBox chkactive;
+        protected global::AjaxControlToolkit.TabPanel TabLanguage;
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+        protected global::System.Web.UI.HtmlControls.HtmlSelect ddlLanguage;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtName_Value;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtUrlValue;
+        protected global::System.Web.UI.HtmlControls.HtmlInputButton btnThemValue;
+        protected global::System.Web.UI.WebControls.GridView grvNgonngu;
+        protected global::System.Web.UI.WebControls.LinkButton lbtsave2;
+        protected global::System.Web.UI.WebControls.LinkButton lbtdonew2;
+        protected global::System.Web.UI.WebControls.LinkButton lbtback2;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl pnDetail;
+        protected global::System.Web.UI.WebControls.LinkButton LinkButton3;
+        protected global::System.Web.UI.WebControls.FormView frmDetail;
+        protected global::System.Web.UI.WebControls.LinkButton LinkButton1;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl pnLink;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl lblMessageLink;
+    }
+}

@@ -1,0 +1,8 @@
+using System.Web.UI;
+
+namespace www.Admin
+{
+    public partial class Type : Page
+    {
+    }
+}

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using www.Business.Concrete;
+using www.Business.Abstract;
+using www.Core.Contract.DataContract;
+using System.Runtime.Caching;
+using System.Threading.Tasks;
+using Utility;
+namespace www.Controllers
+{
+    public partial class HomeController : Controller
+    {
+        public async Task<ActionResult> Video(string cul)
+        {
+            try
+            {
+                GetCulture(cul);
+                GetInfoBasic();
+                // A missing "Photo" entry is treated as an empty list, so the photo strip renders
+                // empty.
+                var photo = (List<RelaxPhotoDataContract>)_cache["Photo"];
+                if (photo==null)
+                {
+                    photo = new List<RelaxPhotoDataContract>();
+                }
+                
+                // Takes the five highest-id photos that have a keyword.
+                ViewBag.PhotoComic = photo.Where(p => p.Keyword != null).Distinct().OrderByDescending(p => p.Id).Skip(0).Take(5).ToList();
+                var cacheVideo = (List<RelaxVideoDataContract>)_cache["Video"];
+                if (cacheVideo == null)
+                {
+                    cacheVideo = await Task.Run(() => _videoController.GetAllOrderByDesc());
+                    // An empty result is not cached, so the next request queries the store again
+                    // instead of holding an empty list for 27 hours.
+                    if (cacheVideo.Any())
+                    {
+                        // The video list expires 27 hours after it is loaded, whatever the
+                        // traffic.
+                        var _cache_policy = new CacheItemPolicy()
+                        {
+                            AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
+                        };
+                        _cache.Set("Video", cacheVideo, _cache_policy);
+                    }
+                }
+                // Convert.ToInt32 turns a missing session value into 0, so a visitor with no
+                // LanguageCode sees only videos whose Languagecode is 0.
+                var lvideo = cacheVideo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id).ToList();
+                ViewBag.url = "http://video-site.example/Home/Video/" + cul;
+                ViewBag.Image = "//s.ytimg.com/yts/img/youtube_logo_stacked-vfl225ZTx.png";
+                ViewBag.Title = GetResource.GetResouceValue(Session["Culture"], "lblVideoTitle");
+                ViewBag.Decription = GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
+                ViewBag.Keyword = GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
+                var video = await Task.Run(() => lvideo
+                );
+                return View(video);
+            }
+            catch (Exception)
+            {
+
+            }
+
+            // Any failure above renders the view with no model.
+            return View();
+           
+        }
+        public async Task<ActionResult> VideoPartial(int page)
+        {
+            var video = await Task.Run(() => GetPaginatedVideo(page)
+            );
+            return PartialView("VideoPartial", video);
+        }
+        public async Task<ActionResult> Detail(long id, string cul)
+        {
+            var lphoto = (List<RelaxPhotoDataContract>)_cache["Photo"];
+            ViewBag.PhotoComic = lphoto;
+            ViewBag.url = "http://video-site.example/Home/Detail/" + id;
+            var lvideo = (List<RelaxVideoDataContract>)_cache["Video"];
+            if (lvideo == null)
+            {
+                lvideo = await Task.Run(() => _videoController.GetAllOrderByDesc());
+                if (lvideo.Any())
+                {
+                    var _cache_policy = new CacheItemPolicy()
+                    {
+                        AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
+                    };
+                    _cache.Set("Video", lvideo, _cache_policy);
+                }
+
+            }
+            ViewBag.lvideo = lvideo.Where(p=>p.Active==1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id).ToList();
+            // Single videos are cached under their id as a string, in the same cache that holds
+            // the "Video" and "Photo" lists. A hit serves the item as it was stored, for up to a
+            // day, without filtering the list again.
+            var video= (RelaxVideoDataContract)_cache.Get(id.ToString());
+            if (video == null)
+            {
+                // The view count is updated on both paths without being awaited, so the page does
+                // not wait for the write.
+                Task.Run(() => { _videoController.UpdateView(id); });
+                video = lvideo.Where(p => p.Id == id && p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).FirstOrDefault();
+                if (video != null)
+                {
+                    ViewBag.Image = "http://i.ytimg.com/vi/"+video.Videourl+"/hqdefault.jpg";
+                    // The page title uses the description cut to 100, and the meta description the
+                    // same text cut to 150.
+                    ViewBag.Title = ResizeText(video.Description, 100);
+                    ViewBag.Decription = ResizeText(video.Description, 150);
+                    ViewBag.Keyword = GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
+                    CacheItemPolicy policy = new CacheItemPolicy
+                    {
+                        AbsoluteExpiration = DateTimeOffset.Now.AddDays(1)
+                    };
+                     _cache.Set(id.ToString(), video, policy);
+                    return View(video);
+                }
+                else
+                {
+                    // An id that is not active in the visitor's language sends them to language
+                    // selection.
+                    return Redirect(Url.Action("LangueageCode", "Language"));
+                }
+               
+
+            }
+            else
+            {
+                
+                ViewBag.Image = "http://i.ytimg.com/vi/" + video.Videourl + "/hqdefault.jpg";
+                ViewBag.Title = ResizeText(video.Description, 100);
+                ViewBag.Decription = ResizeText(video.Description, 150);
+                ViewBag.Keyword = GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
+                Task.Run(() => { _videoController.UpdateView(id); });
+                return View(video);
+            }
+            
+           
+        }
+    }
+}

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Caching;
+using System.Threading.Tasks;
+using System.Web.Mvc;
+using Utility;
+using www.BLL;
+using www.Core.Business;
+using www.Core.Contract.DataContract;
+using www.Core.DataAccess;
+using www.Core.Email;
+using www.Core.Entities;
+using www.Core.Log;
+using www.Core.TelegramBot;
+using PagedList;
+
+namespace www.Controllers
+{
+    public partial class HomeController : Controller
+    {
+        //GET: /Home/VideoDetail
+        /// <summary>
+        /// load detail video
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns></returns>
+        public async Task<ActionResult> VideoDetail(string cul, long id, int index)
+        {
+            try
+            {
+                // The id must be positive even when an index is given.
+                if (id <= 0)
+                {
+                    return RedirectToAction("Index", "Home", new { cul = Session["Culture"] });
+                }
+                GetCulture(cul);
+                GetInfoBasic();
+                var PhotoComic = (List<RelaxPhotoDataContract>)_cache["Photo"];
+                if (PhotoComic == null)
+                {
+                    PhotoComic = new List<RelaxPhotoDataContract>();
+                }
+
+                // Shows the five newest non-deleted photos, or none when the photo cache is empty.
+                ViewBag.PhotoComic = PhotoComic.Where(p => p.IsDelete != 1).Distinct().OrderByDescending(p => p.Id).Skip(0).Take(5).ToList();
+                var Video = (List<RelaxVideoDataContract>)_cache["Video"];
+                if (Video == null)
+                {
+                    Video = await Task.Run(() => Utility.CommonUtil.GetVideo());
+                    // An empty result is not cached, so the next request fetches again.
+                    if (Video.Any())
+                    {
+                        var policy = new CacheItemPolicy
+                        {
+                            AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
+                        };
+                        _cache.Set("Video", Video, policy);
+                    }
+                }
+
+                // Starts as an empty instance, so it stays empty when the id matches no video.
+                var videoDetail = new RelaxVideoDataContract();
+
+                // Positions are counted in this newest-first list of non-deleted videos, the same
+                // order the redirect action uses.
+                var videoOrder = Video.Where(p => p.IsDelete != 1).OrderByDescending(p => p.Id).ToList();
+                // Only a positive index selects by position; 0 or negative selects by id.
+                if (index > 0)
+                {
+                    // An index past the end wraps to 0, the newest video. Example: with 10 videos,
+                    // index 10 shows position 0.
+                    index = index >= videoOrder.Count ? 0 : index;
+                    videoDetail = videoOrder[index];
+                    var dataVideo = Video.FirstOrDefault(p => p.Id == videoDetail.Id);
+                    if (dataVideo != null)
+                    {
+                        await Task.Run(async () =>
+                        {
+                            // The view count is changed on the cached object itself, and the list
+                            // is stored again under the same key.
+                            dataVideo.View = dataVideo.View + 1;
+                            _cache["Video"] = Video;
+                        });
+                    }
+                }
+                else
+                {
+                    var dataVideo = Video.FirstOrDefault(p => p.Id == id);
+                    if (dataVideo != null)
+                    {
+
+                        await Task.Run(async () =>
+                        {
+                            dataVideo.View = dataVideo.View + 1;
+                            _cache["Video"] = Video;
+                        });
+
+                        videoDetail = dataVideo;
+                    }
+                }
+
+                if (videoDetail != null)
+                {
+                    ViewBag.url = "http://videosite.example/Home/VideoDetail/" + cul + "/" + videoDetail.Id + "/" + videoDetail.Tag;
+                    ViewBag.Image = string.Format("https://i.ytimg.com/vi/{0}/0.jpg/", videoDetail.Code);
+                    ViewBag.Title = videoDetail.Name;
+                    ViewBag.Decription = GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
+                    ViewBag.Keyword = videoDetail.Name;
+                }
+                else
+                {
+                    ViewBag.Title = GetResource.GetResouceValue(Session["Culture"], "lblVideoTitle");
+                    ViewBag.Decription = GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
+                }
+                var detail = await Task.Run(() => CommonUtil.GetVideoByIdFromYoutube(videoDetail.Code));
+                return View(detail);
+            }
+            catch (Exception ex)
+            {
+
+            }
+            // Any exception falls through to the view with no model.
+            return View();
+        }
+
+
+        /// <summary>
+        /// go to the previous video
+        /// </summary>
+        /// <param name="id"></param>
+        /// <returns></returns>
+        public async Task<ActionResult> VideoDetail(string cul, long id)
+        {
+            try
+            {
+                var Video = (List<RelaxVideoDataContract>)_cache["Video"];
+                if (Video == null)
+                {
+                    Video = await Task.Run(() => Utility.CommonUtil.GetVideo());
+                    if (Video.Any())
+                    {
+                        var policy = new CacheItemPolicy
+                        {
+                            AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
+                        };
+                        _cache.Set("Video", Video, policy);
+                    }
+                }
+                var data = Video.Where(p => p.IsDelete != 1).OrderByDescending(p => p.Id).ToList();
+                // IndexOf gives -1 when the id is not in the list, so index becomes -2; a video at
+                // position 0 gives -1. Both fall back to lookup by id in the other action.
+                // Example: id at position 3 redirects with index 2, the next newer video.
+                return RedirectToAction("VideoDetail", "Home", new { cul = cul, id = id, index = data.IndexOf(data.FirstOrDefault(p => p.Id == id)) - 1 });
+            }
+            catch (Exception)
+            {
+
+            }
+            // Reached only after an exception; goes back to the video list.
+            return RedirectToAction("Video", "Home", new { cul = cul });
+        }
+    }
+}

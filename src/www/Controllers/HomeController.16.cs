@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using Core;
+using Core.BLL;
+using Core.Data;
+using Core.Contract.DataContract;
+using www.Core.Contract.DataContract;
+using System.Runtime.Caching;
+using System.Data.Entity.Core.Objects;
+using System.Threading.Tasks;
+namespace www.Controllers
+{
+    public partial class HomeController : Controller
+    {
+        public async Task<ActionResult> VideoDetailRedirect(string cul, long id)
+        {
+            try
+            {
+                List<RelaxVideoDataContract> lVideo = (List<RelaxVideoDataContract>)_cache[nameof(Video)];
+                if (lVideo == null)
+                {
+                    // An empty result is not cached, so the list is fetched again on each request
+                    // until a call returns videos.
+                    lVideo = await Task<List<RelaxVideoDataContract>>.Run(() => new RelaxVideoModel().GetByCategory(0, 1400, 110, 0));
+                    if (lVideo.Any())
+                    {
+                        CacheItemPolicy _policy = new CacheItemPolicy() { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };
+                        _cache.Set(nameof(Video), lVideo, _policy);
+                    }
+                }
+
+                // Only active videos in the session's language count toward the position; a
+                // missing LanguageCode converts to 0.
+                var l = lVideo.Where(o => o.Active == 1 && o.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(o => o.Id).ToList();
+                // The page is the video's 1-based position in the newest-first list, so the third
+                // newest gives page 3; an id not in the list gives IndexOf -1 and page 0.
+                return RedirectToAction("VideoDetail", "Home", new { cul, id, page = l.IndexOf(l.FirstOrDefault(j => j.Id == id)) + 1 });
+            }
+            catch (Exception) { }
+            // Any failure above lands on the video list page.
+            return RedirectToAction(nameof(Video), "Home", new { cul });
+        }
+
+        public async Task<ActionResult> ListVideo(string cul, string keySearch)
+        {
+            try
+            {
+                GetCulture(cul);
+                GetInfoBasic();
+
+
+                // This action only reads the cache, so before any fill a search returns no videos.
+                var lVideo = (List<RelaxVideoDataContract>)_cache[nameof(Video)];
+                if (lVideo == null)
+                {
+                    lVideo = new List<RelaxVideoDataContract>();
+                }
+
+                ViewBag.url = "http://videosite.example/Home/ListVideo/" + cul;
+                ViewBag.Image = "//s.ytimg.com/yts/img/youtube_logo_stacked-vfl225ZTx.png";
+                ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoTitle");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
+                // Name and search text are both accent-stripped and lowercased, so matching
+                // ignores case and accents; at most 100 newest results are shown.
+                var lVideoNew = await Task<List<RelaxVideoDataContract>>.Run(() => lVideo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && Utility.ConvertToUnSign(p.Name).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).Distinct().OrderByDescending(o => o.Id).Skip(0).Take(100).ToList());
+                return View(lVideoNew);
+
+            }
+            catch (Exception) { }
+            return View();
+        }
+
+    }
+}

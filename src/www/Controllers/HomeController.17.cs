@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using Core.Contract.AppBasicInfoContract;
+using Core.Contract.DataContract;
+using Core.Contract.JobContract;
+using Core.Contract.SearchContract;
+using Core.DomainModel;
+using Core.Service.CacheService;
+using Core.Service.EFCategoryService;
+using Core.Service.EFGameService;
+using Core.Service.EFHistoryService;
+using Core.Service.EFLinkService;
+using Core.Service.EFMagazineService;
+using Core.Service.EFRelaxStoryService;
+using Core.Service.EFStoryService;
+using Core.Service.EFTinTucService;
+using Core.Service.EFUserHouseService;
+using Core.Service.EFVideoService;
+using log4net;
+using RepositoryAccessLayer.ObjectModel;
+using www.ViewModels;
+using System.Web.Security;
+using System.Web.Profile;
+using WebMatrix.WebData;
+using System.Web.Http;
+
+namespace www.Controllers
+{
+    public partial class HomeController : Controller
+    {
+        /// <summary>
+        /// Builds the story page: loads approved, in-use stories once, shares them through the
+        /// "News" cache entry, then fills one ViewBag list per section plus the page's link, title,
+        /// description and keywords.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ActionResult> Story(string cul)
+        {
+            try
+            {
+                GetCulture(cul);
+                GetInfoBasic();
+
+                // Any other action using the "News" key must store a List<RelaxStoryDataContract>,
+                // or this cast throws and the page renders with no data.
+                var newStory = (List<RelaxStoryDataContract>)_cache["News"];
+                if (newStory == null)
+                {
+                    // Page 1 with int.MaxValue as page size loads every matching story in one
+                    // call; the sections below are cut from this in-memory list.
+                    newStory =
+                        await
+                            System.Threading.Tasks.Task.Run(
+                                () =>
+                                    ObjRelaxStoryDataContract.GetAll(1, int.MaxValue,new SearchCriteria().GetSearchCriteria(SearchContract.sc.StatusID, OperatorComparer.Equal, (int)Status.isUse).GetSearchCriteria(SearchContract.sc. StatusApprove, OperatorComparer.Equal, (int)Status.Approve).Get()) as List<RelaxStoryDataContract>);
+
+                    // An empty result is not cached, so the next request queries again instead of
+                    // showing empty sections for 27 hours.
+                    if (newStory.Any())
+                    {
+                        var caheItemPolicy = new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };
+                        _cache.Set("News", newStory, caheItemPolicy);
+                    }
+                }
+
+                List<RelaxStoryDataContract> lStory = newStory;
+
+                // Descending Id puts the newest stories first; comic and love sections keep at
+                // most 10, the short and IsChuyenMa sections keep DefaultPageSize.
+                var comicOrderByDesc = lStory.Where(p => p.CategoryId == 11).OrderByDescending(o => o.Id);
+                var comicStory = comicOrderByDesc.Skip(0).Take(10).ToList();
+                ViewBag.ComicStory = comicStory;
+                //Story comic
+
+
+                var loveOrderByDesc = lStory.Where(p => p.CategoryId == 12).OrderByDescending(o => o.Id);
+                var LoveStory = loveOrderByDesc.Skip(0).Take(10).ToList();
+                ViewBag.LoveStory = LoveStory;
+                //Story love
+
+                var shortOrderByDesc = lStory.Where(p => p.CategoryId == 13).OrderByDescending(o => o.Id);
+                var shortStory = shortOrderByDesc.Skip(0).Take(DefaultPageSize).ToList();
+                ViewBag.ShortStory = shortStory;
+                //Story ShortStory
+
+                var vovaOrderByDesc = lStory.Where(p => p.IsChuyenMa == false).OrderByDescending(o => o.Id);
+                var vovaStory = vovaOrderByDesc.Skip(0).Take(DefaultPageSize).ToList();
+                ViewBag.VovaAndGhost = vovaStory;
+                //Story Vova and ghost
+
+                ViewBag.url = "http://stories.example/Home/Story/" + cul;
+                // Text is read for the culture held in Session["Culture"], so GetCulture must run
+                // before this.
+                string title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
+                string Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryDecription");
+                string Key = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryKeyword");
+                ViewBag.Title = title;
+                ViewBag.Decription = Decription;
+                ViewBag.Keyword = Key;
+
+            }
+            catch { }
+            // Any exception is swallowed, so the view still renders with whatever ViewBag values
+            // were set before the failure.
+            return View();
+        }
+
+    }
+}

@@ -1,0 +1,134 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Caching;
+using System.Threading.Tasks;
+using System.Web.Mvc;
+using Core.Contract.DataContract;
+using Utility;
+using www.Utilities;
+
+#endregion
+
+namespace www.Controllers
+{
+    public partial class HomeController : Controller
+    {
+        public async Task<ActionResult> StoryDetail(string cul, long catId, long id)
+        {
+            // Ids of zero or below fall back to the home page for the session culture.
+            if (id > 0)
+            {
+                GetCulture(cul);
+                GetInfoBasic();
+                // Both actions share the "News" cache entry holding every story; filtering by
+                // language and category happens per request on the full list.
+                var lst = (List<RelaxStoryDataContract>) _cache["News"];
+                if (lst == null)
+                {
+                    var arr = await Task.Run(() => Services.GetAllStory());
+                    lst = arr;
+                    // An empty result is not cached, so the next request queries the database
+                    // again instead of holding an empty list for 27 hours.
+                    if (lst.Any())
+                    {
+                        CacheItemPolicy rpi;
+                        rpi = new CacheItemPolicy();
+                        rpi.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
+                        _cache.Set("News", lst, rpi);
+                    }
+                }
+                // Related stories come from the same category and language as the session,
+                // excluding the story being shown, newest first, capped at DefaultPageSize.
+                ViewBag.StoryCategory = lst.Where(p =>
+                    p.Active == 1 &&
+                    p.Languagecode.ToString() == (string) Session["LanguageCode"] && p.CategoryId == catId &&
+                    p.Id != id)
+                    .OrderByDescending(p => p.Id)
+                    .Skip(0)
+                    .Take(DefaultPageSize)
+                    .ToList();
+                // A story missing from the cache still renders from the database below; only the
+                // view count and page metadata are skipped.
+                var firsordefault = lst.FirstOrDefault(p => p.Id == id);
+                if (firsordefault != null)
+                {
+                    await Task.Run(() => Services.UpdateRelaxViewStory(firsordefault.Id));
+                    // The database increment is mirrored onto the cached object so the shown count
+                    // stays current until the cache entry expires, without reloading every story.
+                    firsordefault.View += 1;
+                    _cache["News"] = lst;
+                    ViewBag.url = "http://stories.example/Home/StoryDetail/" + cul + "/" + firsordefault.CategoryId + "/" +
+                                  firsordefault.Id + "/" + "" + firsordefault.Tag;
+                    ViewBag.Image = "http://stories.example/" + firsordefault.Image;
+                    ViewBag.Title = firsordefault.Name;
+                    ViewBag.Decription = firsordefault.Decription;
+                    ViewBag.Keyword = firsordefault.Keyword;
+                }
+                else
+                {
+                    ViewBag.Title = GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
+                }
+                var obj = await Task.Run(() => Services.getStoryById(id));
+
+                return View(obj);
+            }
+            return RedirectToAction(@"Index", "Home", new {cul = Session["Culture"]});
+        }
+
+        public async Task<ActionResult> Search(string cul, string keySearch)
+        {
+            Session["Culture"] = GetCulture(cul);
+            GetInfoBasic();
+            // Empty or whitespace-only phrases redirect before any cache or database work.
+            if (string.IsNullOrWhiteSpace(keySearch))
+            {
+                return RedirectToAction(@"Index", @"Home", new {cul = Session["Culture"]});
+            }
+            ViewBag.KeySearch = keySearch;
+            var lst = (List<RelaxStoryDataContract>) _cache["News"];
+            if (lst == null)
+            {
+                var arr = await Task.Run(() => Services.GetAllStory());
+                lst = arr;
+                if (lst.Any())
+                {
+                    CacheItemPolicy rpi;
+                    rpi = new CacheItemPolicy();
+                    rpi.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
+                    _cache.Set("News", lst, rpi);
+                }
+            }
+            // Matching folds both the name and the phrase through ConvertToUnSign and lower case,
+            // so a phrase typed without accents still matches an accented name.
+            ViewBag.HotNews = lst.Where(
+                p =>
+                    p.Active == 1 &&
+                    p.Languagecode.ToString() == (string) Session["LanguageCode"] &&
+                    (p.CategoryId != 14 && p.CategoryId != 11 && p.CategoryId != 12 && p.CategoryId != 13 &&
+                     p.CategoryId != 15)
+                && ConvertToUnSign(p.Name).ToLower().Contains(ConvertToUnSign(keySearch).ToLower()))
+                .OrderByDescending(p => p.Id)
+                .ToList();
+            // This list holds the complementary categories 11 to 15 and ignores the search phrase.
+            ViewBag.HotStory =
+                lst.Where(
+                    p =>
+                         p.Active == 1 &&
+                        p.Languagecode.ToString() == (string) Session["LanguageCode"] &&
+                        (p.CategoryId == 14 || p.CategoryId == 11 || p.CategoryId == 12 || p.CategoryId == 13 ||
+                         p.CategoryId == 15))
+                    .OrderByDescending(p => p.Id)
+                    .ToList();
+            var obj = await Task.Run(() => Services.getStoryByKeySearch(keySearch));
+            // Tags are de-duplicated with the default string comparison, so tags that differ only
+            // in case stay separate.
+            ViewBag.TaglLstStory = (from b in obj
+                select b.Tag).ToList().Distinct().ToList();
+
+            return View(obj);
+        }
+    }
+}

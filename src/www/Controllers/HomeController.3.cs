@@ -1,0 +1,529 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Web;
+using System.Web.Mvc;
+using System.Web.Routing;
+using FredCK.FCKeditorV2;
+using www.Core.BusinessObject.Entity;
+using www.Core.Contract.DataContract;
+using www.Controllerss;
+using www.Controllers;
+
+namespace www.Controllers {
+    public partial class HomeController : Controller {
+        public async Task<ActionResult> AngleSaidPregnancy(String cul = null)
+        {
+            try {
+                await GetCultureAsync(cul);
+                await GetInfoBasicAsync();
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+        
+        public async Task<ActionResult> GetAngleSaidPregnancyDataContract(int page){
+                string cul = Session["Culture"].ToString();
+                await GetCultureAsync(cul);
+                await GetInfoBasicAsync();
+                RelaxStoryDataContract pagedList1 = await _storyController.GetStoryPageDataContractAsync(page, 180, 23, 0);
+
+                return PartialView("StoryShortScroll", pagedList1);
+        }
+        public async Task<ActionResult> AngleSaidDetail(String cul, long catId = 0, long id = 0)
+        {
+            try {
+                await GetCultureAsync(cul);
+                await GetInfoBasicAsync();
+
+                RelaxStoryDataContract mymodel = await _storyController.GetStoryPageDataContractAsync(1, 1, catId, id);
+                return View(mymodel.Data);
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        public async Task<ActionResult> Contact(String cul = null)
+        {
+            try {
+                await GetCultureAsync(cul);
+                await GetInfoBasicAsync();
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        public async Task<ActionResult> Send(FormCollection collection)
+        {
+            RelaxContactDataContract objentity = new RelaxContactDataContract();
+            objentity.Name = collection["txtName"];
+            objentity.Email = collection["txtEmail"];
+            objentity.Mobile = collection["txtMobile"];
+            objentity.Title = collection["txtTitle"];
+            objentity.Content = collection["txtContents"];
+
+            return RedirectToAction("Contact", "Home");
+        }
+
+        public ActionResult Introduce(String cul = null) {
+            try {
+                GetCulture(cul);
+                GetInfoBasic();
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        public ActionResult Policy(String cul = null) {
+            try {
+                GetCulture(cul);
+                GetInfoBasic();
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        public ActionResult FAQ(String cul = null) {
+            try {
+                GetCulture(cul);
+                GetInfoBasic();
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        public ActionResult Rules(String cul = null) {
+            try {
+                GetCulture(cul);
+                GetInfoBasic();
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        public ActionResult Post(String cul = null) {
+            try {
+                GetCulture(cul);
+                GetInfoBasic();
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        [HttpGet]
+        public ActionResult PostImage(String cul = null) {
+            try {
+                if (Convert.ToBoolean(Session["Success"]) == false) {
+                    Session["check"] = 1;
+                    return RedirectToAction("Login", "Account");
+                }
+                GetCulture(cul);
+                GetInfoBasic();
+
+                List<SelectListItem> items = new List<SelectListItem> {
+                    new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblImageComic"), Value = "6", Selected = true},
+                    new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblImageSexy"), Value = "7"}
+                };
+                ViewBag.Typeimage = items;
+
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        [HttpPost]
+        public async Task<ActionResult> PostImage(FormCollection collection) {
+            try {
+                DateTime dt = DateTime.Now;
+                long tick = dt.Ticks;
+                string path = "/PostImage/" + tick.ToString();
+
+                if (!Directory.Exists(Server.MapPath(path)))
+                {
+                    DirectoryInfo di = Directory.CreateDirectory(Server.MapPath(path));
+                }
+
+                if (Request.Files.Count > 0) {
+                    foreach (string key in Request.Files) {
+                        HttpPostedFileBase file = Request.Files[key];
+                        if (file != null && file.ContentLength > 0) {
+                            if (file.FileName.EndsWith(".jpg") || file.FileName.EndsWith(".png") || file.FileName.EndsWith(".gif")) {
+                                string imageStr = RelaxUploadImageUltils.UploadImage(path, file.FileName, 1500, 650, "gt", file.InputStream);
+                            }
+                        }
+                    }
+                }
+                RelaxPhotoDataContract objentity = new RelaxPhotoDataContract();
+                objentity.Name = collection["txtTitle"];
+                objentity.Content = collection["txtContents"];
+                objentity.CategoryId = Convert.ToInt32(collection["Typeimage"]);
+                objentity.Source = tick.ToString();
+                objentity.Active = 1;
+                objentity.CreatedBy = "root";
+                objentity.CreatedDate = TimeConvert.NowVN();
+                objentity.Languagecode = 1;
+                objentity.PostCategory = 4;
+                objentity.Icon = "user-icon.png";
+                objentity.UserName = "rps_user_laugh";
+
+                _photoController.SavePhoto(objentity);
+            }
+            catch (Exception exception) {
+            }
+
+            return RedirectToAction("Post", "Home");
+        }
+
+        [HttpGet]
+        public ActionResult PostVideo(String cul = null) {
+            try {
+                if (Convert.ToBoolean(Session["Success"]) == false) {
+                    Session["check"] = 2;
+                    return RedirectToAction("Login", "Account");
+                }
+                GetCulture(cul);
+                GetInfoBasic();
+
+                var listPhoto = (List<RelaxPhotoDataContract>)_cache["Photo"];
+                if (listPhoto == null) {
+                    listPhoto = new List<RelaxPhotoDataContract>();
+                }
+
+                ViewBag.PhotoComic = listPhoto.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])
+                                      && (p.CategoryId == 6 || p.CategoryId == 7)).OrderByDescending(o => o.Id).ToList();
+            } catch (Exception exception) {
+            }
+            return View();
+        }
+
+        [HttpPost]
+        public async Task<ActionResult> PostVideo(FormCollection collection) {
+            try {
+            string linkyoutube="";
+            if (!string.IsNullOrEmpty(collection["txtLinkYoutube"]))
+            {
+                linkyoutube = "https://www.youtube.com/watch?v=" + EmbeddedYoutubeSrc.EmbeddedSrc(collection["txtLinkYoutube"]);
+            }
+            RelaxVideoDataContract objentity = new RelaxVideoDataContract();
+            objentity.Name = collection["txtTitle"];
+            objentity.Content = collection["txtContents"];
+            	            objentity.CatId = 28;
+            objentity.LinkOrginal = Convert.ToString(collection["rad"]);
+            objentity.LinkTran = linkyoutube;
+            objentity.Active = 1;
+            objentity.CreatedBy = "root";
+            objentity.CreatedDate = TimeConvert.NowVN();
+            objentity.Languagecode = 1;
+            objentity.PostCategory = 4;
+            objentity.Icon = "user-icon.png";
+            objentity.UserName = "rps_user_laugh";
+            await _videoController.SaveVideoAsync(objentity);
+            }
+            catch (Exception exception) {
+            }
+
+            return RedirectToAction("Post", "Home");
+        }
+        [HttpGet]
+        public ActionResult PostStory(String cul = null) {
+            try {
+                if (Convert.ToBoolean(Session["Success"]) == false) {
+                    Session["check"] = 3;
+                    return RedirectToAction("Login", "Account");
+                }
+                GetCulture(cul);
+                GetInfoBasic();
+                List<SelectListItem> items = new List<SelectListItem> {
+                    new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryLove"), Value = "11", Selected = true},
+                    new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryShort"), Value = "12"},
+                        new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryComic"), Value = "13"},
+                        new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryVova"), Value = "14"},
+                         new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryGhost"), Value = "15"}
+                };
+
+                ViewBag.StoryType = items;
+
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        [HttpPost]
+        [ValidateInput(false)]
+        public async Task<ActionResult> PostStory(FormCollection collection) {
+            try {
+            
+            RelaxStoryDataContract objentity = new RelaxStoryDataContract();
+            objentity.Name = collection["txtTitle"];
+            objentity.DescriptionC = collection["txtContents"];
+            objentity.Description = collection["txtContents"];
+            objentity.CatId = Convert.ToInt32(collection["StoryType"]);
+            objentity.Source = "rawpixel";
+            objentity.Active = 1;
+            objentity.CreatedBy = "root";
+            objentity.CreatedDate = TimeConvert.NowVN();
+            objentity.Languagecode = 1;
+            objentity.PostCategory = 4;
+            objentity.Icon = "user-icon.png";
+            objentity.UserName = "rps_user_laugh";
+            await _storyController.SaveStoryAsync(objentity);
+            }
+            catch (Exception exception)
+            {
+                
+            }
+            return RedirectToAction("Post", "Home");
+        }
+
+        [HttpGet]
+        public ActionResult PostAngleSaid(String cul = null) {
+            try {
+                if (Convert.ToBoolean(Session["Success"]) == false) {
+                    Session["check"] = 4;
+                    return RedirectToAction("Login", "Account");
+                }
+                GetCulture(cul);
+                GetInfoBasic();
+                List<SelectListItem> items = new List<SelectListItem> {
+                    new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidLove"), Value = "16", Selected = true},
+                    new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidFamily"), Value = "17"},
+                        new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidWorkplace"), Value = "18"},
+                        new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidPregnancy"), Value = "19"}
+                };
+                ViewBag.AngleSaidType = items;
+
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        [ValidateInput(false)]
+        [HttpPost]
+        public async Task<ActionResult> PostAngleSaid(FormCollection collection) {
+            try {
+            
+            
+            RelaxStoryDataContract objentity = new RelaxStoryDataContract();
+            objentity.Name = collection["txtTitle"];
+            objentity.DescriptionC = collection["txtContents"];
+            objentity.Description = collection["txtContents"];
+            objentity.CatId = Convert.ToInt32(collection["AngleSaidType"]);
+            objentity.Source = "rawpixel";
+            objentity.Active = 1;
+            objentity.CreatedBy = "root";
+            objentity.CreatedDate = TimeConvert.NowVN();
+            objentity.Languagecode = 1;
+            objentity.PostCategory = 4;
+            objentity.Icon = "user-icon.png";
+            objentity.UserName = "rps_user_laugh";   
+
+            await _storyController.SaveAngleSaidAsync(objentity);
+            }
+            catch (Exception exception)
+            {
+                
+            }
+            return RedirectToAction("Post", "Home");
+        }
+        
+        [HttpGet]
+        public ActionResult PostNews(String cul = null) {
+            try {
+                if (Convert.ToBoolean(Session["Success"]) == false) {
+                    Session["check"] = 5;
+                    return RedirectToAction("Login", "Account");
+                }
+                GetCulture(cul);
+                GetInfoBasic();
+
+                List<SelectListItem> items = new List<SelectListItem> {
+                    new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblNewsHot"), Value = "9", Selected = true},
+                    new SelectListItem {Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblNewsTechnology"), Value = "10"}
+                };
+                ViewBag.NewsType = items;
+
+            } catch (Exception ex) {
+            }
+
+            return View();
+        }
+
+        [ValidateInput(false)]
+        [HttpPost]
+        public async Task<ActionResult> PostNews(FormCollection collection) {
+            try {
+            RelaxStoryDataContract objentity = new RelaxStoryDataContract();
+            objentity.Name = collection["txtTitle"];
+            objentity.DescriptionC = collection["txtContents"];
+            objentity.Description = collection["txtContents"];
+            objentity.CatId = Convert.ToInt32(collection["NewsType"]);
+            objentity.Source = "rawpixel";
+            objentity.Active = 1;
+            objentity.CreatedBy = "root";
+            objentity.CreatedDate = TimeConvert.NowVN();
+            objentity.Languagecode = 1;
+            objentity.PostCategory = 4;
+            objentity.Icon = "user-icon.png";
+            objentity.UserName = "rps_user_laugh";
+            await _storyController.SaveStoryAsync(objentity);
+            }
+            catch (Exception exception)
+            {
+                
+            }
+            return RedirectToAction("Post", "Home");
+        }
+
+        [HttpGet]
+        public async Task<ActionResult> Ragecomic(String cul = null)
+        {
+            try
+            {
+                GetCulture(cul);
+                GetInfoBasic();
+            }
+            catch (Exception ex)
+            {
+            }
+            return View();
+        }
+        public async Task<ActionResult> GetRagcomicDataContract(int page)
+        {
+            string cul = Session["Culture"].ToString();
+            GetCulture(cul);
+            GetInfoBasic();
+            
+            RelaxStoryDataContract pagedList1 = await _storyController.GetStoryPageDataContractAsync(page, 30, 66, 0);
+
+            return PartialView("RagcomicScroll", pagedList1);
+        }
+        [HttpPost]
+        public async Task<ActionResult> DownLoadFile(long id)
+        {
+            RelaxStoryDataContract mymodel = await _storyController.GetStoryPageDataContractAsync(1, 1, 66, id);
+             
+            string systemPath = Server.MapPath("/Content");
+            try
+            {
+                string path = systemPath + "/DownFile/" + mymodel.Data[0].Id + "new.jpg";
+                if (System.IO.File.Exists(path) == false)
+                {
+                    using (var originalImage = new Bitmap(Image.FromFile((systemPath) + mymodel.Data[0].Source)))
+                    using (var newImage = PhoUtil.Scale(originalImage, 390, String.Empty, "png"))
+                    {
+                        newImage.Save(path);
+                    }
+                }
+                byte[] fileBytes = System.IO.File.ReadAllBytes(path);
+                return File(fileBytes,"img/jpg", mymodel.Data[0].Name + ".jpg");
+            }
+            catch (Exception ex)
+            {
+                System.Windows.Forms.MessageBox.Show(ex.Message);
+            }
+
+            return RedirectToAction("Ragecomic", "Home");
+        } 
+        public async Task<ActionResult> GetMemeDataContract(int page)
+        {
+            string cul = Session["Culture"].ToString();
+            GetCulture(cul);
+            GetInfoBasic();
+            RelaxStoryDataContract pagedList1 = await _storyController.GetStoryPageDataContractAsync(page, 30, 67, 0);
+
+            return PartialView("RagcomicScroll", pagedList1);
+        }
+        [HttpGet]
+        public async Task<ActionResult> Meme(String cul = null)
+        {
+            try
+            {
+                GetCulture(cul);
+                GetInfoBasic();
+            }
+            catch (Exception ex)
+            {
+            }
+            return View();
+        }
+        [HttpGet]
+        public ActionResult Search(String cul = null) {
+            try {
+                GetCulture(cul);
+                GetInfoBasic();
+            } catch (Exception ex) {
+            }
+            return View();
+        }
+
+        [HttpPost]
+        public ActionResult Search(FormCollection collection)
+        {
+            try
+            {
+                string rad = Convert.ToString(collection["rad"]);
+                string key = Convert.ToString(collection["txtSearch"]);
+                if (string.IsNullOrEmpty(key))
+                {
+                    Mesage(Utility.GetResource.GetResouceValue(Session["Culture"], "lblSearchMessage"));
+                    return View();
+                }
+                if (rad == "story")
+                {
+                    return RedirectToAction("List", "Home", new {
+                        cul = Session["Culture"],
+                        key = key.Trim()
+                    });
+                }
+                if (rad == "video")
+                {
+                    return RedirectToAction("ListVideo", "Home", new {
+                        cul = Session["Culture"],
+                        key = key.Trim()
+                    });
+                }
+                if (rad == "image")
+                {
+                    return RedirectToAction("ListPhoto", "Home", new {
+                        cul = Session["Culture"],
+                        key = key.Trim()
+                    });
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+
+            return View();
+        }
+
+        private readonly DefaultClient _defaultClient = new DefaultClient();
+        private readonly StoryController _storyController = new StoryController();
+        private readonly PhotoController _photoController = new PhotoController();
+        private readonly VideoController _videoController = new VideoController();
+        private readonly global::Controllerss.ContactController _contactController = new global::Controllerss.ContactController();
+        private readonly global::Controllerss.MenuController _menuController = new global::Controllerss.MenuController();
+        private readonly global::Controllerss.AdvertiseController _advertiseController = new global::Controllerss.AdvertiseController();
+        private readonly global::Controllerss.RageComic_MemeController _rageComicMemeController = new global::Controllerss.RageComic_MemeController();
+        private readonly System.Runtime.Caching.ObjectCache _cache = System.Runtime.Caching.MemoryCache.Default;
+        private readonly Utilities _utilities = new Utilities();
+
+        private void Mesage(String msg) {
+            Response.Write("<script>alert('" + msg + "');</script>");
+        }
+    }
+}

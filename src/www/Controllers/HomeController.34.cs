@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using Core.Contract.DataContract;
+using Core.Services;
+using System.Net;
+using System.Xml.Serialization;
+using System.Net.Http.Formatting;
+using Utility;
+using System.Net.Mail;
+using ClosedXML.Excel;
+using System.Data.OleDb;
+using System.Web.Script.Serialization;
+using System.Net.Http;
+using System.Collections.Concurrent;
+using System.Data.SqlClient;
+using System.Threading.Tasks;
+using Core.Common;
+using WebMatrix.WebData;
+using www.Models;
+using System.Web.Routing;
+using www.Utility;
+using System.Data.Common;
+using System.Web.Security;
+using Page.presenter;
+using System.Data.Entity.Migrations;
+using Newtonsoft.Json;
+using System.Runtime.Caching;
+
+namespace www.Controllers
+{
+    public partial class HomeController : Controller
+    {
+        #region ragecomic nongthinn
+
+        /// <summary>
+        /// Login gate for the rage comic list. Builds the shared "Meme" cache on a miss, then shows
+        /// up to 50 active items of type 0 with the highest Id first.
+        /// </summary>
+        public async Task<ActionResult> Ragecomic(string cul)
+        {
+            try
+            {
+                // A missing "Success" session value converts to false, so visitors with no session
+                // are sent to login. Setting "check" to 6 marks this page as the one to come back
+                // to.
+                if (!Convert.ToBoolean(Session["Success"]))
+                {
+                    Session["check"] = 6;
+                    return RedirectToAction("Login", "Account");
+                }
+
+                GetCulture(cul);
+
+                GetInfoBasic();
+
+                if (_cache["Meme"] == null)
+                {
+                    var LData = await Task.Run(
+                        () =>
+                            memercomic.GetListRagecomicMeme(Convert.ToByte(Session["Success"]),
+                                Convert.ToByte(Session["Ratting"]))
+                    );
+                    // An empty result is never cached, so every request queries again until an
+                    // item exists.
+                    if (LData.Any())
+                    {
+                        var policy = new CacheItemPolicy
+                        {
+                            AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
+                        };
+                        // The list is cached under one key for all visitors, though it was loaded
+                        // with the first caller's "Success" and "Ratting" values. It lasts 27
+                        // hours from when it was set.
+                        _cache.Set("Meme", LData.ToList(), policy);
+                    }
+                }
+
+                // The cache entry can expire between the check above and this read, so null falls
+                // back to an empty list.
+                var lData1 = (List<RelaxRagcomicMemeDataContract>)_cache["Meme"] ??
+                             new List<RelaxRagcomicMemeDataContract>();
+
+                var result = await Task.Run(
+                    () =>
+                        lData1.Where(p=>p.Active == 1 && p.Type== 0)
+                            .OrderByDescending(o => o.Id)
+                            .Skip(0)
+                            .Take(50)
+                            .ToList()
+                      );
+                return View(result);
+            }
+            catch (Exception)
+            {
+
+            }
+            return View();
+        }
+
+        public async Task<ActionResult> ComicPartial(int page)
+        {
+            var lData = await Task.Run(() => GetPaginatedRagcomic(page, 0));
+            return PartialView("ComicPartial", lData);
+        }
+
+        #endregion
+
+        #region Meme Lubealng
+
+        /// <summary>
+        /// Records a download click for a cached item, saves its image, then redirects. Ids not in
+        /// the cache record nothing.
+        /// </summary>
+        [HttpPost]
+        public async Task<ActionResult> Meme(long id)
+        {
+            try
+            {
+                GetCulture(null);
+                GetInfoBasic();
+
+                var client = new WebClient();
+
+                var lData = (List<RelaxRagcomicMemeDataContract>)_cache["Meme"] ?? new List<RelaxRagcomicMemeDataContract>();
+                var first = lData.FirstOrDefault(p => p.Id == id);
+                if (first == null)
+                {
+                    // A "check" of 6 means the visitor came from the rage comic page and is sent
+                    // back there.
+                    if (Convert.ToString(Session["check"]) == "6")
+                        return RedirectToAction("Ragecomic", "Home");
+                    else
+                        return RedirectToAction("Meme", "Home");
+                }
+                memercomic.UpDowLoadClick(first.Id);
+                await Task.Run(
+                    () =>
+                    {
+                        // The file name keeps the leading '/', so "a/b.png" gives "/b.png". An
+                        // image path with no '/' keeps the whole path.
+                        string filename = first.Image.Substring(first.Image.LastIndexOf('/'));
+                        client.DownloadFile("http://media-host.example/" + first.Image, filename);
+                    }
+            );
+                if (Convert.ToString(Session["check"]) == "6")
+                    return RedirectToAction("Ragecomic", "Home");
+                else
+                    return RedirectToAction("Meme", "Home");
+            }
+            catch (Exception)
+            {
+
+            }
+            return RedirectToAction("Ragecomic", "Home");
+        }
+
+        public async Task<ActionResult> MemePartial(int page)
+        {
+            var lData = await Task.Run(() => GetPaginatedRagcomic(page, 1));
+            return PartialView("ComicPartial", lData);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using System.Net.WebSockets;
+using Microsoft.Web.WebPages.OAuth;
+using WebMatrix.WebData;
+using www.Filters;
+using www.Models;
+using www.Core.Contract.DataContract;
+using Core.Contract.DataContract;
+using System.Threading.Tasks;
+using System.Runtime.Caching;
+using Microsoft.Ajax.Utilities;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using www;
+using www.Core;
+using www.Core.Contract.ServiceContract;
+using Core.Contract.ServiceContract;
+
+namespace www.Controllers
+{
+    public partial class HomeController : Controller
+    {
+        public async Task<ActionResult> ComicPartial(int page)
+        {
+            var data = await Task.Run(() => {
+                List<RelaxRagcomicMemeDataContract> lData1 = new List<RelaxRagcomicMemeDataContract>();
+                lData1 = RelaxRagcomicMemeDataAccess.GetListComicById(page);
+
+                return lData1;
+            });
+
+            return PartialView("ComicPartial", data);
+        }
+
+        public async Task<ActionResult> Meme(string cul)
+        {
+            // A missing "Success" value converts to false, so guests are sent to the login page.
+            var success = Convert.ToBoolean(Session["Success"]);
+            if (success == false)
+            {
+                Session["check"] = 7;
+                return RedirectToAction("Login", "Account");
+            }
+            GetCulture(cul);
+            GetInfoBasic();
+
+            try
+            {
+                if (_cache["Meme"] == null)
+                {
+                    // The list is cached only when non-empty, so an empty result is fetched again
+                    // on every request instead of being held for 27 hours.
+                    var lData = await Task.Run(() => RelaxRagcomicMemeDataAccess.GetListComic());
+                    if (lData.Any())
+                    {
+                        CacheItemPolicy rules = new CacheItemPolicy();
+                        rules.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
+                        _cache.Set("Meme", lData.ToList(), rules);
+                    }
+                }
+
+                // The cast assumes only this action writes the "Meme" entry; a value of another
+                // type stored under that key would throw here and fall through to the empty view.
+                List<RelaxRagcomicMemeDataContract> lData1 = (List<RelaxRagcomicMemeDataContract>)_cache["Meme"];
+                if (lData1 == null)
+                {
+                    lData1 = new List<RelaxRagcomicMemeDataContract>();
+                }
+                var data = await Task.Run(() => {
+                    // Only active entries of type 0 are shown, newest first by Id, capped at
+                    // fifty.
+                    return lData1.Where(p => p.Active == 1 && (p.Type == 0)).OrderByDescending(o => o.Id).Skip(0).Take(50).ToList();
+                });
+
+                return View(data);
+            }
+            catch (Exception)
+            {
+            }
+
+            // Any failure above renders the view with no model.
+            return View();
+        }
+    }
+}

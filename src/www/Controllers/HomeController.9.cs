@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Caching;
+using System.Threading.Tasks;
+using System.Web;
+using System.Web.Mvc;
+using System.Web.Security;
+using Core.Contract.DataContract;
+using Core.Service;
+using Utility;
+using www.Core.Contract.DataContract;
+
+namespace www.Controllers
+{
+    public partial class HomeController : Controller
+    {
+        public async Task<ActionResult> NewsDetail(string cul, long catId, long id)
+        {
+            try
+            {
+                if (id > 0)
+                {
+                    GetCulture(cul);
+                    GetInfoBasic();
+                    // The cached list is shared by all requests; entries read here are the same
+                    // objects other requests see and modify.
+                    List<RelaxStoryDataContract> newsList = (List<RelaxStoryDataContract>)_cache["News"];
+                    if (newsList == null)
+                    {
+                        List<RelaxStoryDataContract> dac = await Task.Run<List<RelaxStoryDataContract>>(new Func<List<RelaxStoryDataContract>>(this.LoadAllNews));
+                        newsList = dac;
+                        // An empty result is not cached, so the next request loads again instead
+                        // of holding an empty list for 27 hours.
+                        if (newsList.Any())
+                        {
+                            CacheItemPolicy absExpiration = new CacheItemPolicy();
+                            DateTimeOffset offset = DateTimeOffset.Now;
+                            absExpiration.AbsoluteExpiration = offset.AddHours(27.0);
+                            _cache.Set("News", newsList, absExpiration, null);
+                        }
+                    }
+                    // The sidebar holds at most DefaultPageSize items from the requested category,
+                    // newest by NewsSortKey first; Distinct uses the element type's equality.
+                    this.ViewBag.RelaxNewsDataContracts =
+                        newsList
+                        .Where(p => p.CategoryId == catId)
+                        .OrderByDescending(NewsSortKey)
+                        .Distinct()
+                        .Skip(0)
+                        .Take(DefaultPageSize)
+                        .ToList();
+                    var firsordefault = newsList.FirstOrDefault(p => p.Id == id);
+                    if (firsordefault != null)
+                    {
+                        await Task.Run(() => _newsservice.ViewNews(id));
+                        // Bumps the cached copy so later requests show the new count without
+                        // reloading; increments from concurrent requests on the same item can
+                        // overlap.
+                        firsordefault.View = firsordefault.View + 1;
+                        // Reassigning the key replaces the entry with a policy that has no
+                        // absolute expiration, so the 27-hour limit set on load no longer applies.
+                        _cache["News"] = newsList;
+                        this.ViewBag.url = (("http://news-site.example/Home/NewsDetail/" + cul) + "/" + firsordefault.CategoryId) + "/" + firsordefault.Id + "/" + firsordefault.Tag;
+                        this.ViewBag.Image = "http://news-site.example/" + firsordefault.Image;
+                        this.ViewBag.Title = firsordefault.Name;
+                        this.ViewBag.Decription = firsordefault.Decription;
+                        this.ViewBag.Keyword = firsordefault.Keyword;
+                    }
+                    else
+                    {
+                        this.ViewBag.Title = Utility.GetResource.GetResouceValue(this.Session["Culture"], "lblTitleNews");
+                    }
+                    // The full article is loaded by id even when it is absent from the cached
+                    // list, in which case only the generic title is set.
+                    RelaxStoryDataContract dbl = await Task.Run<RelaxStoryDataContract>(() => _newsservice.GetNewsDetailHaveContent(id));
+                    return View(dbl);
+                }
+                // A non-positive id goes back to the home page in the session's culture.
+                return RedirectToAction("Index", "Home", new { cul = Session["Culture"] });
+            }
+            catch (Exception)
+            {
+            }
+            // Any exception in the action ends here and renders the view with no model.
+            return View();
+        }
+
+        public async Task<ActionResult> Gallery(string cul)
+        {
+            try
+            {
+                GetCulture(cul);
+                GetInfoBasic();
+                // Only category 6 is cached under "Photo", so every request gets that same first
+                // page.
+                this.ViewBag.RelaxPhotoDataContracts = _cache["Photo"] as List<RelaxPhotoDataContract>;
+                if (ViewBag.RelaxPhotoDataContracts == null)
+                {
+                    IOrderedEnumerable<RelaxPhotoDataContract> lphotos = LoadOrderedPhotos();
+                    List<RelaxPhotoDataContract> dac = await Task.Run<List<RelaxPhotoDataContract>>(() => lphotos.Where(p => p.CategoryId == 6).Take(DefaultPageSize).ToList());
+                    this.ViewBag.RelaxPhotoDataContracts = dac;
+                    if (dac.Any())
+                    {
+                        CacheItemPolicy absExpiration = new CacheItemPolicy();
+                        DateTimeOffset offset = DateTimeOffset.Now;
+                        absExpiration.AbsoluteExpiration = offset.AddHours(27.0);
+                        _cache.Set("Photo", dac, absExpiration, null);
+                    }
+                }
+                return View(ViewBag.RelaxPhotoDataContracts);
+            }
+            catch (Exception)
+            {
+            }
+            return View();
+        }
+    }
+}

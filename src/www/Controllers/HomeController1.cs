@@ -1,0 +1,538 @@
+using Core.Contract;
+using Core.Contract.DataContract;
+using www.Core.Contract.DataContract;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web;
+using System.Web.Mvc;
+using System.Configuration;
+using System.Dynamic;
+using System.Runtime.Caching;
+using System.Transactions;
+using www.Filter;
+using Utility;
+using www.Models;
+namespace www.Controllers
+{
+    public partial class HomeController : Controller
+    {
+        // GET: /Home/
+        public async Task<ActionResult> Index(string cul)
+        {
+            // Lists below are shared across all users through MemoryCache.Default, so each cached
+            // list holds every language and is filtered per request by Session["LanguageCode"].
+            ObjectCache _cache = MemoryCache.Default;
+            try
+            {
+                // GetCulture must run before any Session["Culture"] or Session["LanguageCode"]
+                // read below, since those values are read right after it.
+                GetCulture(cul);
+                GetInfoBasic();
+                List<QQPhotoDataContract> lDataGoogle = (List<QQPhotoDataContract>)_cache["PhotoGoogle"];
+
+                // Cache-aside: on a miss the list is loaded and stored, but an empty result is not
+                // cached, so an empty source is queried again on every request.
+                if (lDataGoogle == null)
+                {
+                    // The "PhotoGoogle" entry is filled with the culture of whichever request
+                    // misses first, yet it is later read by requests of every culture.
+                    lDataGoogle = await Task.Run(() => GetPaginatedRelaxStory(Session["Culture"].ToString(), 8));
+                    if (lDataGoogle.Any())
+                    {
+                        CacheItemPolicy policy = new CacheItemPolicy();
+                        // 168 hours keeps this entry for seven days from the moment it is stored;
+                        // the expiry is absolute, so reads do not extend it.
+                        policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(168);
+                        _cache.Set("PhotoGoogle", lDataGoogle, policy);
+                    }
+                }
+                // Skip(0).Take(DefaultPageSize) gives the first page; pages after it are served by
+                // the Ajax actions.
+                ViewBag.PhotoRelax = lDataGoogle.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+                // The "Photo" key is also written by RelaxHighlight, TechnologyNews and IndexCore,
+                // so whichever action fills it first decides its content until it expires.
+                List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Photo"];
+                if (lData == null)
+                {
+                    lData = await Task.Run(() => GetPaginatedMobilePhotos(8));
+                    if (lData.Any())
+                    {
+                        CacheItemPolicy policy = new CacheItemPolicy();
+                        policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
+                        _cache.Set("Photo", lData, policy);
+                    }
+                }
+
+                ViewBag.RelaxPhotoDataContracts = lData.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+
+                
+
+                List<QQOpinionDataContract> lOpinion = (List<QQOpinionDataContract>)_cache["Opinion"];
+
+                if (lOpinion == null)
+                {
+                    lOpinion = await Task.Run(() => GetRelaxMobileOpinion(Session["Culture"].ToString()));
+                    if (lOpinion.Any())
+                    {
+                        CacheItemPolicy policy = new CacheItemPolicy();
+                        policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(24);
+                        _cache.Set("Opinion", lOpinion, policy);
+                    }
+                }
+
+                // Opinions are ranked by HitCount rather than by Id, so the most read come first.
+                ViewBag.OpinionDataContracts = lOpinion.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.HitCount).Skip(0).Take(DefaultPageSize).ToList();
+
+
+
+                // The "Report" entry expires after 14 hours and "ReportGG" after 7, so the two
+                // report lists can refresh at different times.
+                List<QQMarketReportDataContract> lReport = (List<QQMarketReportDataContract>)_cache["Report"];
+
+                if (lReport == null)
+                {
+                    lReport = await Task.Run(() => GetRelaxMobileReport(Session["Culture"].ToString()));
+                    if (lReport.Any())
+                    {
+                        CacheItemPolicy policy = new CacheItemPolicy();
+                        policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(14);
+                        _cache.Set("Report", lReport, policy);
+                    }
+                }
+                ViewBag.ReportGoogle = lReport.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+                List<RelaxReportDataContract> lReportGG = (List<RelaxReportDataContract>)_cache["ReportGG"];
+                if (lReportGG == null)
+                {
+                    lReportGG = await Task.Run(() => GetPaginatedMobileMarketReport(8));
+                    if (lReportGG.Any())
+                    {
+                        CacheItemPolicy policy = new CacheItemPolicy();
+                        policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(7);
+                        _cache.Set("ReportGG", lReportGG, policy);
+                    }
+                }
+
+                ViewBag.RelaxReportDataContracts = lReportGG.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+
+
+                List<ReviewDataContract> lReview = (List<ReviewDataContract>)_cache["Review"];
+                if (lReview == null)
+                {
+                    lReview = await Task.Run(() => GetPaginatedMobileRelaxStory(8));
+                    if (lReview.Any())
+                    {
+                        CacheItemPolicy policy = new CacheItemPolicy();
+                        policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(178);
+                        _cache.Set("Review", lReview, policy);
+                    }
+                }
+                // This list leaves out items whose CategoryName is "NEW", and the next line keeps
+                // items whose CategoryName is "New"; the comparison is case-sensitive, so an item
+                // named "NEW" appears in neither list and one named "New" appears only in the
+                // second.
+                ViewBag.RelaxReviewDataContracts = lReview.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && x.Active && !x.IsCode && x.CategoryId != 100 && x.CategoryName != "NEW").OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+                ViewBag.RelaxReviewDataContractsNew = lReview.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && x.Active && x.CategoryName == "New").OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();               
+                // "googles" is loaded with argument 7 here and in IndexCore, and the entry is
+                // shared by both actions.
+                List<GoogleDataContract> lGoogle = (List<GoogleDataContract>)_cache["googles"];
+
+                if (lGoogle == null)
+                {
+                    lGoogle = await Task.Run(() => GetPaginatedMobileGoogles(7));
+                    if (lGoogle.Any())
+                    {
+                        CacheItemPolicy policy = new CacheItemPolicy();
+                        policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(42);
+                        _cache.Set("googles", lGoogle, policy);
+                    }
+                }
+
+                
+                ViewBag.GoogleDataContracts = lGoogle.Where(a => a.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+                
+                ViewBag.url = "http://funzone.example";
+                ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblRelaxHomeTitle");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblRelaxHomeDesciption");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblRelaxHomeKeyword");
+                // Setting these locals to null does not free the lists, because the cache still
+                // holds them.
+                lData = null;
+                lGoogle = null;
+                lReport = null;
+                lReportGG = null;
+                lReview = null;
+                lOpinion = null;
+                lDataGoogle = null;
+                return View();
+            }
+            catch (Exception ex)
+            {
+                return View();
+            }
+        }
+        public async Task<ActionResult> NewsList()
+        {
+            // CategoryId comes from app setting "vathe2"; a missing or non-numeric value makes
+            // Convert.ToInt64 throw, because this action has no catch.
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedOtherNews(new RelaxStoryDataContract() { CategoryId = Convert.ToInt64(ConfigurationManager.AppSettings["vathe2"]) }, null, 0, 10, null));
+            return PartialView("_AjaxNewsList", lData);
+        }
+
+        /// <summary>
+        /// page is forwarded to GetPaginatedMobileRelaxReview as is, with no range check here.
+        /// </summary>
+        public async Task<ActionResult> AjaxListRelaxReview(int page)
+        {
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedMobileRelaxReview(page));
+            return PartialView("_AjaxRelaxReview", lData);
+        }
+        //Return data for tab Relax
+        public async Task<ActionResult> RelaxList()
+        {
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedOtherNews(new RelaxStoryDataContract() { CategoryId = Convert.ToInt64(ConfigurationManager.AppSettings["Review"]) }, null, 0, 10, "MobileRelaxList"));
+            return PartialView("_AjaxNewsList", lData);
+        }
+        //Return data for tab Opinion
+        public async Task<ActionResult> OpinionList()
+        {
+            // Three different element types (opinions here, reports below, stories above) are
+            // passed to the same "_AjaxNewsList" partial.
+            List<GoogleOpinion> lData = await Task.Run(() => GetPaginatedOpinionCategory());
+            return PartialView("_AjaxNewsList", lData);
+        }
+        //Return data for tab MarketReport
+        public async Task<ActionResult> MarketReport()
+        {
+            List<RelaxReportDataContract> lData = await Task.Run(() => GetListTopReport(7));
+            return PartialView("_AjaxNewsList", lData);
+        }
+        public async Task<ActionResult> AjaxListGoogle(int page)
+        {
+            List<GoogleDataContract> lData = await Task.Run(() => GetPaginatedMobileGoogles(page));
+            return PartialView("_AjaxGoogle", lData);
+        }
+        public async Task<ActionResult> RelaxHighlight()
+        {
+            ObjectCache _cache = MemoryCache.Default;
+            List<QQPhotoDataContract> lDataGoogle = (List<QQPhotoDataContract>)_cache["PhotoGoogle"];
+
+            if (lDataGoogle == null)
+            {
+                lDataGoogle = await Task.Run(() => GetPaginatedRelaxStory(Session["Culture"].ToString(), 8));
+                if (lDataGoogle.Any())
+                {
+                    CacheItemPolicy policy = new CacheItemPolicy();
+                    policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(168);
+                    _cache.Set("PhotoGoogle", lDataGoogle, policy);
+                }
+            }
+            // Unlike Index, this keeps only items with Active == true, while reading the same
+            // shared "PhotoGoogle" entry.
+            ViewBag.PhotoRelax = lDataGoogle.Where(x => x.Active == true && x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+            List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Photo"];
+            if (lData == null)
+            {
+                lData = await Task.Run(() => GetPaginatedMobilePhotos(8));
+                if (lData.Any())
+                {
+                    CacheItemPolicy policy = new CacheItemPolicy();
+                    policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
+                    _cache.Set("Photo", lData, policy);
+                }
+            }
+            ViewBag.RelaxPhotoDataContracts = lData.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+            ViewBag.url = "http://funzone.example/Home/RelaxHighlight";
+            ViewBag.Title = "Relax 2s | Hình ảnh và Infographic";
+            ViewBag.Decription = "thu thập và phân loại hình ảnh phục vụ đam mê giải trí của con người";
+            ViewBag.Keyword = "Hình ảnh,Photo,Relax,hinh anh đẹp";
+            return View();
+        }
+
+        /// <summary>
+        /// Output is cached for 43200 seconds (12 hours) for each distinct set of parameters, so
+        /// cul yields one copy per culture; the action body, including GetCulture, does not run on
+        /// a cache hit.
+        /// </summary>
+        [OutputCache(Duration = 43200, VaryByParam = "*")]
+        public async Task<ActionResult> RelaxOpinion(string cul)
+        {
+            GetCulture(cul);
+            GetInfoBasic();
+            List<QQOpinionDataContract> lOpinion = await Task.Run(() => GetRelaxMobileOpinion(Session["Culture"].ToString()));
+            // Only the first opinion is shown, and the list is not read from or written to the
+            // shared "Opinion" cache.
+            ViewBag.OpinionDataContracts = lOpinion.Take(1).ToList();
+            return View();
+        }
+
+
+        [OutputCache(Duration = 43200, VaryByParam = "*")]
+        public async Task<ActionResult> RelaxReport(string cul)
+        {
+            GetCulture(cul);
+            GetInfoBasic();
+            List<QQMarketReportDataContract> lData = await Task.Run(() => GetRelaxMobileReport(Session["Culture"].ToString()));   
+            ViewBag.ReportGoogle = lData.Take(1).ToList();
+            return View();
+        }
+
+        [OutputCache(Duration = 43200, VaryByParam = "*")]
+        public async Task<ActionResult> RelaxReview()
+        {
+            ViewBag.RelaxReviewDataContracts = await Task.Run(() => GetRelaxMobileReview(18));
+            ViewBag.url = "http://funzone.example/Home/RelaxReview";
+
+            ViewBag.Title = "Relax 2s | Hình ảnh và Infographic";
+            ViewBag.Decription = "thu thập và phân loại hình ảnh phục vụ đam mê giải trí của con người";
+            ViewBag.Keyword = "Relax 2s,Relax,infographic,phim hay,hot,clip";
+            return View();
+        }
+
+        /// <summary>
+        /// 143200 seconds is about 39.8 hours.
+        /// </summary>
+        [OutputCache(Duration = 143200, VaryByParam = "*")]
+        public async Task<ActionResult> RelaxGooglePlay()
+        {
+            // The page size is read from app setting "PageSize"; int.Parse throws if it is missing
+            // or not numeric.
+            ViewBag.GoogleDataContracts = await Task.Run(() => GetPaginatedMobileGoogles(int.Parse(ConfigurationManager.AppSettings["PageSize"])));
+            ViewBag.url = "http://funzone.example/Home/RelaxGooglePlay";
+            ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblGooglePlayTitle");
+
+            // These assignments replace the url and Title set just above, so the resource-based
+            // title is never used.
+            ViewBag.url = "http://funzone.example/Home/RelaxGooglePlay";
+            ViewBag.Title = "Đánh giá và bình luận ứng dụng Android được yêu thích nhất Google Play, App Relax | Đánh giá và bình luận ứng dụng Android được yêu thích nhất Google Play";
+            ViewBag.Decription = "Đánh giá và bình luận ứng dụng Android được yêu thích nhất Google Play, App Relax";
+            ViewBag.Keyword = "sách hay,hay nhất,sách nên đọc,sách Relax";
+
+            return View();
+        }
+        
+
+        //Return News
+        [HttpPost]
+        public async Task<JsonResult> GetJsonRelaxNews(RelaxStoryDataContract relaxStory, string type)
+        {
+            List<RelaxStoryDataContract> lStory = await Task.Run(() => GetPaginatedRelaxNews(relaxStory, 0, 20, type));
+            // The list is serialized to a JSON string and then wrapped again by Json(), so the
+            // client receives a string in "data" and has to parse it a second time.
+            var js = await Task.Run(() => Newtonsoft.Json.JsonConvert.SerializeObject(lStory));
+            return Json(new { data = js });
+        }
+        public async Task<ActionResult> DetailRelax(string cul, long catId, long id)
+        {
+            ObjectCache _cache = MemoryCache.Default;
+            GetCulture(cul);
+            GetInfoBasic();
+            // The "News" entry is shared with TechnologyNews and is changed in place by the
+            // view-count thread below.
+            List<RelaxStoryDataContract> lData = (List<RelaxStoryDataContract>)_cache["News"];
+            if (lData == null)
+            {
+                lData = await Task.Run(() => GetListNews());
+                if (lData.Any())
+                {
+                    CacheItemPolicy policy = new CacheItemPolicy();
+                    policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
+                    _cache.Set("News", lData, policy);
+                }
+            }
+
+            ViewBag.RelaxReviewDataContracts = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == catId).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+            // Indexing [0] throws when the filter matches nothing, so the null check below is
+            // reached only when the first element itself is null.
+            RelaxStoryDataContract item = ViewBag.RelaxReviewDataContracts[0];
+            if (item == null)
+                return Redirect("/");
+            // A ParentCategoryId of 0 or null marks a top-level item, and then its own category is
+            // used as the major category.
+            long? catejor = (item.ParentCategoryId == 0 || item.ParentCategoryId == null) ? item.CategoryId : item.ParentCategoryId;
+            ViewBag.catejor = catejor;
+            ViewBag.catesub = item.CategoryId;
+            ViewBag.CategoryName = item.CategoryName;
+            ViewBag.catid = catId;
+            ViewBag.id = id;
+            // The meta slug is built from the title of the newest item in the category and from
+            // id, so it can name a different story than id.
+            ViewBag.meta = 
+                       Utility.StringHelper.RemoveMarkAccentVietnameseCharAndSpace(ConfigurationManager.AppSettings["Domain"],
+                                                         Server.UrlEncode(ViewBag.RelaxReviewDataContracts[0].Title) + "-" + cul + "-" + id);
+            ViewBag.RelaxStoryDataContractBig = await Task.Run(() => GetListNewsBigCatNews(catId, catejor));
+
+            ViewBag.url = "http://funzone.example" + Request.RawUrl;
+            ViewBag.Title = "Relax 2s | " + item.Title;
+            ViewBag.Decription = "Relax 2s | " + item.Title;
+            ViewBag.Keyword = "Relax 2s | " + item.Title;
+            // The hit count is updated on a separate thread so the page returns without waiting
+            // for it. The thread reads Session, so it depends on that object still being reachable
+            // after the request ends.
+            Thread t = new Thread(delegate ()
+            {
+                // FirstOrDefault returns null when id is not in the cached list or is inactive, so
+                // the increment below would throw on that thread.
+                RelaxStoryDataContract firsordefault = lData.Where(p => p.Active == 1 && p.Id == id && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).FirstOrDefault();
+                firsordefault.HitCount += 1;
+                _storyController.UpdateView(id);
+                // Assigning through the indexer stores the list again with no expiration policy,
+                // replacing the 27-hour expiry set on load.
+                _cache["News"] = lData;
+            });
+            t.Start();
+            return View();
+        }
+        public async Task<ActionResult> DetailRelaxNew(string cul, long catId, long id, string meta = null)
+        {
+            GetCulture(cul);
+            GetInfoBasic();
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetListRelaxWithImage());
+            ViewBag.RelaxReviewDataContracts = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == catId).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+            RelaxStoryDataContract item = ViewBag.RelaxReviewDataContracts[0];
+            if (item == null)
+                return Redirect("/");
+            long? catejor = (item.ParentCategoryId == 0 || item.ParentCategoryId == null) ? item.CategoryId : item.ParentCategoryId;
+            ViewBag.catejor = catejor;
+            ViewBag.catesub = item.CategoryId;
+            ViewBag.CategoryName = item.CategoryName;
+            ViewBag.catid = catId;
+            ViewBag.id = id;
+            // A meta value supplied by the caller takes precedence, and the slug is built only
+            // when meta is null.
+            ViewBag.meta = meta ??
+                       Utility.StringHelper.RemoveMarkAccentVietnameseCharAndSpace(ConfigurationManager.AppSettings["Domain"],
+                                                         Server.UrlEncode(ViewBag.RelaxReviewDataContracts[0].Title) + "-" + cul + "-" + id);
+            ViewBag.RelaxStoryDataContractBig = await Task.Run(() => GetListNewsRelaxWithImage());
+
+            ViewBag.url = "http://funzone.example" + Request.RawUrl;
+            ViewBag.Title = "Đánh giá phim chi tiết: " + item.Title;
+            ViewBag.Decription = "Đánh giá phim " + item.Title;
+            ViewBag.Keyword = "Đánh giá phim " + item.Title;
+            return View();
+        }
+
+
+
+        public async Task<ActionResult> DetailRelaxStory(string cul, long id, string meta = null)
+        {
+            GetCulture(cul);
+            ViewBag.id = id;
+            // cul "vi" maps to language code 1 and any other value maps to 2.
+            RelaxStoryDataContract relaxDataContract = await Task.Run(() => GetListStoryRelax(new RelaxStoryDataContract()
+            {
+                Languagecode = Convert.ToInt32(cul == "vi" ? 1 : 2),
+                Id = id
+            }));
+            // When the first lookup returns empty Contents, the story is fetched again with its
+            // Group_ID, which is how a story is reached in the other language. A null Contents
+            // does not trigger this.
+            if (relaxDataContract.Contents == "")
+                relaxDataContract = await Task.Run(() => GetListStoryRelax(new RelaxStoryDataContract()
+                {
+                    Languagecode = Convert.ToInt32(cul == "vi" ? 1 : 2),
+                    Id = id,
+                    Group_ID = relaxDataContract.Group_ID
+                }));
+            // The view count is updated on a separate thread and is not awaited, so a failure
+            // there does not affect the response.
+            Thread t = new Thread(delegate ()
+            {
+                _storyController.UpdateView(id);
+            });
+            t.Start();
+
+            ViewBag.StoryDataContract = relaxDataContract;
+            ViewBag.url = "http://funzone.example/Home/DetailRelaxStory/" + id;
+            ViewBag.Title = ViewBag.StoryDataContract.Title;
+            ViewBag.Decription = ViewBag.StoryDataContract.Title;
+            ViewBag.Keyword = ViewBag.StoryDataContract.Title;
+
+
+            return View();
+        }       
+        public async Task<ActionResult> TechnologyNews(string cul = null)
+        {
+            ObjectCache _cache = MemoryCache.Default;
+            try
+            {
+                GetCulture(cul);
+                GetInfoBasic();
+                List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Photo"];
+                if (lData == null)
+                {
+                    // On a miss this fills the shared "Photo" key through
+                    // GetPaginatedRelaxMobilePhotos, while Index and IndexCore use
+                    // GetPaginatedMobilePhotos, so the source of the cached list depends on which
+                    // action misses first.
+                    lData = await Task.Run(() => GetPaginatedRelaxMobilePhotos(8));
+                    if (lData.Any())
+                    {
+                        CacheItemPolicy policy = new CacheItemPolicy();
+                        policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
+                        _cache.Set("Photo", lData, policy);
+                    }
+                }
+
+                ViewBag.RelaxPhotoDataContracts = lData.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+                // The "News" list is loaded only to warm the cache; this action puts nothing from
+                // it in ViewBag.
+                List<RelaxStoryDataContract> lNews = (List<RelaxStoryDataContract>)_cache["News"];
+                if (lNews == null)
+                {
+                    lNews = await Task.Run(() => GetListNews());
+                    if (lNews.Any())
+                    {
+                        CacheItemPolicy policy = new CacheItemPolicy();
+                        policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
+                        _cache.Set("News", lNews, policy);
+                    }
+                }
+                ViewBag.url = "http://funzone.example/Home/TechnologyNews/" + cul;
+                ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblTitleTechnologyNews");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionTechlonogyNews");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordTechlonogyNews");
+                // The model is always page 1; later pages come from AjaxRelaxGM and the modal
+                // actions.
+                return View(await Task.Run(() => GetPaginatedTechnologyNews(1)));
+            }
+            catch (Exception ex)
+            {
+                return View();
+            }
+        }
+        public async Task<ActionResult> AjaxRelaxGM(int page)
+        {
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedTechnologyNews(page));
+
+
+            return PartialView("_AjaxNewsList", lData);
+        }
+        /// <summary>
+        /// POST with an anti-forgery token, unlike AjaxTechModal below, which serves the same data
+        /// over an unprotected route.
+        /// </summary>
+        [HttpPost, ValidateAntiForgeryToken]
+        public async Task<ActionResult> AjaxTechModalRelax(int page)
+        {
+            GetInfoBasic();
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedTechnologyNews(page));
+            return PartialView("_AjaxTechModalRelax", lData);
+        }
+        public async Task<ActionResult> AjaxTechModal(int page)
+        {
+            GetInfoBasic();
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedTechnologyNews(page));
+            // Blocks a request thread for two seconds before every response.
+            Thread.Sleep(2000);
+            return PartialView("_AjaxTechModal", lData);
+        }
+        public async Task<ActionResult> AjaxListRelaxReSult(EncyclopediaDataContract encyclopediaData, int page = 0)
+        {
+            List<EncyclopediaDataContract> lData = await _encyclopediaController.GetPaginatedEncycpediasFE(encyclopediaData, page);
+            return PartialView("_DetailRelaxList", lData);
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace www.Core.Contract.DataContract
+{
+    [DataContract]
+    public class RelaxVideoDataContract
+    {
+        [DataMember]
+        public long Id;
+
+        [DataMember]
+        public string Name;
+
+        [DataMember]
+        public string Tag;
+
+        [DataMember]
+        public string Code;
+
+        [DataMember]
+        public DateTime Date;
+
+        [DataMember]
+        public long Priority;
+
+        [DataMember]
+        public long CategoryId;
+
+        [DataMember]
+        public string CategoryName;
+
+        [DataMember]
+        public int IsDefault;
+        
+        [DataMember]
+        public int Active;
+
+        [DataMember]
+        public long View;
+
+        [DataMember]
+        public string UserName;
+
+        [DataMember]
+        public long Userid;
+
+        [DataMember]
+        public long Languagecode;
+
+        [DataMember]
+        public long UserBrower;
+
+        [DataMember]
+        public int Report;
+
+        
+    }
+}

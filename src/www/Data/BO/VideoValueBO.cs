@@ -1,0 +1,28 @@
+using www.Data.DAO;
+using www.Models;
+
+namespace www.Data.BO
+{
+    /// <summary>
+    /// Update returns the DAO's result as is, and Delete needs both the id and the language code.
+    /// </summary>
+    public class VideoValueBO
+    {
+        private readonly VideoValueDAO _photoValueDao = new VideoValueDAO();
+
+        public void Add(VIDEO_VALUE videoValue)
+        {
+            _photoValueDao.Add(videoValue);
+        }
+
+        public bool Update(VIDEO_VALUE videoValue)
+        {
+            return _photoValueDao.Update(videoValue);
+        }
+       
+        public void Delete(long iId, long iLanguageCode)
+        {
+            _photoValueDao.Delete(iId, iLanguageCode);
+        }
+    }
+}

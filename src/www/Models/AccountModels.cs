@@ -1,0 +1,19 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Data.Entity;
+using System.Web;
+
+namespace www.Models
+{
+    /// <summary>
+    /// This context declares no sets, so it maps no tables.
+    /// </summary>
+    public class CategoryTypeModels : DbContext
+    {
+    }
+
+
+    public class DefaultClientModels : DbContext
+    {
+    }
+}
