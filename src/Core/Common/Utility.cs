@@ -1,4 +1,3 @@
-using www.Entity.DTO;
 
 namespace Core.Common
 {

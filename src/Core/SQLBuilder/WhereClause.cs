@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using www.Entity.DTO;
 
 namespace Core.SQLBuilder
 {

@@ -19,6 +19,10 @@ namespace Data.BO {
             return _linkDao.GetLinkDataContracts(0);
         }
 
+        public System.Linq.IQueryable<Core.Contract.DataContract.RelaxLinkDataContract> GetLinkId() {
+            return _linkDao.GetLinkId();
+        }
+
         /// <summary>
         /// Features: Thêm liên kết
         /// Date: 05/11/2012

@@ -50,6 +50,22 @@ namespace Data.DAO
             return _dataQuery;
         }
 
+        /// <summary>
+        /// Chỉ đọc LINK_REF, không join: link vừa thêm (chưa có LINK_VALUE) vẫn có mặt.
+        /// </summary>
+        public IQueryable<RelaxLinkDataContract> GetLinkId()
+        {
+            return from l in _context.LINK_REFs
+                   select new RelaxLinkDataContract
+                   {
+                       Id = Convert.ToInt32(l.id),
+                       Link = l.link,
+                       Target = l.target,
+                       Ord = Convert.ToInt32((l.ord)),
+                       Active = Convert.ToInt32((l.active))
+                   };
+        }
+
         public void Add(LINK_REF link)
         {
             _context.LINK_REFs.InsertOnSubmit(link);

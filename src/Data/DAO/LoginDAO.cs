@@ -1,10 +1,6 @@
 using System;
-using System.Data.Linq.SqlClient;
 using System.Linq;
-using System.Data.Linq;
 using Core.Contract.DataContract;
-using Core.Contract.ServiceContracts;
-using System.Web.Http;
 using www.Models;
 
 namespace Data.DAO
@@ -16,7 +12,7 @@ namespace Data.DAO
         public IQueryable<RelaxLoginsDataContract> GetAllUser()
         {
             var loginInfos = _context.RelaxLogins;
-            IQueryable<RelaxLoginsDataContract> queryablelogin = loginInfos.Select(l => new RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, StaffId = Convert.ToInt32(l.Staffid ?? 0), Role = Convert.ToInt32(l.role ?? 0) });
+            IQueryable<RelaxLoginsDataContract> queryablelogin = loginInfos.Select(l => new RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, StaffId = Convert.ToInt32(l.Staffid ?? 0), Role = Convert.ToInt32(l.role ?? 0), Email = _context.RelaxManagerMembers.Where(s => s.id == l.Staffid).Select(s => s.email).FirstOrDefault() });
             return queryablelogin;
             
         }

@@ -52,6 +52,35 @@ namespace Data.DAO
             // matches. Two language rows for one story stay as two rows.
             return datacontracts.Distinct();
         }
+        /// <summary>
+        /// Như GetStoryDataContracts nhưng không join RelaxLogins: mỗi tin một dòng mỗi ngôn ngữ, UserName để trống.
+        /// </summary>
+        public IQueryable<RelaxStoryDataContract> GetStoryDataContract()
+        {
+            IQueryable<RelaxStoryDataContract> datacontracts = from c in _context.NEWS_REFs
+                                                               join v in _context.NEWS_VALUEs on c.id equals v.newid
+                                                               select new RelaxStoryDataContract()
+                                                               {
+                                                                   Id = Convert.ToInt32(c.id),
+                                                                   Image = c.image,
+                                                                   Date = Convert.ToDateTime(c.date),
+                                                                   Priority = Convert.ToInt32(c.priority),
+                                                                   CategoryId = Convert.ToInt32(c.categoryId),
+                                                                   Active = Convert.ToInt32(c.active),
+                                                                   IsDefault = Convert.ToInt32(c.isdefault),
+                                                                   Name = v.name,
+                                                                   Tag = v.tag,
+                                                                   Keyword = v.keyword,
+                                                                   Decription = v.decription,
+                                                                   Detail = v.detail,
+                                                                   View = Convert.ToInt32(c.view ?? 0),
+                                                                   Userid = Convert.ToInt32(c.userId ?? 0),
+                                                                   Languagecode = Convert.ToInt32(v.languagecode),
+                                                                   Report = Convert.ToInt32(c.report ?? 0),
+                                                                   UserBrower = Convert.ToInt32(c.userbrower ?? 0)
+                                                               };
+            return datacontracts;
+        }
         public IQueryable<RelaxStoryDataContract> GetStoryId()
         {
 

@@ -1,14 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AppWebRequestManagement;
-using AppWebRequestManagement.Controller;
-using AppWebRequestManagement.Controller.MessageControllers;
-using AppWebRequestManagement.Controller.ProductControllers;
-using AppWebRequestManagement.Controller.RelaxControllers;
-using AppWebRequestManagement.DataContract;
-using AppWebRequestManagement.DataContract.ProductDataContracts;
-using AppWebRequestManagement.DataContract.RelaxDataContracts;
 using System.Net.Mail;
 using Core.Contract.DataContract;
 using www.Controllers;
@@ -20,7 +12,7 @@ namespace www.Admin
 {
     public partial class Contact : System.Web.UI.Page
     {
-        private readonly Controllerss.ContactController _contactControllers = new Controllerss.ContactController();
+        private readonly global::Controllerss.ContactController _contactControllers = new global::Controllerss.ContactController();
         private readonly Utility _utility = new Utility();
         private readonly ObjectCache _cache = MemoryCache.Default;
         /// <summary>

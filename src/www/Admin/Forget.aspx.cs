@@ -7,11 +7,11 @@ namespace www.Admin
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
 
-    using Controllerss;
+    using global::Controllerss;
 
     using Controllers;
 
-    using Core.Contract.DataContract;
+    using global::Core.Contract.DataContract;
 
     public class Forget : Page
     {
@@ -59,7 +59,7 @@ namespace www.Admin
                 var password = "";
                 if (CheckExists(ref password))
                 {
-                    var content = "Welcome '" + txtUsername.Value + "' <br /> <br /> You are using the password retrieval function on funsite.example <br /> <a href='http://funsite.example/Admin/ChangePassword.aspx?u=" + txtUsername.Value + "&code=" + password + "' > Click here password reset</a> <br /> Or copy paste the link into your browser <br /> http://funsite.example/Admin/ChangePassword.aspx?u=" + txtUsername.Value + "&code=" + password;
+                    var content = "Welcome '" + txtUsername.Value + "' <br /> <br /> You are using the password retrieval function on funsite.example <br /> <a href='http://funsite.example/Admin/ChangePassword.aspx?user=" + txtUsername.Value + "&code=" + password + "' > Click here password reset</a> <br /> Or copy paste the link into your browser <br /> http://funsite.example/Admin/ChangePassword.aspx?user=" + txtUsername.Value + "&code=" + password;
                     var subject = "Re: Support required to retrieve your password";
                     _utility.SendMail("noreply@funsite.example", "password", txtEmail.Value, content, subject);
                     Message("Yêu cầu lấy lại mật khẩu đã được gửi vào mail bạn vui lòng check mail để lấy lại mật khẩu.");

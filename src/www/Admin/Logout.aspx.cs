@@ -13,6 +13,7 @@ namespace www.Admin
             Session["AdminSuccess"] = false;
             Session["AdminUser"] = null;
             Session["StaffId"] = null;
+            Session["role"] = null;
             Response.Redirect("LoginAdmin.aspx");
         }
     }

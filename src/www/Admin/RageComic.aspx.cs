@@ -8,9 +8,9 @@ namespace www.Admin
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
 
-    using Core.Contract.DataContract;
+    using global::Core.Contract.DataContract;
 
-    using Controllerss;
+    using global::Controllerss;
 
     using www.Controllers;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -8,7 +9,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
-using www.Resources;
 using www.Resource;
 using System.Globalization;
 
@@ -72,9 +72,9 @@ namespace www.Controllers
                 var smtp = new SmtpClient
                                {
                                    DeliveryMethod = SmtpDeliveryMethod.Network,
-                                   EnableSsl = true,
-                                   Host = "smtp.gmail.com",
-                                   Port = 587
+                                   EnableSsl = Convert.ToBoolean(ConfigurationManager.AppSettings["SmtpSsl"] ?? "true"),
+                                   Host = ConfigurationManager.AppSettings["SmtpHost"] ?? "smtp.gmail.com",
+                                   Port = Convert.ToInt32(ConfigurationManager.AppSettings["SmtpPort"] ?? "587")
                                };
                 var networkCredential = new NetworkCredential(mailfrom, password);
                 smtp.UseDefaultCredentials = false;

@@ -21,9 +21,9 @@ namespace www.Data.DAO {
 
         public IQueryable<RelaxLanguageDataContract> GetLanguageDataContracts()
         {
-            // The join plus filter keep only rows whose c.id equals the visitor's language code.
+            // Mỗi ngôn ngữ một dòng, tên hiển thị theo ngôn ngữ của người xem.
             var result = from c in _context.LANGUAGE_REFs
-                         join v in _context.LANGUAGE_VALUEs on c.id equals v.languagecode
+                         join v in _context.LANGUAGE_VALUEs on c.id equals v.languageid
                          where v.languagecode == Convert.ToInt32(HttpContextUtils.Language)
                          select new RelaxLanguageDataContract
                          {

@@ -1,12 +1,7 @@
 using System;
 using System.Linq;
 using www.Models;
-using DotNet.Core.Data.Impl;
-using System.Data.Linq;
 using System.Web;
-using DotNet.Core.Data;
-using www.Core.Util;
-using www.Core.Constant;
 using www.Core.Contract.DataContract;
 
 

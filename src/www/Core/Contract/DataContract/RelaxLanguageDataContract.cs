@@ -27,6 +27,9 @@ namespace www.Core.Contract.DataContract
         [DataMember]
         public int Type;
 
+        [DataMember]
+        public string ClickUrl;
+
         
     }
 }
