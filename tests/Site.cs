@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Trình duyệt nhỏ cho trang WebForms đang chạy (SITE_URL): giữ cookie phiên, gửi lại các trường ẩn của form.
+    /// </summary>
+    public class Site
+    {
+        public static readonly string Url = Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:8080";
+        readonly HttpClient _client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
+        public string Html { get; private set; }
+        public string Path { get; private set; }
+
+        /// <summary>GET một trang, ví dụ "/Admin/LoginAdmin.aspx".</summary>
+        public string Get(string path)
+        {
+            return Read(_client.GetAsync(Url + path).Result);
+        }
+
+        /// <summary>Gửi form của trang vừa mở: các trường ẩn, rồi các trường cho sẵn; eventTarget cho LinkButton/__doPostBack.</summary>
+        public string Post(Dictionary<string, string> fields, string eventTarget = "", string eventArgument = "")
+        {
+            var form = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(Html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+                form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
+            form["__EVENTTARGET"] = eventTarget;
+            form["__EVENTARGUMENT"] = eventArgument;
+            foreach (var f in fields) form[f.Key] = f.Value;
+            return Read(_client.PostAsync(Url + Path, new FormUrlEncodedContent(form)).Result);
+        }
+
+        /// <summary>Đăng nhập quản trị bằng LoginAdmin.aspx.</summary>
+        public Site Login(string user = "admin", string password = "admin123")
+        {
+            Get("/Admin/LoginAdmin.aspx");
+            Post(new Dictionary<string, string> { { "txtUsername", user }, { "txtPassword", password }, { "btnlogin", "Đăng nhập" } });
+            return this;
+        }
+
+        string Read(HttpResponseMessage response)
+        {
+            Path = response.RequestMessage.RequestUri.PathAndQuery;
+            Html = response.Content.ReadAsStringAsync().Result;
+            if (response.StatusCode != HttpStatusCode.OK) throw new Exception(response.StatusCode + " " + Path + "\n" + Html);
+            return Html;
+        }
+    }
+}
