@@ -64,6 +64,6 @@ case "$1" in
     su postgres -c "dropdb --if-exists relax_test"
     database relax_test
     trap stop EXIT
-    cd "$ROOT/tests" && SITE_URL="http://127.0.0.1:$SITE_PORT" dotnet test -nologo ;;
+    cd "$ROOT/tests" && SITE_URL="http://127.0.0.1:$SITE_PORT" MAIL_LOG="$RUN/mail.log" dotnet test -nologo ;;
   *) echo "usage: $0 start|stop|test" ;;
 esac

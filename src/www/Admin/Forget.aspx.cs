@@ -4,6 +4,7 @@ namespace www.Admin
     using System.Collections.Generic;
     using System.Linq;
     using System.Runtime.Caching;
+    using System.Web;
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
 
@@ -59,7 +60,7 @@ namespace www.Admin
                 var password = "";
                 if (CheckExists(ref password))
                 {
-                    var content = "Welcome '" + txtUsername.Value + "' <br /> <br /> You are using the password retrieval function on funsite.example <br /> <a href='http://funsite.example/Admin/ChangePassword.aspx?user=" + txtUsername.Value + "&code=" + password + "' > Click here password reset</a> <br /> Or copy paste the link into your browser <br /> http://funsite.example/Admin/ChangePassword.aspx?user=" + txtUsername.Value + "&code=" + password;
+                    var content = "Welcome '" + txtUsername.Value + "' <br /> <br /> You are using the password retrieval function on funsite.example <br /> <a href='http://funsite.example/Admin/ChangePassword.aspx?user=" + txtUsername.Value + "&code=" + HttpUtility.UrlEncode(password) + "' > Click here password reset</a> <br /> Or copy paste the link into your browser <br /> http://funsite.example/Admin/ChangePassword.aspx?user=" + txtUsername.Value + "&code=" + HttpUtility.UrlEncode(password);
                     var subject = "Re: Support required to retrieve your password";
                     _utility.SendMail("noreply@funsite.example", "password", txtEmail.Value, content, subject);
                     Message("Yêu cầu lấy lại mật khẩu đã được gửi vào mail bạn vui lòng check mail để lấy lại mật khẩu.");

@@ -11,7 +11,7 @@ INSERT INTO "LANGUAGE_VALUE" ("languageid", "languagecode", "name", "short_name"
   (3, 2, 'Chinese', 'zh-CN', '/Home/zh_CN', 1),
   (3, 3, '中文', 'zh-CN', '/Home/zh_CN', 1);
 INSERT INTO "RelaxManagerMember" ("id", "name", "image", "gender", "tel", "degree", "ministry", "hometown", "email", "identification", "salaryratio", "salary", "allowance", "birthday", "datebegin", "dateend", "active") VALUES
-  (1, 'Quản trị', '', 1, '', '', 'Quản trị', '', 'admin@localhost', 0, 0, 0, 0, '1990-01-01', '2013-01-01', '2099-01-01', 1);
+  (1, 'Quản trị', '', 1, '', '', 'Quản trị', '', 'admin@relax.vn', 0, 0, 0, 0, '1990-01-01', '2013-01-01', '2099-01-01', 1);
 INSERT INTO "RelaxLogin" ("id", "username", "password", "memberid", "Staffid", "role", "active") VALUES (1, 'admin', 'M81T2Hd8h/VJlJCJWRnpqg==', NULL, 1, 1, 1);
 INSERT INTO "MENU_REF" ("id", "parent", "link", "target", "ord", "active", "type", "categoryid") VALUES
   (1, '0', 'Admin/Category.aspx', '_self', 1, 1, 2, 0),
