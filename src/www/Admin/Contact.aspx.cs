@@ -51,6 +51,7 @@ namespace www.Admin
 
         protected void lbtrefresh_Click(object sender, EventArgs e)
         {
+            _cache.Remove("Contact");
             Loaddata();
         }
 
@@ -530,7 +531,7 @@ namespace www.Admin
                 pnMessage.Visible = true;
                 return;
             }
-            if (_utility.IsValidEmail(txtmailfrom.Value))
+            if (!_utility.IsValidEmail(txtmailfrom.Value))
             {
                 lblMessage.InnerText = "mail không đúng định dạng.";
                 pnMessage.Visible = true;
