@@ -91,6 +91,7 @@ namespace www.Admin
                 _insertNew = true;
                 insertNew = false;
                 Donew();
+                _id = 0;
                 _lmMenuDataContracts = null;
                 grvNgonngu.DataSource = null;
                 grvNgonngu.DataBind();
@@ -716,7 +717,7 @@ namespace www.Admin
             if (_id > 0)
             {
                 // delete trong csdl
-                _categoryController.Delete(new List<long> { _id }, iLanguageCode);
+                _menuController.Delete(new List<long> { _id }, iLanguageCode);
                 // delete trong list
                 if (_lmMenuDataContracts != null)
                 {

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using www.Models;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Menu.aspx: thêm/sửa/kích hoạt/sắp xếp menu, thêm rồi xóa bản dịch, từ chối khi chưa đăng nhập.
+    /// </summary>
+    public class MenuTests
+    {
+        [Fact]
+        public void Menu_with_translation_is_added_listed_edited_and_toggled()
+        {
+            var site = Open();
+            var name = "mn-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            AddMenu(site, name, 2);
+            var row = FindRow(site, name);
+            Assert.Contains("Đang hiện", row.Value);
+
+            site.Post(new Dictionary<string, string>(), row.Groups[2].Value + "$lbtedit");
+            Assert.Contains("value=\"" + name + "\"", site.Html);
+            Assert.Contains(name + "-2", site.Html);
+            site.Post(Form(name + "-sua"), "lbtSave5");
+            Assert.Contains("alert('Sửa thành công !')", site.Html);
+            row = FindRow(site, name + "-sua");
+
+            site.Post(new Dictionary<string, string>(), row.Groups[2].Value + "$lbtactive");
+            Assert.Contains("alert('Cập nhật Thành Công')", site.Html);
+            site.Post(new Dictionary<string, string>(), "lbtrefresh1");
+            Assert.Contains("Đang ẩn", FindRow(site, name + "-sua").Value);
+        }
+
+        [Fact]
+        public void Order_of_a_menu_is_saved()
+        {
+            var site = Open();
+            var name = "mo-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            AddMenu(site, name);
+            var id = FindRow(site, name).Groups[1].Value;
+
+            site.Post(new Dictionary<string, string>(), "lbtord1");
+            // ddlmenu chỉ được nạp khi đổi loại menu
+            site.Post(new Dictionary<string, string> { { "ddlTypeMenu", "1" } }, "ddlTypeMenu");
+            Assert.Contains("<option value=\"" + id + "\">" + name + "</option>", site.Html);
+            site.Post(new Dictionary<string, string> { { "ddlTypeMenu", "1" }, { "ddlmenu", id }, { "txtord2", "777" } }, "lbtsave3");
+            Assert.Contains("alert('Sắp xếp thành công.')", site.Html);
+            site.Post(new Dictionary<string, string> { { "ddlTypeMenu", "2" } }, "ddlTypeMenu");
+            site.Post(new Dictionary<string, string> { { "ddlTypeMenu", "2" } }, "lbtback3");
+            Assert.Contains("<td>777</td>", FindRow(site, name).Value);
+        }
+
+        [Fact]
+        public void Deleting_a_translation_removes_that_menu_value_only()
+        {
+            var site = Open();
+            var name = "ml-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            AddMenu(site, name, 2, 3);
+            var row = FindRow(site, name);
+            var id = Convert.ToInt64(row.Groups[1].Value);
+            long categoryValues;
+            using (var db = SiteDb()) categoryValues = db.CATEGORY_VALUEs.Count(v => v.categoryid == id);
+
+            site.Post(new Dictionary<string, string>(), row.Groups[2].Value + "$lbtedit");
+            var delete = Regex.Match(site.Html, "<td>2</td><td>" + name + "-2</td>.*?__doPostBack\\(&#39;(grvNgonngu\\$ctl\\d+\\$lbtdelete)", RegexOptions.Singleline);
+            Assert.True(delete.Success, "không thấy dòng ngôn ngữ 2");
+            site.Post(new Dictionary<string, string>(), delete.Groups[1].Value);
+            Assert.DoesNotContain(name + "-2", site.Html);
+            Assert.Contains(name + "-3", site.Html);
+
+            using (var db = SiteDb())
+            {
+                Assert.Equal(new long[] { 1, 3 }, db.MENU_VALUEs.Where(v => v.menuid == id).Select(v => v.languagecode).OrderBy(l => l).ToArray());
+                Assert.Equal(categoryValues, db.CATEGORY_VALUEs.Count(v => v.categoryid == id));
+            }
+        }
+
+        [Fact]
+        public void Signed_out_user_is_sent_to_Default()
+        {
+            var site = new Site();
+            site.Get("/Admin/Menu.aspx");
+            Assert.EndsWith("/Admin/Default.aspx", site.Path);
+            Assert.DoesNotContain("grid_menu", site.Html);
+        }
+
+        /// <summary>Mở trang rồi "Sắp xếp" → "Quay lại": Back() xóa trạng thái tĩnh (_id) do lần sửa trước để lại.</summary>
+        static Site Open()
+        {
+            var site = new Site().Login();
+            site.Get("/Admin/Menu.aspx");
+            site.Post(new Dictionary<string, string>(), "lbtord1");
+            site.Post(new Dictionary<string, string>(), "lbtback3");
+            return site;
+        }
+
+        static Dictionary<string, string> Form(string name)
+        {
+            return new Dictionary<string, string>
+            {
+                { "ddlCategory", "0" }, { "ddlType", "2" }, { "txtName", name }, { "txtLink", "Admin/" + name + ".aspx" },
+                { "ddlTarget", "_self" }, { "txtKeyword", "kw" }, { "txtDecription", "mô tả" }, { "txtOrd", "50" }, { "chkActive", "on" }
+            };
+        }
+
+        /// <summary>Thêm mới menu loại 2 với các bản dịch cho các ngôn ngữ đã cho, lưu, rồi quay lại danh sách.</summary>
+        static void AddMenu(Site site, string name, params int[] languages)
+        {
+            site.Post(new Dictionary<string, string>(), "lbtinsert1");
+            foreach (var language in languages)
+            {
+                var fields = Form(name);
+                fields["ddlLanguage"] = language.ToString();
+                fields["txtNameValue"] = name + "-" + language;
+                fields["txtKeywordValue"] = "kw" + language;
+                fields["txtDecriptionValue"] = "mô tả " + language;
+                site.Post(fields, "btnThem");
+                Assert.Contains("<td>" + name + "-" + language + "</td>", site.Html);
+            }
+            site.Post(Form(name), "lbtSave5");
+            Assert.Contains("alert('Thêm thành công !')", site.Html);
+            site.Post(new Dictionary<string, string>(), "lbtback5");
+        }
+
+        /// <summary>Dòng của menu trong grid_menu (nhóm 1: Id, nhóm 2: tiền tố UniqueID), lật trang khi cần.</summary>
+        static Match FindRow(Site site, string name)
+        {
+            var pattern = "<tr>\\s*<td>(\\d+)</td><td>" + Regex.Escape(name) + "</td>.*?__doPostBack\\(&#39;(grid_menu\\$ctl\\d+)\\$lbtedit";
+            var row = Regex.Match(site.Html, pattern, RegexOptions.Singleline);
+            for (var page = 2; !row.Success && site.Html.Contains("Page$" + page + "&#39;"); page++)
+            {
+                site.Post(new Dictionary<string, string>(), "grid_menu", "Page$" + page);
+                row = Regex.Match(site.Html, pattern, RegexOptions.Singleline);
+            }
+            Assert.True(row.Success, "không thấy menu " + name + " trong danh sách");
+            return row;
+        }
+
+        /// <summary>Cơ sở dữ liệu của trang đang chạy (chuỗi kết nối trong src/www/Web.config).</summary>
+        static RelaxDataContext SiteDb()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "src", "www", "Web.config"))) dir = dir.Parent;
+            var add = XDocument.Load(Path.Combine(dir.FullName, "src", "www", "Web.config")).Descendants("add")
+                .First(a => (string)a.Attribute("name") == RelaxDataContext.ConnectionStringName);
+            return new RelaxDataContext((string)add.Attribute("connectionString"));
+        }
+    }
+}
