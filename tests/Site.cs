@@ -24,8 +24,8 @@ namespace Tests
             return Read(_client.GetAsync(Url + path).Result);
         }
 
-        /// <summary>Gửi form của trang vừa mở: các trường ẩn, rồi các trường cho sẵn; eventTarget cho LinkButton/__doPostBack.</summary>
-        public string Post(Dictionary<string, string> fields, string eventTarget = "", string eventArgument = "")
+        /// <summary>Gửi form của trang vừa mở: các trường ẩn, rồi các trường cho sẵn; eventTarget cho LinkButton/__doPostBack; file: (tên trường, tên file, nội dung) gửi dạng multipart.</summary>
+        public string Post(Dictionary<string, string> fields, string eventTarget = "", string eventArgument = "", Tuple<string, string, byte[]> file = null)
         {
             var form = new Dictionary<string, string>();
             foreach (Match m in Regex.Matches(Html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
@@ -33,7 +33,11 @@ namespace Tests
             form["__EVENTTARGET"] = eventTarget;
             form["__EVENTARGUMENT"] = eventArgument;
             foreach (var f in fields) form[f.Key] = f.Value;
-            return Read(_client.PostAsync(Url + Path, new FormUrlEncodedContent(form)).Result);
+            if (file == null) return Read(_client.PostAsync(Url + Path, new FormUrlEncodedContent(form)).Result);
+            var multipart = new MultipartFormDataContent();
+            foreach (var f in form) multipart.Add(new StringContent(f.Value), f.Key);
+            multipart.Add(new ByteArrayContent(file.Item3), file.Item1, file.Item2);
+            return Read(_client.PostAsync(Url + Path, multipart).Result);
         }
 
         /// <summary>Đăng nhập quản trị bằng LoginAdmin.aspx.</summary>

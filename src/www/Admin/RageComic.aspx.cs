@@ -282,7 +282,7 @@ namespace www.Admin
             var data =
                 cachedata.Where(p => p.Type == Convert.ToInt32(ddlTypes.SelectedValue))
                     .Select(c => new { c.Active, c.Id, c.Image, c.Type })
-                    .Distinct();
+                    .Distinct().ToList();
             grid_Ragecomic.DataSource = data;
             grid_Ragecomic.DataBind();
         }
@@ -329,6 +329,7 @@ namespace www.Admin
                     filename = fufile.PostedFile.FileName.Replace(filename, imageName);
 
                     image += filename;
+                    fufile.PostedFile.SaveAs(Server.MapPath("~/" + image));
                 }
 
                 var updateitem = new RelaxRagcomicMemeDataContract
@@ -360,7 +361,7 @@ namespace www.Admin
                 var newItem = new RelaxRagcomicMemeDataContract
                     {
                         Active = chkactive.Checked ? 1 : 0,
-                        Image = image,
+                        Image = image + System.IO.Path.GetFileName(fufile.PostedFile.FileName),
                         Type = Convert.ToInt32(ddlType.Value)
                     };
 
@@ -368,6 +369,7 @@ namespace www.Admin
                 if (addId > 0)
                 {
                     newItem.Id = addId;
+                    fufile.PostedFile.SaveAs(Server.MapPath("~/" + newItem.Image));
                     cachedata.Add(newItem);
                     _cache["Meme"] = cachedata;
                     Message("1 bản ghi đã được thêm thành công.");

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Ảnh chế / meme trên RageComic.aspx: tải ảnh lên theo loại, bật/tắt hiển thị, sửa ảnh, xóa các dòng đã chọn.
+    /// </summary>
+    public class RageComicTests
+    {
+        static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==");
+
+        static string WwwDir()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "src", "www", "Web.config"))) dir = dir.Parent;
+            return Path.Combine(dir.FullName, "src", "www");
+        }
+
+        /// <summary>Bấm nút Lưu (lbtsave1) với ảnh tải lên.</summary>
+        static string Save(Site site, string type, string fileName)
+        {
+            return site.Post(new Dictionary<string, string> { { "ddlType", type } }, "lbtsave1", "", Tuple.Create("fufile", fileName, Png));
+        }
+
+        /// <summary>Dòng của lưới chứa text, và tiền tố UniqueID của dòng đó (grid_Ragecomic$ctlNN).</summary>
+        static string Row(Site site, string text)
+        {
+            return Regex.Split(site.Html, "<tr").FirstOrDefault(r => r.Contains(text));
+        }
+
+        static string Ctl(string row)
+        {
+            return Regex.Match(row, @"grid_Ragecomic\$ctl\d+").Value;
+        }
+
+        [Fact]
+        public void Meme_is_uploaded_listed_toggled_replaced_and_deleted()
+        {
+            var name = "rc_" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".png";
+            var site = new Site().Login();
+            site.Get("/Admin/RageComic.aspx");
+            site.Post(new Dictionary<string, string> { { "ddlTypes", "1" } }, "ddlTypes");
+            site.Post(new Dictionary<string, string>(), "lbtinsert1");
+            Assert.Contains("alert('1 bản ghi đã được thêm thành công.')", Save(site, "1", name));
+            site.Post(new Dictionary<string, string>(), "lbtback1");
+
+            // Loại Meme liệt kê ảnh vừa tải, file nằm trên đĩa và được trang phục vụ.
+            var row = Row(site, "Images/RagComic/" + name);
+            Assert.NotNull(row);
+            Assert.Contains("Đang ẩn", row);
+            var id = Regex.Match(row, @"lblId[^>]*>(\d+)<").Groups[1].Value;
+            Assert.True(File.Exists(Path.Combine(WwwDir(), "Images", "RagComic", name)));
+            Assert.Equal(Png, new System.Net.WebClient().DownloadData(Site.Url + "/Images/RagComic/" + name));
+
+            // Bật hiển thị.
+            site.Post(new Dictionary<string, string>(), Ctl(row) + "$lbtactive");
+            site.Post(new Dictionary<string, string>(), "lbtrefresh1");
+            row = Row(site, "\">" + id + "</span>");
+            Assert.Contains("Đang hiển thị", row);
+
+            // Sửa: ảnh mới được lưu với tên mới, file cũ vẫn trên đĩa.
+            site.Post(new Dictionary<string, string>(), Ctl(row) + "$lbtedit");
+            Save(site, "1", "new.png");
+            site.Post(new Dictionary<string, string>(), "lbtrefresh1");
+            row = Row(site, "\">" + id + "</span>");
+            var image = Regex.Match(row, "alt='(Images/RagComic/[^']+)'").Groups[1].Value;
+            Assert.NotEqual("Images/RagComic/" + name, image);
+            Assert.True(File.Exists(Path.Combine(WwwDir(), image)));
+
+            // Xóa dòng đã chọn: dòng biến mất, file ảnh bị xóa.
+            Assert.Contains("alert('Có 1 bản ghi xóa thành công.')",
+                site.Post(new Dictionary<string, string> { { Ctl(row) + "$chkselect", "on" } }, "lbtdel1"));
+            site.Post(new Dictionary<string, string>(), "lbtrefresh1");
+            Assert.Null(Row(site, "\">" + id + "</span>"));
+            Assert.False(File.Exists(Path.Combine(WwwDir(), image)));
+            File.Delete(Path.Combine(WwwDir(), "Images", "RagComic", name));
+        }
+    }
+}
