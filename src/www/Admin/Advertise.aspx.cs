@@ -149,7 +149,7 @@ namespace www.Admin
                 else if (e.CommandName == "cmd_delete")
                 {
                     //Xóa dứt khoát
-                    DeleteLanguage(Convert.ToInt32(Session["LanguageCode"]));
+                    DeleteLanguage(Convert.ToInt32(ddlLanguage1.SelectedValue));
 
                     Utilities.DeleteFile(Server.MapPath("~/" + lAdvertiseDataContract.Image));
                     lAdvertiseDataContracts.Remove(lAdvertiseDataContract);
