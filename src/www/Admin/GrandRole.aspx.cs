@@ -195,7 +195,7 @@ namespace www.Admin
             }
             else
             {
-                var enties = (from c in lstmenu where c.Languagecode == 1 && c.Parent == null && c.Type == 2 select new { c.Id, c.Parent, c.Link, c.Tag, c.Target, c.Ord, c.Active, c.CategoryId, c.Type })
+                var enties = (from c in lstmenu where c.Languagecode == 1 && c.Parent == null && c.Type == 2 select new { c.Id, c.Name, c.Parent, c.Link, c.Tag, c.Target, c.Ord, c.Active, c.CategoryId, c.Type })
                                     .Distinct();
                 grvnotmap.DataSource = enties.ToList();
                 grvnotmap.DataBind();

@@ -31,12 +31,12 @@ namespace www.Admin
                 Response.Redirect("Default.aspx");
             }
 
-            if (Cache["Staff"] == null)
+            if (_cache["Staff"] == null)
             {
                 var listlogin = _loginController.GetAllUser();
                 if (listlogin != null)
                 {
-                    Cache.Insert("Staff", listlogin.ToList(), null, DateTime.MaxValue, TimeSpan.FromDays(30));
+                    _cache.Set("Staff", listlogin.ToList(), new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                 }
             }
 
@@ -143,7 +143,7 @@ namespace www.Admin
                 else if (e.CommandName == "cmd_delete")
                 {
 
-                    var login = (List<RelaxLoginsDataContract>)Cache["Staff"];
+                    var login = (List<RelaxLoginsDataContract>)_cache["Staff"];
                     if (login != null)
                     {
                         var user = login.FirstOrDefault(p => p.StaffId == _id);
@@ -151,7 +151,7 @@ namespace www.Admin
                         {
                             _loginController.DeleteLogin(user.Id);
                             login.Remove(user);
-                            Cache["Staff"] = login;
+                            _cache["Staff"] = login;
                         }
                     }
 
@@ -258,7 +258,7 @@ namespace www.Admin
                                 return;
                             }
                         }
-                        var logins = (List<RelaxLoginsDataContract>)Cache["Staff"];
+                        var logins = (List<RelaxLoginsDataContract>)_cache["Staff"];
                         if (logins == null)
                         {
                             logins = new List<RelaxLoginsDataContract>();
@@ -273,7 +273,7 @@ namespace www.Admin
                                 user.Password = _utility.Encrypt("ENCRYPTION_KEY_PLACEHOLDER", txtpassword.Value);
                                 user.Role = Convert.ToInt32(ddlRole.Value);
                                 _loginController.UpdateLogin(user);
-                                Cache["Staff"] = logins;
+                                _cache["Staff"] = logins;
                             }
                             else
                             {
@@ -288,7 +288,7 @@ namespace www.Admin
                                 long loginid = _loginController.AddLogin(login);
                                 login.Id = loginid;
                                 logins.Add(login);
-                                Cache["Staff"] = logins;
+                                _cache["Staff"] = logins;
                             }
                         }
                         var contract = new RelaxStaffDataContract
@@ -353,7 +353,7 @@ namespace www.Admin
                     else
                     {
                         // START SAVE
-                        var logins = (List<RelaxLoginsDataContract>)Cache["Staff"];
+                        var logins = (List<RelaxLoginsDataContract>)_cache["Staff"];
                         if (logins == null)
                         {
                             logins = new List<RelaxLoginsDataContract>();
@@ -430,7 +430,7 @@ namespace www.Admin
                             long idlogin = _loginController.Add(logincontract);
                             logincontract.Id = idlogin;
                             logins.Add(logincontract);
-                            Cache["Staff"] = logins;
+                            _cache["Staff"] = logins;
 
                             if (loadlist == null)
                             {
@@ -498,7 +498,7 @@ namespace www.Admin
         {
             try
             {
-                var login = (List<RelaxLoginsDataContract>)Cache["Staff"];
+                var login = (List<RelaxLoginsDataContract>)_cache["Staff"];
                 if (grid_staff.Rows.Count <= 0) return;
                 int cout = 0;
                 var id = new List<long>();
@@ -523,7 +523,7 @@ namespace www.Admin
                             login.Remove(user);
                         }
                     }
-                    Cache["Staff"] = login;
+                    _cache["Staff"] = login;
                 }
                 
 

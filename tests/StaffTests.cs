@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Controllerss;
+using Core.Contract.DataContract;
+using Data.BO;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Nhân viên (Staff.aspx), danh sách phân quyền (ManagerUser.aspx) và cấp quyền menu (GrandRole.aspx) trên trang đang chạy.
+    /// </summary>
+    public class StaffTests
+    {
+        const string Password = "pass123";
+
+        static string NewName()
+        {
+            return "NV " + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        /// <summary>Thêm nhân viên kèm tài khoản (quyền 2) và ảnh (form multipart); trả về tên đăng nhập.</summary>
+        static string AddStaff(Site admin, string name)
+        {
+            var user = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            admin.Get("/Admin/Staff.aspx");
+            admin.Post(new Dictionary<string, string>(), "lbtinsert1");
+            admin.Post(new Dictionary<string, string>
+            {
+                { "txtname", name }, { "txtbirthday", "1990-05-17" }, { "ddlgender", "1" }, { "txtidentification", "123456" },
+                { "txttel", "0901234567" }, { "txtsalary", "1234.5" }, { "chkactive", "on" },
+                { "txtusername", user }, { "txtpassword", Password }, { "txtrepassword", Password }, { "ddlRole", "2" }
+            }, "lbtsave1", "", Tuple.Create("fustaff", user + ".png", new byte[] { 0x89, 0x50, 0x4E, 0x47 }));
+            Assert.Contains("alert('Thêm Thành Công !')", admin.Html);
+            return user;
+        }
+
+        /// <summary>Mở trang lưới ở trang cuối (nhân viên mới nằm cuối danh sách).</summary>
+        static string LastPage(Site admin, string path, string grid)
+        {
+            admin.Get(path);
+            return admin.Post(new Dictionary<string, string>(), grid, "Page$Last");
+        }
+
+        /// <summary>Tên (UniqueID) của control "control" trong dòng lưới có chứa text, hoặc null.</summary>
+        static string InRow(string html, string grid, string text, string control)
+        {
+            var pattern = Regex.Escape(grid) + @"\$ctl\d+\$" + control + @"\b";
+            return WebUtility.HtmlDecode(html).Split(new[] { "<tr" }, StringSplitOptions.None)
+                .Where(r => r.Contains(text) && Regex.IsMatch(r, pattern))
+                .Select(r => Regex.Match(r, pattern).Value).FirstOrDefault();
+        }
+
+        static void DeleteStaff(Site admin, string name)
+        {
+            var target = InRow(LastPage(admin, "/Admin/Staff.aspx", "grid_staff"), "grid_staff", name, "lbtdelete");
+            if (target != null) admin.Post(new Dictionary<string, string>(), target);
+        }
+
+        [Fact]
+        public void Added_staff_is_listed_and_its_login_signs_in_but_is_refused_admin_pages()
+        {
+            var admin = new Site().Login();
+            var name = NewName();
+            var user = AddStaff(admin, name);
+            try
+            {
+                Assert.NotNull(InRow(LastPage(admin, "/Admin/Staff.aspx", "grid_staff"), "grid_staff", name, "lbtedit"));
+                Assert.NotNull(InRow(LastPage(admin, "/Admin/ManagerUser.aspx", "grid_ManagerUser"), "grid_ManagerUser", name, "lbtgrandrole"));
+
+                var staff = new Site().Login(user, Password);
+                Assert.EndsWith("/Admin/Default.aspx", staff.Path);
+                Assert.Contains("Xin chào, " + user, staff.Html);
+                foreach (var page in new[] { "/Admin/Staff.aspx", "/Admin/ManagerUser.aspx", "/Admin/GrandRole.aspx" })
+                {
+                    staff.Get(page);
+                    Assert.EndsWith("/Admin/Default.aspx", staff.Path);
+                }
+            }
+            finally
+            {
+                DeleteStaff(admin, name);
+            }
+        }
+
+        [Fact]
+        public void Deleting_selected_staff_removes_the_row_and_the_login()
+        {
+            var admin = new Site().Login();
+            var name = NewName();
+            var user = AddStaff(admin, name);
+            var check = InRow(LastPage(admin, "/Admin/Staff.aspx", "grid_staff"), "grid_staff", name, "chkselect");
+            admin.Post(new Dictionary<string, string> { { check, "on" } }, "lbtdel1");
+            Assert.Contains("bản ghi được Xóa Thành Công", admin.Html);
+            Assert.Null(InRow(LastPage(admin, "/Admin/Staff.aspx", "grid_staff"), "grid_staff", name, "lbtedit"));
+            Assert.Contains("alert('Tài khoản không tồn tại.')", new Site().Login(user, Password).Html);
+        }
+
+        [Fact]
+        public void GrandRole_from_ManagerUser_grants_toggles_and_revokes_a_menu_of_the_staff_sidebar()
+        {
+            const string link = "../Admin/ExportLink.aspx";
+            var admin = new Site().Login();
+            var name = NewName();
+            var user = AddStaff(admin, name);
+            try
+            {
+                admin.Post(new Dictionary<string, string>(), InRow(LastPage(admin, "/Admin/ManagerUser.aspx", "grid_ManagerUser"), "grid_ManagerUser", name, "lbtgrandrole"));
+                Assert.Matches(@"/Admin/GrandRole\.aspx\?id=\d+$", admin.Path);
+                var staff = new Site().Login(user, Password);
+                Assert.DoesNotContain(link, staff.Html);
+
+                admin.Post(new Dictionary<string, string>(), InRow(admin.Html, "grvnotmap", "Admin/ExportLink.aspx", "lbtinsert"));
+                Assert.Null(InRow(admin.Html, "grvnotmap", "Admin/ExportLink.aspx", "lbtinsert"));
+                Assert.Contains(link, staff.Get("/Admin/Default.aspx"));
+
+                admin.Post(new Dictionary<string, string>(), InRow(admin.Html, "grvExists", "Xuất link", "lbtactive"));
+                Assert.DoesNotContain(link, staff.Get("/Admin/Default.aspx"));
+                admin.Post(new Dictionary<string, string>(), InRow(admin.Html, "grvExists", "Xuất link", "lbtactive"));
+                Assert.Contains(link, staff.Get("/Admin/Default.aspx"));
+
+                admin.Post(new Dictionary<string, string>(), InRow(admin.Html, "grvExists", "Xuất link", "lbtdelete"));
+                Assert.DoesNotContain(link, staff.Get("/Admin/Default.aspx"));
+                Assert.Null(InRow(admin.Html, "grvExists", "Xuất link", "lbtdelete"));
+                Assert.NotNull(InRow(admin.Html, "grvnotmap", "Admin/ExportLink.aspx", "lbtinsert"));
+            }
+            finally
+            {
+                DeleteStaff(admin, name);
+            }
+        }
+
+        [Fact]
+        public void Salary_ratio_and_allowance_keep_their_decimals_when_read_back()
+        {
+            var controller = new StaffController();
+            var id = controller.Add(new RelaxStaffDataContract
+            {
+                Name = NewName(), Image = "", Tel = "", Birthday = new DateTime(1990, 5, 17), DateBegin = DateTime.Today, DateEnd = DateTime.Today,
+                Salary = 1234.56, SalaryRatio = 2.25, Allowance = 10.75, Active = 1
+            });
+            try
+            {
+                var back = new StaffBO().GetStaffDataContract().ToList().Single(s => s.Id == id);
+                Assert.Equal(new[] { 1234.56, 2.25, 10.75 }, new[] { back.Salary, back.SalaryRatio, back.Allowance });
+            }
+            finally
+            {
+                controller.Delete(new List<long> { id });
+            }
+        }
+    }
+}
