@@ -1,8 +1,553 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
 using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Runtime.Caching;
+using www.Controllerss;
+using www.Core.Contract.DataContract;
+using Core.Contract.DataContract;
+using Controllerss;
 
 namespace www.Admin
 {
+    /// <summary>
+    /// Quản lý kiểu (TYPE_REF/TYPE_VALUE) theo cách của Category: không có kiểu cha, không có từ khóa.
+    /// </summary>
     public partial class Type : Page
     {
+        // Các biến static giữ giá trị giữa các lần postback cho cả ứng dụng, như ở Category.
+        static bool _insert = false;
+        static int _id = 0;
+        static bool _insertNew = false;
+        // Các bản dịch (mọi ngôn ngữ trừ ngôn ngữ chính) của kiểu đang sửa hoặc đang thêm.
+        private static List<RelaxTypeDataContract> _lAdvertiseValue;
+        readonly ObjectCache _cache = MemoryCache.Default;
+        readonly LanguageController _languageController = new LanguageController();
+        readonly TypeController _typeController = new TypeController();
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (Convert.ToInt32(Session["role"]) != 1)
+            {
+                Message("Bạn không đủ quyền để thực hiện chức năng này.");
+                Response.Redirect("Default.aspx");
+            }
+
+            if (Cache["Language"] == null)
+            {
+                var lLanguageDataContracts = _languageController.GetLanguageDataContracts();
+                if (lLanguageDataContracts.Any())
+                {
+                    Cache.Insert("Language", lLanguageDataContracts.ToList(), null, DateTime.MaxValue, TimeSpan.FromDays(30));
+                }
+            }
+
+            if (!IsPostBack)
+            {
+                var lLanguageDataContracts = (List<RelaxLanguageDataContract>)Cache["Language"];
+                if (lLanguageDataContracts != null)
+                {
+                    // Ngôn ngữ chính (Id 1) nhập ở các ô chính, danh sách chỉ có ngôn ngữ Type 1.
+                    var lLanguageDataContract = lLanguageDataContracts.Where(l => l.Id != 1 && l.Type == 1);
+                    Addlist(lLanguageDataContract);
+                }
+                LoadData();
+            }
+        }
+
+        #region Button Event
+        protected void lbtinsert_Click(object sender, EventArgs e)
+        {
+            pnviews.Visible = false;
+            pncontrols.Visible = true;
+            Donew();
+            _insert = true;
+            _id = 0;
+            _lAdvertiseValue = null;
+            grvNgonngu.DataSource = null;
+            grvNgonngu.DataBind();
+        }
+
+        protected void lbtback_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Back();
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        protected void lbtrefresh_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                LoadData();
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        protected void lbtdel_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Delete();
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        protected void lbtsave_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Save();
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        protected void lbtdonew_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Donew();
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+        #endregion
+
+        #region GridView Event
+        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        {
+            try
+            {
+                grid_Type.PageIndex = e.NewPageIndex;
+                LoadData();
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        {
+            try
+            {
+                _id = Convert.ToInt32(e.CommandArgument.ToString());
+                var data = (List<RelaxTypeDataContract>)_cache["Type"];
+                if (data == null) return;
+                var value = data.FirstOrDefault(p => p.Id == _id && p.Languagecode == 1);
+                if (value == null) return;
+                if (e.CommandName == "cmd_edit")
+                {
+                    txtname.Value = value.Name;
+                    txtdecription.Value = value.Decription;
+                    txtord.Value = value.Ord.ToString();
+                    chkactive.Checked = (value.Active == 1);
+                    // Bản dịch: các dòng cùng Id, ngôn ngữ khác 1.
+                    var valueTemp = data.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
+                    _lAdvertiseValue = valueTemp;
+                    var valueChangeLanguage = valueTemp.Select(c => new
+                    {
+                        c.Active,
+                        c.Decription,
+                        c.Id,
+                        c.Languagecode,
+                        c.Name,
+                        c.Ord,
+                        c.Tag
+                    });
+                    grvNgonngu.DataSource = valueChangeLanguage.ToList();
+                    grvNgonngu.DataBind();
+                    pncontrols.Visible = true;
+                    pnviews.Visible = false;
+                    _insert = false;
+                }
+                if (e.CommandName == "cmd_delete")
+                {
+                    // Mã ngôn ngữ 0: xóa kiểu với mọi ngôn ngữ, cả trong cache.
+                    _typeController.Delete(new List<long> { _id }, 0);
+                    data.RemoveAll(p => p.Id == _id);
+                    _cache["Type"] = data;
+                    LoadData();
+                    Message("Xóa Thành Công");
+                    _id = 0;
+                    _lAdvertiseValue = null;
+                }
+                if (e.CommandName == "cmd_active")
+                {
+                    value.Active = value.Active == 1 ? 0 : 1;
+                    if (_typeController.Update(new List<RelaxTypeDataContract> { value }))
+                    {
+                        _cache["Type"] = data;
+                        LoadData();
+                        Message("Cập nhật Thành Công");
+                        _id = 0;
+                        _lAdvertiseValue = null;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        protected void grvNgonngu_RowCommand(object sender, GridViewCommandEventArgs e)
+        {
+            try
+            {
+                var strId = e.CommandArgument.ToString();
+                if (e.CommandName == "cmd_edit")
+                {
+                    EditLanguage(Convert.ToInt32(strId));
+                    // Lần thêm kế tiếp cùng ngôn ngữ sẽ ghi đè dòng đang sửa.
+                    _insertNew = true;
+                }
+                else if (e.CommandName == "cmd_delete")
+                {
+                    DeleteLanguage(Convert.ToInt32(strId));
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+        #endregion
+
+        #region Function
+        private void Addlist(IEnumerable<RelaxLanguageDataContract> lLanguageDataContracts)
+        {
+            ddlLanguage.Items.Clear();
+            ddlLanguage.Items.Add(new ListItem("---Chọn---", "0"));
+            foreach (var cLLanguageDataContract in lLanguageDataContracts)
+            {
+                var item = new ListItem(cLLanguageDataContract.Name, cLLanguageDataContract.Id.ToString());
+                ddlLanguage.Items.Add(item);
+            }
+        }
+
+        private void InsertLanguageCode(IEnumerable<RelaxTypeDataContract> lData, int iD = 0)
+        {
+            if (!String.IsNullOrEmpty(ddlLanguage.Value))
+            {
+                if (_lAdvertiseValue == null)
+                {
+                    // Kiểu đã có: lấy các bản dịch đã lưu trong cache; kiểu mới: danh sách rỗng.
+                    _lAdvertiseValue = iD > 0 && lData != null
+                        ? lData.Where(p => p.Id == iD && p.Languagecode != 1).ToList()
+                        : new List<RelaxTypeDataContract>();
+                }
+                int languageCode = Convert.ToInt32(ddlLanguage.Value);
+                // Mỗi ngôn ngữ chỉ một dòng; thêm trùng bị từ chối trừ khi vừa bấm sửa dòng đó.
+                var searchValue = _lAdvertiseValue.Where(p => p.Languagecode == languageCode).ToList();
+                if (searchValue.Any())
+                {
+                    if (_insertNew)
+                    {
+                        var firstvalue = searchValue.FirstOrDefault();
+                        if (firstvalue != null)
+                        {
+                            firstvalue.Languagecode = languageCode;
+                            firstvalue.Name = txtName_Value.Value;
+                            firstvalue.Tag = txtName_Value.Value.Replace(' ', '-');
+                            firstvalue.Decription = txtDecription_Value.Value;
+                        }
+                    }
+                    else
+                    {
+                        Message("Ngôn ngữ này đã tồn tại.");
+                        return;
+                    }
+                }
+                else
+                {
+                    var lHtmlDataContract = new RelaxTypeDataContract
+                    {
+                        Id = _id,
+                        Languagecode = languageCode,
+                        Name = txtName_Value.Value,
+                        Tag = txtName_Value.Value.Replace(' ', '-'),
+                        Decription = txtDecription_Value.Value
+                    };
+                    _lAdvertiseValue.Add(lHtmlDataContract);
+                }
+                grvNgonngu.DataSource = _lAdvertiseValue;
+                grvNgonngu.DataBind();
+            }
+            else
+            {
+                Message("Bạn phải chọn ngôn ngữ.");
+            }
+        }
+
+        private void EditLanguage(int iLanguageCode)
+        {
+            if (iLanguageCode <= 0) return;
+            var value = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+            if (value == null) return;
+            txtName_Value.Value = value.Name;
+            txtDecription_Value.Value = value.Decription;
+            ddlLanguage.Value = value.Languagecode.ToString();
+        }
+
+        private void DeleteLanguage(int iLanguageCode)
+        {
+            if (iLanguageCode <= 0) return;
+            // Kiểu đã có (_id > 0): xóa cả trong csdl; kiểu mới: chỉ bỏ khỏi danh sách đến khi lưu.
+            if (_id > 0)
+            {
+                _typeController.Delete(new List<long> { _id }, iLanguageCode);
+            }
+            if (_lAdvertiseValue != null)
+            {
+                var value = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                _lAdvertiseValue.Remove(value);
+            }
+            grvNgonngu.DataSource = _lAdvertiseValue;
+            grvNgonngu.DataBind();
+        }
+
+        private void Save()
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(txtname.Value) || string.IsNullOrEmpty(txtord.Value) || string.IsNullOrEmpty(txtdecription.Value))
+                {
+                    Message("Bạn phải nhập đầy đủ thông tin gợi ý trên");
+                    return;
+                }
+                var data = (List<RelaxTypeDataContract>)_cache["Type"];
+                var iActive = chkactive.Checked ? 1 : 0;
+                if (!_insert)
+                {
+                    var listValue = new List<RelaxTypeDataContract>();
+                    if (data == null)
+                        return;
+                    var val = data.FirstOrDefault(p => p.Id == _id && p.Languagecode == 1);
+                    if (val == null)
+                        return;
+                    var typeForMain = new RelaxTypeDataContract
+                    {
+                        Id = _id,
+                        Active = iActive,
+                        Ord = string.IsNullOrEmpty(txtord.Value) ? 0 : Convert.ToInt32(txtord.Value),
+                        Name = txtname.Value,
+                        Tag = txtname.Value.Replace(' ', '-'),
+                        Decription = txtdecription.Value,
+                        Languagecode = 1
+                    };
+                    listValue.Add(typeForMain);
+                    if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
+                    {
+                        listValue.AddRange(_lAdvertiseValue);
+                    }
+
+                    if (_typeController.Update(listValue))
+                    {
+                        foreach (var item in listValue)
+                        {
+                            var iLang = item.Languagecode;
+                            var valExisted = data.FirstOrDefault(p => p.Id == item.Id && p.Languagecode == iLang);
+                            if (valExisted != null)
+                            {
+                                valExisted.Name = item.Name;
+                                valExisted.Tag = item.Tag;
+                                // Ord và Active dùng chung cho mọi ngôn ngữ, lấy theo dòng chính.
+                                valExisted.Ord = listValue[0].Ord;
+                                valExisted.Decription = item.Decription;
+                                valExisted.Active = listValue[0].Active;
+                            }
+                            else
+                            {
+                                item.Id = listValue[0].Id;
+                                item.Ord = listValue[0].Ord;
+                                item.Active = listValue[0].Active;
+                                data.Add(item);
+                            }
+                        }
+                        _cache["Type"] = data;
+                        Message("Sửa Thành Công !");
+                        _id = 0;
+                        _lAdvertiseValue = null;
+                        pncontrols.Visible = false;
+                        pnviews.Visible = true;
+                    }
+                }
+                else
+                {
+                    var listValue = new List<RelaxTypeDataContract>();
+                    var typeForMain = new RelaxTypeDataContract
+                    {
+                        Active = iActive,
+                        Name = txtname.Value,
+                        Tag = txtname.Value.Replace(' ', '-'),
+                        Decription = txtdecription.Value,
+                        Ord = string.IsNullOrEmpty(txtord.Value) ? 0 : Convert.ToInt32(txtord.Value),
+                        Languagecode = 1
+                    };
+                    listValue.Add(typeForMain);
+
+                    if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
+                    {
+                        listValue.AddRange(_lAdvertiseValue);
+                    }
+
+                    // Add trả về Id mới; gán cho dòng chính và mọi bản dịch trong cache.
+                    var iId = _typeController.Add(listValue);
+                    foreach (var item in listValue)
+                    {
+                        item.Id = iId;
+                        item.Ord = listValue[0].Ord;
+                        item.Active = listValue[0].Active;
+                    }
+
+                    if (data == null)
+                    {
+                        data = new List<RelaxTypeDataContract>();
+                    }
+                    data.AddRange(listValue);
+                    _cache["Type"] = data;
+                    Message("Thêm Thành Công !");
+                    _lAdvertiseValue = null;
+                    grvNgonngu.DataSource = null;
+                    grvNgonngu.DataBind();
+                }
+            }
+            catch (Exception ex)
+            {
+                Message(ex.Message);
+            }
+        }
+
+        private void Back()
+        {
+            pnviews.Visible = true;
+            pncontrols.Visible = false;
+            _insert = false;
+            _id = 0;
+            _lAdvertiseValue = null;
+            _insertNew = false;
+            LoadData();
+        }
+
+        private void Delete()
+        {
+            try
+            {
+                if (grid_Type.Rows.Count <= 0) return;
+                int check = 0;
+                var lIds = new List<long>();
+                for (int i = 0; i < grid_Type.Rows.Count; i++)
+                {
+                    var chkChon = ((CheckBox)grid_Type.Rows[i].FindControl("chkselect")).Checked;
+
+                    if (chkChon)
+                    {
+                        var strId = ((Label)grid_Type.Rows[i].FindControl("lblid")).Text;
+                        lIds.Add(Convert.ToInt32(strId));
+                    }
+                }
+                // Mã ngôn ngữ 0: xóa kiểu với mọi ngôn ngữ.
+                _typeController.Delete(lIds, 0);
+
+                var valueCache = (List<RelaxTypeDataContract>)_cache["Type"];
+                if (valueCache != null)
+                {
+                    foreach (var id in lIds)
+                    {
+                        valueCache.RemoveAll(p => p.Id == id);
+                        check++;
+                    }
+                }
+                if (check != 0)
+                    Message("Có " + check + "bản ghi được Xóa Thành Công");
+                else
+                    Message("Không có bản ghi nào được xóa !");
+                LoadData();
+            }
+            catch
+            {
+                // ignored
+            }
+        }
+
+        public void LoadData()
+        {
+            grid_Type.DataSourceID = null;
+            if (_cache["Type"] == null)
+            {
+                var lTypeDataContracts = _typeController.GeTypeDataContracts();
+                if (lTypeDataContracts.Any())
+                {
+                    // Cache 27 giờ kể từ lần nạp đầu; danh sách rỗng không được cache.
+                    var policy = new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };
+                    _cache.Set("Type", lTypeDataContracts.ToList(), policy);
+                }
+            }
+            var lListValue = (List<RelaxTypeDataContract>)_cache["Type"];
+            if (lListValue != null)
+            {
+                // Lưới chỉ liệt kê dòng ngôn ngữ chính (mã 1) của mỗi kiểu.
+                var lValue = lListValue.Where(p => p.Languagecode == 1)
+                    .Select(c => new
+                    {
+                        c.Active,
+                        c.Decription,
+                        c.Id,
+                        c.Languagecode,
+                        c.Name,
+                        c.Ord,
+                        c.Tag
+                    });
+                grid_Type.DataSource = lValue.ToList();
+            }
+            grid_Type.DataBind();
+        }
+
+        private void Donew()
+        {
+            chkactive.Checked = false;
+            txtdecription.Value = "";
+            txtname.Value = "";
+            txtName_Value.Value = "";
+            txtDecription_Value.Value = "";
+            txtord.Value = "";
+            txtname.Focus();
+        }
+        private void Message(string str)
+        {
+            Response.Write("<script>alert('" + HttpUtility.JavaScriptStringEncode(str) + "');</script>");
+        }
+        #endregion
+
+        protected void btnThemValue_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                var data = (List<RelaxTypeDataContract>)_cache["Type"];
+                InsertLanguageCode(data, _id);
+                txtName_Value.Value = txtDecription_Value.Value = string.Empty;
+                _insertNew = false;
+            }
+            catch (Exception)
+            {
+            }
+        }
     }
 }
