@@ -40,7 +40,7 @@ namespace www.Data.DAO
                          Userid=Convert.ToInt32(t.userId??0),
                          UserName=l.username,
                          IsDefault=Convert.ToInt32(t.isdefault??0),
-                         Detail=HttpUtility.HtmlDecode(v.detail), 
+                         Detail=v.detail, 
                          Image=v.image,
                          Languagecode=Convert.ToInt32(v.languagecode),
                          Report=Convert.ToInt32(v.report??0),
@@ -49,8 +49,8 @@ namespace www.Data.DAO
                      };
             // Duplicate rows come from the joins: a photo with several PHOTO_VALUE rows (one per
             // language code) yields one entry per value row, so only entries identical in every
-            // field collapse.
-            return rs.Distinct();
+            // field collapse. Detail được giải mã HTML sau khi đọc (không dịch được sang SQL).
+            return rs.Distinct().AsEnumerable().Select(p => { p.Detail = HttpUtility.HtmlDecode(p.Detail); return p; }).AsQueryable();
         }
 
         /// <summary>
