@@ -52,6 +52,20 @@ namespace Tests
             Assert.EndsWith("/Admin/Default.aspx", site.Path);
         }
 
+        [Theory]
+        [InlineData("/Admin/Category.aspx", "lbtinsert1")]
+        [InlineData("/Admin/Type.aspx", "lbtinsert1")]
+        [InlineData("/Admin/Menu.aspx", "grid_menu")]
+        [InlineData("/Admin/Advertise.aspx", "grid_advertise")]
+        [InlineData("/Admin/Contact.aspx", "grid_contact")]
+        public void Page_with_a_role_check_sends_a_visitor_without_role_to_Default(string page, string control)
+        {
+            var site = new Site();
+            site.Get(page);
+            Assert.EndsWith("/Admin/Default.aspx", site.Path);
+            Assert.DoesNotContain(control, site.Html);
+        }
+
         [Fact]
         public void Change_password_checks_old_retyped_and_length_then_saves()
         {

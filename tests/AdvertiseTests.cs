@@ -81,14 +81,5 @@ namespace Tests
             Assert.Contains("alert('Bạn phải nhập đầy đủ thông tin gợi ý trên')", Save(site, fields));
             Assert.Contains("alert('Bạn phải chọn ảnh !')", Save(site, Fields(name), false));
         }
-
-        [Fact]
-        public void Visitor_without_admin_or_staff_role_is_sent_to_default()
-        {
-            var site = new Site();
-            site.Get("/Admin/Advertise.aspx");
-            Assert.EndsWith("/Admin/Default.aspx", site.Path);
-            Assert.DoesNotContain("grid_advertise", site.Html);
-        }
     }
 }

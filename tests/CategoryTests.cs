@@ -113,17 +113,6 @@ namespace Tests
             Assert.Null(Row(site.Html, name));
         }
 
-        [Theory]
-        [InlineData("/Admin/Category.aspx")]
-        [InlineData("/Admin/Type.aspx")]
-        public void Signed_out_client_is_sent_to_Default(string page)
-        {
-            var site = new Site();
-            site.Get(page);
-            Assert.EndsWith("/Admin/Default.aspx", site.Path);
-            Assert.DoesNotContain("lbtinsert1", site.Html);
-        }
-
         [Fact]
         public void Category_save_without_name_shows_message_and_adds_nothing()
         {

@@ -51,15 +51,6 @@ namespace Tests
             Assert.DoesNotContain(title, site.Html);
         }
 
-        [Fact]
-        public void Page_sends_a_visitor_without_role_to_Default()
-        {
-            var site = new Site();
-            site.Get("/Admin/Contact.aspx");
-            Assert.EndsWith("/Admin/Default.aspx", site.Path);
-            Assert.DoesNotContain("grid_contact", site.Html);
-        }
-
         /// <summary>Ghi một thư của khách vào CSDL của trang, mở Contact.aspx, Làm mới, bấm Trả lời ở dòng đó.</summary>
         static Site OpenAnswerForm(string mail)
         {

@@ -80,15 +80,6 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void Signed_out_user_is_sent_to_Default()
-        {
-            var site = new Site();
-            site.Get("/Admin/Menu.aspx");
-            Assert.EndsWith("/Admin/Default.aspx", site.Path);
-            Assert.DoesNotContain("grid_menu", site.Html);
-        }
-
         /// <summary>Mở trang rồi "Sắp xếp" → "Quay lại": Back() xóa trạng thái tĩnh (_id) do lần sửa trước để lại.</summary>
         static Site Open()
         {
