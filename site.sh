@@ -64,6 +64,9 @@ case "$1" in
     su postgres -c "dropdb --if-exists relax_test"
     database relax_test
     trap stop EXIT
-    cd "$ROOT/tests" && SITE_URL="http://127.0.0.1:$SITE_PORT" MAIL_LOG="$RUN/mail.log" dotnet test -nologo ;;
+    cd "$ROOT/tests"
+    set -o pipefail
+    SITE_URL="http://127.0.0.1:$SITE_PORT" MAIL_LOG="$RUN/mail.log" dotnet test -nologo | tee "$RUN/test.log"
+    sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\).*/\2 passed, \1 failed/p' "$RUN/test.log" ;;
   *) echo "usage: $0 start|stop|test" ;;
 esac
