@@ -13,7 +13,7 @@ namespace Tests
     public class AdminLoginTests
     {
         static readonly string MailLog = Environment.GetEnvironmentVariable("MAIL_LOG")
-            ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../run/mail.log");
+            ?? Path.Combine(Site.WwwDir, "../../run/mail.log");
 
         static void ChangePass(Site site, string oldPass, string newPass, string rePass)
         {

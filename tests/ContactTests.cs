@@ -13,8 +13,6 @@ namespace Tests
     /// </summary>
     public class ContactTests
     {
-        const string SiteDb = "Host=127.0.0.1;Port=5432;Database=relax;Username=relax;Password=relax";
-
         [Fact]
         public void Answer_refuses_a_malformed_sender_then_mails_the_visitor_and_marks_the_message_answered()
         {
@@ -54,7 +52,7 @@ namespace Tests
         /// <summary>Ghi một thư của khách vào CSDL của trang, mở Contact.aspx, Làm mới, bấm Trả lời ở dòng đó.</summary>
         static Site OpenAnswerForm(string mail)
         {
-            using (var db = new www.Models.RelaxDataContext(SiteDb))
+            using (var db = Site.Db())
             {
                 db.CONTACTs.InsertOnSubmit(new www.Models.CONTACT { name = "Khách", mail = mail, title = "Hỏi " + mail, detail = "Xin chào", date = new DateTime(2024, 5, 1), isanswer = 0, type = 2, active = 1 });
                 db.SubmitChanges();

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Xml.Linq;
-using www.Models;
 using Xunit;
 
 namespace Tests
@@ -64,7 +61,7 @@ namespace Tests
             var row = FindRow(site, name);
             var id = Convert.ToInt64(row.Groups[1].Value);
             long categoryValues;
-            using (var db = SiteDb()) categoryValues = db.CATEGORY_VALUEs.Count(v => v.categoryid == id);
+            using (var db = Site.Db()) categoryValues = db.CATEGORY_VALUEs.Count(v => v.categoryid == id);
 
             site.Post(new Dictionary<string, string>(), row.Groups[2].Value + "$lbtedit");
             var delete = Regex.Match(site.Html, "<td>2</td><td>" + name + "-2</td>.*?__doPostBack\\(&#39;(grvNgonngu\\$ctl\\d+\\$lbtdelete)", RegexOptions.Singleline);
@@ -73,7 +70,7 @@ namespace Tests
             Assert.DoesNotContain(name + "-2", site.Html);
             Assert.Contains(name + "-3", site.Html);
 
-            using (var db = SiteDb())
+            using (var db = Site.Db())
             {
                 Assert.Equal(new long[] { 1, 3 }, db.MENU_VALUEs.Where(v => v.menuid == id).Select(v => v.languagecode).OrderBy(l => l).ToArray());
                 Assert.Equal(categoryValues, db.CATEGORY_VALUEs.Count(v => v.categoryid == id));
@@ -130,16 +127,6 @@ namespace Tests
             }
             Assert.True(row.Success, "không thấy menu " + name + " trong danh sách");
             return row;
-        }
-
-        /// <summary>Cơ sở dữ liệu của trang đang chạy (chuỗi kết nối trong src/www/Web.config).</summary>
-        static RelaxDataContext SiteDb()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "src", "www", "Web.config"))) dir = dir.Parent;
-            var add = XDocument.Load(Path.Combine(dir.FullName, "src", "www", "Web.config")).Descendants("add")
-                .First(a => (string)a.Attribute("name") == RelaxDataContext.ConnectionStringName);
-            return new RelaxDataContext((string)add.Attribute("connectionString"));
         }
     }
 }

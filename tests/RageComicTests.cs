@@ -16,13 +16,6 @@ namespace Tests
     {
         static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==");
 
-        static string WwwDir()
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "src", "www", "Web.config"))) dir = dir.Parent;
-            return Path.Combine(dir.FullName, "src", "www");
-        }
-
         /// <summary>Bấm nút Lưu (lbtsave1) với ảnh tải lên.</summary>
         static string Save(Site site, string type, string fileName)
         {
@@ -56,7 +49,7 @@ namespace Tests
             Assert.NotNull(row);
             Assert.Contains("Đang ẩn", row);
             var id = Regex.Match(row, @"lblId[^>]*>(\d+)<").Groups[1].Value;
-            Assert.True(File.Exists(Path.Combine(WwwDir(), "Images", "RagComic", name)));
+            Assert.True(File.Exists(Path.Combine(Site.WwwDir, "Images", "RagComic", name)));
             Assert.Equal(Png, new System.Net.WebClient().DownloadData(Site.Url + "/Images/RagComic/" + name));
 
             // Bật hiển thị.
@@ -72,15 +65,15 @@ namespace Tests
             row = Row(site, "\">" + id + "</span>");
             var image = Regex.Match(row, "alt='(Images/RagComic/[^']+)'").Groups[1].Value;
             Assert.NotEqual("Images/RagComic/" + name, image);
-            Assert.True(File.Exists(Path.Combine(WwwDir(), image)));
+            Assert.True(File.Exists(Path.Combine(Site.WwwDir, image)));
 
             // Xóa dòng đã chọn: dòng biến mất, file ảnh bị xóa.
             Assert.Contains("alert('Có 1 bản ghi xóa thành công.')",
                 site.Post(new Dictionary<string, string> { { Ctl(row) + "$chkselect", "on" } }, "lbtdel1"));
             site.Post(new Dictionary<string, string>(), "lbtrefresh1");
             Assert.Null(Row(site, "\">" + id + "</span>"));
-            Assert.False(File.Exists(Path.Combine(WwwDir(), image)));
-            File.Delete(Path.Combine(WwwDir(), "Images", "RagComic", name));
+            Assert.False(File.Exists(Path.Combine(Site.WwwDir, image)));
+            File.Delete(Path.Combine(Site.WwwDir, "Images", "RagComic", name));
         }
     }
 }

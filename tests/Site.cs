@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using www.Models;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -14,6 +18,25 @@ namespace Tests
     public class Site
     {
         public static readonly string Url = Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:8080";
+
+        /// <summary>Thư mục gốc của trang (src/www), tìm ngược từ thư mục chạy test.</summary>
+        public static readonly string WwwDir = FindWwwDir();
+
+        static string FindWwwDir()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(System.IO.Path.Combine(dir.FullName, "src", "www", "Web.config"))) dir = dir.Parent;
+            return System.IO.Path.Combine(dir.FullName, "src", "www");
+        }
+
+        /// <summary>Cơ sở dữ liệu của trang đang chạy (chuỗi kết nối trong src/www/Web.config).</summary>
+        public static RelaxDataContext Db()
+        {
+            var add = XDocument.Load(System.IO.Path.Combine(WwwDir, "Web.config")).Descendants("add")
+                .First(a => (string)a.Attribute("name") == RelaxDataContext.ConnectionStringName);
+            return new RelaxDataContext((string)add.Attribute("connectionString"));
+        }
+
         readonly HttpClient _client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
         public string Html { get; private set; }
         public string Path { get; private set; }
