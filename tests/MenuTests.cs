@@ -17,6 +17,9 @@ namespace Tests
             var site = Open();
             var name = "mn-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             AddMenu(site, name, 2);
+            // "Thêm mới" rồi mở lại danh sách từ menu bên: lần sửa sau vẫn lưu tại chỗ, không thêm bản sao
+            site.Post(new Dictionary<string, string>(), "lbtinsert1");
+            site.Get("/Admin/Menu.aspx");
             var row = FindRow(site, name);
             Assert.Contains("Đang hiện", row.Value);
 
@@ -26,6 +29,7 @@ namespace Tests
             site.Post(Form(name + "-sua"), "lbtSave5");
             Assert.Contains("alert('Sửa thành công !')", site.Html);
             row = FindRow(site, name + "-sua");
+            using (var db = Site.Db()) Assert.Equal(1, db.MENU_VALUEs.Count(v => v.name.StartsWith(name) && v.languagecode == 1));
 
             site.Post(new Dictionary<string, string>(), row.Groups[2].Value + "$lbtactive");
             Assert.Contains("alert('Cập nhật Thành Công')", site.Html);

@@ -190,6 +190,7 @@ namespace www.Admin
                         break;
 
                     case "cmd_edit":
+                        _insertNew = false;
                         _id = Convert.ToInt32(e.CommandArgument);
                         var lData = (List<RelaxMenuDataContract>)_cache["Menu"];
                         if (lData == null) return;
