@@ -79,7 +79,83 @@ INSERT INTO "RelaxMenu_ManagerMember" ("managermemberId", "menuId", "active") VA
   (1, 19, 1),
   (1, 20, 1),
   (1, 21, 1);
+-- Thể loại: gốc 1 (menu chính) và 2 (menu dòng), Type = id thể loại cha; id 6-19 là các id mà code ghi sẵn.
+INSERT INTO "CATEGORY_REF" ("id", "typeid", "ord", "active") VALUES
+  (1, 0, 1, 1),
+  (2, 0, 2, 1),
+  (6, 1, 3, 1),
+  (7, 1, 4, 1),
+  (8, 1, 5, 1),
+  (9, 1, 6, 1),
+  (10, 1, 7, 1),
+  (11, 2, 8, 1),
+  (12, 2, 9, 1),
+  (13, 2, 10, 1),
+  (14, 2, 11, 1),
+  (15, 2, 12, 1),
+  (16, 2, 13, 1),
+  (17, 2, 14, 1),
+  (18, 2, 15, 1),
+  (19, 2, 16, 1);
+INSERT INTO "CATEGORY_VALUE" ("categoryid", "languagecode", "name", "tag", "keyword", "decription") VALUES
+  (1, 1, 'Chuyên mục chính', 'chuyen-muc-chinh', 'Chuyên mục chính', ''),
+  (1, 2, 'Main sections', 'chuyen-muc-chinh', 'Main sections', ''),
+  (1, 3, '主要栏目', 'chuyen-muc-chinh', '主要栏目', ''),
+  (2, 1, 'Chuyên mục đọc', 'chuyen-muc-doc', 'Chuyên mục đọc', ''),
+  (2, 2, 'Reading', 'chuyen-muc-doc', 'Reading', ''),
+  (2, 3, '阅读', 'chuyen-muc-doc', '阅读', ''),
+  (6, 1, 'Ảnh chế', 'anh-che', 'Ảnh chế', ''),
+  (6, 2, 'Comic photos', 'anh-che', 'Comic photos', ''),
+  (6, 3, '搞笑图片', 'anh-che', '搞笑图片', ''),
+  (7, 1, 'Ảnh đẹp', 'anh-dep', 'Ảnh đẹp', ''),
+  (7, 2, 'Hot photos', 'anh-dep', 'Hot photos', ''),
+  (7, 3, '美图', 'anh-dep', '美图', ''),
+  (8, 1, 'Video', 'video', 'Video', ''),
+  (8, 2, 'Videos', 'video', 'Videos', ''),
+  (8, 3, '视频', 'video', '视频', ''),
+  (9, 1, 'Tin nóng', 'tin-nong', 'Tin nóng', ''),
+  (9, 2, 'Hot news', 'tin-nong', 'Hot news', ''),
+  (9, 3, '热点新闻', 'tin-nong', '热点新闻', ''),
+  (10, 1, 'Tin công nghệ', 'tin-cong-nghe', 'Tin công nghệ', ''),
+  (10, 2, 'Technology news', 'tin-cong-nghe', 'Technology news', ''),
+  (10, 3, '科技新闻', 'tin-cong-nghe', '科技新闻', ''),
+  (11, 1, 'Truyện tình yêu', 'truyen-tinh-yeu', 'Truyện tình yêu', ''),
+  (11, 2, 'Love stories', 'truyen-tinh-yeu', 'Love stories', ''),
+  (11, 3, '爱情故事', 'truyen-tinh-yeu', '爱情故事', ''),
+  (12, 1, 'Truyện ngắn', 'truyen-ngan', 'Truyện ngắn', ''),
+  (12, 2, 'Short stories', 'truyen-ngan', 'Short stories', ''),
+  (12, 3, '短篇故事', 'truyen-ngan', '短篇故事', ''),
+  (13, 1, 'Truyện cười', 'truyen-cuoi', 'Truyện cười', ''),
+  (13, 2, 'Comic stories', 'truyen-cuoi', 'Comic stories', ''),
+  (13, 3, '笑话', 'truyen-cuoi', '笑话', ''),
+  (14, 1, 'Truyện Vova', 'truyen-vova', 'Truyện Vova', ''),
+  (14, 2, 'Vova stories', 'truyen-vova', 'Vova stories', ''),
+  (14, 3, '沃瓦故事', 'truyen-vova', '沃瓦故事', ''),
+  (15, 1, 'Truyện ma', 'truyen-ma', 'Truyện ma', ''),
+  (15, 2, 'Ghost stories', 'truyen-ma', 'Ghost stories', ''),
+  (15, 3, '鬼故事', 'truyen-ma', '鬼故事', ''),
+  (16, 1, 'Góc nói tình yêu', 'goc-noi-tinh-yeu', 'Góc nói tình yêu', ''),
+  (16, 2, 'Angle said: love', 'goc-noi-tinh-yeu', 'Angle said: love', ''),
+  (16, 3, '爱情话题', 'goc-noi-tinh-yeu', '爱情话题', ''),
+  (17, 1, 'Góc nói gia đình', 'goc-noi-gia-dinh', 'Góc nói gia đình', ''),
+  (17, 2, 'Angle said: family', 'goc-noi-gia-dinh', 'Angle said: family', ''),
+  (17, 3, '家庭话题', 'goc-noi-gia-dinh', '家庭话题', ''),
+  (18, 1, 'Góc nói công sở', 'goc-noi-cong-so', 'Góc nói công sở', ''),
+  (18, 2, 'Angle said: workplace', 'goc-noi-cong-so', 'Angle said: workplace', ''),
+  (18, 3, '职场话题', 'goc-noi-cong-so', '职场话题', ''),
+  (19, 1, 'Góc nói bà bầu', 'goc-noi-ba-bau', 'Góc nói bà bầu', ''),
+  (19, 2, 'Angle said: pregnancy', 'goc-noi-ba-bau', 'Angle said: pregnancy', ''),
+  (19, 3, '孕妇话题', 'goc-noi-ba-bau', '孕妇话题', '');
+-- Menu gắn hai thể loại gốc, cấp cho admin: nhân viên đăng bài vào các thể loại con của thể loại được cấp.
+INSERT INTO "MENU_REF" ("id", "parent", "link", "target", "ord", "active", "type", "categoryid") VALUES
+  (22, NULL, 'Home/Index', '_blank', 22, 1, 1, 1),
+  (23, NULL, 'Home/Story', '_blank', 23, 1, 1, 2);
+INSERT INTO "MENU_VALUE" ("menuid", "languagecode", "name", "tag", "keyword", "decription") VALUES
+  (22, 1, 'Chuyên mục chính', 'chuyen-muc-chinh', '', ''),
+  (23, 1, 'Chuyên mục đọc', 'chuyen-muc-doc', '', '');
+INSERT INTO "RelaxMenu_ManagerMember" ("managermemberId", "menuId", "active") VALUES (1, 22, 1), (1, 23, 1);
 SELECT setval(pg_get_serial_sequence('"LANGUAGE_REF"', 'id'), (SELECT max("id") FROM "LANGUAGE_REF"));
 SELECT setval(pg_get_serial_sequence('"RelaxManagerMember"', 'id'), (SELECT max("id") FROM "RelaxManagerMember"));
 SELECT setval(pg_get_serial_sequence('"RelaxLogin"', 'id'), (SELECT max("id") FROM "RelaxLogin"));
 SELECT setval(pg_get_serial_sequence('"MENU_REF"', 'id'), (SELECT max("id") FROM "MENU_REF"));
+SELECT setval(pg_get_serial_sequence('"CATEGORY_REF"', 'id'), (SELECT max("id") FROM "CATEGORY_REF"));
