@@ -14,6 +14,7 @@ namespace www
         protected void Application_Start()
         {
             RegisterRoutes(RouteTable.Routes);
+            AuthConfig.RegisterAuth();
             // Mono không có SynchronizationContext của ASP.NET: action async chạy xong trên luồng request rồi mới render view.
             DependencyResolver.SetResolver(t => t == typeof(IAsyncActionInvoker) ? new RequestThreadActionInvoker() : null, t => Enumerable.Empty<object>());
         }

@@ -30,7 +30,7 @@ namespace www.Controllers
         readonly AdvertiseController _advertiseController = new AdvertiseController();
         readonly VideoController _videoController = new VideoController();
         readonly Utilities _utilities = new Utilities();
-        public void GetCulture(string cul = null)
+        private void GetCulture(string cul = null)
         {
             if (cul == null && Session["Culture"] == null)
             {
@@ -46,7 +46,7 @@ namespace www.Controllers
                 Session["Culture"] = ok;
             }
         }
-        public void GetInfoBasic()
+        private void GetInfoBasic()
         {
             var menu = (List<RelaxMenuDataContract>)_cache["Menu"];
             var adv = (List<RelaxAdvertiseDataContract>)_cache["Advertise"];
@@ -141,20 +141,9 @@ namespace www.Controllers
         [HttpPost]
         [AllowAnonymous]
         [ValidateAntiForgeryToken]
-        public async void ExternalLogin(string provider, string returnUrl)
+        public ActionResult ExternalLogin(string provider, string returnUrl)
         {
-            try
-            {
-
-                await Task.Run(() => OAuthWebSecurity.RequestAuthentication(provider, Url.Action("ExternalLoginCallback", new { ReturnUrl = returnUrl })));
-
-
-            }
-            catch (Exception)
-            {
-                RedirectToAction("Login", "Account");
-            }
-
+            return new ExternalLoginResult(provider, Url.Action("ExternalLoginCallback", new { ReturnUrl = returnUrl }));
         }
         private string GetPictureUrl(string faceBookId)
         {
@@ -524,7 +513,8 @@ namespace www.Controllers
                 }
                 catch (Exception)
                 {
-
+                    // Nhà cung cấp không có: quay lại trang đăng nhập.
+                    context.HttpContext.Response.Redirect(new UrlHelper(context.RequestContext).Action("Login", "Account"), false);
                 }
 
             }

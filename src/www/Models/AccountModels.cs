@@ -16,4 +16,12 @@ namespace www.Models
     public class DefaultClientModels : DbContext
     {
     }
+
+    /// <summary>Tài khoản ngoài đã liên kết, cho _RemoveExternalLoginsPartial.</summary>
+    public class ExternalLogin
+    {
+        public string Provider { get; set; }
+        public string ProviderDisplayName { get; set; }
+        public string ProviderUserId { get; set; }
+    }
 }

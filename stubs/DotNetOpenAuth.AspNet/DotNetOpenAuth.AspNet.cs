@@ -1,0 +1,113 @@
+// Stand-in for DotNetOpenAuth.AspNet (not served by NuGet here), written from what
+// src/www/Controllers/AccountController.cs and Microsoft.Web.WebPages.OAuth (stubs/) need:
+// AuthenticationResult (IsSuccessful, Provider, ProviderUserId, UserName, ExtraData) and
+// IAuthenticationClient, the client that OAuthWebSecurity registers.
+// The outside sign-in services (Google, Facebook, Twitter, LinkedIn, Yahoo) can't be had here,
+// so SignInPageClient stands in for each of them: RequestAuthentication sends the visitor to
+// SignInPage, a page served by the site itself (route "OAuth/SignIn", registered at start, for incoming requests only),
+// where the visitor types the name they sign in with; the page posts that name back to the
+// callback URL, and VerifyAuthentication reads it from the request.
+// What it does not do: no OAuth/OpenID protocol, no keys, no tokens, no calls to any outside
+// host; the name typed is taken as it is (it is the provider user id and the user name, and
+// "id", "name" and "fullName" of ExtraData).
+namespace DotNetOpenAuth.AspNet
+{
+    using System.Collections.Generic;
+    using System.Web;
+
+    /// <summary>Kết quả đăng nhập mà nhà cung cấp trả về.</summary>
+    public class AuthenticationResult
+    {
+        public AuthenticationResult(bool isSuccessful, string provider, string providerUserId, string userName, IDictionary<string, string> extraData)
+        {
+            IsSuccessful = isSuccessful;
+            Provider = provider;
+            ProviderUserId = providerUserId;
+            UserName = userName;
+            ExtraData = extraData ?? new Dictionary<string, string>();
+        }
+
+        public bool IsSuccessful { get; private set; }
+        public string Provider { get; private set; }
+        public string ProviderUserId { get; private set; }
+        public string UserName { get; private set; }
+        public IDictionary<string, string> ExtraData { get; private set; }
+    }
+
+    /// <summary>Một nhà cung cấp đăng nhập: gửi khách sang trang của nó, rồi đọc câu trả lời ở callback.</summary>
+    public interface IAuthenticationClient
+    {
+        string ProviderName { get; }
+        void RequestAuthentication(HttpContextBase context, string returnUrl);
+        AuthenticationResult VerifyAuthentication(HttpContextBase context);
+    }
+}
+
+namespace DotNetOpenAuth.AspNet.Clients
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Web;
+    using System.Web.Routing;
+
+    /// <summary>Nhà cung cấp thay thế: trang SignInPage của chính trang web hỏi tên đăng nhập.</summary>
+    public class SignInPageClient : IAuthenticationClient
+    {
+        public SignInPageClient(string providerName)
+        {
+            ProviderName = providerName;
+        }
+
+        public string ProviderName { get; private set; }
+
+        public void RequestAuthentication(HttpContextBase context, string returnUrl)
+        {
+            var url = VirtualPathUtility.ToAbsolute("~/" + SignInPage.Url) + "?provider=" + Uri.EscapeDataString(ProviderName) +
+                      "&returnUrl=" + Uri.EscapeDataString(returnUrl);
+            context.Response.Redirect(url, false);
+        }
+
+        public AuthenticationResult VerifyAuthentication(HttpContextBase context)
+        {
+            var name = (context.Request.Form[SignInPage.UserNameField] ?? string.Empty).Trim();
+            if (name.Length == 0)
+                return new AuthenticationResult(false, ProviderName, null, null, null);
+            var extraData = new Dictionary<string, string> { { "id", name }, { "name", name }, { "fullName", name } };
+            return new AuthenticationResult(true, ProviderName, name, name, extraData);
+        }
+    }
+
+    /// <summary>Trang đăng nhập của nhà cung cấp thay thế: khách gõ tên, form gửi tên về URL callback.
+    /// Route của nó chỉ nhận request đến (IRouteConstraint), không dùng để tạo URL cho các action.</summary>
+    public class SignInPage : IHttpHandler, IRouteHandler, IRouteConstraint
+    {
+        public const string Url = "OAuth/SignIn";
+        public const string UserNameField = "username";
+
+        public bool IsReusable { get { return true; } }
+
+        public IHttpHandler GetHttpHandler(RequestContext requestContext)
+        {
+            return this;
+        }
+
+        public bool Match(HttpContextBase httpContext, Route route, string parameterName, RouteValueDictionary values, RouteDirection routeDirection)
+        {
+            return routeDirection == RouteDirection.IncomingRequest;
+        }
+
+        public void ProcessRequest(HttpContext context)
+        {
+            var provider = HttpUtility.HtmlEncode(context.Request.QueryString["provider"]);
+            var returnUrl = HttpUtility.HtmlAttributeEncode(context.Request.QueryString["returnUrl"] ?? "/");
+            context.Response.ContentType = "text/html";
+            context.Response.Charset = "utf-8";
+            context.Response.Write("<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>" + provider + "</title></head><body>\n" +
+                                   "<h1>" + provider + "</h1>\n" +
+                                   "<form method=\"post\" action=\"" + returnUrl + "\">\n" +
+                                   "<label>Tên đăng nhập <input type=\"text\" name=\"" + UserNameField + "\"></label>\n" +
+                                   "<button type=\"submit\">Đăng nhập</button>\n" +
+                                   "</form>\n</body></html>");
+        }
+    }
+}
