@@ -23,6 +23,11 @@ namespace Tests
             return _client.SendAsync(request).Result;
         }
 
+        string Html(string path)
+        {
+            return Send(HttpMethod.Get, path).Content.ReadAsStringAsync().Result;
+        }
+
         static string Location(HttpResponseMessage response)
         {
             Assert.Equal(HttpStatusCode.Found, response.StatusCode);
@@ -32,14 +37,14 @@ namespace Tests
         /// <summary>Chọn nhà cung cấp ở Account/Login; nếu được gửi sang trang của nó thì gõ tên và gửi; trả về nơi chuyển đến cuối cùng.</summary>
         string SignIn(string provider, string name)
         {
-            var login = Send(HttpMethod.Get, "/Account/Login").Content.ReadAsStringAsync().Result;
+            var login = Html("/Account/Login");
             var form = Regex.Match(login, "<form action=\"([^\"]+)\" method=\"post\"><input name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
             var next = Location(Send(HttpMethod.Post, WebUtility.HtmlDecode(form.Groups[1].Value), new Dictionary<string, string>
             {
                 { "__RequestVerificationToken", form.Groups[2].Value }, { "provider", provider }
             }));
             if (!next.StartsWith("/OAuth/SignIn")) return next;
-            var page = Send(HttpMethod.Get, next).Content.ReadAsStringAsync().Result;
+            var page = Html(next);
             var callback = WebUtility.HtmlDecode(Regex.Match(page, "<form method=\"post\" action=\"([^\"]+)\"").Groups[1].Value);
             return Location(Send(HttpMethod.Post, callback, new Dictionary<string, string> { { "username", name } }));
         }
@@ -53,7 +58,7 @@ namespace Tests
         [Fact]
         public void Visitor_signs_in_through_a_provider_is_added_once_and_found_again()
         {
-            var login = Send(HttpMethod.Get, "/Account/Login").Content.ReadAsStringAsync().Result;
+            var login = Html("/Account/Login");
             foreach (var provider in new[] { "google", "facebook", "twitter", "linkedin", "yahoo" })
                 Assert.Contains("name=\"provider\" value=\"" + provider + "\"", login);
 
