@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Data.SqlClient;
 using System.Linq.Expressions;
 using AjaxControlToolkit;
-using AjaxControlToolkit.HTMLEditor;
 using FredCK.FCKeditorV2;
 namespace www.Controllers
 {
@@ -14,14 +13,8 @@ namespace www.Controllers
     /// Every action returns View() with no view name, so MVC picks the view matching the action
     /// name; renaming an action means renaming its view file too.
     /// </summary>
-    public class HomeController : Controller
+    public partial class HomeController : Controller
     {
-        public async Task<ActionResult> Index(string cul = null)
-        {
-            
-            return View();
-
-        }
         /// <summary>
         /// The page parameter is a non-nullable int with no default, so a request that leaves it
         /// out fails parameter binding before this body runs.

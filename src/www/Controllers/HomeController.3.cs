@@ -8,7 +8,7 @@ using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
 using FredCK.FCKeditorV2;
-using www.Core.BusinessObject.Entity;
+using Core.Contract.DataContract;
 using www.Core.Contract.DataContract;
 using www.Controllerss;
 using www.Controllers;
@@ -18,8 +18,8 @@ namespace www.Controllers {
         public async Task<ActionResult> AngleSaidPregnancy(String cul = null)
         {
             try {
-                await GetCultureAsync(cul);
-                await GetInfoBasicAsync();
+                GetCulture(cul);
+                GetInfoBasic();
             } catch (Exception ex) {
             }
 
@@ -28,45 +28,28 @@ namespace www.Controllers {
         
         public async Task<ActionResult> GetAngleSaidPregnancyDataContract(int page){
                 string cul = Session["Culture"].ToString();
-                await GetCultureAsync(cul);
-                await GetInfoBasicAsync();
-                RelaxStoryDataContract pagedList1 = await _storyController.GetStoryPageDataContractAsync(page, 180, 23, 0);
+                GetCulture(cul);
+                GetInfoBasic();
+                var pagedList1 = await Task.Run(() => GetPaginatedAngleSaid(page, 19));
 
                 return PartialView("StoryShortScroll", pagedList1);
         }
-        public async Task<ActionResult> AngleSaidDetail(String cul, long catId = 0, long id = 0)
-        {
-            try {
-                await GetCultureAsync(cul);
-                await GetInfoBasicAsync();
-
-                RelaxStoryDataContract mymodel = await _storyController.GetStoryPageDataContractAsync(1, 1, catId, id);
-                return View(mymodel.Data);
-            } catch (Exception ex) {
-            }
-
-            return View();
-        }
-
-        public async Task<ActionResult> Contact(String cul = null)
-        {
-            try {
-                await GetCultureAsync(cul);
-                await GetInfoBasicAsync();
-            } catch (Exception ex) {
-            }
-
-            return View();
-        }
-
         public async Task<ActionResult> Send(FormCollection collection)
         {
             RelaxContactDataContract objentity = new RelaxContactDataContract();
             objentity.Name = collection["txtName"];
             objentity.Email = collection["txtEmail"];
-            objentity.Mobile = collection["txtMobile"];
+            objentity.Tel = collection["txtMobile"];
             objentity.Title = collection["txtTitle"];
-            objentity.Content = collection["txtContents"];
+            objentity.Detail = collection["txtContents"];
+            objentity.Date = DateTime.Now;
+            objentity.Type = (int)www.Core.Contract.Enum.EnumRelaxContactType.Question;
+            // Lưu câu hỏi cho trang quản trị trả lời; thiếu trường bắt buộc thì không lưu
+            if (!string.IsNullOrEmpty(objentity.Name) && !string.IsNullOrEmpty(objentity.Email) && !string.IsNullOrEmpty(objentity.Detail))
+            {
+                objentity.Detail = HttpUtility.HtmlEncode(objentity.Detail);
+                _contactController.Add(objentity);
+            }
 
             return RedirectToAction("Contact", "Home");
         }
@@ -155,30 +138,29 @@ namespace www.Controllers {
                     DirectoryInfo di = Directory.CreateDirectory(Server.MapPath(path));
                 }
 
+                string imageStr = null;
                 if (Request.Files.Count > 0) {
                     foreach (string key in Request.Files) {
                         HttpPostedFileBase file = Request.Files[key];
                         if (file != null && file.ContentLength > 0) {
                             if (file.FileName.EndsWith(".jpg") || file.FileName.EndsWith(".png") || file.FileName.EndsWith(".gif")) {
-                                string imageStr = RelaxUploadImageUltils.UploadImage(path, file.FileName, 1500, 650, "gt", file.InputStream);
+                                imageStr = path + "/" + Path.GetFileName(file.FileName);
+                                file.SaveAs(Server.MapPath(imageStr));
                             }
                         }
                     }
                 }
                 RelaxPhotoDataContract objentity = new RelaxPhotoDataContract();
                 objentity.Name = collection["txtTitle"];
-                objentity.Content = collection["txtContents"];
+                objentity.Detail = collection["txtContents"];
                 objentity.CategoryId = Convert.ToInt32(collection["Typeimage"]);
-                objentity.Source = tick.ToString();
+                objentity.Image = imageStr;
                 objentity.Active = 1;
-                objentity.CreatedBy = "root";
-                objentity.CreatedDate = TimeConvert.NowVN();
+                objentity.Date = DateTime.Now;
                 objentity.Languagecode = 1;
-                objentity.PostCategory = 4;
-                objentity.Icon = "user-icon.png";
                 objentity.UserName = "rps_user_laugh";
 
-                _photoController.SavePhoto(objentity);
+                _photoController.Add(new List<RelaxPhotoDataContract> { objentity });
             }
             catch (Exception exception) {
             }
@@ -214,22 +196,17 @@ namespace www.Controllers {
             string linkyoutube="";
             if (!string.IsNullOrEmpty(collection["txtLinkYoutube"]))
             {
-                linkyoutube = "https://www.youtube.com/watch?v=" + EmbeddedYoutubeSrc.EmbeddedSrc(collection["txtLinkYoutube"]);
+                linkyoutube = EmbeddedYoutubeSrc.EmbeddedSrc(collection["txtLinkYoutube"]);
             }
             RelaxVideoDataContract objentity = new RelaxVideoDataContract();
             objentity.Name = collection["txtTitle"];
-            objentity.Content = collection["txtContents"];
-            	            objentity.CatId = 28;
-            objentity.LinkOrginal = Convert.ToString(collection["rad"]);
-            objentity.LinkTran = linkyoutube;
+            objentity.CategoryId = 8;
+            objentity.Code = linkyoutube;
             objentity.Active = 1;
-            objentity.CreatedBy = "root";
-            objentity.CreatedDate = TimeConvert.NowVN();
+            objentity.Date = DateTime.Now;
             objentity.Languagecode = 1;
-            objentity.PostCategory = 4;
-            objentity.Icon = "user-icon.png";
             objentity.UserName = "rps_user_laugh";
-            await _videoController.SaveVideoAsync(objentity);
+            await Task.Run(() => _videoController.Add(new List<RelaxVideoDataContract> { objentity }));
             }
             catch (Exception exception) {
             }
@@ -268,18 +245,14 @@ namespace www.Controllers {
             
             RelaxStoryDataContract objentity = new RelaxStoryDataContract();
             objentity.Name = collection["txtTitle"];
-            objentity.DescriptionC = collection["txtContents"];
-            objentity.Description = collection["txtContents"];
-            objentity.CatId = Convert.ToInt32(collection["StoryType"]);
-            objentity.Source = "rawpixel";
+            objentity.Detail = collection["txtContents"];
+            objentity.Decription = collection["txtContents"];
+            objentity.CategoryId = Convert.ToInt32(collection["StoryType"]);
             objentity.Active = 1;
-            objentity.CreatedBy = "root";
-            objentity.CreatedDate = TimeConvert.NowVN();
+            objentity.Date = DateTime.Now;
             objentity.Languagecode = 1;
-            objentity.PostCategory = 4;
-            objentity.Icon = "user-icon.png";
             objentity.UserName = "rps_user_laugh";
-            await _storyController.SaveStoryAsync(objentity);
+            await Task.Run(() => _storyController.Add(new List<RelaxStoryDataContract> { objentity }));
             }
             catch (Exception exception)
             {
@@ -319,19 +292,15 @@ namespace www.Controllers {
             
             RelaxStoryDataContract objentity = new RelaxStoryDataContract();
             objentity.Name = collection["txtTitle"];
-            objentity.DescriptionC = collection["txtContents"];
-            objentity.Description = collection["txtContents"];
-            objentity.CatId = Convert.ToInt32(collection["AngleSaidType"]);
-            objentity.Source = "rawpixel";
+            objentity.Detail = collection["txtContents"];
+            objentity.Decription = collection["txtContents"];
+            objentity.CategoryId = Convert.ToInt32(collection["AngleSaidType"]);
             objentity.Active = 1;
-            objentity.CreatedBy = "root";
-            objentity.CreatedDate = TimeConvert.NowVN();
+            objentity.Date = DateTime.Now;
             objentity.Languagecode = 1;
-            objentity.PostCategory = 4;
-            objentity.Icon = "user-icon.png";
             objentity.UserName = "rps_user_laugh";   
 
-            await _storyController.SaveAngleSaidAsync(objentity);
+            await Task.Run(() => _storyController.Add(new List<RelaxStoryDataContract> { objentity }));
             }
             catch (Exception exception)
             {
@@ -368,18 +337,14 @@ namespace www.Controllers {
             try {
             RelaxStoryDataContract objentity = new RelaxStoryDataContract();
             objentity.Name = collection["txtTitle"];
-            objentity.DescriptionC = collection["txtContents"];
-            objentity.Description = collection["txtContents"];
-            objentity.CatId = Convert.ToInt32(collection["NewsType"]);
-            objentity.Source = "rawpixel";
+            objentity.Detail = collection["txtContents"];
+            objentity.Decription = collection["txtContents"];
+            objentity.CategoryId = Convert.ToInt32(collection["NewsType"]);
             objentity.Active = 1;
-            objentity.CreatedBy = "root";
-            objentity.CreatedDate = TimeConvert.NowVN();
+            objentity.Date = DateTime.Now;
             objentity.Languagecode = 1;
-            objentity.PostCategory = 4;
-            objentity.Icon = "user-icon.png";
             objentity.UserName = "rps_user_laugh";
-            await _storyController.SaveStoryAsync(objentity);
+            await Task.Run(() => _storyController.Add(new List<RelaxStoryDataContract> { objentity }));
             }
             catch (Exception exception)
             {
@@ -407,29 +372,29 @@ namespace www.Controllers {
             GetCulture(cul);
             GetInfoBasic();
             
-            RelaxStoryDataContract pagedList1 = await _storyController.GetStoryPageDataContractAsync(page, 30, 66, 0);
+            var pagedList1 = await Task.Run(() => GetPaginatedRagcomic(page, 0));
 
             return PartialView("RagcomicScroll", pagedList1);
         }
         [HttpPost]
         public async Task<ActionResult> DownLoadFile(long id)
         {
-            RelaxStoryDataContract mymodel = await _storyController.GetStoryPageDataContractAsync(1, 1, 66, id);
+            RelaxRagcomicMemeDataContract mymodel = await Task.Run(() => _rageComicMemeController.GetRagcomicMemeDataContracts().FirstOrDefault(m => m.Id == id));
              
             string systemPath = Server.MapPath("/Content");
             try
             {
-                string path = systemPath + "/DownFile/" + mymodel.Data[0].Id + "new.jpg";
+                string path = systemPath + "/DownFile/" + mymodel.Id + "new.jpg";
                 if (System.IO.File.Exists(path) == false)
                 {
-                    using (var originalImage = new Bitmap(Image.FromFile((systemPath) + mymodel.Data[0].Source)))
+                    using (var originalImage = new Bitmap(Image.FromFile((systemPath) + mymodel.Image)))
                     using (var newImage = PhoUtil.Scale(originalImage, 390, String.Empty, "png"))
                     {
                         newImage.Save(path);
                     }
                 }
                 byte[] fileBytes = System.IO.File.ReadAllBytes(path);
-                return File(fileBytes,"img/jpg", mymodel.Data[0].Name + ".jpg");
+                return File(fileBytes,"img/jpg", mymodel.Id + ".jpg");
             }
             catch (Exception ex)
             {
@@ -443,7 +408,7 @@ namespace www.Controllers {
             string cul = Session["Culture"].ToString();
             GetCulture(cul);
             GetInfoBasic();
-            RelaxStoryDataContract pagedList1 = await _storyController.GetStoryPageDataContractAsync(page, 30, 67, 0);
+            var pagedList1 = await Task.Run(() => GetPaginatedRagcomic(page, 1));
 
             return PartialView("RagcomicScroll", pagedList1);
         }
@@ -486,21 +451,21 @@ namespace www.Controllers {
                 {
                     return RedirectToAction("List", "Home", new {
                         cul = Session["Culture"],
-                        key = key.Trim()
+                        keySearch = key.Trim()
                     });
                 }
                 if (rad == "video")
                 {
                     return RedirectToAction("ListVideo", "Home", new {
                         cul = Session["Culture"],
-                        key = key.Trim()
+                        keySearch = key.Trim()
                     });
                 }
                 if (rad == "image")
                 {
                     return RedirectToAction("ListPhoto", "Home", new {
                         cul = Session["Culture"],
-                        key = key.Trim()
+                        keySearch = key.Trim()
                     });
                 }
             }

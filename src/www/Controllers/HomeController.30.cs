@@ -11,7 +11,6 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Transactions;
 using System.Runtime.Caching;
-using Utility;
 
 
 
@@ -21,7 +20,7 @@ namespace www.Controllers
     {
         //
         // GET: /Home/
-        public async Task<ActionResult> AngleSaidDetail(string cul, long catId, long id)
+        public async Task<ActionResult> AngleSaidDetail(string cul, long catId = 0, long id = 0)
         {
 
             // Ids of zero or below never reach the cache or the data source; the visitor goes back
@@ -38,7 +37,7 @@ namespace www.Controllers
             {
                 var arr = await Task.Run(() =>
                         {
-                            return GetDataNewsDetail();
+                            return _storyController.GetStoryDataContracts().ToList();
                         });
 
                 Data = arr;
@@ -53,7 +52,7 @@ namespace www.Controllers
             }
             // Related items come from the same category, newest id first, limited to
             // DefaultPageSize; with catId matching nothing the list is empty, not null.
-            this.ViewBag.AngleSaidCategory = Data.Where(p => p.Category == catId).OrderByDescending(p => p.Id).Skip(0).Take(DefaultPageSize).ToList();
+            this.ViewBag.AngleSaidCategory = Data.Where(p => p.CategoryId == catId).OrderByDescending(p => p.Id).Skip(0).Take(DefaultPageSize).ToList();
             //count view
             RelaxStoryDataContract firsordefault = Data.FirstOrDefault(p => p.Id == id);
             if (firsordefault != null)
@@ -82,7 +81,7 @@ namespace www.Controllers
 
             var luGu = await Task.Run(() =>
                 {
-                    return GetRelaxStoryById(id);
+                    return firsordefault;
                 });
 
             return View(luGu);
@@ -100,7 +99,7 @@ namespace www.Controllers
                 {
                     data = await Task.Run(() =>
                       {
-                          return GetData();
+                          return _contactController.GetContactDataContracts();
                       });
                     // ToList materializes the query, so the cache holds a fixed list rather than a
                     // query that would run again.
@@ -145,7 +144,7 @@ namespace www.Controllers
                 string detail = collection["txtDetail"];
                 if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(company) || string.IsNullOrEmpty(address) || string.IsNullOrEmpty(tel) || string.IsNullOrEmpty(email) || string.IsNullOrEmpty(detail))
                 {
-                    Mesage(Utility.GetResource.GetResouceValue(Session["Culture"], "lblMessageContact"));
+                    TempData["Message"] = Utility.GetResource.GetResouceValue(Session["Culture"], "lblMessageContact");
                     return RedirectToAction("Contact");
                 }
                 int sTel=0;
@@ -153,7 +152,7 @@ namespace www.Controllers
                 // than ten digits are rejected with the same message as empty fields.
                 if (!int.TryParse(tel, out sTel))
                 {
-                    Mesage(Utility.GetResource.GetResouceValue(Session["Culture"], "lblMessageContact"));
+                    TempData["Message"] = Utility.GetResource.GetResouceValue(Session["Culture"], "lblMessageContact");
                     return RedirectToAction("Contact");
                 }
                 await Task.Run(() =>
@@ -178,7 +177,7 @@ namespace www.Controllers
                    {
 
                        //Viết thông báo
-                       this.ViewBag.Message = Utility.GetResource.GetResouceValue(Session["Culture"], "lblSendInfo");
+                       TempData["Message"] = Utility.GetResource.GetResouceValue(Session["Culture"], "lblSendInfo");
                        // If no contact list is cached yet, a list holding only this question is
                        // stored, so Contact then finds no Info entry until this entry expires.
                        List<RelaxContactDataContract> data = (List<RelaxContactDataContract>)_cache["Contact"];

@@ -1,8 +1,4 @@
-using System.Web.Optimization;
 using Core.Contract.DataContract;
-using Core.Contract.ServiceContract;
-using Core.Services.BackgroundColorGenerator;
-using Core.Services.UnitOfWork;
 using www.Core.Contract.DataContract;
 using www.Core.Contract.ServiceContract;
 using System;

@@ -5,7 +5,6 @@ using System.Runtime.Caching;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using Core.Contract.DataContract;
-using System.Web.Security;
 using www.Controllerss;
 using Controllerss;
 using System.Web;
@@ -15,7 +14,10 @@ namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
-        public async void Index()
+        /// <summary>
+        /// Menu, quảng cáo và video của layout (cùng khóa ViewBag với AccountController); GetInfoBasic gọi.
+        /// </summary>
+        private void GetInfoMenu()
         {
             // A missing or expired cache entry comes back as null, which is what triggers each
             // fetch below.
@@ -25,7 +27,7 @@ namespace www.Controllers
 
             if (menu == null)
             {
-                menu = await Task.Run(() => GetMenuDataContract());
+                menu = _menuController.GetMenuDataContracts().ToList();
                 // An empty result is not cached, so an empty source is queried again on every
                 // request.
                 if (menu.Any())
@@ -44,7 +46,7 @@ namespace www.Controllers
 
             if (advertises == null)
             {
-                advertises = await Task.Run(() => GetAdvertiseDataContract());
+                advertises = _advertiseController.GetAdvertiseDataContracts().ToList();
                 if (advertises.Any())
                 {
                     var policy = new CacheItemPolicy
@@ -59,7 +61,7 @@ namespace www.Controllers
 
             if (video == null)
             {
-                video = await Task.Run(() => GetVideoDataContract());
+                video = _videoController.GeVideoDataContracts().ToList();
                 if (video.Any())
                 {
                     var policy = new CacheItemPolicy
@@ -71,18 +73,18 @@ namespace www.Controllers
             }
             // Only active videos in the session's language that have a YouTube id are kept, newest
             // first by Id, and at most six are shown.
-            ViewBag.RelaxVideoDataContracts = video.Where(o => o.Active == 1 && o.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && !string.IsNullOrWhiteSpace(o.YoutubeId)).OrderByDescending(o => o.Id).Skip(0).Take(6).ToList();
+            ViewBag.RelaxVideoDataContracts = video.Where(o => o.Active == 1 && o.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && !string.IsNullOrWhiteSpace(o.Code)).OrderByDescending(o => o.Id).Skip(0).Take(6).ToList();
         }
 
 
         public async Task<ActionResult> Top10Story(string id)
         {
-            IEnumerable<RelaxPhotoDataContract> photoDataContracts;
-            IEnumerable<RelaxVideoDataContract> videoDataContracts;
-            IEnumerable<RelaxMenuDataContract> menuDataContracts;
-            IEnumerable<RelaxAdvertiseDataContract> advertiseDataContracts;
+            IEnumerable<RelaxPhotoDataContract> photoDataContracts = null;
+            IEnumerable<RelaxVideoDataContract> videoDataContracts = null;
+            IEnumerable<RelaxMenuDataContract> menuDataContracts = null;
+            IEnumerable<RelaxAdvertiseDataContract> advertiseDataContracts = null;
             // All four lists are fetched here, but only the first result is used by this action.
-            var data = await Task.Run(() => _defaultClient.GetDefaultDataContracts(out photoDataContracts, out videoDataContracts, out menuDataContracts, out advertiseDataContracts));
+            var data = await Task.Run(() => _defaultClient.GetDefaultDataContracts(ref photoDataContracts, ref videoDataContracts, ref menuDataContracts, ref advertiseDataContracts));
 
             // Only active stories in categories 11 and 13 in the session's language are listed,
             // newest first, with at most DefaultPageSize of them.

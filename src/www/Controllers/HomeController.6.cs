@@ -15,15 +15,17 @@ namespace www.Controllers
         /// Default function.
         /// </summary>
         /// <returns>Return Action View().</returns>
-        public async Task<ActionResult> Index()
+        public async Task<ActionResult> Index(string cul = null)
         {
             try
             {
-                List<RelaxPhotoDataContract> photoDataContracts = null;
-                List<RelaxVideoDataContract> videoDataContracts = null;
-                List<RelaxMenuDataContract> menuDataContracts = null;
-                List<RelaxAdvertiseDataContract> advertiseDataContracts = null;
+                IEnumerable<RelaxPhotoDataContract> photoDataContracts = null;
+                IEnumerable<RelaxVideoDataContract> videoDataContracts = null;
+                IEnumerable<RelaxMenuDataContract> menuDataContracts = null;
+                IEnumerable<RelaxAdvertiseDataContract> advertiseDataContracts = null;
                 GetCulture(cul);
+                GetInfoBasic();
+                int languageCode = Convert.ToInt32(Session["LanguageCode"]);
                 var lPhotoDataContract = new List<RelaxPhotoDataContract>();
                 // One policy is shared by every Set call in this request, so all entries expire
                 // together 27 hours from this moment.
@@ -37,45 +39,43 @@ namespace www.Controllers
                 {
                     var lData = await Task.Run(() =>
                     {
-                        return MailInformationNew(false);
+                        return _defaultClient.GetDefaultDataContracts(ref photoDataContracts, ref videoDataContracts, ref menuDataContracts, ref advertiseDataContracts).ToList();
                     });
                     ViewBag.RelaxStoryDataContracts = await Task.Run(() =>
                     {
-                        // Takes AlaPageSize stories with no IsVisible filter, unlike the
-                        // cached-path query which keeps only visible stories and takes
-                        // DefaultPageSize.
-                        return lData.OrderByDescending(l => l.DatePost).ToList().Take(AlaPageSize).ToList();
+                        // Truyện đang hiện của ngôn ngữ phiên, mới nhất trước, như nhánh đọc cache.
+                        return lData.Where(l => l.Active == 1 && l.Languagecode == languageCode).OrderByDescending(l => l.Date).ToList().Take(DefaultPageSize).ToList();
                     });
                     // ToList stores a separate copy, so the cached list holds the results as
                     // materialized at this point.
                     _cache.Set("News", lData.ToList(), policy);
-                    // The four local lists are never assigned before this point, so each one is
-                    // cached and shown as an empty list.
+                    // DefaultClient điền bốn danh sách qua tham số ref.
                     if (photoDataContracts == null) { photoDataContracts = new List<RelaxPhotoDataContract>(); }
-                    // The newest 30 visible photos are computed here, but objPostImage is what
-                    // goes to the view.
-                    lPhotoDataContract = photoDataContracts.Where(l => l.IsVisible == true).OrderByDescending(l => l.DatePost).Skip(0).Take(30).ToList();
+                    photoDataContracts = photoDataContracts.ToList();
+                    lPhotoDataContract = photoDataContracts.Where(l => l.Active == 1 && l.Languagecode == languageCode).OrderByDescending(l => l.Date).Skip(0).Take(30).ToList();
                     _cache.Set("Photo", photoDataContracts, policy);
                     if (videoDataContracts == null) { videoDataContracts = new List<RelaxVideoDataContract>(); }
-                    ViewBag.RelaxVideoDataContracts = videoDataContracts.Where(l => l.IsVisible == true).OrderByDescending(l => l.DatePost).Skip(0).Take(6).ToList();
+                    videoDataContracts = videoDataContracts.ToList();
+                    ViewBag.RelaxVideoDataContracts = videoDataContracts.Where(l => l.Active == 1 && l.Languagecode == languageCode).OrderByDescending(l => l.Date).Skip(0).Take(6).ToList();
                     _cache.Set("Video", videoDataContracts, policy);
                     if (menuDataContracts == null) { menuDataContracts = new List<RelaxMenuDataContract>(); }
-                    ViewBag.RelaxMenuDataContracts = menuDataContracts.Where(l => l.IsVisible == true).ToList();
+                    menuDataContracts = menuDataContracts.ToList();
+                    ViewBag.RelaxMenuDataContracts = menuDataContracts.Where(l => l.Active == 1 && l.Languagecode == languageCode).ToList();
                     _cache.Set("Menu", menuDataContracts, policy);
                     if (advertiseDataContracts == null) { advertiseDataContracts = new List<RelaxAdvertiseDataContract>(); }
-                    ViewBag.RelaxAdvertiseDataContracts = advertiseDataContracts.Where(l => l.IsVisible == true).ToList();
+                    advertiseDataContracts = advertiseDataContracts.ToList();
+                    ViewBag.RelaxAdvertiseDataContracts = advertiseDataContracts.Where(l => l.Active == 1 && l.Languagecode == languageCode).ToList();
                     _cache.Set("Advertise", advertiseDataContracts, policy);
                 }
                 else
                 {
-                    GetInfoBasic();
                     var RelaxStoryDataContracts = (List<RelaxStoryDataContract>)(_cache["News"]);
                     var RelaxPhotoDataContracts = (List<RelaxPhotoDataContract>)(_cache["Photo"]);
                     if (RelaxStoryDataContracts == null)
                     {
                         RelaxStoryDataContracts = await Task.Run(() =>
                         {
-                            return MailInformationNew(false).ToList();
+                            return _storyController.GetStoryDataContracts().ToList();
                         });
                         // An empty result is not cached, so the next request loads the stories
                         // again instead of serving an empty list for 27 hours.
@@ -84,29 +84,28 @@ namespace www.Controllers
                             _cache.Set("News", RelaxStoryDataContracts, policy);
                         }
                     }
-                    ViewBag.RelaxStoryDataContracts = RelaxStoryDataContracts.Where(l => l.IsVisible == true).OrderByDescending(l => l.DatePost).Skip(0).Take(DefaultPageSize).ToList();
+                    ViewBag.RelaxStoryDataContracts = RelaxStoryDataContracts.Where(l => l.Active == 1 && l.Languagecode == languageCode).OrderByDescending(l => l.Date).Skip(0).Take(DefaultPageSize).ToList();
                     if (RelaxPhotoDataContracts == null)
                     {
                         RelaxPhotoDataContracts = await Task.Run(() =>
                         {
-                            return PhotoInformation(false);
+                            return _photoController.GePhotoDataContracts().ToList();
                         });
                         if (RelaxPhotoDataContracts.Any())
                         {
                             _cache.Set("Photo", RelaxPhotoDataContracts, policy);
                         }
                     }
-                    lPhotoDataContract = RelaxPhotoDataContracts.Where(l => l.IsVisible == true).OrderByDescending(l => l.DatePost).Skip(0).Take(30).ToList();
+                    lPhotoDataContract = RelaxPhotoDataContracts.Where(l => l.Active == 1 && l.Languagecode == languageCode).OrderByDescending(l => l.Date).Skip(0).Take(30).ToList();
                 }
                 ViewBag.url = "http://www.site.example/";
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblTitle");
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordDefault");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionDefault");
-                // Loads photos with true on every request, including cache hits, and passes them
-                // to the view as its model.
+                // Mô hình của view: 30 ảnh mới nhất đang hiện của ngôn ngữ phiên.
                 var objPostImage = await Task.Run(() =>
                 {
-                    return PhotoInformation(true);
+                    return lPhotoDataContract;
                 });
                 return View(objPostImage);
             }

@@ -7,13 +7,10 @@ using System.Runtime.Caching;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using FredCK.FCKeditorV2;
-using WebMatrix.WebData;
 using www.Models;
 using www.Core.Contract.DataContract;
 using www.Core.Contract.ServiceContract;
-using www.Core.Contract.Data;
 using Core.Contract.DataContract;
-using www.Core.Utilities;
 using System.IO.Compression;
 
 namespace www.Controllers
@@ -118,8 +115,9 @@ namespace www.Controllers
         /// <summary>
         /// Reads Session["LanguageCode"] as a number, so GetCulture or one of the language actions
         /// should run first. Otherwise the string is empty and Convert.ToInt32 throws.
+        /// Chạy đồng bộ: ViewBag đã đủ trước khi view được render.
         /// </summary>
-        private async void GetInfoBasic()
+        private void GetInfoBasic()
         {
             string sessionLanguageCode = Convert.ToString(Session["LanguageCode"]);
 
@@ -131,7 +129,7 @@ namespace www.Controllers
             // by its own language.
             if (cache["Category"] == null)
             {
-                cache["Category"] = await commonService.GetRelaxCategorysAsync().ConfigureAwait(false); ;
+                cache["Category"] = commonService.GetRelaxCategorysAsync().Result;
             }
             var model = (List<RelaxCategoryDataContract>)cache["Category"];
             if (model != null)
@@ -142,39 +140,42 @@ namespace www.Controllers
                 ViewBag.Logo = "/Content/Images/Logo.gif";
                 // Type 1 categories form the main menu and Type 2 categories form the flow menu.
                 // Both are kept in Ordering order.
-                ViewBag.MenuMain = model.Where(p => p.Active == 1 && p.Type == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode)).OrderBy(o => o.Ordering).ToList();
-                ViewBag.MenuFlow = model.Where(p => p.Active == 1 && p.Type == 2 && p.Languagecode == Convert.ToInt32(sessionLanguageCode)).OrderBy(o => o.Ordering).ToList();
+                ViewBag.MenuMain = model.Where(p => p.Active == 1 && p.Type == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode)).OrderBy(o => o.Ord).ToList();
+                ViewBag.MenuFlow = model.Where(p => p.Active == 1 && p.Type == 2 && p.Languagecode == Convert.ToInt32(sessionLanguageCode)).OrderBy(o => o.Ord).ToList();
 
                 if (cache["Meme"] == null)
                 {
-                    cache["Meme"] = await commonService.GetRelaxRagcomicMemeListAsync().ConfigureAwait(false);
+                    cache["Meme"] = commonService.GetRelaxRagcomicMemeListAsync().Result;
                 }
                 var ragcomic = (List<RelaxRagcomicMemeDataContract>)cache["Meme"];
 
-                // Latest ragcomic
-                var latestRagcomic = ragcomic.Where(p => p.Active == 1 && p.Type == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode)).OrderByDescending(o => o.Id).Take(6).ToList();
+                // Latest ragcomic (ảnh chế: Type 0, meme: Type 1, như trang quản trị; ảnh chế không có ngôn ngữ)
+                var latestRagcomic = ragcomic.Where(p => p.Active == 1 && p.Type == 0).OrderByDescending(o => o.Id).Take(6).ToList();
                 ViewBag.LatestRagcomic = latestRagcomic;
 
                 // Latest meme
-                var latestMeme = ragcomic.Where(p => p.Active == 1 && p.Type == 2 && p.Languagecode == Convert.ToInt32(sessionLanguageCode)).OrderByDescending(o => o.Id).Take(6).ToList();
+                var latestMeme = ragcomic.Where(p => p.Active == 1 && p.Type == 1).OrderByDescending(o => o.Id).Take(6).ToList();
                 ViewBag.LatestMeme = latestMeme;
 
                 // Latest flow
-                if (cache["Story"] == null)
+                if (cache["News"] == null)
                 {
-                    cache["Story"] = await commonService.GetRelaxStorysAync().ConfigureAwait(false);
+                    cache["News"] = commonService.GetRelaxStorysAync().Result;
                 }
-                var story = (List<RelaxStoryDataContract>)cache["Story"];
+                var story = (List<RelaxStoryDataContract>)cache["News"];
+                // Truyện mới nhất của các thể loại thuộc menu luồng (Type 2), theo ngôn ngữ của phiên
+                var flowIds = ((List<RelaxCategoryDataContract>)ViewBag.MenuFlow).Select(c => c.Id).ToList();
+                ViewBag.LatestFlow = story.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode) && flowIds.Contains(p.CategoryId)).OrderByDescending(o => o.Id).Take(DefaultPageSize).ToList();
 
                 // Top special tag
                 if (cache["Photo"] == null)
                 {
-                    cache["Photo"] = await commonService.GetRelaxPhotosAsync().ConfigureAwait(false);
+                    cache["Photo"] = commonService.GetRelaxPhotosAsync().Result;
                 }
                 var photo = (List<RelaxPhotoDataContract>)cache["Photo"];
                 if (cache["Video"] == null)
                 {
-                    cache["Video"] = await commonService.GetRelaxVideosAsync().ConfigureAwait(false);
+                    cache["Video"] = commonService.GetRelaxVideosAsync().Result;
                 }
                 var video = (List<RelaxVideoDataContract>)cache["Video"];
                 var listSpecialTagCached = new List<RelaxTopTagDataContract>();
@@ -183,8 +184,8 @@ namespace www.Controllers
                 {
                     // Contains on the Tag string is a substring match, so the tag "cat" also
                     // counts items tagged "category".
-                    var photoGroup = photo.Where(p => p.Tag.Contains(tag.Title)).ToList();
-                    var videoGroup = video.Where(p => p.Tag.Contains(tag.Title)).ToList();
+                    var photoGroup = photo.Where(p => p.Tag != null && p.Tag.Contains(tag.Title)).ToList();
+                    var videoGroup = video.Where(p => p.Tag != null && p.Tag.Contains(tag.Title)).ToList();
                     // A tag is listed only when at least one photo or video carries it, and the
                     // count is photos plus videos.
                     long count = photoGroup.Count() + videoGroup.Count();
@@ -195,7 +196,7 @@ namespace www.Controllers
                             Id = tag.Id,
                             Title = tag.Title,
                             Count = count,
-                            Avatar = ((photoGroup.Count > 0 ? photoGroup.First().Image : ((videoGroup.Count > 0 ? videoGroup.First().Thumbnail : string.Empty))) ?? "/Content/Images/image_not_found.png").Replace("~", ""),
+                            Avatar = ((photoGroup.Count > 0 ? photoGroup.First().Image : ((videoGroup.Count > 0 ? "https://img.youtube.com/vi/" + videoGroup.First().Code + "/0.jpg" : string.Empty))) ?? "/Content/Images/image_not_found.png").Replace("~", ""),
                             Type = photoGroup.Count > 0 ? 0 : 1
                         };
                         listSpecialTagCached.Add(tagWithAvatar);
@@ -204,15 +205,15 @@ namespace www.Controllers
                 ViewBag.listSpecialTag = listSpecialTagCached;
 
                 // Top latest photo
-                var listPhoto = photo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode) && p.CategoryId == 7).ToList();
-                // This list shows the 11 newest active photos of category 7 in the current
+                var listPhoto = photo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode) && p.CategoryId == 6).ToList();
+                // This list shows the 11 newest active photos of category 6 (ảnh hài) in the current
                 // language.
                 ViewBag.listTopPhoto = listPhoto.OrderByDescending(o => o.Id).Take(11).ToList();
 
                 // Top account
                 if (cache["Account"] == null)
                 {
-                    cache["Account"] = await commonService.GetRelaxAccountDataContractAync();
+                    cache["Account"] = commonService.GetRelaxAccountDataContractAync().Result;
                 }
                 var account = (List<RelaxAccountDataContract>)cache["Account"];
                 // Shows the 12 accounts with the highest Totalpoint, or null when the account list
@@ -222,14 +223,12 @@ namespace www.Controllers
                 // Friendly web
                 if (cache["Friendly_Web"] == null)
                 {
-                    cache["Friendly_Web"] = await commonService.GetRelaxFriendlyWebDataContractAync().ConfigureAwait(false);
+                    cache["Friendly_Web"] = commonService.GetRelaxFriendlyWebDataContractAync().Result;
                 }
-                ViewBag.listTopWeb = (List<RelaxFriendlyWebDataContract>)cache["Friendly_Web"];
+                ViewBag.listTopWeb = ((List<RelaxFriendlyWebDataContract>)cache["Friendly_Web"]).Where(p => p.Languagecode == Convert.ToInt32(sessionLanguageCode)).ToList();
 
                 // Nguoi noi ve ngay hom nay
                 var listNgNoiVe = new List<RelaxStoryDataContract>();
-                // If ViewBag.LatestFlow is not set or has another type, the result is an empty
-                // list.
                 var listInkActive = ViewBag.LatestFlow as IEnumerable<RelaxStoryDataContract>;
                 if (listInkActive != null)
                 {
@@ -248,10 +247,13 @@ namespace www.Controllers
                 ViewBag.listNgNoiVe = listNgNoiVe;
 
                 // Top latest photo
-                var listPhotoSexy = photo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode) && p.CategoryId == 6).ToList();
-                // This list shows the 11 newest active photos of category 6 in the current
+                var listPhotoSexy = photo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode) && p.CategoryId == 7).ToList();
+                // This list shows the 11 newest active photos of category 7 (ảnh sexy) in the current
                 // language.
                 ViewBag.listTopPhotoSexy = listPhotoSexy.OrderByDescending(o => o.Id).Take(11).ToList();
+
+                // Menu, quảng cáo và video của layout
+                GetInfoMenu();
 
             }
         }
