@@ -147,7 +147,7 @@ namespace www.Admin
                 {
                     return;
                 }
-                var photo = lAdvertises.FirstOrDefault(p => p.Id == _id && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]));
+                var photo = lAdvertises.FirstOrDefault(p => p.Id == _id && p.Languagecode == 1);
 
                 if (photo == null)
                 {
@@ -167,10 +167,10 @@ namespace www.Admin
                         txtDetail.Value = HttpUtility.HtmlDecode(photo.Detail);
 
                         radSingleSelect.Checked = (!string.IsNullOrEmpty(photo.Image));
-                        radMultiSelect.Checked = (!string.IsNullOrEmpty(txtDetailValue.Value));
+                        radMultiSelect.Checked = (!string.IsNullOrEmpty(txtDetail.Value));
 
-                        selectSingle.Visible = (radSingleSelectValue.Checked);
-                        selectMulti.Visible = (radMultiSelectValue.Checked);
+                        selectSingle.Visible = (radSingleSelect.Checked);
+                        selectMulti.Visible = (radMultiSelect.Checked);
 
                         var adwithLanguage = lAdvertises.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
                         _lAdvertiseValue = adwithLanguage;
