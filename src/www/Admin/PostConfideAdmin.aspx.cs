@@ -378,7 +378,7 @@ namespace www.Admin
 						IsDefault = (int)Core.StoryIdDefaultEnum.IdDefault,
 						Image = srcImages,
 						CategoryId = Convert.ToInt32(ddlCategory.Value),
-						Userid = Convert.ToInt32(Session["StaffId"]),
+						Userid = item.Userid,
 						Date = item.Date,
 						View = item.View,
 						Report = item.Report,
