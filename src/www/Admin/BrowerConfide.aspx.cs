@@ -79,6 +79,7 @@ namespace www.Admin
         {
             try
             {
+                _cache.Remove("News");
                 LoadData();
 
             }
@@ -352,6 +353,7 @@ namespace www.Admin
                                 existsItem.Userid = imageLogos[0].Userid;
                                 existsItem.IsDefault = imageLogos[0].IsDefault;
                                 existsItem.CategoryId = imageLogos[0].CategoryId;
+                                existsItem.UserBrower = imageLogos[0].UserBrower;
                             }
                             else
                             {

@@ -600,7 +600,7 @@ namespace www.Admin
 
             #endregion
             var userId = (long)0;
-            var lUserClients = (List<RelaxLoginsDataContract>)_cache["UserClient"];
+            var lUserClients = (List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList();
 
             if (lUserClients != null)
             {

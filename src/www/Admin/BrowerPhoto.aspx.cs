@@ -116,6 +116,7 @@ namespace www.Admin
         {
             try
             {
+                _cache.Remove("Photo");
                 LoadData();
             }
             catch (Exception) { }
@@ -384,6 +385,7 @@ namespace www.Admin
                 foreach (var item in lstItem)
                 {
                     item.Active = 1;
+                    item.UserBrower = Convert.ToInt32(Session["StaffId"]);
                 }
                 lstInforSave.Add(lstItem.FirstOrDefault());
                 if (_photoController.Update(lstInforSave))

@@ -476,7 +476,7 @@ namespace www.Admin
             // When no staff is chosen or no login matches, userId stays 0 and only photos with
             // UserBrower 0 are listed.
             Int64 userId = 0;
-            List<RelaxLoginsDataContract> logins = (List<RelaxLoginsDataContract>)_cache["UserClient"];
+            List<RelaxLoginsDataContract> logins = (List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList();
             if (logins != null)
             {
                 var login = logins.FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));

@@ -88,7 +88,7 @@ namespace www.Admin
         }
         protected void lbtrefresh_Click(object sender, EventArgs e)
         {
-            try { LoadData(); }
+            try { _cache.Remove("Video"); LoadData(); }
             catch (Exception ex) { }
         }
         protected void lbtdel_Click(object sender, EventArgs e)
@@ -321,6 +321,7 @@ namespace www.Admin
                         // the first one is sent to Update, and the cache keeps the new status even
                         // when Update returns false.
                         item.Active = (int)ProductStatus.Approve;
+                        item.UserBrower = Convert.ToInt32(Session["StaffId"]);
                     }
                     lst.Add(lstfilter.FirstOrDefault());
                     if (_videoController.Update(lst))
@@ -450,7 +451,7 @@ namespace www.Admin
                 // keeps Convert.ToInt32 from throwing on an empty string.
                 var lst = (from c in relaxVideoDataContracts.Where(p => p.Languagecode == 
                     Convert.ToInt32(ddlLanguage.SelectedValue) && p.CategoryId == 
-                    Convert.ToInt32(string.IsNullOrEmpty(ddlCategory1.SelectedValue)? "0" : ddlCategory1.SelectedValue))
+                    Convert.ToInt32(string.IsNullOrEmpty(ddlCategory1.SelectedValue)? "0" : ddlCategory1.SelectedValue) && p.Active == 2)
                            select new
                            {
                                c.Active,

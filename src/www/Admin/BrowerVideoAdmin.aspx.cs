@@ -473,7 +473,7 @@ namespace www.Admin
                 }
             }
             long userId = 0;
-            var xUser = (List<RelaxLoginsDataContract>)_cache["UserClient"];
+            var xUser = (List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList();
             if (xUser != null)
             {
                 var yRelaxLoginsDataContract = xUser.FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
