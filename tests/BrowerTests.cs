@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using www.Models;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Brower* (nhân viên duyệt bài khách gửi) và Brower*Admin (quản trị xem bài một nhân viên đã duyệt).</summary>
+    public class BrowerTests : IClassFixture<SitemapFixture>
+    {
+        /// <summary>Bài khách gửi đang chờ duyệt (Active 2), ghi thẳng vào cơ sở dữ liệu của trang; trả về id.</summary>
+        static long Pending(string kind, int category, string name)
+        {
+            using (var db = Site.Db())
+            {
+                var login = new RelaxLogin { username = Posts.Uid("khach"), password = "", role = 3, active = 1 };
+                db.RelaxLogins.InsertOnSubmit(login);
+                db.SubmitChanges();
+                long id;
+                if (kind == "Photo")
+                {
+                    var r = new PHOTO_REF { date = DateTime.Now, priority = 1, categoryId = category, isdefault = 0, active = 2, userId = login.id, view = 0, userbrower = 0, type = 0 };
+                    db.PHOTO_REFs.InsertOnSubmit(r);
+                    db.SubmitChanges();
+                    db.PHOTO_VALUEs.InsertOnSubmit(new PHOTO_VALUE { photoid = id = r.id, languagecode = 1, name = name, tag = name, image = "Images/ImgComic/" + name + ".png", detail = "", report = 0 });
+                }
+                else if (kind == "Video")
+                {
+                    var r = new VIDEO_REF { date = DateTime.Now, priority = 1, categoryId = category, isdefault = 0, active = 2, userId = login.id, view = 0, userbrower = 0 };
+                    db.VIDEO_REFs.InsertOnSubmit(r);
+                    db.SubmitChanges();
+                    db.VIDEO_VALUEs.InsertOnSubmit(new VIDEO_VALUE { videoid = id = r.id, languagecode = 1, name = name, tag = name, link = "abc", report = 0 });
+                }
+                else
+                {
+                    var r = new NEWS_REF { date = DateTime.Now, priority = 1, image = "Images/News/" + name + ".png", categoryId = category, isdefault = 0, active = 2, userId = login.id, view = 0, report = 0, userbrower = 0 };
+                    db.NEWS_REFs.InsertOnSubmit(r);
+                    db.SubmitChanges();
+                    db.NEWS_VALUEs.InsertOnSubmit(new NEWS_VALUE { newid = id = r.id, languagecode = 1, name = name, tag = name, keyword = "kw", decription = "mô tả", detail = "nội dung" });
+                }
+                db.SubmitChanges();
+                return id;
+            }
+        }
+
+        static Tuple<int, long?> State(string kind, long id)
+        {
+            using (var db = Site.Db())
+            {
+                if (kind == "Photo") return db.PHOTO_REFs.Where(r => r.id == id).Select(r => Tuple.Create(r.active, r.userbrower)).Single();
+                if (kind == "Video") return db.VIDEO_REFs.Where(r => r.id == id).Select(r => Tuple.Create(r.active, r.userbrower)).Single();
+                return db.NEWS_REFs.Where(r => r.id == id).Select(r => Tuple.Create(r.active, r.userbrower)).Single();
+            }
+        }
+
+        /// <summary>Quản trị (đăng nhập 1) mở trang duyệt của loại bài, làm mới danh sách chờ, mở chi tiết bài rồi duyệt.</summary>
+        static Site Approve(string kind, string category, string name)
+        {
+            var keep = Posts.F("ddlCategory1", category, "ddlLanguage", "1");
+            var site = new Site().Login();
+            site.Get("/Admin/Brower" + kind + ".aspx");
+            site.Post(keep, "ddlCategory1");
+            site.Post(keep, "lbtrefresh1");
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", name, "lbtdetail", keep));
+            Assert.Contains(name, site.Html);
+            if (kind == "Confide")
+            {
+                var form = Posts.Form(category, name);
+                form["ddlLanguage"] = "1";
+                site.Post(form, "lbtsave1", "", Posts.Image());
+            }
+            else site.Post(keep, "lbtsave1");
+            Assert.Matches("alert\\('(Sửa|Duyệt) Thành Công !'\\)", site.Html);
+            return site;
+        }
+
+        [Theory]
+        [InlineData("Photo", 6, "/Home/PhotoDetail/vi-VN/")]
+        [InlineData("Video", 8, "/Home/VideoDetail/vi-VN/")]
+        [InlineData("Confide", 12, "/Home/StoryDetail/vi-VN/12/")]
+        public void Approval_moves_pending_post_to_active_and_writes_its_link_to_sitemap(string kind, int category, string kindLink)
+        {
+            var name = Posts.Uid("khach");
+            var id = Pending(kind, category, name);
+            var site = Approve(kind, category.ToString(), name);
+
+            Assert.Equal(Tuple.Create(1, (long?)1), State(kind, id));
+            Assert.Null(Posts.InRow(site, "grid_PostConfide", name, "lbtdetail", Posts.F("ddlCategory1", category.ToString(), "ddlLanguage", "1")));
+            Assert.Contains(kindLink + id + "/" + name + "</loc>", File.ReadAllText(SitemapFixture.PathName));
+        }
+
+        [Fact]
+        public void Staff_deletes_a_pending_post()
+        {
+            var name = Posts.Uid("khach");
+            var id = Pending("Photo", 7, name);
+            var keep = Posts.F("ddlCategory1", "7", "ddlLanguage", "1");
+            var site = new Site().Login();
+            site.Get("/Admin/BrowerPhoto.aspx");
+            site.Post(keep, "lbtrefresh1");
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", name, "lbtdelete", keep));
+            Assert.Contains("alert('Xóa Thành Công')", site.Html);
+            using (var db = Site.Db()) Assert.False(db.PHOTO_REFs.Any(r => r.id == id));
+        }
+
+        [Theory]
+        [InlineData("Photo", 6)]
+        [InlineData("Video", 8)]
+        [InlineData("Confide", 12)]
+        public void Admin_lists_what_a_staff_member_approved(string kind, int category)
+        {
+            var name = Posts.Uid("khach");
+            Pending(kind, category, name);
+            var site = Approve(kind, category.ToString(), name);
+            var keep = Posts.F("ddlStaff", "1", "ddlCategory1", category.ToString(), "ddlLanguage", "1");
+            site.Get("/Admin/Brower" + kind + "Admin.aspx");
+            site.Post(keep, "ddlStaff");
+            site.Post(keep, "ddlCategory1");
+            Assert.NotNull(Posts.InRow(site, "grid_PostConfide", name, "lbtdetail", keep));
+        }
+    }
+}

@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Giữ sitemap.xml như trước khi chạy lớp test (các trang ghi link vào đó).</summary>
+    public class SitemapFixture : IDisposable
+    {
+        public static readonly string PathName = Path.Combine(Site.WwwDir, "sitemap.xml");
+        readonly string _before = File.ReadAllText(PathName);
+        public void Dispose() { File.WriteAllText(PathName, _before); }
+    }
+
+    /// <summary>Các bước chung của trang bài đăng: dòng lưới, form đầy đủ, thêm bài.</summary>
+    public static class Posts
+    {
+        public static string Uid(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public static Dictionary<string, string> F(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (var i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        /// <summary>Tên control "control" trong dòng lưới có chứa text (lật trang khi cần), hoặc null.</summary>
+        public static string InRow(Site site, string grid, string text, string control, Dictionary<string, string> keep)
+        {
+            var pattern = Regex.Escape(grid) + @"\$ctl\d+\$" + control + @"\b";
+            for (var page = 2; ; page++)
+            {
+                var target = WebUtility.HtmlDecode(site.Html).Split(new[] { "<tr" }, StringSplitOptions.None)
+                    .Where(r => r.Contains(text) && Regex.IsMatch(r, pattern)).Select(r => Regex.Match(r, pattern).Value).FirstOrDefault();
+                if (target != null || !site.Html.Contains("Page$" + page + "&#39;")) return target;
+                site.Post(keep, grid, "Page$" + page);
+            }
+        }
+
+        /// <summary>Dòng &lt;tr&gt; của lưới có chứa text (null nếu không có).</summary>
+        public static string Row(string html, string text) =>
+            Regex.Matches(html, "<tr>.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).FirstOrDefault(r => r.Contains(text));
+
+        /// <summary>Các trường của form thêm/sửa, đủ cho cả ba trang (trường thừa bị bỏ qua).</summary>
+        public static Dictionary<string, string> Form(string category, string name) => F(
+            "ddlCategory1", category, "ddlCategory", category, "txtname", name, "txtord", "3", "chkactive", "on",
+            "txtUrl", "https://www.youtube.com/watch?v=" + name, "txtKeyword", "kw", "txtdecription", "mô tả", "txtDetail", "<p>nội dung " + name + "</p>");
+
+        public static Tuple<string, string, byte[]> Image(string field = "fuUpload") =>
+            Tuple.Create(field, Uid("img") + ".png", new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+
+        /// <summary>Mở trang, chọn danh mục, bấm Thêm mới, thêm các bản dịch, lưu; trang ở lại form vừa lưu.</summary>
+        public static Site Add(string page, string category, string name, params int[] languages)
+        {
+            var site = new Site().Login();
+            site.Get(page);
+            site.Post(F("ddlCategory1", category), "ddlCategory1");
+            site.Post(F("ddlCategory1", category), "lbtinsert1");
+            foreach (var language in languages)
+            {
+                var tr = name + " " + language;
+                site.Post(F("ddlLanguage", language.ToString(), "txtName_Value", tr, "txtUrlValue", "https://www.youtube.com/watch?v=" + tr,
+                    "txtKeywordValue", "kw", "txtDecription_Value", "desc", "txtDetailValue", "<p>" + tr + "</p>"), "btnThemValue");
+                Assert.Contains(tr, site.Html);
+            }
+            site.Post(Form(category, name), "lbtsave1", "", Image());
+            Assert.Contains("alert('Thêm Thành Công !')", site.Html);
+            return site;
+        }
+
+        /// <summary>Quay về danh sách của danh mục.</summary>
+        public static void Back(Site site, string category) => site.Post(F("ddlCategory1", category), "lbtback1");
+    }
+
+    /// <summary>PostPhoto/PostVideo/PostConfide (nhân viên đăng bài), Post*Admin (quản trị xem lại) và ExportLink.</summary>
+    public class PostTests : IClassFixture<SitemapFixture>
+    {
+        [Theory]
+        [InlineData("/Admin/PostPhoto.aspx", "6", "/Home/PhotoDetail/")]
+        [InlineData("/Admin/PostVideo.aspx", "8", "/Home/VideoDetail/")]
+        [InlineData("/Admin/PostConfide.aspx", "11", "/Home/StoryDetail/")]
+        public void Staff_adds_item_with_translation_sees_it_listed_and_its_links_in_sitemap(string page, string category, string kind)
+        {
+            var name = Posts.Uid("Bai");
+            var site = Posts.Add(page, category, name, 2);
+            var links = Regex.Matches(site.Html, "<div>(http://[^<]*" + Regex.Escape(kind) + "[^<]*)</div>").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            Assert.Contains(links, l => l.Contains("/vi-VN/") && l.EndsWith(name));
+            Assert.Contains(links, l => l.Contains("/en-US/") && l.EndsWith(name + "-2"));
+            var sitemap = File.ReadAllText(SitemapFixture.PathName);
+            Assert.All(links, l => Assert.Contains("<loc>" + l + "</loc>", sitemap));
+
+            Posts.Back(site, category);
+            Assert.NotNull(Posts.InRow(site, "grid_PostConfide", name, "lbtedit", Posts.F("ddlCategory1", category)));
+        }
+
+        [Fact]
+        public void Staff_edits_photo_in_editor_then_toggles_and_deletes_it()
+        {
+            var name = Posts.Uid("Anh");
+            var keep = Posts.F("ddlCategory1", "6");
+            var site = Posts.Add("/Admin/PostPhoto.aspx", "6", name);
+            Posts.Back(site, "6");
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", name, "lbtedit", keep));
+            // Ảnh có nội dung soạn thảo: tab chính mở sẵn ô soạn thảo với nội dung đó.
+            Assert.Matches("<textarea name=\"txtDetail\"[^>]*>\\s*&lt;p&gt;nội dung " + name, site.Html);
+            Assert.Contains("value=\"" + name + "\"", site.Html);
+
+            site.Post(Posts.Form("6", name + "X"), "lbtsave1", "", Posts.Image());
+            Assert.Contains("alert('Sửa Thành Công !')", site.Html);
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", name + "X", "lbtactive", keep));
+            Assert.Contains("alert('Cập nhật Thành Công')", site.Html);
+            Assert.Contains("Đang ẩn", Posts.Row(site.Html, name + "X"));
+
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", name + "X", "lbtdelete", keep));
+            Assert.Contains("alert('Xóa Thành Công')", site.Html);
+            Assert.Null(Posts.InRow(site, "grid_PostConfide", name + "X", "lbtedit", keep));
+        }
+
+        [Fact]
+        public void Deleting_one_translation_keeps_the_other_languages()
+        {
+            var name = Posts.Uid("Anh");
+            var keep = Posts.F("ddlCategory1", "7");
+            var site = Posts.Add("/Admin/PostPhoto.aspx", "7", name, 2, 3);
+            Posts.Back(site, "7");
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", name, "lbtedit", keep));
+            site.Post(keep, Posts.InRow(site, "grvNgonngu", name + " 2", "lbtdelete", keep));
+            Assert.DoesNotContain(name + " 2", site.Html);
+            using (var db = Site.Db())
+            {
+                var id = db.PHOTO_VALUEs.Where(v => v.name == name).Select(v => v.photoid).Single();
+                Assert.Equal(new long[] { 1, 3 }, db.PHOTO_VALUEs.Where(v => v.photoid == id).Select(v => v.languagecode).OrderBy(l => l).ToList());
+                Assert.True(db.PHOTO_REFs.Any(r => r.id == id));
+            }
+        }
+
+        [Fact]
+        public void Staff_member_sees_only_the_categories_granted_to_them()
+        {
+            var admin = new Site().Login();
+            var menu = Posts.Uid("MenuDoc");
+            admin.Get("/Admin/Menu.aspx");
+            admin.Post(Posts.F(), "lbtinsert1");
+            admin.Post(Posts.F("ddlCategory", "2", "ddlType", "2", "txtName", menu, "txtLink", "Home/" + menu, "ddlTarget", "_self",
+                "txtKeyword", "kw", "txtDecription", "mô tả", "txtOrd", "90", "chkActive", "on"), "lbtSave5");
+            Assert.Contains("alert('Thêm thành công !')", admin.Html);
+
+            var staffName = Posts.Uid("NV ");
+            var user = Posts.Uid("u");
+            admin.Get("/Admin/Staff.aspx");
+            admin.Post(Posts.F(), "lbtinsert1");
+            admin.Post(Posts.F("txtname", staffName, "txtbirthday", "1990-05-17", "ddlgender", "1", "txtidentification", "1", "txttel", "0901234567", "txtsalary", "1000", "chkactive", "on",
+                "txtusername", user, "txtpassword", "pass123", "txtrepassword", "pass123", "ddlRole", "2"), "lbtsave1", "", Posts.Image("fustaff"));
+            Assert.Contains("alert('Thêm Thành Công !')", admin.Html);
+            try
+            {
+                admin.Get("/Admin/ManagerUser.aspx");
+                admin.Post(Posts.F(), Posts.InRow(admin, "grid_ManagerUser", staffName, "lbtgrandrole", Posts.F()));
+                admin.Post(Posts.F(), Posts.InRow(admin, "grvnotmap", "Home/" + menu, "lbtinsert", Posts.F()));
+
+                var staff = new Site().Login(user, "pass123");
+                var options = Regex.Matches(staff.Get("/Admin/PostConfide.aspx"), "<option value=\"(\\d+)\">").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+                Assert.Contains("2", options);
+                Assert.Contains("11", options);
+                Assert.DoesNotContain("1", options);
+                Assert.DoesNotContain("6", options);
+                Assert.Contains("<option value=\"6\">", new Site().Login().Get("/Admin/PostConfide.aspx"));
+            }
+            finally
+            {
+                admin.Get("/Admin/Staff.aspx");
+                var target = Posts.InRow(admin, "grid_staff", staffName, "lbtdelete", Posts.F());
+                if (target != null) admin.Post(Posts.F(), target);
+            }
+        }
+
+        [Fact]
+        public void Admin_reviews_a_staff_members_photo_toggles_then_deletes_it()
+        {
+            var name = Posts.Uid("Anh");
+            var site = Posts.Add("/Admin/PostPhoto.aspx", "6", name);
+            var keep = Posts.F("ddlStaff", "1", "ddlCategory1", "6", "ddlLanguage", "1");
+            site.Get("/Admin/PostPhotoAdmin.aspx");
+            site.Post(keep, "ddlStaff");
+            site.Post(keep, "ddlLanguage");
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", name, "lbtdetail", keep));
+            Assert.Contains("Tên: " + name, site.Html);
+            site.Post(keep, "lbtsave1");
+            Assert.Contains("alert('Sửa Thành Công !')", site.Html);
+            Assert.Contains("Đang ẩn", Posts.Row(site.Html, name));
+
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", name, "lbtdelete", keep));
+            Assert.Contains("alert('Xóa Thành Công')", site.Html);
+            Assert.Null(Posts.InRow(site, "grid_PostConfide", name, "lbtdetail", keep));
+        }
+
+        [Fact]
+        public void Export_lists_category_links_in_a_language_and_downloads_them()
+        {
+            var name = Posts.Uid("Anh");
+            var site = Posts.Add("/Admin/PostPhoto.aspx", "7", name);
+            var keep = Posts.F("ddlCategory1", "7", "ddlLanguage", "1");
+            site.Get("/Admin/ExportLink.aspx");
+            site.Post(keep, "ddlCategory1");
+            for (var page = 2; !site.Html.Contains(name) && site.Html.Contains("Page$" + page + "&#39;"); page++)
+                site.Post(keep, "grid_PostConfide", "Page$" + page);
+            Assert.Matches("<td>http://[^<]*/Home/PhotoDetail/vi-VN/\\d+/" + name + "</td>", site.Html);
+
+            site.Post(keep, "lblPrint");
+            Assert.DoesNotContain("<form", site.Html);
+            Assert.Matches("<td>http://[^<]*/Home/PhotoDetail/vi-VN/\\d+/" + name + "</td>", site.Html);
+        }
+    }
+}
