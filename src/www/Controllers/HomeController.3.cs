@@ -126,47 +126,6 @@ namespace www.Controllers {
             return View();
         }
 
-        [HttpPost]
-        public async Task<ActionResult> PostImage(FormCollection collection) {
-            try {
-                DateTime dt = DateTime.Now;
-                long tick = dt.Ticks;
-                string path = "/PostImage/" + tick.ToString();
-
-                if (!Directory.Exists(Server.MapPath(path)))
-                {
-                    DirectoryInfo di = Directory.CreateDirectory(Server.MapPath(path));
-                }
-
-                string imageStr = null;
-                if (Request.Files.Count > 0) {
-                    foreach (string key in Request.Files) {
-                        HttpPostedFileBase file = Request.Files[key];
-                        if (file != null && file.ContentLength > 0) {
-                            if (file.FileName.EndsWith(".jpg") || file.FileName.EndsWith(".png") || file.FileName.EndsWith(".gif")) {
-                                imageStr = path + "/" + Path.GetFileName(file.FileName);
-                                file.SaveAs(Server.MapPath(imageStr));
-                            }
-                        }
-                    }
-                }
-                RelaxPhotoDataContract objentity = new RelaxPhotoDataContract();
-                objentity.Name = collection["txtTitle"];
-                objentity.Detail = collection["txtContents"];
-                objentity.CategoryId = Convert.ToInt32(collection["Typeimage"]);
-                objentity.Image = imageStr;
-                objentity.Active = 1;
-                objentity.Date = DateTime.Now;
-                objentity.Languagecode = 1;
-                objentity.UserName = "rps_user_laugh";
-
-                _photoController.Add(new List<RelaxPhotoDataContract> { objentity });
-            }
-            catch (Exception exception) {
-            }
-
-            return RedirectToAction("Post", "Home");
-        }
 
         [HttpGet]
         public ActionResult PostVideo(String cul = null) {
@@ -190,29 +149,6 @@ namespace www.Controllers {
             return View();
         }
 
-        [HttpPost]
-        public async Task<ActionResult> PostVideo(FormCollection collection) {
-            try {
-            string linkyoutube="";
-            if (!string.IsNullOrEmpty(collection["txtLinkYoutube"]))
-            {
-                linkyoutube = EmbeddedYoutubeSrc.EmbeddedSrc(collection["txtLinkYoutube"]);
-            }
-            RelaxVideoDataContract objentity = new RelaxVideoDataContract();
-            objentity.Name = collection["txtTitle"];
-            objentity.CategoryId = 8;
-            objentity.Code = linkyoutube;
-            objentity.Active = 1;
-            objentity.Date = DateTime.Now;
-            objentity.Languagecode = 1;
-            objentity.UserName = "rps_user_laugh";
-            await Task.Run(() => _videoController.Add(new List<RelaxVideoDataContract> { objentity }));
-            }
-            catch (Exception exception) {
-            }
-
-            return RedirectToAction("Post", "Home");
-        }
         [HttpGet]
         public ActionResult PostStory(String cul = null) {
             try {
@@ -238,28 +174,6 @@ namespace www.Controllers {
             return View();
         }
 
-        [HttpPost]
-        [ValidateInput(false)]
-        public async Task<ActionResult> PostStory(FormCollection collection) {
-            try {
-            
-            RelaxStoryDataContract objentity = new RelaxStoryDataContract();
-            objentity.Name = collection["txtTitle"];
-            objentity.Detail = collection["txtContents"];
-            objentity.Decription = collection["txtContents"];
-            objentity.CategoryId = Convert.ToInt32(collection["StoryType"]);
-            objentity.Active = 1;
-            objentity.Date = DateTime.Now;
-            objentity.Languagecode = 1;
-            objentity.UserName = "rps_user_laugh";
-            await Task.Run(() => _storyController.Add(new List<RelaxStoryDataContract> { objentity }));
-            }
-            catch (Exception exception)
-            {
-                
-            }
-            return RedirectToAction("Post", "Home");
-        }
 
         [HttpGet]
         public ActionResult PostAngleSaid(String cul = null) {
@@ -284,30 +198,6 @@ namespace www.Controllers {
             return View();
         }
 
-        [ValidateInput(false)]
-        [HttpPost]
-        public async Task<ActionResult> PostAngleSaid(FormCollection collection) {
-            try {
-            
-            
-            RelaxStoryDataContract objentity = new RelaxStoryDataContract();
-            objentity.Name = collection["txtTitle"];
-            objentity.Detail = collection["txtContents"];
-            objentity.Decription = collection["txtContents"];
-            objentity.CategoryId = Convert.ToInt32(collection["AngleSaidType"]);
-            objentity.Active = 1;
-            objentity.Date = DateTime.Now;
-            objentity.Languagecode = 1;
-            objentity.UserName = "rps_user_laugh";   
-
-            await Task.Run(() => _storyController.Add(new List<RelaxStoryDataContract> { objentity }));
-            }
-            catch (Exception exception)
-            {
-                
-            }
-            return RedirectToAction("Post", "Home");
-        }
         
         [HttpGet]
         public ActionResult PostNews(String cul = null) {
@@ -331,27 +221,6 @@ namespace www.Controllers {
             return View();
         }
 
-        [ValidateInput(false)]
-        [HttpPost]
-        public async Task<ActionResult> PostNews(FormCollection collection) {
-            try {
-            RelaxStoryDataContract objentity = new RelaxStoryDataContract();
-            objentity.Name = collection["txtTitle"];
-            objentity.Detail = collection["txtContents"];
-            objentity.Decription = collection["txtContents"];
-            objentity.CategoryId = Convert.ToInt32(collection["NewsType"]);
-            objentity.Active = 1;
-            objentity.Date = DateTime.Now;
-            objentity.Languagecode = 1;
-            objentity.UserName = "rps_user_laugh";
-            await Task.Run(() => _storyController.Add(new List<RelaxStoryDataContract> { objentity }));
-            }
-            catch (Exception exception)
-            {
-                
-            }
-            return RedirectToAction("Post", "Home");
-        }
 
         [HttpGet]
         public async Task<ActionResult> Ragecomic(String cul = null)

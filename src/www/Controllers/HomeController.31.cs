@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Core.Contants;
 using System.Web.Mvc;
 using System;
 using System.IO;
@@ -7,13 +6,7 @@ using System.Runtime.Caching;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Web;
-using Core.Common;
-using Core.Common.Caching;
-using Core.Common.Paging;
-using www.Models;
 using www.Core.Contract.DataContract;
-using www.Core.Contract.Producer;
-using WebMatrix.WebData;
 
 namespace www.Controllers
 {
@@ -25,10 +18,16 @@ namespace www.Controllers
                    MimeMapping.GetMimeMapping("file" + extension)
                        .StartsWith("image/", StringComparison.OrdinalIgnoreCase);
         }
-        public async Task<ActionResult> PostPhoto([Bind(Include =
+        [HttpPost]
+        public async Task<ActionResult> PostImage([Bind(Include =
                     "txtName, txtCode, PostEvent, txtPostSource, txtPhotoCopy, picData, Typeimage, ReturnUrl")]
             FormCollection collection)
         {
+            if (!Convert.ToBoolean(Session["Success"]))
+            {
+                Session["check"] = 1;
+                return RedirectToAction("Login", "Account");
+            }
 
             try
             {
@@ -214,9 +213,15 @@ namespace www.Controllers
             return View();
         }
 
+        [HttpPost]
         public async Task<ActionResult> PostVideo([Bind(Include =
                     "txtName, PostEvent, txtPostSource, txtPhotoCopy, txtVideo, ReturnUrl")] FormCollection collection)
         {
+            if (!Convert.ToBoolean(Session["Success"]))
+            {
+                Session["check"] = 2;
+                return RedirectToAction("Login", "Account");
+            }
             GetCulture(null);
             GetInfoBasic();
             var reqCookies = Request.Cookies["timepostVideo"];
@@ -240,7 +245,7 @@ namespace www.Controllers
             if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(code))
             {
                 var index1 = code.IndexOf('&');
-                var strCode = index1 > 0 ? code.Substring(0, code.Length - (index1 + 2)) : code;
+                var strCode = index1 > 0 ? code.Substring(0, index1) : code;
                 name = name.Replace("'", "");
                 await Task.Run(() =>
                 {

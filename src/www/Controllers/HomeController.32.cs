@@ -1,7 +1,4 @@
-using Carbon_News;
 using Core.Contract.DataContract;
-using Core.Enum;
-using Core.Utility;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,9 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
-using Website.Service;
 using www.Core.Contract.DataContract;
-using www.Core.Contract.ServiceContract;
 
 namespace www.Controllers
 {
@@ -19,6 +14,11 @@ namespace www.Controllers
     {
         public async Task<ActionResult> PostVide(FormCollection collection)
         {
+            if (!Convert.ToBoolean(Session["Success"]))
+            {
+                Session["check"] = 2;
+                return RedirectToAction("Login", "Account");
+            }
             try
             {
                  GetCulture(null);
@@ -28,7 +28,8 @@ namespace www.Controllers
         if (PhotoComic == null)
             PhotoComic = new List<RelaxPhotoDataContract>();
 
-        ViewBag.PhotoComic = PhotoComic.Where(r => r.FileType == "mp4").OrderByDescending(r=>r.VideoView).ToList();
+        // Video YouTube đăng dạng ảnh: nhận ra qua ảnh đại diện của YouTube
+        ViewBag.PhotoComic = PhotoComic.Where(r => r.Image != null && r.Image.StartsWith("https://img.youtube.com/")).OrderByDescending(r=>r.View).ToList();
 
         var reqCookies = Request.Cookies["timepostVideo"];
 
@@ -79,25 +80,20 @@ namespace www.Controllers
             {
                 var relaxPhoto = new RelaxPhotoDataContract
                 {
-                    TypeId = (int)TypeEnum.PhotoType.Comic,
+                    CategoryId = 6, // ảnh chế
                     Name = name,
-                    Decription = name,
                     Tag = Utility.ConvertToUnSign(name).Replace(".", ""),
                     Priority = 0,
                     Languagecode = Convert.ToInt32(Session["LanguageCode"]),
                     Detail = name,
-                    Createdate = DateTime.Now,
-                    Size = "480x320",
+                    Date = DateTime.Now,
                     Userid = Convert.ToInt32(Session["UserId"]),
                     View = 0,
                     Active = 2,
-                    VideoCode = code,
-                    Os = Request.Browser.Platform,
-                    Image = "https://img.youtube.com/vi/" + code + "/maxresdefault.jpg",
-                    FileType = "mp4"
+                    Image = "https://img.youtube.com/vi/" + code + "/maxresdefault.jpg"
                 };
 
-                var videoId = _photoController.AddPhoto(new List<RelaxPhotoDataContract> { relaxPhoto });
+                var videoId = _photoController.Add(new List<RelaxPhotoDataContract> { relaxPhoto });
                 if (videoId > 0)
                 {
                     var listVideos = (List<RelaxPhotoDataContract>)_cache["Photo"];
@@ -127,8 +123,15 @@ namespace www.Controllers
         return View();
         }
 
+        [HttpPost]
+        [ValidateInput(false)]
         public async Task<ActionResult> PostStory(FormCollection collection)
         {
+            if (!Convert.ToBoolean(Session["Success"]))
+            {
+                Session["check"] = 3;
+                return RedirectToAction("Login", "Account");
+            }
             try
             { 
                 GetCulture(null);

@@ -3,21 +3,18 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
-using System.Web.UI;
-using System.Web.UI.WebControls;
 using Core.Contract.DataContract;
-using Utility;
-using www.Models;
 using System.Runtime.Serialization.Json;
 using System;
 using System.Net.Mail;
-using System.Web.UI.HtmlControls;
 using System.Security.Cryptography;
 
 namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
+        [HttpPost]
+        [ValidateInput(false)]
         public async Task<ActionResult> PostAngleSaid(FormCollection collection)
         {
           if (!Convert.ToBoolean(Session["Success"]))
@@ -31,23 +28,23 @@ namespace www.Controllers
                         {
                             new SelectListItem
                                 {
-                                    Text = GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidLove"),
+                                    Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidLove"),
                                     Value = "16",
                                     Selected=true
                                 },
                                 new SelectListItem
                                 {
-                                    Text = GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidFamily"),
+                                    Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidFamily"),
                                     Value = "17",
                                 },
                                 new SelectListItem
                                 {
-                                    Text = GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidWorkplace"),
+                                    Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidWorkplace"),
                                     Value = "18",
                                 },
                                 new SelectListItem
                                 {
-                                    Text = GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidPregnancy"),
+                                    Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidPregnancy"),
                                     Value = "19"
                                 }
                         };
@@ -57,12 +54,12 @@ namespace www.Controllers
             {
                 if (Convert.ToInt32(reqCookies["times"] ?? "0") > 7)
                 {
-                    ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblmaxPost");
+                    ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblmaxPost");
                     return View();
                 }
                 if ((DateTime.Now.Hour*60 + DateTime.Now.Minute) - Convert.ToInt32(reqCookies["hour"] ?? "0") < 1)
                 {
-                    ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblspacehour");
+                    ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblspacehour");
                     return View();
                 }
             }
@@ -74,12 +71,12 @@ namespace www.Controllers
             HttpPostedFileBase file = Request.Files["fufile"];
             if(string.IsNullOrEmpty(name) || string.IsNullOrEmpty(summary) || string.IsNullOrEmpty(detail) || file == null)
             {
-                ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblRequire");
+                ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblRequire");
                 return View();
             }
             if (string.IsNullOrEmpty(file.FileName))
             {
-                ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage"); return View();
+                ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage"); return View();
             }
             var task = Task.Run(() =>
             {
@@ -90,7 +87,7 @@ namespace www.Controllers
                 string newname = Convert.ToString(Session["UserId"]) + "_" + DateTime.Now.Year + "_" + DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second + "_" +DateTime.Now.Ticks;
                 if (!IsImageFileName(fi.Name))
                 {
-                    ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage");
+                    ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage");
                     return;
                 }
                 name1 = newname + extension;
@@ -126,7 +123,7 @@ namespace www.Controllers
                     basics.Add(rel);
                     _cache["News"] = basics;
                     file.SaveAs(Server.MapPath("~/" + path + name1));
-                    ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblPostSuccess");
+                    ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblPostSuccess");
                     var newCookie = new HttpCookie("timepostAngleSaid");
                     newCookie["times"] = (Convert.ToInt32(reqCookies != null ? reqCookies["times"] ?? "0" : "0") + 1).ToString();
                     newCookie["hour"] = (DateTime.Now.Hour*60 + DateTime.Now.Minute).ToString();
@@ -139,16 +136,18 @@ namespace www.Controllers
             }
             catch(Exception)
             {
-                ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblDecription");
+                ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblDecription");
             }
             return View();
         }
 
+        [HttpPost]
+        [ValidateInput(false)]
         public async Task<ActionResult> PostNews(FormCollection collection)
         {
             if (!Convert.ToBoolean(Session["Success"]))
             {
-                Session["check"] = 4;
+                Session["check"] = 5;
                 return RedirectToAction("Login", "Account");
             }
             GetCulture();
@@ -157,46 +156,46 @@ namespace www.Controllers
                         {
                             new SelectListItem
                                 {
-                                    Text = GetResource.GetResouceValue(Session["Culture"], "lblNewsInternational"),
-                                    Value = "4",
+                                    Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblNewsHot"),
+                                    Value = "9",
                                     Selected=true
                                 },
                                 new SelectListItem
                                 {
-                                    Text = GetResource.GetResouceValue(Session["Culture"], "lblNewsDomestic"),
-                                    Value = "5",
+                                    Text = Utility.GetResource.GetResouceValue(Session["Culture"], "lblNewsTechnology"),
+                                    Value = "10",
                                 },
                         };
-            ViewBag.NewType = category;
+            ViewBag.NewsType = category;
 
             var reqCookies = Request.Cookies["timepostNews"];
             if(reqCookies!=null)
             {
                 if (Convert.ToInt32(reqCookies["times"] ?? "0") > 7)
                 {
-                    ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblmaxPost");
+                    ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblmaxPost");
                     return View();
                 }
                 if ((DateTime.Now.Hour*60 + DateTime.Now.Minute) - Convert.ToInt32(reqCookies["hour"] ?? "0") < 1)
                 {
-                    ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblspacehour");
+                    ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblspacehour");
                     return View();
                 }
             }
             string path = "Images/News/";
-            var categoryId = collection["NewType"];
+            var categoryId = collection["NewsType"];
             var name = collection["txtName"];
             var summary = collection["txtSummary"];
             var detail = collection["txtdetail"];
             HttpPostedFileBase file = Request.Files["fufile"];
             if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(summary) || string.IsNullOrEmpty(detail) || file == null)
             {
-                ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblRequire");
+                ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblRequire");
                 return View();
             }
             if (string.IsNullOrEmpty(file.FileName))
             {
-                ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage"); return View();
+                ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage"); return View();
             }
             var task = Task.Run(() =>
             {
@@ -207,7 +206,7 @@ namespace www.Controllers
                 string newname = Convert.ToString(Session["UserId"]) + "_" + DateTime.Now.Year + "_" + DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second + "_" + DateTime.Now.Ticks;
                 if (!IsImageFileName(fi.Name))
                 {
-                    ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage");
+                    ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage");
                     return;
                 }
                 name1 = newname + extension;
@@ -243,7 +242,7 @@ namespace www.Controllers
                     basics.Add(rel);
                     _cache["News"] = basics;
                     file.SaveAs(Server.MapPath("~/" + path + name1));
-                    ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblPostSuccess");
+                    ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblPostSuccess");
                     var newCookie = new HttpCookie("timepostNews");
                     newCookie["times"] = (Convert.ToInt32(reqCookies != null ? reqCookies["times"] ?? "0" : "0") + 1).ToString();
                     newCookie["hour"] = (DateTime.Now.Hour*60 + DateTime.Now.Minute).ToString();
@@ -256,7 +255,7 @@ namespace www.Controllers
             }
             catch (Exception)
             {
-                ViewBag.Message = GetResource.GetResouceMessage(Session["Culture"], "lblDecription");
+                ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblDecription");
             }
             return View();
         }
