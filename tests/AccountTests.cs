@@ -9,33 +9,45 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Khách đăng nhập qua nhà cung cấp ngoài (Account/Login → ExternalLogin → trang của nhà cung cấp thay thế
-    /// → ExternalLoginCallback) và đăng xuất (Account/LogOff). Không theo các chuyển hướng: xem header Location.
+    /// Khách trên trang công khai: giữ cookie, không theo chuyển hướng (xem header Location), đăng nhập qua nhà cung cấp thay thế.
     /// </summary>
-    public class AccountTests
+    public class Visitor
     {
-        readonly HttpClient _client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false });
+        public readonly CookieContainer Cookies = new CookieContainer();
+        readonly HttpClient _client;
 
-        HttpResponseMessage Send(HttpMethod method, string path, Dictionary<string, string> form = null)
+        public Visitor()
+        {
+            _client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false });
+        }
+
+        public HttpResponseMessage Send(HttpMethod method, string path, Dictionary<string, string> form = null, Tuple<string, string, byte[]> file = null)
         {
             var request = new HttpRequestMessage(method, Site.Url + path);
-            if (form != null) request.Content = new FormUrlEncodedContent(form);
+            if (file != null)
+            {
+                var multipart = new MultipartFormDataContent();
+                foreach (var f in form) multipart.Add(new StringContent(f.Value), f.Key);
+                multipart.Add(new ByteArrayContent(file.Item3), file.Item1, file.Item2);
+                request.Content = multipart;
+            }
+            else if (form != null) request.Content = new FormUrlEncodedContent(form);
             return _client.SendAsync(request).Result;
         }
 
-        string Html(string path)
+        public string Html(string path)
         {
             return Send(HttpMethod.Get, path).Content.ReadAsStringAsync().Result;
         }
 
-        static string Location(HttpResponseMessage response)
+        public static string Location(HttpResponseMessage response)
         {
             Assert.Equal(HttpStatusCode.Found, response.StatusCode);
             return response.Headers.Location.OriginalString;
         }
 
         /// <summary>Chọn nhà cung cấp ở Account/Login; nếu được gửi sang trang của nó thì gõ tên và gửi; trả về nơi chuyển đến cuối cùng.</summary>
-        string SignIn(string provider, string name)
+        public string SignIn(string provider, string name)
         {
             var login = Html("/Account/Login");
             var form = Regex.Match(login, "<form action=\"([^\"]+)\" method=\"post\"><input name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
@@ -48,6 +60,20 @@ namespace Tests
             var callback = WebUtility.HtmlDecode(Regex.Match(page, "<form method=\"post\" action=\"([^\"]+)\"").Groups[1].Value);
             return Location(Send(HttpMethod.Post, callback, new Dictionary<string, string> { { "username", name } }));
         }
+    }
+
+    /// <summary>
+    /// Khách đăng nhập qua nhà cung cấp ngoài (Account/Login → ExternalLogin → trang của nhà cung cấp thay thế
+    /// → ExternalLoginCallback) và đăng xuất (Account/LogOff).
+    /// </summary>
+    public class AccountTests
+    {
+        readonly Visitor _visitor = new Visitor();
+
+        HttpResponseMessage Send(HttpMethod method, string path, Dictionary<string, string> form = null) => _visitor.Send(method, path, form);
+        string Html(string path) => _visitor.Html(path);
+        static string Location(HttpResponseMessage response) => Visitor.Location(response);
+        string SignIn(string provider, string name) => _visitor.SignIn(provider, name);
 
         static int Logins(string name)
         {
@@ -91,10 +117,23 @@ namespace Tests
             Assert.Equal(HttpStatusCode.OK, Send(HttpMethod.Get, expected).StatusCode);
         }
 
-        [Fact]
-        public void Visitor_signs_out_and_goes_home()
+        [Theory]
+        [InlineData("PostImage")]
+        [InlineData("PostVideo")]
+        [InlineData("PostStory")]
+        [InlineData("PostAngleSaid")]
+        [InlineData("PostNews")]
+        public void Visitor_sent_to_sign_in_by_a_posting_page_comes_back_to_it_signed_in_and_signs_out(string page)
         {
+            // Gửi bài khi chưa đăng nhập → trang đăng nhập; đăng nhập xong → về đúng trang đăng bài, thấy tên mình.
+            Assert.Equal("/Account/Login", Location(Send(HttpMethod.Post, "/Home/" + page, new Dictionary<string, string> { { "txtName", "x" } })));
+            var name = "acc_" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            Assert.Equal("/Home/" + page, SignIn("google", name));
+            Assert.Contains("<span id=\"visitor-name\">" + name + "</span>", Html("/Home/" + page));
+
+            // Đăng xuất: về trang chủ, trang đăng bài lại đòi đăng nhập.
             Assert.Equal("/", Location(Send(HttpMethod.Post, "/Account/LogOff")));
+            Assert.Equal("/Account/Login", Location(Send(HttpMethod.Get, "/Home/" + page)));
             Assert.Equal(HttpStatusCode.NotFound, Send(HttpMethod.Get, "/Account/LogOff").StatusCode);
         }
 

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Khách đã đăng nhập đăng bài ở trang công khai (Home/PostImage, PostVideo, PostVide, PostStory, PostAngleSaid, PostNews):
+    /// bài nằm chờ duyệt (active 2) dưới tên khách; giới hạn số bài theo cookie.
+    /// </summary>
+    public class VisitorPostTests
+    {
+        static readonly byte[] Png = { 0x89, 0x50, 0x4E, 0x47 };
+
+        /// <summary>Khách mới đăng nhập qua nhà cung cấp thay thế; trả về id đăng nhập của khách.</summary>
+        static long SignedIn(Visitor visitor)
+        {
+            var name = Posts.Uid("khach");
+            Assert.Equal("/Home/Post", visitor.SignIn("google", name));
+            using (var db = Site.Db()) return db.RelaxLogins.Single(l => l.username == name).id;
+        }
+
+        /// <summary>(active, categoryId, userId, mã video hoặc ảnh) của bài tên "name" trong bảng của loại bài.</summary>
+        static Tuple<int, long?, long?, string> Saved(string kind, string name)
+        {
+            using (var db = Site.Db())
+            {
+                if (kind == "photo")
+                    return db.PHOTO_VALUEs.Where(v => v.name == name).Join(db.PHOTO_REFs, v => v.photoid, r => r.id, (v, r) => Tuple.Create(r.active, r.categoryId, r.userId, v.image)).SingleOrDefault();
+                if (kind == "video")
+                    return db.VIDEO_VALUEs.Where(v => v.name == name).Join(db.VIDEO_REFs, v => v.videoid, r => r.id, (v, r) => Tuple.Create(r.active, r.categoryId, r.userId, v.link)).SingleOrDefault();
+                return db.NEWS_VALUEs.Where(v => v.name == name).Join(db.NEWS_REFs, v => v.newid, r => r.id, (v, r) => Tuple.Create(r.active, (long?)r.categoryId, r.userId, r.image)).SingleOrDefault();
+            }
+        }
+
+        [Theory]
+        [InlineData("PostImage", "photo", "Typeimage", "7", "fuImage", null)]
+        [InlineData("PostVideo", "video", null, "8", null, "dQw4w9WgXcQ")]
+        [InlineData("PostVide", "photo", null, "6", null, "https://img.youtube.com/vi/dQw4w9WgXcQ/maxresdefault.jpg")]
+        [InlineData("PostStory", "story", "StoryType", "14", "fufile", null)]
+        [InlineData("PostAngleSaid", "story", "AngleSaidType", "18", "fufile", null)]
+        [InlineData("PostNews", "story", "NewsType", "10", "fufile", null)]
+        public void Signed_in_visitor_posts_and_the_post_waits_for_approval(string page, string kind, string typeField, string category, string fileField, string code)
+        {
+            var visitor = new Visitor();
+            var userId = SignedIn(visitor);
+            var name = Posts.Uid("bai");
+            var form = new Dictionary<string, string>
+            {
+                { "txtName", name }, { "txtSummary", "tóm tắt" }, { "txtdetail", "<p>nội dung</p>" },
+                // Mã YouTube kèm tham số sau '&': chỉ giữ mã.
+                { "txtVideo", "dQw4w9WgXcQ&t=5" }, { "txtUrl", "https://www.youtube.com/watch?v=dQw4w9WgXcQ" }
+            };
+            if (typeField != null) form[typeField] = category;
+            var file = fileField == null ? null : Tuple.Create(fileField, "anh.png", Png);
+            var response = visitor.Send(HttpMethod.Post, "/Home/" + page, form, file);
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+
+            var saved = Saved(kind, name);
+            Assert.NotNull(saved);
+            Assert.Equal(2, saved.Item1);
+            Assert.Equal(long.Parse(category), saved.Item2);
+            Assert.Equal(userId, saved.Item3);
+            if (code != null) Assert.Equal(code, saved.Item4);
+            else Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Site.WwwDir, saved.Item4)), saved.Item4);
+        }
+
+        [Theory]
+        [InlineData("PostImage", "timepost", "8", "0")]
+        [InlineData("PostStory", "timepostStory", "1", null)]
+        public void Cookie_limit_refuses_a_ninth_post_and_a_second_within_a_minute(string page, string cookie, string times, string hour)
+        {
+            // Hơn 7 bài, hoặc bài trước mới trong phút này: không lưu.
+            var visitor = new Visitor();
+            SignedIn(visitor);
+            hour = hour ?? (DateTime.Now.Hour * 60 + DateTime.Now.Minute).ToString();
+            visitor.Cookies.Add(new Uri(Site.Url), new Cookie(cookie, "times=" + times + "&hour=" + hour));
+            var name = Posts.Uid("bai");
+            var form = new Dictionary<string, string> { { "txtName", name }, { "Typeimage", "6" }, { "StoryType", "11" }, { "txtSummary", "t" }, { "txtdetail", "d" } };
+            var html = visitor.Send(HttpMethod.Post, "/Home/" + page, form, Tuple.Create("fufile", "anh.png", Png)).Content.ReadAsStringAsync().Result;
+            Assert.Contains("<p id=\"message\">", html);
+            Assert.Null(Saved(page == "PostImage" ? "photo" : "story", name));
+        }
+
+        [Fact]
+        public void Send_saves_the_visitors_question()
+        {
+            var name = Posts.Uid("hoi");
+            Assert.Equal("/Home/Contact", Visitor.Location(new Visitor().Send(HttpMethod.Post, "/Home/Send", new Dictionary<string, string>
+            {
+                { "txtName", name }, { "txtEmail", "khach@relax.vn" }, { "txtMobile", "0900" }, { "txtTitle", "Hỏi" }, { "txtContents", "Noi dung" }
+            })));
+            using (var db = Site.Db()) Assert.Equal("Noi dung", db.CONTACTs.Single(c => c.name == name).detail);
+        }
+    }
+}
