@@ -50,14 +50,16 @@ namespace Tests
             var name = Posts.Uid("bai");
             var form = new Dictionary<string, string>
             {
-                { "txtName", name }, { "txtSummary", "tóm tắt" }, { "txtdetail", "<p>nội dung</p>" },
+                { "txtName", name }, { "txtSummary", "tóm tắt" },
                 // Mã YouTube kèm tham số sau '&': chỉ giữ mã.
                 { "txtVideo", "dQw4w9WgXcQ&t=5" }, { "txtUrl", "https://www.youtube.com/watch?v=dQw4w9WgXcQ" }
             };
             if (typeField != null) form[typeField] = category;
+            // Nội dung HTML chỉ ở các trang bài viết ([ValidateInput(false)]).
+            if (fileField == "fufile") form["txtdetail"] = "<p>nội dung</p>";
             var file = fileField == null ? null : Tuple.Create(fileField, "anh.png", Png);
             var response = visitor.Send(HttpMethod.Post, "/Home/" + page, form, file);
-            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.True(response.StatusCode == HttpStatusCode.OK, response.Content.ReadAsStringAsync().Result);
 
             var saved = Saved(kind, name);
             Assert.NotNull(saved);
