@@ -91,6 +91,7 @@ namespace Tests
             var name = "acc_" + Guid.NewGuid().ToString("N").Substring(0, 10);
             // Chưa có trang đăng bài nào ghi Session["check"]: về trang Post.
             Assert.Equal("/Home/Post", SignIn("google", name));
+            Assert.Contains("<span id=\"visitor-name\">" + name + "</span>", Html("/Home/Post"));
             using (var db = Site.Db())
             {
                 var added = db.RelaxLogins.Single(l => l.username == name);
