@@ -37,7 +37,16 @@ namespace Tests
             return new RelaxDataContext((string)add.Attribute("connectionString"));
         }
 
+        // Dữ liệu của trang công khai phải có trong CSDL trước yêu cầu đầu tiên: trang đó nạp MemoryCache một lần.
+        static Site() { PublicData.Seed(); }
+
         readonly HttpClient _client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
+
+        /// <summary>language: ngôn ngữ trình duyệt gửi trong Accept-Language (ví dụ "vi-VN"), không gửi nếu null.</summary>
+        public Site(string language = null)
+        {
+            if (language != null) _client.DefaultRequestHeaders.AcceptLanguage.ParseAdd(language);
+        }
         public string Html { get; private set; }
         public string Path { get; private set; }
 

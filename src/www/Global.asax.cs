@@ -18,6 +18,19 @@ namespace www
             DependencyResolver.SetResolver(t => t == typeof(IAsyncActionInvoker) ? new RequestThreadActionInvoker() : null, t => Enumerable.Empty<object>());
         }
 
+        /// <summary>
+        /// Yêu cầu đầu tiên của một phiên (trang công khai hay trang quản trị) đặt ngôn ngữ theo trình duyệt như
+        /// HomeController.GetCulture, vì trang quản trị đọc Session["LanguageCode"] mà không tự đặt.
+        /// </summary>
+        protected void Session_Start(object sender, EventArgs e)
+        {
+            int languageCode = new www.Controllers.Utilities().GetLanguageCode();
+            Session["LanguageCode"] = languageCode;
+            Session["Culture"] = languageCode == (int)www.Controllers.LanguageCode.Chinese
+                ? "zh-CN"
+                : languageCode == (int)www.Controllers.LanguageCode.Vietnamese ? "vi-VN" : "en-US";
+        }
+
         public static void RegisterRoutes(RouteCollection routes)
         {
             routes.IgnoreRoute("{resource}.axd/{*pathInfo}");

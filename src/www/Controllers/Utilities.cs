@@ -51,15 +51,15 @@ namespace www.Controllers
         }
 
         /// <summary>
-        /// Uses only the first browser language. A quality suffix such as ";q=0.8", or an unknown
-        /// tag, makes CreateSpecificCulture throw.
+        /// Uses only the first browser language, without its quality suffix such as ";q=0.8". An
+        /// unknown tag makes CreateSpecificCulture throw.
         /// </summary>
         private string GetCultureLanguage()
         {
             var browserLanguage = HttpContext.Current.Request.UserLanguages;
             if (browserLanguage == null || browserLanguage.Length == 0)
             { return null; }
-            var culture = browserLanguage[0].ToLowerInvariant().Trim();
+            var culture = browserLanguage[0].Split(';')[0].ToLowerInvariant().Trim();
             var cultureInfo = CultureInfo.CreateSpecificCulture(culture);
             return cultureInfo.Name;
         }
