@@ -178,12 +178,11 @@ namespace www.Controllers
 
                        //Viết thông báo
                        TempData["Message"] = Utility.GetResource.GetResouceValue(Session["Culture"], "lblSendInfo");
-                       // If no contact list is cached yet, a list holding only this question is
-                       // stored, so Contact then finds no Info entry until this entry expires.
+                       // Chưa có danh sách trong cache thì để Contact nạp cả danh sách từ CSDL.
                        List<RelaxContactDataContract> data = (List<RelaxContactDataContract>)_cache["Contact"];
                        if (data == null)
                        {
-                           data = new List<RelaxContactDataContract>();
+                           return;
                        }
                        contact.Id = id;
                        data.Add(contact);
