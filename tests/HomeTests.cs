@@ -9,8 +9,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Dữ liệu của trang công khai, ghi vào CSDL của trang trước yêu cầu đầu tiên của lần chạy (Site gọi Seed):
-    /// trang công khai nạp MemoryCache một lần. Mỗi mục có một bản cho mỗi ngôn ngữ 1, 2, 3, tên kết thúc bằng "-mã ngôn ngữ".
+    /// Dữ liệu của trang công khai, ghi vào CSDL của trang trước yêu cầu đầu tiên của lần chạy (Site gọi Seed),
+    /// rồi nạp cache ngay: trang công khai nạp MemoryCache một lần. Mỗi mục có một bản cho mỗi ngôn ngữ 1, 2, 3, tên kết thúc bằng "-mã ngôn ngữ".
     /// </summary>
     public static class PublicData
     {
@@ -68,6 +68,8 @@ namespace Tests
                     }
                     db.SubmitChanges();
                 }
+                // Nạp cache của trang công khai ngay, trước khi bài của các test khác chen vào danh sách mới nhất.
+                new Site().Get("/");
             }
             catch (Exception e)
             {
