@@ -3,13 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using Utility.Params.Param.ProcessSearch;
-using www.Component;
-using www.Controllers.Sys;
 using www.Core.Contract;
-using www.Core.Domain;
-using www.Services;
-using www.ViewModels;
 using System.Xml.XPath;
 using System.Data;
 using System.Threading.Tasks;
@@ -39,13 +33,7 @@ namespace www.Controllers
                 var lphotos = (System.Collections.Generic.List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
                 if (lphotos == null)
                 {
-                    lphotos = await Task.Run(() =>
-                    {
-                        long param = 0;
-                        return BCategory.Instance
-                            .GetRelaxPhotoDataContractByCategoryId(param)
-                            .GetRelaxPhotoDataContract().Execute();
-                    });
+                    lphotos = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
 
                     // An empty result is not cached, so every request queries again until some
                     // photos exist.
@@ -60,17 +48,17 @@ namespace www.Controllers
                     }
 
                 }
-                // This query is deferred and runs again each time it is enumerated. Highest
-                // RelaxPhotoId comes first.
-                var lphotos0 = lphotos.Where(p => p.CategoryId != 6 && p.CategoryId != 7).OrderByDescending(p => p.RelaxPhotoId);
+                // Active photos of the session's language. This query is deferred and runs again
+                // each time it is enumerated. Highest Id comes first.
+                var lphotos0 = lphotos.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id);
                 // Skip(0) with Take gives the first page, at most DefaultPageSize items. Distinct
                 // compares by reference unless the contract type overrides equality.
                 ViewBag.RelaxPhotoDataContracts = lphotos0.Where(p => p.CategoryId != 6 && p.CategoryId != 7).Distinct().Skip(0).Take(DefaultPageSize).ToList();
 
                 ViewBag.url = "http://photosite.example/Home/Photo/" + cul;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblTitlePhoto");
-                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordPhoto");
-                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionPhoto");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionPhoto");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordPhoto");
 
 
                 var task = Task.Run(() => lphotos0.Where(p => p.CategoryId == 6).Take(DefaultPageSize).ToList());
@@ -98,13 +86,7 @@ namespace www.Controllers
                 var lphotos = (System.Collections.Generic.List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
                 if (lphotos == null)
                 {
-                    lphotos = await Task.Run(() =>
-                    {
-                        long param = 0;
-                        return BCategory.Instance
-                            .GetRelaxPhotoDataContractByCategoryId(param)
-                            .GetRelaxPhotoDataContract().Execute();
-                    });
+                    lphotos = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
 
                     if (lphotos.Any())
                     {
@@ -115,14 +97,15 @@ namespace www.Controllers
                     }
 
                 }
-                // Deferred like in Photo, so both lists below re-run the filter and sort.
-                var lphotos0 = lphotos.Where(p => p.CategoryId != 6 && p.CategoryId != 7).OrderByDescending(p => p.RelaxPhotoId);
+                // Active photos of the session's language, deferred like in Photo, so both lists
+                // below re-run the filter and sort.
+                var lphotos0 = lphotos.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id);
                 ViewBag.RelaxPhotoDataContracts = lphotos0.Where(p => p.CategoryId != 6 && p.CategoryId != 7).Skip(0).Take(DefaultPageSize).ToList();
 
                 ViewBag.url = "http://photosite.example/Home/PhotoComic/" + cul;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblTitlePhoto");
-                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordPhoto");
-                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionPhoto");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionPhoto");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordPhoto");
 
 
                 var task = Task.Run(() => lphotos0.Where(p => p.CategoryId == 6).Take(DefaultPageSize).ToList());

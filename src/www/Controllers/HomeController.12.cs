@@ -3,12 +3,9 @@ using System.Net.Mail;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
-using System.Data.Linq;
-using Utility;
 using System.Web;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
-using System.Web.Http;
 using System.Transactions;
 using System.Web.Security;
 using System.Xml.XPath;
@@ -17,9 +14,6 @@ using System.Runtime.Caching;
 using www.Core.Contract.DataContract;
 using www.Core.Contract.ServiceContract;
 using www.Core.Services;
-using www.DataContracts;
-using www.ViewModel;
-using www.Helper;
 using WebMatrix.WebData;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
@@ -30,17 +24,18 @@ namespace www.Controllers
     {
         /// <summary>
         /// Redirects to PhotoDetail with the index one before this photo's position in the
-        /// newest-first active list. If the id is not found, IndexOf returns -1, so the index
-        /// becomes -2, which PhotoDetail treats as "show by id".
+        /// newest-first active list of the session's language, and that photo's id. If the id is
+        /// not found, IndexOf returns -1, so the index becomes -2, which PhotoDetail treats as
+        /// "show by id".
         /// </summary>
-        private async Task<ActionResult> PhotoDetailSorted(long id, string prev, string cul)
+        public async Task<ActionResult> Back(long id, string prev, string cul)
         {
             try
             {
                 var photo = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (photo == null)
                 {
-                    photo = await Task.Run(() => _service.GetAllPhotoActive());
+                    photo = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
                     // An empty result is not cached, so every request reloads it until a photo
                     // exists.
                     if (photo.Any())
@@ -52,11 +47,11 @@ namespace www.Controllers
                         _cache.Set("Photo", photo, policy);
                     }
                 }
-                var items = photo.Where(p => p.IsActive).OrderByDescending(t => t.AddDate).ToList();
+                var items = photo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(t => t.Date).ToList();
                 // At position 0 the index becomes -1, so PhotoDetail shows the photo by id instead
-                // of moving.
+                // of moving; at position 1 the index 0 goes by the id of the newest photo.
                 var i = items.IndexOf(items.FirstOrDefault(p => p.Id.Equals(id))) - 1;
-                return RedirectToAction("PhotoDetail", "Home", new { cul, id = id, index = i });
+                return RedirectToAction("PhotoDetail", "Home", new { cul, id = i >= 0 ? items[i].Id : id, index = i });
             }
             catch (System.Exception)
             { }
@@ -64,17 +59,17 @@ namespace www.Controllers
         }
 
         /// <summary>
-        /// Redirects with the index one past this photo's position. An unknown id gives -1 + 1 = 0,
-        /// which PhotoDetail treats as "show by id".
+        /// Redirects with the index one past this photo's position and that photo's id. An unknown
+        /// id gives -1 + 1 = 0, which PhotoDetail treats as "show by id".
         /// </summary>
-        private async Task<ActionResult> PhotoDetailNextSorted(long id, string Next, string cul)
+        public async Task<ActionResult> Next(long id, string Next, string cul)
         {
             try
             {
                 var photo = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (photo == null)
                 {
-                    photo = await Task.Run(() => _service.GetAllPhotoActive());
+                    photo = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
                     if (photo.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -82,16 +77,16 @@ namespace www.Controllers
                         _cache.Set("Photo", photo, policy);
                     }
                 }
-                var items = photo.Where(p => p.IsActive).OrderByDescending(t => t.AddDate).ToList();
+                var items = photo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(t => t.Date).ToList();
                 var i = items.IndexOf(items.FirstOrDefault(p => p.Id.Equals(id))) + 1;
-                return RedirectToAction("PhotoDetail", "Home", new { cul, id = id, index = i});
+                return RedirectToAction("PhotoDetail", "Home", new { cul, id = i < items.Count ? items[i].Id : id, index = i});
             }
             catch (System.Exception)
             { }
             return RedirectToAction("Photo", "Home");
         }
 
-        private async Task<ActionResult> PhotoDetail(long id, string cul, int index = 0)
+        public async Task<ActionResult> PhotoDetail(long id = 0, string cul = null, int index = 0)
         {
             try
             {
@@ -99,12 +94,12 @@ namespace www.Controllers
                 {
                     return RedirectToAction("Index", "Home");
                 }
-                GetCulture(null);
+                GetCulture(cul);
                 GetInfoBasic();
                 var photo = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (photo == null)
                 {
-                    photo = await Task.Run(() => _service.GetAllPhotoActive());
+                    photo = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
                     if (photo.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -114,30 +109,28 @@ namespace www.Controllers
                 }
                 var relaxPhotoDataContract = new RelaxPhotoDataContract();
                 RelaxPhotoDataContract p = null;
-                var foto = photo.Where(t => t.IsActive).OrderByDescending(t => t.AddDate).ToList();
+                var foto = photo.Where(t => t.Active == 1 && t.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(t => t.Date).ToList();
                 // A positive index chooses the photo by its position in the sorted active list,
                 // and an index past the end wraps to 0. With 5 photos, index 5 shows the newest.
                 if (index > 0)
                 {
                     index = index >= foto.Count ? 0 : index;
                     relaxPhotoDataContract = foto[index];
-                    // The view counted is the one for the id passed in, which can differ from the
-                    // photo shown at that index.
-                    var v = photo.FirstOrDefault(p1 => p1.Id == id);
+                    // The view counted is the one of the photo shown at that index, in the
+                    // database and on the cached object.
+                    var v = relaxPhotoDataContract;
                     if (v != null)
                     {
-                        await Task.Run(() => v.View++);
-                        // This counts a view on the cached object itself, so the count lasts only
-                        // as long as the cached list.
+                        await Task.Run(() => { _photoController.UpdateView(v.Id); v.View++; });
                         _cache["Photo"] = photo;
                     }
                 }
                 else
                 {
-                    p = photo.FirstOrDefault(p1 => p1.Id == id);
+                    p = foto.FirstOrDefault(p1 => p1.Id == id);
                     if (p != null)
                     {
-                        await Task.Run(() => p.View++);
+                        await Task.Run(() => { _photoController.UpdateView(id); p.View++; });
                         _cache["Photo"] = photo;
                         relaxPhotoDataContract = p;
                     }
@@ -151,12 +144,12 @@ namespace www.Controllers
                     ViewBag.url = "http://www.site.example/Home/PhotoDetail/" + cul + "/" + relaxPhotoDataContract.Id + "/" + relaxPhotoDataContract.Tag;
                     ViewBag.Image = "http://www.site.example/" + relaxPhotoDataContract.Image;
                     ViewBag.Title = relaxPhotoDataContract.Name;
-                    ViewBag.Decription = GetResource.GetResouceValue(Session["Culture"], "lblDecriptionPhoto");
+                    ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionPhoto");
                     ViewBag.Keyword = relaxPhotoDataContract.Name;
                 }
                 else
                 {
-                    ViewBag.Title = GetResource.GetResouceValue(Session["Culture"], "lblTitlePhoto");
+                    ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblTitlePhoto");
                 }
                 return View(await Task.Run(() => relaxPhotoDataContract));
             }

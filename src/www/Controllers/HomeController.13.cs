@@ -4,13 +4,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
-using www.Core.ServiceFacade;
-using www.Core.BillingEFADO;
 using www.Core.Contract.DataContract;
 using System.Security.Cryptography;
 using www.Models;
 using www.Core;
-using www.Core.Contract.EntityContext;
 using System.Linq.Expressions;
 using www.Core.Contract.ServiceContract;
 using System.Web.Caching;
@@ -21,7 +18,7 @@ namespace www.Controllers
     public partial class HomeController : Controller
     {
         private const string prefix = "http://site.example/";
-        public async Task<ActionResult> Photos(string cul, string keySearch)
+        public async Task<ActionResult> ListPhoto(string cul, string keySearch)
         {
             try
             {
@@ -34,7 +31,8 @@ namespace www.Controllers
                 { PhotoList = new List<RelaxPhotoDataContract>(); }
                 // Names are compared with accents stripped and lowercased on both sides, so a
                 // search without accents still matches accented names. Larger Id counts as newer.
-                var _list = PhotoList.Where(p => Utility.ConvertToUnSign(p.Name).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).OrderByDescending(d => d.Id).Where(p => Utility.ConvertToUnSign(p.Name).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).Distinct();
+                // Only active photos of the session's language; an empty search finds none.
+                var _list = PhotoList.Where(p => !string.IsNullOrEmpty(keySearch) && p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && Utility.ConvertToUnSign(p.Name).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).OrderByDescending(d => d.Id).Where(p => Utility.ConvertToUnSign(p.Name).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).Distinct();
                 var lpt = _list.OrderByDescending(n => n.Id).Skip(0).Take(100).ToList();
                 // The side list only takes matches not already in the main list and only from
                 // categories 6 and 7. With 130 matches, the main list holds the newest 100, so at
@@ -44,8 +42,8 @@ namespace www.Controllers
                 // The link is built from the raw culture and search text as passed in.
                 ViewBag.url = prefix + "Home/ListPhoto/" + cul + "/" + keySearch;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblListPhoto");
-                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordDefault");
-                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionPhoto");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionPhoto");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordDefault");
                 return View(await Task.Run(() => lpt));
             }
             catch (Exception ex)
@@ -57,17 +55,18 @@ namespace www.Controllers
         public async Task<ActionResult> Videos(string cul)
         {
             GetCulture(cul);
+            GetInfoBasic();
             var PhotoList = (List<RelaxPhotoDataContract>)_cache["Photo"];
             if (PhotoList == null)
             { PhotoList = new List<RelaxPhotoDataContract>(); }
             // Only the seven newest photos are shown beside the videos.
             PhotoList = PhotoList.OrderByDescending(n => n.Id).Skip(0).Take(7).ToList();
             ViewBag.RelaxPhotoDataContracts = PhotoList;
-            var lvideo = _cache["Video"] as List<RelaxVideoDataContract>;
             var lv = await Task.Run(() =>
             {
-                // Only the first page of cached videos is shown, DefaultPageSize items long.
-                return lvideo.Skip(0).Take(DefaultPageSize).ToList();
+                // Only the first page of videos is shown, DefaultPageSize items long (active, of
+                // the session's language, newest first).
+                return GetPaginatedVideo(1);
             });
             return View(lv);
         }

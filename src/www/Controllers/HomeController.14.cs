@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using www.Business.Concrete;
-using www.Business.Abstract;
 using www.Core.Contract.DataContract;
 using System.Runtime.Caching;
 using System.Threading.Tasks;
-using Utility;
 namespace www.Controllers
 {
     public partial class HomeController : Controller
@@ -27,12 +24,12 @@ namespace www.Controllers
                     photo = new List<RelaxPhotoDataContract>();
                 }
                 
-                // Takes the five highest-id photos that have a keyword.
-                ViewBag.PhotoComic = photo.Where(p => p.Keyword != null).Distinct().OrderByDescending(p => p.Id).Skip(0).Take(5).ToList();
+                // Takes the five highest-id photos that have a tag.
+                ViewBag.PhotoComic = photo.Where(p => p.Tag != null).Distinct().OrderByDescending(p => p.Id).Skip(0).Take(5).ToList();
                 var cacheVideo = (List<RelaxVideoDataContract>)_cache["Video"];
                 if (cacheVideo == null)
                 {
-                    cacheVideo = await Task.Run(() => _videoController.GetAllOrderByDesc());
+                    cacheVideo = await Task.Run(() => _videoController.GeVideoDataContracts().OrderByDescending(p => p.Id).ToList());
                     // An empty result is not cached, so the next request queries the store again
                     // instead of holding an empty list for 27 hours.
                     if (cacheVideo.Any())
@@ -51,9 +48,9 @@ namespace www.Controllers
                 var lvideo = cacheVideo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id).ToList();
                 ViewBag.url = "http://video-site.example/Home/Video/" + cul;
                 ViewBag.Image = "//s.ytimg.com/yts/img/youtube_logo_stacked-vfl225ZTx.png";
-                ViewBag.Title = GetResource.GetResouceValue(Session["Culture"], "lblVideoTitle");
-                ViewBag.Decription = GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
-                ViewBag.Keyword = GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
+                ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoTitle");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
                 var video = await Task.Run(() => lvideo
                 );
                 return View(video);
@@ -75,13 +72,15 @@ namespace www.Controllers
         }
         public async Task<ActionResult> Detail(long id, string cul)
         {
+            GetCulture(cul);
+            GetInfoBasic();
             var lphoto = (List<RelaxPhotoDataContract>)_cache["Photo"];
             ViewBag.PhotoComic = lphoto;
             ViewBag.url = "http://video-site.example/Home/Detail/" + id;
             var lvideo = (List<RelaxVideoDataContract>)_cache["Video"];
             if (lvideo == null)
             {
-                lvideo = await Task.Run(() => _videoController.GetAllOrderByDesc());
+                lvideo = await Task.Run(() => _videoController.GeVideoDataContracts().OrderByDescending(p => p.Id).ToList());
                 if (lvideo.Any())
                 {
                     var _cache_policy = new CacheItemPolicy()
@@ -105,24 +104,23 @@ namespace www.Controllers
                 video = lvideo.Where(p => p.Id == id && p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).FirstOrDefault();
                 if (video != null)
                 {
-                    ViewBag.Image = "http://i.ytimg.com/vi/"+video.Videourl+"/hqdefault.jpg";
-                    // The page title uses the description cut to 100, and the meta description the
-                    // same text cut to 150.
-                    ViewBag.Title = ResizeText(video.Description, 100);
-                    ViewBag.Decription = ResizeText(video.Description, 150);
-                    ViewBag.Keyword = GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
+                    ViewBag.Image = "http://i.ytimg.com/vi/"+video.Code+"/hqdefault.jpg";
+                    // Video không có mô tả: tiêu đề là tên video, mô tả lấy từ tài nguyên.
+                    ViewBag.Title = video.Name;
+                    ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
+                    ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
                     CacheItemPolicy policy = new CacheItemPolicy
                     {
                         AbsoluteExpiration = DateTimeOffset.Now.AddDays(1)
                     };
                      _cache.Set(id.ToString(), video, policy);
-                    return View(video);
+                    return View("VideoDetail", video);
                 }
                 else
                 {
-                    // An id that is not active in the visitor's language sends them to language
-                    // selection.
-                    return Redirect(Url.Action("LangueageCode", "Language"));
+                    // An id that is not active in the visitor's language sends them to the video
+                    // list.
+                    return RedirectToAction("Video", "Home", new { cul });
                 }
                
 
@@ -130,12 +128,12 @@ namespace www.Controllers
             else
             {
                 
-                ViewBag.Image = "http://i.ytimg.com/vi/" + video.Videourl + "/hqdefault.jpg";
-                ViewBag.Title = ResizeText(video.Description, 100);
-                ViewBag.Decription = ResizeText(video.Description, 150);
-                ViewBag.Keyword = GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
+                ViewBag.Image = "http://i.ytimg.com/vi/" + video.Code + "/hqdefault.jpg";
+                ViewBag.Title = video.Name;
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
                 Task.Run(() => { _videoController.UpdateView(id); });
-                return View(video);
+                return View("VideoDetail", video);
             }
             
            

@@ -4,16 +4,7 @@ using System.Linq;
 using System.Runtime.Caching;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using Utility;
-using www.BLL;
-using www.Core.Business;
 using www.Core.Contract.DataContract;
-using www.Core.DataAccess;
-using www.Core.Email;
-using www.Core.Entities;
-using www.Core.Log;
-using www.Core.TelegramBot;
-using PagedList;
 
 namespace www.Controllers
 {
@@ -25,7 +16,7 @@ namespace www.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        public async Task<ActionResult> VideoDetail(string cul, long id, int index)
+        public async Task<ActionResult> VideoDetail(string cul, long id = 0, int index = 0)
         {
             try
             {
@@ -42,12 +33,12 @@ namespace www.Controllers
                     PhotoComic = new List<RelaxPhotoDataContract>();
                 }
 
-                // Shows the five newest non-deleted photos, or none when the photo cache is empty.
-                ViewBag.PhotoComic = PhotoComic.Where(p => p.IsDelete != 1).Distinct().OrderByDescending(p => p.Id).Skip(0).Take(5).ToList();
+                // Shows the five newest active photos, or none when the photo cache is empty.
+                ViewBag.PhotoComic = PhotoComic.Where(p => p.Active == 1).Distinct().OrderByDescending(p => p.Id).Skip(0).Take(5).ToList();
                 var Video = (List<RelaxVideoDataContract>)_cache["Video"];
                 if (Video == null)
                 {
-                    Video = await Task.Run(() => Utility.CommonUtil.GetVideo());
+                    Video = await Task.Run(() => _videoController.GeVideoDataContracts().ToList());
                     // An empty result is not cached, so the next request fetches again.
                     if (Video.Any())
                     {
@@ -62,9 +53,9 @@ namespace www.Controllers
                 // Starts as an empty instance, so it stays empty when the id matches no video.
                 var videoDetail = new RelaxVideoDataContract();
 
-                // Positions are counted in this newest-first list of non-deleted videos, the same
-                // order the redirect action uses.
-                var videoOrder = Video.Where(p => p.IsDelete != 1).OrderByDescending(p => p.Id).ToList();
+                // Positions are counted in this newest-first list of active videos of the session's
+                // language, the same order the redirect actions use.
+                var videoOrder = Video.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id).ToList();
                 // Only a positive index selects by position; 0 or negative selects by id.
                 if (index > 0)
                 {
@@ -72,13 +63,14 @@ namespace www.Controllers
                     // index 10 shows position 0.
                     index = index >= videoOrder.Count ? 0 : index;
                     videoDetail = videoOrder[index];
-                    var dataVideo = Video.FirstOrDefault(p => p.Id == videoDetail.Id);
+                    var dataVideo = videoDetail;
                     if (dataVideo != null)
                     {
                         await Task.Run(async () =>
                         {
-                            // The view count is changed on the cached object itself, and the list
-                            // is stored again under the same key.
+                            // The view count is changed in the database and on the cached object
+                            // itself, and the list is stored again under the same key.
+                            _videoController.UpdateView(dataVideo.Id);
                             dataVideo.View = dataVideo.View + 1;
                             _cache["Video"] = Video;
                         });
@@ -86,12 +78,13 @@ namespace www.Controllers
                 }
                 else
                 {
-                    var dataVideo = Video.FirstOrDefault(p => p.Id == id);
+                    var dataVideo = videoOrder.FirstOrDefault(p => p.Id == id);
                     if (dataVideo != null)
                     {
 
                         await Task.Run(async () =>
                         {
+                            _videoController.UpdateView(id);
                             dataVideo.View = dataVideo.View + 1;
                             _cache["Video"] = Video;
                         });
@@ -105,15 +98,16 @@ namespace www.Controllers
                     ViewBag.url = "http://videosite.example/Home/VideoDetail/" + cul + "/" + videoDetail.Id + "/" + videoDetail.Tag;
                     ViewBag.Image = string.Format("https://i.ytimg.com/vi/{0}/0.jpg/", videoDetail.Code);
                     ViewBag.Title = videoDetail.Name;
-                    ViewBag.Decription = GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
+                    ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
                     ViewBag.Keyword = videoDetail.Name;
                 }
                 else
                 {
-                    ViewBag.Title = GetResource.GetResouceValue(Session["Culture"], "lblVideoTitle");
-                    ViewBag.Decription = GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
+                    ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoTitle");
+                    ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
                 }
-                var detail = await Task.Run(() => CommonUtil.GetVideoByIdFromYoutube(videoDetail.Code));
+                // The view plays the item's YouTube code.
+                var detail = await Task.Run(() => videoDetail);
                 return View(detail);
             }
             catch (Exception ex)
@@ -130,14 +124,14 @@ namespace www.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        public async Task<ActionResult> VideoDetail(string cul, long id)
+        public async Task<ActionResult> VideoBack(string cul, long id)
         {
             try
             {
                 var Video = (List<RelaxVideoDataContract>)_cache["Video"];
                 if (Video == null)
                 {
-                    Video = await Task.Run(() => Utility.CommonUtil.GetVideo());
+                    Video = await Task.Run(() => _videoController.GeVideoDataContracts().ToList());
                     if (Video.Any())
                     {
                         var policy = new CacheItemPolicy
@@ -147,11 +141,13 @@ namespace www.Controllers
                         _cache.Set("Video", Video, policy);
                     }
                 }
-                var data = Video.Where(p => p.IsDelete != 1).OrderByDescending(p => p.Id).ToList();
+                var data = Video.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id).ToList();
                 // IndexOf gives -1 when the id is not in the list, so index becomes -2; a video at
                 // position 0 gives -1. Both fall back to lookup by id in the other action.
-                // Example: id at position 3 redirects with index 2, the next newer video.
-                return RedirectToAction("VideoDetail", "Home", new { cul = cul, id = id, index = data.IndexOf(data.FirstOrDefault(p => p.Id == id)) - 1 });
+                // Example: id at position 3 redirects with index 2 and that video's id, the next
+                // newer video; position 1 gives index 0 and the newest video's id.
+                var index = data.IndexOf(data.FirstOrDefault(p => p.Id == id)) - 1;
+                return RedirectToAction("VideoDetail", "Home", new { cul = cul, id = index >= 0 ? data[index].Id : id, index = index });
             }
             catch (Exception)
             {

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using Core;
-using Core.BLL;
-using Core.Data;
 using Core.Contract.DataContract;
 using www.Core.Contract.DataContract;
 using System.Runtime.Caching;
@@ -15,7 +13,7 @@ namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
-        public async Task<ActionResult> VideoDetailRedirect(string cul, long id)
+        public async Task<ActionResult> VideoNext(string cul, long id)
         {
             try
             {
@@ -24,7 +22,7 @@ namespace www.Controllers
                 {
                     // An empty result is not cached, so the list is fetched again on each request
                     // until a call returns videos.
-                    lVideo = await Task<List<RelaxVideoDataContract>>.Run(() => new RelaxVideoModel().GetByCategory(0, 1400, 110, 0));
+                    lVideo = await Task<List<RelaxVideoDataContract>>.Run(() => _videoController.GeVideoDataContracts().ToList());
                     if (lVideo.Any())
                     {
                         CacheItemPolicy _policy = new CacheItemPolicy() { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };
@@ -35,9 +33,11 @@ namespace www.Controllers
                 // Only active videos in the session's language count toward the position; a
                 // missing LanguageCode converts to 0.
                 var l = lVideo.Where(o => o.Active == 1 && o.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(o => o.Id).ToList();
-                // The page is the video's 1-based position in the newest-first list, so the third
-                // newest gives page 3; an id not in the list gives IndexOf -1 and page 0.
-                return RedirectToAction("VideoDetail", "Home", new { cul, id, page = l.IndexOf(l.FirstOrDefault(j => j.Id == id)) + 1 });
+                // The index is the video's 1-based position in the newest-first list, that is the
+                // 0-based index of the next video, so the third newest gives index 3 (and that
+                // video's id); an id not in the list gives IndexOf -1 and index 0.
+                var index = l.IndexOf(l.FirstOrDefault(j => j.Id == id)) + 1;
+                return RedirectToAction("VideoDetail", "Home", new { cul, id = index < l.Count ? l[index].Id : id, index });
             }
             catch (Exception) { }
             // Any failure above lands on the video list page.
@@ -66,7 +66,8 @@ namespace www.Controllers
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
                 // Name and search text are both accent-stripped and lowercased, so matching
                 // ignores case and accents; at most 100 newest results are shown.
-                var lVideoNew = await Task<List<RelaxVideoDataContract>>.Run(() => lVideo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && Utility.ConvertToUnSign(p.Name).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).Distinct().OrderByDescending(o => o.Id).Skip(0).Take(100).ToList());
+                // Ô tìm trống thì không có kết quả.
+                var lVideoNew = await Task<List<RelaxVideoDataContract>>.Run(() => lVideo.Where(p => !string.IsNullOrEmpty(keySearch) && p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && Utility.ConvertToUnSign(p.Name).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).Distinct().OrderByDescending(o => o.Id).Skip(0).Take(100).ToList());
                 return View(lVideoNew);
 
             }

@@ -21,35 +21,24 @@ namespace www.Controllers
         /// </summary>
         public async Task<ActionResult> GetPhotoDataContract(int page)
         {
-            
-            return View();
+            // Trang kế của ảnh hài (thể loại 6)
+            return await ImgComicPartial(page);
         }
         public async Task<ActionResult> GetPhotoSexyDataContract(int page)
         {
-            
-           
-            return View();
-        }
-        public async Task<ActionResult> News(string cul = null)
-        {
-            return View();
+            // Trang kế của ảnh sexy (thể loại 7)
+            return await ImgComicSexyPartial(page);
         }
         public async Task<ActionResult> GetNewsDataContract(int page)
         {
-            
-            
-            return View();
+            // Trang kế của tất cả tin tức
+            return await AjaxNewsList(page);
         }
      
-        public async Task<ActionResult> HotNews(string cul = null)
-        {
-            return View();
-        }
         public async Task<ActionResult> GetHotNewsDataContract(int page)
         {
-
-            
-            return View();
+            // Trang kế của tin nóng
+            return await _AjaxList(page);
         }
         public async Task<ActionResult> TechnologyNews(string cul = null)
         {
@@ -64,112 +53,21 @@ namespace www.Controllers
     
         #region News
        
-        /// <summary>
-        /// Zero is the default for catId and id when the request leaves them out, so the view
-        /// cannot tell a missing value from an explicit zero.
-        /// </summary>
-        public async Task<ActionResult> NewsDetail(string cul, long catId = 0, long id = 0)
-        {
-            return View();
-        }
        
         #endregion
 
       
-        public async Task<ActionResult> Photo(string cul = null)
-        {
-
-            
-            return View();
-        }
-        public async Task<ActionResult> PhotoComic(string cul = null)
-        {
-
-           
-            return View();
-        }
-        public async Task<ActionResult> PhotoSexy(string cul)
-        {
-
-         
-            return View();
-        }
-        /// <summary>
-        /// Here cul is optional along with id and index, unlike VideoDetail, so a plain request
-        /// with no parameters still binds.
-        /// </summary>
-        public async Task<ActionResult> PhotoDetail(string cul = null, long id = 0, int index = 0)
-        {
-
-
-            return View();
-        }
-        /// <summary>
-        /// The id parameter is a long with no default, so a request without it fails binding,
-        /// unlike the detail actions where id defaults to zero.
-        /// </summary>
-        public async Task<ActionResult> Back(string cul, long id)
-        {
-
-
-            return View();
-        }
-        /// <summary>
-        /// Same binding rule as Back: id must be present and parse as a long.
-        /// </summary>
-        public async Task<ActionResult> Next(string cul, long id)
-        {
-           
-            return View();
-        }
-        /// <summary>
-        /// The keySearch string binds to null when absent or empty, so the view must handle a null
-        /// search term.
-        /// </summary>
-        public async Task<ActionResult> ListPhoto(string cul, string keySearch)
-        {
-            return View();
-        }
       
-        public async Task<ActionResult> Video(string cul = null)
-        {
-            
-            return View();
-        }
         /// <summary>
         /// The spelling "Videoo" is part of the action name and therefore part of the route, so
         /// callers must use it exactly.
         /// </summary>
         public async Task<ActionResult> GetVideooDataContract(int page)
         {
-           
-            return View();
+            // Trang kế của video
+            return await VideoPartial(page);
         }
         #region Video
-        public async Task<ActionResult> VideoDetail(string cul, long id = 0, int index = 0)
-        {
-            return View();
-        }
-        /// <summary>
-        /// Like Back, this needs an explicit id because long has no default here.
-        /// </summary>
-        public async Task<ActionResult> VideoBack(string cul, long id)
-        {
-            return View();
-        }
-        public async Task<ActionResult> VideoNext(string cul, long id)
-        {
-           
-            return View();
-        }
-        /// <summary>
-        /// Same null rule for keySearch as ListPhoto.
-        /// </summary>
-        public async Task<ActionResult> ListVideo(string cul, string keySearch)
-        {
-          
-            return View();
-        }
         #endregion
         #region Story
         public async Task<ActionResult> Story(string cul = null)

@@ -3,16 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using www.Helper;
 
 using System.Net.Mail;
-using Core.DomainService;
-using www.Core.DomainService;
 using Core;
-using Utility;
 using System.Runtime.Caching;
-using Core.Contract.RequestContract;
-using www.Core.Contract.RequestContract;
 using www.Core.Contract.DataContract;
 using Core.Contract.DataContract;
 using System.Threading.Tasks;
@@ -43,24 +37,12 @@ namespace www.Controllers
                 GetCulture(cul);
                 GetInfoBasic();
 
-                // The "News" key is not per language, so whichever culture fills the cache first
-                // is served to every culture until it expires.
+                // "News" giữ toàn bộ tin của mọi ngôn ngữ và thể loại (như GetInfoBasic); lọc ở dưới.
                 var lData = (List<RelaxStoryDataContract>)_cache["News"];
 
                 if (lData == null)
                 {
-                    lData = await Task.Run(() =>
-                    {
-                        var request = new List<RelaxStoryDataContract>
-                        {
-                        };
-                        // && binds tighter than ||, so any Decory item passes regardless of Active
-                        // or language; the News action filters again below.
-                        var response = request.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])
-                                                    && (p.CategoryId == (long)(Enums.RelaxCategories.Story)) 
-                                                        || p.CategoryId == (long)(Enums.RelaxCategories.Decory));
-                       return response.OrderByDescending(o => o.Id).Take(DefaultPageSize).ToList();
-                    });
+                    lData = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
 
                     // An empty result is not cached, so the next request queries again instead of
                     // holding an empty list for 27 hours.
@@ -76,16 +58,16 @@ namespace www.Controllers
                         _cache.Set("News", lData, cacheItemPolicy);
                     }
                 }
-                // Only Story items go to ViewBag; Decory items reach the view solely through the
-                // model.
-                ViewBag.RelaxStoryDataContracts = lData.Where(p => p.CategoryId == (long)(Enums.RelaxCategories.Story)).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
+                // Only Story items of the session's language go to ViewBag; Decory items reach the
+                // view solely through the model.
+                ViewBag.RelaxStoryDataContracts = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == (long)(Enums.RelaxCategories.Story)).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
 
                 ViewBag.url = "http://news-portal.example/Home/News/" + cul;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblTitleNews");
                 // Title, description and keywords are read from the resources of the culture that
                 // GetCulture stored in Session.
-                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordNews");
-                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionNews");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionNews");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordNews");
                 var responses = await Task.Run(() =>
                 {
                     // Grouped correctly here, so the model holds only active items in the

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using Utility;
 using www.Core.Contract.DataContract;
 using System.Web.UI;
 using System.Resources;
 using WebMatrix.WebData;
 using www.Models;
 using System.Threading.Tasks;
-using Utility.EncryptDecrypt;
 using System.Runtime.Caching;
 using Core.Contract.DataContract;
 using www.Core.Contract.ServiceContract;
@@ -23,7 +21,7 @@ namespace www.Controllers
         /// Shows the hot-news page for the culture in cul. Any exception is swallowed and the view
         /// is rendered with no model, so the view has to cope with a null model.
         /// </summary>
-        public async Task<ActionResult> IndexAsync(string cul)
+        public async Task<ActionResult> HotNews(string cul)
         {
             try
             {
@@ -35,7 +33,7 @@ namespace www.Controllers
                 var lRelaxPhotoContract = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (lRelaxPhotoContract == null)
                 {
-                    var task = Task.Run(() => _relaxPhotoServiceContract.GetRelaxPhotoData());
+                    var task = Task.Run(() => _photoController.GePhotoDataContracts().ToList());
                     lRelaxPhotoContract = await task;
                     // An empty result is never cached, so every request refetches until the
                     // service returns rows.
@@ -55,7 +53,7 @@ namespace www.Controllers
                 List<RelaxStoryDataContract> lNews = (List<RelaxStoryDataContract>)_cache["News"];
                 if (lNews == null)
                 {
-                    var task = Task.Run(() => _storyServiceContract.GetStoryList());
+                    var task = Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                     lNews = await task;
 
                     // Same rule as the photos. A service that returns null fails here and falls
@@ -75,9 +73,9 @@ namespace www.Controllers
                 ViewBag.Decription = (Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionHotNews"));
                 ViewBag.Keyword = (Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordHotNews"));
 
-                // Hot news is category 10. The filter runs on a worker thread, and it still reads
+                // Hot news is category 9. The filter runs on a worker thread, and it still reads
                 // Session from inside the lambda.
-                var listNews = await Task.Run(() => lNews.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 10).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList());
+                var listNews = await Task.Run(() => lNews.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 9).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList());
                 return View(listNews);
             }
             catch (Exception)

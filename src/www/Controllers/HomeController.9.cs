@@ -8,15 +8,13 @@ using System.Web;
 using System.Web.Mvc;
 using System.Web.Security;
 using Core.Contract.DataContract;
-using Core.Service;
-using Utility;
 using www.Core.Contract.DataContract;
 
 namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
-        public async Task<ActionResult> NewsDetail(string cul, long catId, long id)
+        public async Task<ActionResult> NewsDetail(string cul, long catId = 0, long id = 0)
         {
             try
             {
@@ -29,7 +27,7 @@ namespace www.Controllers
                     List<RelaxStoryDataContract> newsList = (List<RelaxStoryDataContract>)_cache["News"];
                     if (newsList == null)
                     {
-                        List<RelaxStoryDataContract> dac = await Task.Run<List<RelaxStoryDataContract>>(new Func<List<RelaxStoryDataContract>>(this.LoadAllNews));
+                        List<RelaxStoryDataContract> dac = await Task.Run<List<RelaxStoryDataContract>>(new Func<List<RelaxStoryDataContract>>(() => _storyController.GetStoryDataContracts().ToList()));
                         newsList = dac;
                         // An empty result is not cached, so the next request loads again instead
                         // of holding an empty list for 27 hours.
@@ -41,20 +39,21 @@ namespace www.Controllers
                             _cache.Set("News", newsList, absExpiration, null);
                         }
                     }
-                    // The sidebar holds at most DefaultPageSize items from the requested category,
-                    // newest by NewsSortKey first; Distinct uses the element type's equality.
+                    // The sidebar holds at most DefaultPageSize active items of the session's language
+                    // from the requested category, newest first; Distinct uses the element type's equality.
+                    int languageCode = Convert.ToInt32(Session["LanguageCode"]);
                     this.ViewBag.RelaxNewsDataContracts =
                         newsList
-                        .Where(p => p.CategoryId == catId)
-                        .OrderByDescending(NewsSortKey)
+                        .Where(p => p.CategoryId == catId && p.Active == 1 && p.Languagecode == languageCode)
+                        .OrderByDescending(p => p.Id)
                         .Distinct()
                         .Skip(0)
                         .Take(DefaultPageSize)
                         .ToList();
-                    var firsordefault = newsList.FirstOrDefault(p => p.Id == id);
+                    var firsordefault = newsList.FirstOrDefault(p => p.Id == id && p.Languagecode == languageCode);
                     if (firsordefault != null)
                     {
-                        await Task.Run(() => _newsservice.ViewNews(id));
+                        await Task.Run(() => _storyController.UpdateView(id));
                         // Bumps the cached copy so later requests show the new count without
                         // reloading; increments from concurrent requests on the same item can
                         // overlap.
@@ -72,9 +71,9 @@ namespace www.Controllers
                     {
                         this.ViewBag.Title = Utility.GetResource.GetResouceValue(this.Session["Culture"], "lblTitleNews");
                     }
-                    // The full article is loaded by id even when it is absent from the cached
-                    // list, in which case only the generic title is set.
-                    RelaxStoryDataContract dbl = await Task.Run<RelaxStoryDataContract>(() => _newsservice.GetNewsDetailHaveContent(id));
+                    // The full article (in the session's language) is loaded by id even when it is
+                    // absent from the cached list, in which case only the generic title is set.
+                    RelaxStoryDataContract dbl = await Task.Run<RelaxStoryDataContract>(() => _storyController.GetStoryDataContracts().FirstOrDefault(p => p.Id == id && p.Languagecode == languageCode));
                     return View(dbl);
                 }
                 // A non-positive id goes back to the home page in the session's culture.
@@ -93,14 +92,12 @@ namespace www.Controllers
             {
                 GetCulture(cul);
                 GetInfoBasic();
-                // Only category 6 is cached under "Photo", so every request gets that same first
-                // page.
-                this.ViewBag.RelaxPhotoDataContracts = _cache["Photo"] as List<RelaxPhotoDataContract>;
-                if (ViewBag.RelaxPhotoDataContracts == null)
+                // "Photo" giữ toàn bộ ảnh (như GetInfoBasic); trang này lấy trang đầu của thể loại 6
+                // theo ngôn ngữ của phiên.
+                List<RelaxPhotoDataContract> dac = _cache["Photo"] as List<RelaxPhotoDataContract>;
+                if (dac == null)
                 {
-                    IOrderedEnumerable<RelaxPhotoDataContract> lphotos = LoadOrderedPhotos();
-                    List<RelaxPhotoDataContract> dac = await Task.Run<List<RelaxPhotoDataContract>>(() => lphotos.Where(p => p.CategoryId == 6).Take(DefaultPageSize).ToList());
-                    this.ViewBag.RelaxPhotoDataContracts = dac;
+                    dac = await Task.Run<List<RelaxPhotoDataContract>>(() => _photoController.GePhotoDataContracts().ToList());
                     if (dac.Any())
                     {
                         CacheItemPolicy absExpiration = new CacheItemPolicy();
@@ -109,6 +106,8 @@ namespace www.Controllers
                         _cache.Set("Photo", dac, absExpiration, null);
                     }
                 }
+                IOrderedEnumerable<RelaxPhotoDataContract> lphotos = dac.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id);
+                this.ViewBag.RelaxPhotoDataContracts = lphotos.Where(p => p.CategoryId == 6).Take(DefaultPageSize).ToList();
                 return View(ViewBag.RelaxPhotoDataContracts);
             }
             catch (Exception)
