@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Core.Contract.DataContract;
+using www.Controllerss;
+using www.Core.Contract.DataContract;
+using www.Models;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Trang công khai tin tức, ảnh, video (issue 9): dữ liệu thêm qua các lớp nghiệp vụ vào CSDL của trang đang chạy,
+    /// rồi làm mới cache của trang bằng nút "Làm mới" của trang duyệt bài (Brower*.aspx).
+    /// </summary>
+    public class NewsPhotoVideoTests
+    {
+        static NewsPhotoVideoTests()
+        {
+            // Như BusinessTests: giữ App.config của tiến trình test khi DAO ảnh gọi HttpUtility.
+            System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
+        }
+
+        /// <summary>
+        /// Tạo lớp nghiệp vụ nối vào CSDL của trang (chuỗi kết nối của Web.config), không phải relax_test của App.config:
+        /// mỗi DAO đọc chuỗi kết nối khi được tạo, nên chỉ đổi tạm lúc tạo rồi trả lại.
+        /// </summary>
+        static T OnSite<T>(Func<T> create)
+        {
+            var setting = ConfigurationManager.ConnectionStrings[RelaxDataContext.ConnectionStringName];
+            var readOnly = typeof(ConfigurationElement).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                .First(f => f.Name == "readOnly" || f.Name == "_bReadOnly");
+            var before = setting.ConnectionString;
+            var site = (string)XDocument.Load(Path.Combine(Site.WwwDir, "Web.config")).Descendants("add")
+                .First(a => (string)a.Attribute("name") == RelaxDataContext.ConnectionStringName).Attribute("connectionString");
+            readOnly.SetValue(setting, false);
+            setting.ConnectionString = site;
+            try { return create(); }
+            finally { setting.ConnectionString = before; }
+        }
+
+        static string U(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        /// <summary>Thêm một bài (tin) đang hiện, tên tiếng Việt name và tiếng Anh name+"en".</summary>
+        static long Story(long category, string name) => OnSite(() => new StoryController()).Add(new List<RelaxStoryDataContract>
+        {
+            new RelaxStoryDataContract { Date = DateTime.Now, CategoryId = category, Active = 1, Userid = 1, Image = "/Images/" + name + ".png",
+                Name = name, Tag = name, Keyword = "kw", Decription = "mô tả", Detail = "<p>nội dung " + name + "</p>", Languagecode = 1 },
+            new RelaxStoryDataContract { Name = name + "en", Tag = name, Keyword = "kw", Decription = "desc", Detail = "<p>" + name + "</p>", Languagecode = 2 }
+        });
+
+        static long Photo(long category, string name) => OnSite(() => new PhotoController()).Add(new List<RelaxPhotoDataContract>
+        {
+            new RelaxPhotoDataContract { Date = DateTime.Now, CategoryId = category, Active = 1, Userid = 1, Name = name, Tag = name, Image = "/Images/" + name + ".png", Languagecode = 1 },
+            new RelaxPhotoDataContract { Name = name + "en", Tag = name, Image = "/Images/" + name + ".png", Languagecode = 2 }
+        });
+
+        static long Video(string name) => OnSite(() => new VideoController()).Add(new List<RelaxVideoDataContract>
+        {
+            new RelaxVideoDataContract { Date = DateTime.Now, CategoryId = 8, Active = 1, Userid = 1, Name = name, Tag = name, Code = "https://www.youtube.com/watch?v=" + name, Languagecode = 1 },
+            new RelaxVideoDataContract { Name = name + "en", Tag = name, Code = name, Languagecode = 2 }
+        });
+
+        /// <summary>Bỏ danh sách kind ("News"/"Photo"/"Video") khỏi cache của trang bằng nút Làm mới của trang duyệt.</summary>
+        static void Refresh(string page, string category)
+        {
+            var site = new Site().Login();
+            site.Get("/Admin/Brower" + page + ".aspx");
+            site.Post(Posts.F("ddlCategory1", category, "ddlLanguage", "1"), "lbtrefresh1");
+        }
+
+        /// <summary>Phần nội dung của trang (bỏ menu và cột bên của layout).</summary>
+        static string Content(string html)
+        {
+            var m = Regex.Match(html, "<div id=\"content\">(.*?)<div id=\"sidebar\">", RegexOptions.Singleline);
+            return m.Success ? m.Groups[1].Value : html;
+        }
+
+        /// <summary>Danh sách chính (#list) của trang.</summary>
+        static string List(string html) => Regex.Match(html, "<div id=\"list\">(.*?)</div>", RegexOptions.Singleline).Groups[1].Value;
+
+        static int Views(string html) => int.Parse(Regex.Match(html, "<span id=\"views\">(\\d+)</span>").Groups[1].Value);
+
+        static string Heading(string html) => WebUtility.HtmlDecode(Regex.Match(Content(html), "<h2>(.*?)</h2>").Groups[1].Value);
+
+        [Fact]
+        public void News_lists_hot_and_all_news_of_the_language_and_a_detail_counts_views()
+        {
+            var hot = U("hot");
+            var tech = U("tech");
+            var hotId = Story(9, hot);
+            Story(10, tech);
+            var love = U("love");
+            Story(11, love);
+            Refresh("Confide", "9");
+            var site = new Site();
+
+            var hotList = List(site.Get("/Home/HotNews?cul=vi-VN"));
+            Assert.Contains(hot + "<", hotList);
+            Assert.DoesNotContain(hot + "en", hotList);
+            Assert.DoesNotContain(tech, hotList);
+
+            var all = List(site.Get("/Home/News?cul=vi-VN"));
+            Assert.Contains(hot + "<", all);
+            Assert.Contains(tech + "<", all);
+            Assert.DoesNotContain(love, all);
+
+            var first = Views(site.Get("/Home/NewsDetail/vi-VN/9/" + hotId + "/" + hot));
+            Assert.Contains("nội dung " + hot, site.Html);
+            Assert.Equal(hot, Heading(site.Html));
+            Assert.Contains(">" + hot + "<", Regex.Match(site.Html, "<ul id=\"related\">.*?</ul>", RegexOptions.Singleline).Value);
+            Assert.Equal(first + 1, Views(site.Get("/Home/NewsDetail/vi-VN/9/" + hotId + "/" + hot)));
+            Assert.Equal(hot + "en", Heading(site.Get("/Home/NewsDetail/en-US/9/" + hotId + "/" + hot)));
+        }
+
+        [Fact]
+        public void Photos_list_by_category_and_language_detail_counts_views_back_next_and_search()
+        {
+            var older = U("comic");
+            var newer = U("comic");
+            var sexy = U("sexy");
+            var olderId = Photo(6, older);
+            var newerId = Photo(6, newer);
+            Photo(7, sexy);
+            Refresh("Photo", "6");
+            var site = new Site();
+
+            var comic = List(site.Get("/Home/PhotoComic?cul=vi-VN"));
+            Assert.Contains(newer + "<", comic);
+            Assert.DoesNotContain(newer + "en", comic);
+            Assert.DoesNotContain(sexy, comic);
+            Assert.Contains(newer + "<", List(site.Get("/Home/Photo?cul=vi-VN")));
+            var sexyList = List(site.Get("/Home/PhotoSexy?cul=vi-VN"));
+            Assert.Contains(sexy + "<", sexyList);
+            Assert.DoesNotContain(newer, sexyList);
+
+            var first = Views(site.Get("/Home/PhotoDetail/vi-VN/" + newerId + "/" + newer));
+            Assert.Equal(newer, Heading(site.Html));
+            Assert.Equal(first + 1, Views(site.Get("/Home/PhotoDetail/vi-VN/" + newerId + "/" + newer)));
+
+            Assert.Equal(older, Heading(site.Get("/Home/Next/vi-VN/" + newerId + "/" + newer)));
+            Assert.Equal(newer, Heading(site.Get("/Home/Back/vi-VN/" + olderId + "/" + older)));
+
+            Assert.Contains(older + "<", List(site.Get("/Home/ListPhoto?cul=vi-VN&keySearch=" + older.ToUpper())));
+            Assert.DoesNotContain("<li>", List(site.Get("/Home/ListPhoto?cul=vi-VN&keySearch=")));
+        }
+
+        [Fact]
+        public void Videos_list_of_the_language_detail_plays_code_counts_views_back_next_and_search()
+        {
+            var older = U("video");
+            var newer = U("video");
+            var olderId = Video(older);
+            var newerId = Video(newer);
+            Refresh("Video", "8");
+            var site = new Site();
+
+            foreach (var page in new[] { "/Home/Video?cul=vi-VN", "/Home/Videos?cul=vi-VN" })
+            {
+                var list = List(site.Get(page));
+                Assert.Contains(newer + "<", list);
+                Assert.DoesNotContain(newer + "en", list);
+            }
+
+            var first = Views(site.Get("/Home/VideoDetail/vi-VN/" + newerId + "/" + newer));
+            Assert.Equal(newer, Heading(site.Html));
+            Assert.Contains("https://www.youtube.com/embed/" + newer + "\"", site.Html);
+            Assert.Equal(first + 1, Views(site.Get("/Home/VideoDetail/vi-VN/" + newerId + "/" + newer)));
+
+            Assert.Equal(older, Heading(site.Get("/Home/VideoNext/vi-VN/" + newerId + "/" + newer)));
+            Assert.Equal(newer, Heading(site.Get("/Home/VideoBack/vi-VN/" + olderId + "/" + older)));
+
+            Assert.Contains(older + "<", List(site.Get("/Home/ListVideo?cul=vi-VN&keySearch=" + older)));
+            Assert.DoesNotContain("<li>", List(site.Get("/Home/ListVideo?cul=vi-VN&keySearch=")));
+        }
+
+        /// <summary>Các trang kế (Get*DataContract) trả danh sách của đúng thể loại, theo ngôn ngữ của phiên.</summary>
+        [Theory]
+        [InlineData("GetHotNewsDataContract", "Confide", 9, 10)]
+        [InlineData("GetNewsDataContract", "Confide", 10, 11)]
+        [InlineData("GetPhotoDataContract", "Photo", 6, 7)]
+        [InlineData("GetPhotoSexyDataContract", "Photo", 7, 6)]
+        [InlineData("GetVideooDataContract", "Video", 8, 0)]
+        public void Next_pages_hold_the_category_of_the_list(string action, string kind, int category, int other)
+        {
+            var name = U("page");
+            var otherName = U("other");
+            Func<int, string, long> add = kind == "Confide" ? (c, n) => Story(c, n) : kind == "Photo" ? (c, n) => Photo(c, n) : (Func<int, string, long>)((c, n) => Video(n));
+            add(category, name);
+            if (other > 0) add(other, otherName);
+            Refresh(kind, category.ToString());
+            var site = new Site();
+            site.Get("/Home/Index?cul=vi-VN");
+
+            var page = site.Get("/Home/" + action + "?page=1");
+            Assert.Contains(name + "<", page);
+            Assert.DoesNotContain(name + "en", page);
+            Assert.DoesNotContain(otherName, page);
+            Assert.DoesNotContain(name, site.Get("/Home/" + action + "?page=2"));
+        }
+    }
+}
