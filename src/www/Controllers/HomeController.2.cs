@@ -51,10 +51,6 @@ namespace www.Controllers
             
             return View();
         }
-        public async Task<ActionResult> TechnologyNews(string cul = null)
-        {
-            return View();
-        }
         public async Task<ActionResult> GetTechnologyNewsDataContract(int page)
         {
             

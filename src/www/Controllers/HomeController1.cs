@@ -12,15 +12,13 @@ using System.Configuration;
 using System.Dynamic;
 using System.Runtime.Caching;
 using System.Transactions;
-using www.Filter;
-using Utility;
 using www.Models;
 namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
-        // GET: /Home/
-        public async Task<ActionResult> Index(string cul)
+        // GET: /Home/IndexRelax (trang chủ Relax; trang chủ của site là Index)
+        public async Task<ActionResult> IndexRelax(string cul)
         {
             // Lists below are shared across all users through MemoryCache.Default, so each cached
             // list holds every language and is filtered per request by Session["LanguageCode"].
@@ -31,15 +29,13 @@ namespace www.Controllers
                 // read below, since those values are read right after it.
                 GetCulture(cul);
                 GetInfoBasic();
-                List<QQPhotoDataContract> lDataGoogle = (List<QQPhotoDataContract>)_cache["PhotoGoogle"];
+                List<RelaxPhotoDataContract> lDataGoogle = (List<RelaxPhotoDataContract>)_cache["PhotoGoogle"];
 
                 // Cache-aside: on a miss the list is loaded and stored, but an empty result is not
                 // cached, so an empty source is queried again on every request.
                 if (lDataGoogle == null)
                 {
-                    // The "PhotoGoogle" entry is filled with the culture of whichever request
-                    // misses first, yet it is later read by requests of every culture.
-                    lDataGoogle = await Task.Run(() => GetPaginatedRelaxStory(Session["Culture"].ToString(), 8));
+                    lDataGoogle = await Task.Run(() => GetPaginatedRelaxStory());
                     if (lDataGoogle.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -52,12 +48,12 @@ namespace www.Controllers
                 // Skip(0).Take(DefaultPageSize) gives the first page; pages after it are served by
                 // the Ajax actions.
                 ViewBag.PhotoRelax = lDataGoogle.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
-                // The "Photo" key is also written by RelaxHighlight, TechnologyNews and IndexCore,
-                // so whichever action fills it first decides its content until it expires.
+                // The "Photo" key (every photo) is shared with GetInfoBasic, RelaxHighlight,
+                // TechnologyNews and IndexCore.
                 List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (lData == null)
                 {
-                    lData = await Task.Run(() => GetPaginatedMobilePhotos(8));
+                    lData = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
                     if (lData.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -70,11 +66,11 @@ namespace www.Controllers
 
                 
 
-                List<QQOpinionDataContract> lOpinion = (List<QQOpinionDataContract>)_cache["Opinion"];
+                List<RelaxStoryDataContract> lOpinion = (List<RelaxStoryDataContract>)_cache["Opinion"];
 
                 if (lOpinion == null)
                 {
-                    lOpinion = await Task.Run(() => GetRelaxMobileOpinion(Session["Culture"].ToString()));
+                    lOpinion = await Task.Run(() => GetRelaxMobileOpinion());
                     if (lOpinion.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -83,18 +79,18 @@ namespace www.Controllers
                     }
                 }
 
-                // Opinions are ranked by HitCount rather than by Id, so the most read come first.
-                ViewBag.OpinionDataContracts = lOpinion.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.HitCount).Skip(0).Take(DefaultPageSize).ToList();
+                // Opinions are ranked by View rather than by Id, so the most read come first.
+                ViewBag.OpinionDataContracts = lOpinion.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.View).Skip(0).Take(DefaultPageSize).ToList();
 
 
 
                 // The "Report" entry expires after 14 hours and "ReportGG" after 7, so the two
                 // report lists can refresh at different times.
-                List<QQMarketReportDataContract> lReport = (List<QQMarketReportDataContract>)_cache["Report"];
+                List<RelaxStoryDataContract> lReport = (List<RelaxStoryDataContract>)_cache["Report"];
 
                 if (lReport == null)
                 {
-                    lReport = await Task.Run(() => GetRelaxMobileReport(Session["Culture"].ToString()));
+                    lReport = await Task.Run(() => GetPaginatedMobileMarketReport());
                     if (lReport.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -103,10 +99,10 @@ namespace www.Controllers
                     }
                 }
                 ViewBag.ReportGoogle = lReport.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
-                List<RelaxReportDataContract> lReportGG = (List<RelaxReportDataContract>)_cache["ReportGG"];
+                List<RelaxStoryDataContract> lReportGG = (List<RelaxStoryDataContract>)_cache["ReportGG"];
                 if (lReportGG == null)
                 {
-                    lReportGG = await Task.Run(() => GetPaginatedMobileMarketReport(8));
+                    lReportGG = await Task.Run(() => GetPaginatedMobileMarketReport());
                     if (lReportGG.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -118,10 +114,10 @@ namespace www.Controllers
                 ViewBag.RelaxReportDataContracts = lReportGG.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
 
 
-                List<ReviewDataContract> lReview = (List<ReviewDataContract>)_cache["Review"];
+                List<RelaxStoryDataContract> lReview = (List<RelaxStoryDataContract>)_cache["Review"];
                 if (lReview == null)
                 {
-                    lReview = await Task.Run(() => GetPaginatedMobileRelaxStory(8));
+                    lReview = await Task.Run(() => GetPaginatedMobileRelaxReview());
                     if (lReview.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -133,15 +129,14 @@ namespace www.Controllers
                 // items whose CategoryName is "New"; the comparison is case-sensitive, so an item
                 // named "NEW" appears in neither list and one named "New" appears only in the
                 // second.
-                ViewBag.RelaxReviewDataContracts = lReview.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && x.Active && !x.IsCode && x.CategoryId != 100 && x.CategoryName != "NEW").OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
-                ViewBag.RelaxReviewDataContractsNew = lReview.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && x.Active && x.CategoryName == "New").OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();               
-                // "googles" is loaded with argument 7 here and in IndexCore, and the entry is
-                // shared by both actions.
-                List<GoogleDataContract> lGoogle = (List<GoogleDataContract>)_cache["googles"];
+                ViewBag.RelaxReviewDataContracts = lReview.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && x.Active == 1 && x.CategoryId != 100 && x.CategoryName != "NEW").OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+                ViewBag.RelaxReviewDataContractsNew = lReview.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && x.Active == 1 && x.CategoryName == "New").OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();               
+                // The "googles" entry is shared with IndexCore.
+                List<RelaxStoryDataContract> lGoogle = (List<RelaxStoryDataContract>)_cache["googles"];
 
                 if (lGoogle == null)
                 {
-                    lGoogle = await Task.Run(() => GetPaginatedMobileGoogles(7));
+                    lGoogle = await Task.Run(() => GetPaginatedMobileGoogles());
                     if (lGoogle.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -177,7 +172,7 @@ namespace www.Controllers
         {
             // CategoryId comes from app setting "vathe2"; a missing or non-numeric value makes
             // Convert.ToInt64 throw, because this action has no catch.
-            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedOtherNews(new RelaxStoryDataContract() { CategoryId = Convert.ToInt64(ConfigurationManager.AppSettings["vathe2"]) }, null, 0, 10, null));
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedRelaxNews(new RelaxStoryDataContract() { CategoryId = Convert.ToInt64(ConfigurationManager.AppSettings["vathe2"]) }, 0, 10));
             return PartialView("_AjaxNewsList", lData);
         }
 
@@ -192,36 +187,35 @@ namespace www.Controllers
         //Return data for tab Relax
         public async Task<ActionResult> RelaxList()
         {
-            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedOtherNews(new RelaxStoryDataContract() { CategoryId = Convert.ToInt64(ConfigurationManager.AppSettings["Review"]) }, null, 0, 10, "MobileRelaxList"));
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedRelaxNews(new RelaxStoryDataContract() { CategoryId = Convert.ToInt64(ConfigurationManager.AppSettings["Review"]) }, 0, 10));
             return PartialView("_AjaxNewsList", lData);
         }
         //Return data for tab Opinion
         public async Task<ActionResult> OpinionList()
         {
-            // Three different element types (opinions here, reports below, stories above) are
-            // passed to the same "_AjaxNewsList" partial.
-            List<GoogleOpinion> lData = await Task.Run(() => GetPaginatedOpinionCategory());
+            // Opinions, reports and stories all go to the same "_AjaxNewsList" partial.
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetRelaxMobileOpinion(1));
             return PartialView("_AjaxNewsList", lData);
         }
         //Return data for tab MarketReport
         public async Task<ActionResult> MarketReport()
         {
-            List<RelaxReportDataContract> lData = await Task.Run(() => GetListTopReport(7));
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedMobileMarketReport(1));
             return PartialView("_AjaxNewsList", lData);
         }
         public async Task<ActionResult> AjaxListGoogle(int page)
         {
-            List<GoogleDataContract> lData = await Task.Run(() => GetPaginatedMobileGoogles(page));
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedMobileGoogles(page));
             return PartialView("_AjaxGoogle", lData);
         }
         public async Task<ActionResult> RelaxHighlight()
         {
             ObjectCache _cache = MemoryCache.Default;
-            List<QQPhotoDataContract> lDataGoogle = (List<QQPhotoDataContract>)_cache["PhotoGoogle"];
+            List<RelaxPhotoDataContract> lDataGoogle = (List<RelaxPhotoDataContract>)_cache["PhotoGoogle"];
 
             if (lDataGoogle == null)
             {
-                lDataGoogle = await Task.Run(() => GetPaginatedRelaxStory(Session["Culture"].ToString(), 8));
+                lDataGoogle = await Task.Run(() => GetPaginatedRelaxStory());
                 if (lDataGoogle.Any())
                 {
                     CacheItemPolicy policy = new CacheItemPolicy();
@@ -231,11 +225,11 @@ namespace www.Controllers
             }
             // Unlike Index, this keeps only items with Active == true, while reading the same
             // shared "PhotoGoogle" entry.
-            ViewBag.PhotoRelax = lDataGoogle.Where(x => x.Active == true && x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+            ViewBag.PhotoRelax = lDataGoogle.Where(x => x.Active == 1 && x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
             List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Photo"];
             if (lData == null)
             {
-                lData = await Task.Run(() => GetPaginatedMobilePhotos(8));
+                lData = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
                 if (lData.Any())
                 {
                     CacheItemPolicy policy = new CacheItemPolicy();
@@ -261,7 +255,7 @@ namespace www.Controllers
         {
             GetCulture(cul);
             GetInfoBasic();
-            List<QQOpinionDataContract> lOpinion = await Task.Run(() => GetRelaxMobileOpinion(Session["Culture"].ToString()));
+            List<RelaxStoryDataContract> lOpinion = await Task.Run(() => GetRelaxMobileOpinion(1));
             // Only the first opinion is shown, and the list is not read from or written to the
             // shared "Opinion" cache.
             ViewBag.OpinionDataContracts = lOpinion.Take(1).ToList();
@@ -274,7 +268,7 @@ namespace www.Controllers
         {
             GetCulture(cul);
             GetInfoBasic();
-            List<QQMarketReportDataContract> lData = await Task.Run(() => GetRelaxMobileReport(Session["Culture"].ToString()));   
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedMobileMarketReport(1));   
             ViewBag.ReportGoogle = lData.Take(1).ToList();
             return View();
         }
@@ -282,7 +276,7 @@ namespace www.Controllers
         [OutputCache(Duration = 43200, VaryByParam = "*")]
         public async Task<ActionResult> RelaxReview()
         {
-            ViewBag.RelaxReviewDataContracts = await Task.Run(() => GetRelaxMobileReview(18));
+            ViewBag.RelaxReviewDataContracts = await Task.Run(() => GetPaginatedMobileRelaxReview(1));
             ViewBag.url = "http://funzone.example/Home/RelaxReview";
 
             ViewBag.Title = "Relax 2s | Hình ảnh và Infographic";
@@ -297,9 +291,8 @@ namespace www.Controllers
         [OutputCache(Duration = 143200, VaryByParam = "*")]
         public async Task<ActionResult> RelaxGooglePlay()
         {
-            // The page size is read from app setting "PageSize"; int.Parse throws if it is missing
-            // or not numeric.
-            ViewBag.GoogleDataContracts = await Task.Run(() => GetPaginatedMobileGoogles(int.Parse(ConfigurationManager.AppSettings["PageSize"])));
+            // Trang đầu (cỡ trang "PageSize" trong appSettings)
+            ViewBag.GoogleDataContracts = await Task.Run(() => GetPaginatedMobileGoogles(1));
             ViewBag.url = "http://funzone.example/Home/RelaxGooglePlay";
             ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblGooglePlayTitle");
 
@@ -318,7 +311,7 @@ namespace www.Controllers
         [HttpPost]
         public async Task<JsonResult> GetJsonRelaxNews(RelaxStoryDataContract relaxStory, string type)
         {
-            List<RelaxStoryDataContract> lStory = await Task.Run(() => GetPaginatedRelaxNews(relaxStory, 0, 20, type));
+            List<RelaxStoryDataContract> lStory = await Task.Run(() => GetPaginatedRelaxNews(relaxStory, 0, 20));
             // The list is serialized to a JSON string and then wrapped again by Json(), so the
             // client receives a string in "data" and has to parse it a second time.
             var js = await Task.Run(() => Newtonsoft.Json.JsonConvert.SerializeObject(lStory));
@@ -334,7 +327,7 @@ namespace www.Controllers
             List<RelaxStoryDataContract> lData = (List<RelaxStoryDataContract>)_cache["News"];
             if (lData == null)
             {
-                lData = await Task.Run(() => GetListNews());
+                lData = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                 if (lData.Any())
                 {
                     CacheItemPolicy policy = new CacheItemPolicy();
@@ -343,58 +336,56 @@ namespace www.Controllers
                 }
             }
 
-            ViewBag.RelaxReviewDataContracts = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == catId).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
-            // Indexing [0] throws when the filter matches nothing, so the null check below is
-            // reached only when the first element itself is null.
-            RelaxStoryDataContract item = ViewBag.RelaxReviewDataContracts[0];
+            int languageCode = Convert.ToInt32(Session["LanguageCode"]);
+            ViewBag.RelaxReviewDataContracts = lData.Where(p => p.Active == 1 && p.Languagecode == languageCode && p.CategoryId == catId).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+            // Truyện id của danh mục catId theo ngôn ngữ phiên; không có thì về trang chủ.
+            RelaxStoryDataContract item = lData.FirstOrDefault(p => p.Active == 1 && p.Id == id && p.Languagecode == languageCode && p.CategoryId == catId);
             if (item == null)
                 return Redirect("/");
-            // A ParentCategoryId of 0 or null marks a top-level item, and then its own category is
+            // A parent category of 0 marks a top-level item, and then its own category is
             // used as the major category.
-            long? catejor = (item.ParentCategoryId == 0 || item.ParentCategoryId == null) ? item.CategoryId : item.ParentCategoryId;
+            long parentCategoryId = ParentCategoryOf(item.CategoryId);
+            long? catejor = (parentCategoryId == 0) ? item.CategoryId : parentCategoryId;
             ViewBag.catejor = catejor;
             ViewBag.catesub = item.CategoryId;
             ViewBag.CategoryName = item.CategoryName;
             ViewBag.catid = catId;
             ViewBag.id = id;
-            // The meta slug is built from the title of the newest item in the category and from
-            // id, so it can name a different story than id.
+            // Đường dẫn tuyệt đối của trang: Domain + tiêu đề không dấu + ngôn ngữ + id
             ViewBag.meta = 
-                       Utility.StringHelper.RemoveMarkAccentVietnameseCharAndSpace(ConfigurationManager.AppSettings["Domain"],
-                                                         Server.UrlEncode(ViewBag.RelaxReviewDataContracts[0].Title) + "-" + cul + "-" + id);
+                       ConfigurationManager.AppSettings["Domain"] + "/" +
+                                                         Server.UrlEncode(Utility.ConvertToUnSign(item.Name)) + "-" + cul + "-" + id;
             ViewBag.RelaxStoryDataContractBig = await Task.Run(() => GetListNewsBigCatNews(catId, catejor));
 
             ViewBag.url = "http://funzone.example" + Request.RawUrl;
-            ViewBag.Title = "Relax 2s | " + item.Title;
-            ViewBag.Decription = "Relax 2s | " + item.Title;
-            ViewBag.Keyword = "Relax 2s | " + item.Title;
+            ViewBag.Title = "Relax 2s | " + item.Name;
+            ViewBag.Decription = "Relax 2s | " + item.Name;
+            ViewBag.Keyword = "Relax 2s | " + item.Name;
             // The hit count is updated on a separate thread so the page returns without waiting
-            // for it. The thread reads Session, so it depends on that object still being reachable
-            // after the request ends.
+            // for it; the thread uses only the story found above, not the request's Session.
             Thread t = new Thread(delegate ()
             {
-                // FirstOrDefault returns null when id is not in the cached list or is inactive, so
-                // the increment below would throw on that thread.
-                RelaxStoryDataContract firsordefault = lData.Where(p => p.Active == 1 && p.Id == id && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).FirstOrDefault();
-                firsordefault.HitCount += 1;
+                item.View += 1;
                 _storyController.UpdateView(id);
                 // Assigning through the indexer stores the list again with no expiration policy,
                 // replacing the 27-hour expiry set on load.
                 _cache["News"] = lData;
             });
             t.Start();
-            return View();
+            return View(item);
         }
         public async Task<ActionResult> DetailRelaxNew(string cul, long catId, long id, string meta = null)
         {
             GetCulture(cul);
             GetInfoBasic();
             List<RelaxStoryDataContract> lData = await Task.Run(() => GetListRelaxWithImage());
-            ViewBag.RelaxReviewDataContracts = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == catId).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
-            RelaxStoryDataContract item = ViewBag.RelaxReviewDataContracts[0];
+            int languageCode = Convert.ToInt32(Session["LanguageCode"]);
+            ViewBag.RelaxReviewDataContracts = lData.Where(p => p.Active == 1 && p.Languagecode == languageCode && p.CategoryId == catId).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+            RelaxStoryDataContract item = lData.FirstOrDefault(p => p.Active == 1 && p.Id == id && p.Languagecode == languageCode && p.CategoryId == catId);
             if (item == null)
                 return Redirect("/");
-            long? catejor = (item.ParentCategoryId == 0 || item.ParentCategoryId == null) ? item.CategoryId : item.ParentCategoryId;
+            long parentCategoryId = ParentCategoryOf(item.CategoryId);
+            long? catejor = (parentCategoryId == 0) ? item.CategoryId : parentCategoryId;
             ViewBag.catejor = catejor;
             ViewBag.catesub = item.CategoryId;
             ViewBag.CategoryName = item.CategoryName;
@@ -403,15 +394,15 @@ namespace www.Controllers
             // A meta value supplied by the caller takes precedence, and the slug is built only
             // when meta is null.
             ViewBag.meta = meta ??
-                       Utility.StringHelper.RemoveMarkAccentVietnameseCharAndSpace(ConfigurationManager.AppSettings["Domain"],
-                                                         Server.UrlEncode(ViewBag.RelaxReviewDataContracts[0].Title) + "-" + cul + "-" + id);
+                       ConfigurationManager.AppSettings["Domain"] + "/" +
+                                                         Server.UrlEncode(Utility.ConvertToUnSign(item.Name)) + "-" + cul + "-" + id;
             ViewBag.RelaxStoryDataContractBig = await Task.Run(() => GetListNewsRelaxWithImage());
 
             ViewBag.url = "http://funzone.example" + Request.RawUrl;
-            ViewBag.Title = "Đánh giá phim chi tiết: " + item.Title;
-            ViewBag.Decription = "Đánh giá phim " + item.Title;
-            ViewBag.Keyword = "Đánh giá phim " + item.Title;
-            return View();
+            ViewBag.Title = "Đánh giá phim chi tiết: " + item.Name;
+            ViewBag.Decription = "Đánh giá phim " + item.Name;
+            ViewBag.Keyword = "Đánh giá phim " + item.Name;
+            return View(item);
         }
 
 
@@ -420,21 +411,19 @@ namespace www.Controllers
         {
             GetCulture(cul);
             ViewBag.id = id;
-            // cul "vi" maps to language code 1 and any other value maps to 2.
+            // Ngôn ngữ của phiên (GetCulture vừa đặt theo cul).
+            int languageCode = Convert.ToInt32(Session["LanguageCode"]);
             RelaxStoryDataContract relaxDataContract = await Task.Run(() => GetListStoryRelax(new RelaxStoryDataContract()
             {
-                Languagecode = Convert.ToInt32(cul == "vi" ? 1 : 2),
+                Languagecode = languageCode,
                 Id = id
             }));
-            // When the first lookup returns empty Contents, the story is fetched again with its
-            // Group_ID, which is how a story is reached in the other language. A null Contents
-            // does not trigger this.
-            if (relaxDataContract.Contents == "")
+            // When the first lookup returns no content, the same story is fetched in any other
+            // language (Languagecode 0).
+            if (string.IsNullOrEmpty(relaxDataContract.Detail))
                 relaxDataContract = await Task.Run(() => GetListStoryRelax(new RelaxStoryDataContract()
                 {
-                    Languagecode = Convert.ToInt32(cul == "vi" ? 1 : 2),
-                    Id = id,
-                    Group_ID = relaxDataContract.Group_ID
+                    Id = id
                 }));
             // The view count is updated on a separate thread and is not awaited, so a failure
             // there does not affect the response.
@@ -446,9 +435,9 @@ namespace www.Controllers
 
             ViewBag.StoryDataContract = relaxDataContract;
             ViewBag.url = "http://funzone.example/Home/DetailRelaxStory/" + id;
-            ViewBag.Title = ViewBag.StoryDataContract.Title;
-            ViewBag.Decription = ViewBag.StoryDataContract.Title;
-            ViewBag.Keyword = ViewBag.StoryDataContract.Title;
+            ViewBag.Title = ViewBag.StoryDataContract.Name;
+            ViewBag.Decription = ViewBag.StoryDataContract.Name;
+            ViewBag.Keyword = ViewBag.StoryDataContract.Name;
 
 
             return View();
@@ -463,11 +452,8 @@ namespace www.Controllers
                 List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (lData == null)
                 {
-                    // On a miss this fills the shared "Photo" key through
-                    // GetPaginatedRelaxMobilePhotos, while Index and IndexCore use
-                    // GetPaginatedMobilePhotos, so the source of the cached list depends on which
-                    // action misses first.
-                    lData = await Task.Run(() => GetPaginatedRelaxMobilePhotos(8));
+                    // On a miss this fills the shared "Photo" key with every photo, as GetInfoBasic does.
+                    lData = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
                     if (lData.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -482,7 +468,7 @@ namespace www.Controllers
                 List<RelaxStoryDataContract> lNews = (List<RelaxStoryDataContract>)_cache["News"];
                 if (lNews == null)
                 {
-                    lNews = await Task.Run(() => GetListNews());
+                    lNews = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                     if (lNews.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -525,13 +511,11 @@ namespace www.Controllers
         {
             GetInfoBasic();
             List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedTechnologyNews(page));
-            // Blocks a request thread for two seconds before every response.
-            Thread.Sleep(2000);
             return PartialView("_AjaxTechModal", lData);
         }
-        public async Task<ActionResult> AjaxListRelaxReSult(EncyclopediaDataContract encyclopediaData, int page = 0)
+        public async Task<ActionResult> AjaxListRelaxReSult(RelaxStoryDataContract encyclopediaData, int page = 0)
         {
-            List<EncyclopediaDataContract> lData = await _encyclopediaController.GetPaginatedEncycpediasFE(encyclopediaData, page);
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedRelaxNews(encyclopediaData, page, DefaultPageSize));
             return PartialView("_DetailRelaxList", lData);
         }
     }

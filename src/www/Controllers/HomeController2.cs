@@ -10,11 +10,8 @@ using System.Web.Mvc;
 using System.Configuration;
 using System.Dynamic;
 using System.Runtime.Caching;
-using Utility;
 using System.Web.UI;
-using Core.Model;
 using System.Transactions;
-using IdentitySample.Models;
 
 namespace www.Controllers
 {
@@ -24,12 +21,11 @@ namespace www.Controllers
         public async Task<ActionResult> MeldaLia(string cul)
         {
             ObjectCache _cache = MemoryCache.Default;
-            // GetCulture is not called, so Session["LanguageCode"] keeps whatever an earlier
-            // request set. The cul parameter is never used.
+            GetCulture(cul);
             GetInfoBasic();
 
 
-            List<GalleryPeopleDataContract> lData = (List<GalleryPeopleDataContract>)_cache["People"];
+            List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["People"];
             if (lData == null)
             {
                 // The cache holds every language, and the filter below picks one per request.
@@ -42,8 +38,6 @@ namespace www.Controllers
                 }
             }
 
-            // The filter requires Session["LanguageCode"] to be set by an earlier request;
-            // otherwise the conversion of a null session value gives 0.
             ViewBag.dataGalleryPeople = lData.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
             ViewBag.url = "http://photogallery.example/Home/MeldaLia";
             ViewBag.Title = "meldalia,getty images,dòng đời";
@@ -61,7 +55,7 @@ namespace www.Controllers
         {
             // The first-page view above is read from the cache, but later pages query the source
             // directly, so they can reflect newer data than page one.
-            List<GalleryPeopleDataContract> lData = await Task.Run(() => GetPaginatedGalleryPeople(page));
+            List<RelaxPhotoDataContract> lData = await Task.Run(() => GetPaginatedGalleryPeople(page));
             return PartialView("_AjaxMeldaLia", lData);
         }
 
@@ -71,8 +65,9 @@ namespace www.Controllers
         public async Task<ActionResult> ToanCanh()
         {
             ObjectCache _cache = MemoryCache.Default;
+            GetCulture();
             GetInfoBasic();
-            List<GalleryPanoramaDataContract> lData = (List<GalleryPanoramaDataContract>)_cache["Panor"];
+            List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Panor"];
             if (lData == null)
             {
                 lData = await Task.Run(() => GetPaginatedGalleryPanorma());
@@ -84,8 +79,7 @@ namespace www.Controllers
                 }
             }
 
-            // Panorama items are not filtered by language, so every culture gets the same list.
-            ViewBag.dataGalleryPanorama = lData.OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+            ViewBag.dataGalleryPanorama = lData.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
             ViewBag.url = "http://photogallery.example/Home/ToanCanh";
             ViewBag.Title = "toan canh + ảnh ngoạn mục";
             ViewBag.Decription = "thu thập và phân loại hình ảnh bồi dưỡng khả năng tư duy phán đoán, sức anh hùng và tài năng thẩm mỹ ";
@@ -96,7 +90,7 @@ namespace www.Controllers
         [HttpPost, ValidateAntiForgeryToken]
         public async Task<ActionResult> AjaxListPanorama(int page)
         {
-            List<GalleryPanoramaDataContract> lData = await Task.Run(() => GetPaginatedGalleryPanorma(page));
+            List<RelaxPhotoDataContract> lData = await Task.Run(() => GetPaginatedGalleryPanorma(page));
             return PartialView("_AjaxToanCanh", lData);
         }
 
@@ -106,8 +100,8 @@ namespace www.Controllers
             // _cache is never used here, and the Viet Nam gallery is loaded from the source on
             // every request.
             ObjectCache _cache = MemoryCache.Default;
-            // This action neither sets the culture nor calls GetInfoBasic, unlike the other
-            // gallery pages.
+            GetCulture();
+            GetInfoBasic();
             ViewBag.Decription = "thu thập và phân loại hình ảnh bồi dưỡng khả năng tư duy phán đoán, sức anh hùng và tài năng thẩm mỹ";
             ViewBag.url = "http://photogallery.example/Home/ChetChoTay";
             ViewBag.Title = "chết cho tây sướng ca ngợi,Việt Nam liệt sỹ Vietnam Glory,Việt Nam anh hùng, du lịch Việt Nam";
@@ -120,9 +114,7 @@ namespace www.Controllers
         [HttpPost, ValidateAntiForgeryToken]
         public async Task<ActionResult> AjaxListVietNam(int page)
         {
-            // Paging uses GetListFiveGalleryVietNam, a different call from the one that builds the
-            // first page.
-            List<RelaxPhotoDataContract> lData = await Task.Run(() => GetListFiveGalleryVietNam(page));
+            List<RelaxPhotoDataContract> lData = await Task.Run(() => GetPaginatedGalleryVietNam(page));
             return PartialView("_AjaxVietNam", lData);
         }
 
@@ -130,9 +122,10 @@ namespace www.Controllers
         public async Task<ActionResult> FatTime()
         {
             ObjectCache _cache = MemoryCache.Default;
+            GetCulture();
             GetInfoBasic();
-            // "Area" is cached for 168 hours and is not filtered by language.
-            List<GalleryRegionDataContract> lData = (List<GalleryRegionDataContract>)_cache["Area"];
+            // "Area" is cached for 168 hours, every language; the filter below picks one.
+            List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Area"];
             if (lData == null)
             {
                 lData = await Task.Run(() => GetPaginatedGalleryRegion());
@@ -144,7 +137,7 @@ namespace www.Controllers
                 }
             }
 
-            ViewBag.GalleryRegionDataContract = lData.OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
+            ViewBag.GalleryRegionDataContract = lData.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
             ViewBag.url = "http://photogallery.example/Home/FatTime";
             ViewBag.Title = "luon luon yeu thich";
             ViewBag.Decription = "bồi dưỡng tư duy phán đoán, sức anh hùng và tài năng thẩm mỹ của con người";
@@ -155,16 +148,17 @@ namespace www.Controllers
         [HttpPost, ValidateAntiForgeryToken]
         public async Task<ActionResult> AjaxListFatTime(int page)
         {
-            List<GalleryRegionDataContract> lData = await Task.Run(() => GetPaginatedGalleryRegion(page));
+            List<RelaxPhotoDataContract> lData = await Task.Run(() => GetPaginatedGalleryRegion(page));
             return PartialView("_AjaxLuonLuonYeuThich", lData);
         }
 
 
         public async Task<ActionResult> NotreDame()
         {
-            // The whole list is stored in ViewBag without paging or language filtering, and it is
-            // not cached.
-            ViewBag.RelaxPhotoDataContracts = await Task.Run(() => GetPaginatedRelaxMobilePhotos(8));
+            // Trang đầu của danh mục "NotreDame" theo ngôn ngữ phiên, không cache.
+            GetCulture();
+            GetInfoBasic();
+            ViewBag.RelaxPhotoDataContracts = await Task.Run(() => GetPaginatedMobilePhotosByCategory(ConfigurationManager.AppSettings["NotreDame"], 1));
             ViewBag.url = "http://photogallery.example/Home/NotreDame";
             ViewBag.Title = "Notre Dame";
             ViewBag.Decription = "Phân tích bảy cặp công nghệ cạnh tranh quyết định sự phát triển của mỗi doanh nghiệp công nghệ giúp tư duy phán đoán tốt hơn";
@@ -181,7 +175,7 @@ namespace www.Controllers
         }
 
         /// <summary>
-        /// Same cache keys and loaders as Index, but shorter lists: opinions and market reports
+        /// Same cache keys and loaders as IndexRelax, but shorter lists: opinions and market reports
         /// take 5, and Google reports take 8 instead of DefaultPageSize.
         /// </summary>
         public async Task<ActionResult> IndexCore(string cul)
@@ -191,13 +185,13 @@ namespace www.Controllers
             {
                 GetCulture(cul);
                 GetInfoBasic();
-                // "Photo" is shared with Index, RelaxHighlight and TechnologyNews, so its first
-                // loader decides the content for all of them.
+                // "Photo" (every photo) is shared with GetInfoBasic, IndexRelax, RelaxHighlight and
+                // TechnologyNews.
                 List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Photo"];
 
                 if (lData == null)
                 {
-                    lData = await Task.Run(() => GetPaginatedMobilePhotos(8));
+                    lData = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
                     if (lData.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -208,11 +202,11 @@ namespace www.Controllers
 
                 ViewBag.RelaxPhotoDataContracts = lData.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
 
-                List<QQOpinionDataContract> lOpinion = (List<QQOpinionDataContract>)_cache["Opinion"];
+                List<RelaxStoryDataContract> lOpinion = (List<RelaxStoryDataContract>)_cache["Opinion"];
 
                 if (lOpinion == null)
                 {
-                    lOpinion = await Task.Run(() => GetRelaxMobileOpinion(Session["Culture"].ToString()));
+                    lOpinion = await Task.Run(() => GetRelaxMobileOpinion());
                     if (lOpinion.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -221,15 +215,15 @@ namespace www.Controllers
                     }
                 }
 
-                ViewBag.OpinionDataContracts = lOpinion.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.HitCount).Skip(0).Take(5).ToList();
+                ViewBag.OpinionDataContracts = lOpinion.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.View).Skip(0).Take(5).ToList();
 
 
 
-                List<QQMarketReportDataContract> lReport = (List<QQMarketReportDataContract>)_cache["Report"];
+                List<RelaxStoryDataContract> lReport = (List<RelaxStoryDataContract>)_cache["Report"];
 
                 if (lReport == null)
                 {
-                    lReport = await Task.Run(() => GetRelaxMobileReport(Session["Culture"].ToString()));
+                    lReport = await Task.Run(() => GetPaginatedMobileMarketReport());
                     if (lReport.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -238,10 +232,10 @@ namespace www.Controllers
                     }
                 }
                 ViewBag.ReportGoogle = lReport.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(8).ToList();
-                List<RelaxReportDataContract> lReportGG = (List<RelaxReportDataContract>)_cache["ReportGG"];
+                List<RelaxStoryDataContract> lReportGG = (List<RelaxStoryDataContract>)_cache["ReportGG"];
                 if (lReportGG == null)
                 {
-                    lReportGG = await Task.Run(() => GetPaginatedMobileMarketReport(8));
+                    lReportGG = await Task.Run(() => GetPaginatedMobileMarketReport());
                     if (lReportGG.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -253,10 +247,10 @@ namespace www.Controllers
                 ViewBag.RelaxReportDataContracts = lReportGG.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(5).ToList();
 
 
-                List<ReviewDataContract> lReview = (List<ReviewDataContract>)_cache["Review"];
+                List<RelaxStoryDataContract> lReview = (List<RelaxStoryDataContract>)_cache["Review"];
                 if (lReview == null)
                 {
-                    lReview = await Task.Run(() => GetPaginatedMobileRelaxStory(8));
+                    lReview = await Task.Run(() => GetPaginatedMobileRelaxReview());
                     if (lReview.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -267,11 +261,11 @@ namespace www.Controllers
                 // Unlike Index, this keeps reviews without filtering on Active, IsCode, CategoryId
                 // or CategoryName.
                 ViewBag.RelaxReviewDataContracts = lReview.Where(x => x.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
-                List<GoogleDataContract> lGoogle = (List<GoogleDataContract>)_cache["googles"];
+                List<RelaxStoryDataContract> lGoogle = (List<RelaxStoryDataContract>)_cache["googles"];
 
                 if (lGoogle == null)
                 {
-                    lGoogle = await Task.Run(() => GetPaginatedMobileGoogles(7));
+                    lGoogle = await Task.Run(() => GetPaginatedMobileGoogles());
                     if (lGoogle.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
