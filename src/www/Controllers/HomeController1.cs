@@ -211,6 +211,8 @@ namespace www.Controllers
         public async Task<ActionResult> RelaxHighlight()
         {
             ObjectCache _cache = MemoryCache.Default;
+            GetCulture();
+            GetInfoBasic();
             List<RelaxPhotoDataContract> lDataGoogle = (List<RelaxPhotoDataContract>)_cache["PhotoGoogle"];
 
             if (lDataGoogle == null)
@@ -276,6 +278,8 @@ namespace www.Controllers
         [OutputCache(Duration = 43200, VaryByParam = "*")]
         public async Task<ActionResult> RelaxReview()
         {
+            GetCulture();
+            GetInfoBasic();
             ViewBag.RelaxReviewDataContracts = await Task.Run(() => GetPaginatedMobileRelaxReview(1));
             ViewBag.url = "http://funzone.example/Home/RelaxReview";
 
@@ -291,6 +295,8 @@ namespace www.Controllers
         [OutputCache(Duration = 143200, VaryByParam = "*")]
         public async Task<ActionResult> RelaxGooglePlay()
         {
+            GetCulture();
+            GetInfoBasic();
             // Trang đầu (cỡ trang "PageSize" trong appSettings)
             ViewBag.GoogleDataContracts = await Task.Run(() => GetPaginatedMobileGoogles(1));
             ViewBag.url = "http://funzone.example/Home/RelaxGooglePlay";
@@ -361,9 +367,9 @@ namespace www.Controllers
             ViewBag.Title = "Relax 2s | " + item.Name;
             ViewBag.Decription = "Relax 2s | " + item.Name;
             ViewBag.Keyword = "Relax 2s | " + item.Name;
-            // The hit count is updated on a separate thread so the page returns without waiting
-            // for it; the thread uses only the story found above, not the request's Session.
-            Thread t = new Thread(delegate ()
+            // Lượt xem được cập nhật trong request (một luồng tách rời ném lỗi thì làm sập cả trang),
+            // chỉ với truyện tìm được ở trên, không đọc Session.
+            await Task.Run(delegate ()
             {
                 item.View += 1;
                 _storyController.UpdateView(id);
@@ -371,7 +377,6 @@ namespace www.Controllers
                 // replacing the 27-hour expiry set on load.
                 _cache["News"] = lData;
             });
-            t.Start();
             return View(item);
         }
         public async Task<ActionResult> DetailRelaxNew(string cul, long catId, long id, string meta = null)
@@ -425,13 +430,11 @@ namespace www.Controllers
                 {
                     Id = id
                 }));
-            // The view count is updated on a separate thread and is not awaited, so a failure
-            // there does not affect the response.
-            Thread t = new Thread(delegate ()
+            // Lượt xem được cập nhật trong request: lỗi trên một luồng tách rời làm sập cả trang.
+            await Task.Run(delegate ()
             {
                 _storyController.UpdateView(id);
             });
-            t.Start();
 
             ViewBag.StoryDataContract = relaxDataContract;
             ViewBag.url = "http://funzone.example/Home/DetailRelaxStory/" + id;
@@ -503,12 +506,14 @@ namespace www.Controllers
         [HttpPost, ValidateAntiForgeryToken]
         public async Task<ActionResult> AjaxTechModalRelax(int page)
         {
+            GetCulture();
             GetInfoBasic();
             List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedTechnologyNews(page));
             return PartialView("_AjaxTechModalRelax", lData);
         }
         public async Task<ActionResult> AjaxTechModal(int page)
         {
+            GetCulture();
             GetInfoBasic();
             List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedTechnologyNews(page));
             return PartialView("_AjaxTechModal", lData);
