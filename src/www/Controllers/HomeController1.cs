@@ -357,10 +357,10 @@ namespace www.Controllers
             ViewBag.CategoryName = item.CategoryName;
             ViewBag.catid = catId;
             ViewBag.id = id;
-            // Đường dẫn tuyệt đối của trang: Domain + tiêu đề không dấu + ngôn ngữ + id
+            // Đường dẫn tuyệt đối của trang này (Domain), tag là tiêu đề không dấu
             ViewBag.meta = 
-                       ConfigurationManager.AppSettings["Domain"] + "/" +
-                                                         Server.UrlEncode(Utility.ConvertToUnSign(item.Name)) + "-" + cul + "-" + id;
+                       ConfigurationManager.AppSettings["Domain"] + "/Home/DetailRelax/" + cul + "/" + catId + "/" + id + "/" +
+                                                         Server.UrlEncode(Utility.ConvertToUnSign(item.Name).Replace(" ", "-"));
             ViewBag.RelaxStoryDataContractBig = await Task.Run(() => GetListNewsBigCatNews(catId, catejor));
 
             ViewBag.url = "http://funzone.example" + Request.RawUrl;
@@ -399,8 +399,8 @@ namespace www.Controllers
             // A meta value supplied by the caller takes precedence, and the slug is built only
             // when meta is null.
             ViewBag.meta = meta ??
-                       ConfigurationManager.AppSettings["Domain"] + "/" +
-                                                         Server.UrlEncode(Utility.ConvertToUnSign(item.Name)) + "-" + cul + "-" + id;
+                       ConfigurationManager.AppSettings["Domain"] + "/Home/DetailRelaxNew/" + cul + "/" + catId + "/" + id + "/" +
+                                                         Server.UrlEncode(Utility.ConvertToUnSign(item.Name).Replace(" ", "-"));
             ViewBag.RelaxStoryDataContractBig = await Task.Run(() => GetListNewsRelaxWithImage());
 
             ViewBag.url = "http://funzone.example" + Request.RawUrl;
