@@ -40,10 +40,6 @@ namespace www.Controllers
             // Trang kế của tin nóng
             return await _AjaxList(page);
         }
-        public async Task<ActionResult> TechnologyNews(string cul = null)
-        {
-            return View();
-        }
         public async Task<ActionResult> GetTechnologyNewsDataContract(int page)
         {
             
