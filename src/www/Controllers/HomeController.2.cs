@@ -251,42 +251,18 @@ namespace www.Controllers
         }
         
 
-        public async Task<ActionResult> AngleSaid(string cul = null)
-        {
-           
-            return View();
-        }
-        public async Task<ActionResult> AngleSaidLove(string cul = null)
-        {
-
-            return View();
-        }
+        // Các trang "người nói" nằm ở HomeController.25-.30; các trang cuộn dưới đây trả trang tiếp theo của từng loại.
         public async Task<ActionResult> GetAngleSaidLoveDataContract(int page)
         {
-            return View();
-        }
-        public async Task<ActionResult> AngleSaidFamily(string cul = null)
-        {
-
-         
-            return View();
+            return await AngleSaidLovePartial(page);
         }
         public async Task<ActionResult> GetAngleSaidFamilyDataContract(int page)
         {
-
-
-            return View();
-        }
-        public async Task<ActionResult> AngleSaidWorkplace(string cul = null)
-        {
-           
-            return View();
+            return await PartialBox4(page);
         }
         public async Task<ActionResult> GetAngleSaidWorkplaceDataContract(int page)
         {
-
-
-            return View();
+            return await AngleSaidWorkplacePartial(page);
         }
        
     }

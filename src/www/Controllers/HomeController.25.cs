@@ -1,28 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Linq;
-using System.Data.Linq.SqlClient;
 using System.Linq;
-using Core.Client;
 using System.Runtime.Caching;
-using Microsoft.Win32;
 using Core.Contract.DataContract;
 using System.Threading.Tasks;
-using Core.Client.Reponsitory;
-using Microsoft.Ajax.Utilities;
-using www.db;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Security;
-using System.Web.Helpers;
-using www.Utility;
 namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
-        // GET: /Home/
-        public async Task<ActionResult> Index(string cul)
+        // GET: /Home/AngleSaid
+        public async Task<ActionResult> AngleSaid(string cul = null)
         {
             try
             {
@@ -34,7 +25,7 @@ namespace www.Controllers
                 List<RelaxStoryDataContract> lData = (List<RelaxStoryDataContract>)_cache["News"];
                 if (lData == null)
                 {
-                    lData = await Task.Run(() => SPDbContext.getAllNews());
+                    lData = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                     // An empty result is not cached, so the next request queries the data source
                     // again instead of serving an empty list for the whole expiry period.
                     if (lData.Any())
@@ -50,13 +41,13 @@ namespace www.Controllers
                 ViewBag.AngleSaidLove = lNews.Where(p => p.CategoryId == 16).OrderByDescending(o => o.Id).Skip(0).Take(10).ToList();
                 ViewBag.AngleSaidFamily = lNews.Where(p => p.CategoryId == 17).OrderByDescending(o => o.Id).Skip(0).Take(10).ToList();
                 ViewBag.AngleSaidWorkplace = lNews.Where(p => p.CategoryId == 18).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
-                ViewBag.AngleSaidPregnancy = lNews.Where(p => p.CategoryId == 36).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
+                ViewBag.AngleSaidPregnancy = lNews.Where(p => p.CategoryId == 19).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
 
                 //Page Info
                 ViewBag.url = "http://www.stories.example/Home/AngleSaid/" + cul;
-                ViewBag.Title = GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidTitle");
-                ViewBag.Decription = GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidDecription");
-                ViewBag.Keyword = GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidKeyword");
+                ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidTitle");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidDecription");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidKeyword");
             }
             catch (Exception ex)
             {

@@ -4,12 +4,10 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using System.Data;
-using System.Web.Http.Results;
-using Utility;
 using System.Threading.Tasks;
+using Core.Contract.DataContract;
 
 using System.Runtime.Caching;
-using CaldaRex.MyDictionary;
 
 
 
@@ -18,9 +16,6 @@ using CaldaRex.MyDictionary;
 
 
 using System.Net.Mail;
-using System.Net.Http;
-using System.Net.Http.Handlers;
-using System.Net.Http.Headers;
 
 using Newtonsoft.Json;
 
@@ -45,11 +40,12 @@ namespace www.Controllers
                 GetInfoBasic();
                 // The cached list sits under the key "News", so any other code using that key
                 // shares this list. A missing entry comes back as null and triggers a fresh load.
-                List<Core.Contract.DataContract.RelaxStoryDataContract> lData = (List<Core.Contract.DataContract.RelaxStoryDataContract>)_cache["News"];
+                List<RelaxStoryDataContract> lData = (List<RelaxStoryDataContract>)_cache["News"];
 
                 if (lData == null)
                 {
-                    lData = await Task.Run(() => GetPaginatedAngleSaid(1, DefaultPageSize));
+                    // Mọi truyện của mọi ngôn ngữ, như GetInfoBasic, để các trang khác đọc "News" không bị thiếu
+                    lData = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                     // An empty result is not cached, so the next request tries the load again.
                     if (lData.Any())
                     {
@@ -60,16 +56,15 @@ namespace www.Controllers
                         _cache.Set("News", lData, policy);
                     }
                 }
-                // Only active stories in category 17 in the session's language are kept, newest Id
+                // Only active stories in category 16 (love) in the session's language are kept, newest Id
                 // first.
-                ViewBag.StoryLove = lData.Where(p => (p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 17)).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
+                ViewBag.StoryLove = lData.Where(p => (p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 16)).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
                 ViewBag.url = "http://storysite.example/Home/AngleSaidLove/" + cul;
-                ViewBag.Title = GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidTitle");
-                ViewBag.Decription = GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidDecription");
-                ViewBag.Keyword = GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidKeyword");
-                // The view model is a separate fetch of page 1, sixteen stories, without the
-                // language filter.
-                List<Core.Contract.DataContract.RelaxStoryDataContract> StoryLove = await Task.Run(() => GetPaginatedAngleSaid(1, 16));
+                ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidTitle");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidDecription");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidKeyword");
+                // Trang 1 của thể loại 16, theo ngôn ngữ của phiên.
+                List<RelaxStoryDataContract> StoryLove = await Task.Run(() => GetPaginatedAngleSaid(1, 16));
                 return View(StoryLove);
 
             }
@@ -81,12 +76,11 @@ namespace www.Controllers
 
 
         /// <summary>
-        /// Pages count from 1, sixteen stories per page, matching the first page the full view
-        /// loads.
+        /// Trang tiếp theo (đếm từ 1) của thể loại 16, DefaultPageSize truyện mỗi trang như trang đầu.
         /// </summary>
         public async Task<ActionResult> AngleSaidLovePartial(int page)
         {
-            List<Core.Contract.DataContract.RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedAngleSaid(page, 16));
+            List<RelaxStoryDataContract> lData = await Task.Run(() => GetPaginatedAngleSaid(page, 16));
             return PartialView("AngleSaidLovePartial", lData);
         }
 

@@ -9,18 +9,8 @@ using System.Web.Routing;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using Business.Logic;
 using Core.Contract;
 using Core.Contract.DataContract;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Reporting.WebForms;
-using Utility;
-using www.Lecerg经纪人;
-using www.Lecergimageresize;
-using www.Lecergkt;
-using www.Lecergsubscribers;
-using iTextSharp.text.pdf;
-using iTextSharp.text;
 
 namespace www.Controllers
 {
@@ -41,7 +31,7 @@ namespace www.Controllers
                 List<RelaxStoryDataContract> lData = (List<RelaxStoryDataContract>)_cache["News"];
                 if (lData == null)
                 {
-                    lData = await Task.Run(() => _storyService.GetAll());
+                    lData = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
 
                    
                     // Only a non-empty list is cached, so an empty result from the service
@@ -59,12 +49,12 @@ namespace www.Controllers
                         _cache.Set("News", lData, policy);
                     }
                 }
-                // Keeps active stories in the session language and category 18, newest Id first,
+                // Keeps active stories in the session language and category 17 (family), newest Id first,
                 // limited to the first DefaultPageSize items.
                 ViewBag.StoryShort = lData
                                 .Where(p => p.Active == 1 &&
                                             p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) &&
-                                            p.CategoryId == 18)
+                                            p.CategoryId == 17)
                                 .OrderByDescending(o => o.Id).Skip(0)
                                 .Take(HomeController.DefaultPageSize).ToList();
                 ViewBag.url = "http://portal.example/Home/AngleSaidFamily/" + cul;
@@ -74,7 +64,7 @@ namespace www.Controllers
                 var lData1 = await Task.Run(() => lData
                                 .Where(p => p.Active == 1 &&
                                             p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) &&
-                                            p.CategoryId == 18)
+                                            p.CategoryId == 17)
                                 .OrderByDescending(o => o.Id).Skip(0)
                                 .Take(HomeController.DefaultPageSize).ToList());
                 return View(lData1);

@@ -3,19 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using Alnonex.Models;
 using System.Web.Security;
-using Business.Account;
-using Utility;
-using Alnonex.Common;
-using Core.Contract.Interface;
 using Core.Contract.DataContract;
 using System.Net.Mail;
 using System.Threading.Tasks;
 using System.Runtime.Caching;
-using Facebook;
-using Jobs.Common;
-using Core.Contract.InputsContract;
 
 namespace www.Controllers
 {
@@ -23,7 +15,7 @@ namespace www.Controllers
     {
 
         /// <summary>
-        /// Renders the first page of active category-19 stories for the session language, newest
+        /// Renders the first page of active category-18 (workplace) stories for the session language, newest
         /// first by Id.
         /// </summary>
         public async Task<ActionResult> AngleSaidWorkplace(string cul)
@@ -39,9 +31,8 @@ namespace www.Controllers
                 {
                     lData = await Task.Run(() =>
                     {
-                        // The list is fetched for Languagecode as set by the calls above; the
-                        // filter below then checks the session language again.
-                        return _serviceRelax.GetNewsBySettings(0, 0, Languagecode, "", false).Where(p => p.CategoryId == 19).ToList(); //Lấy tin mới nhất;
+                        // Mọi truyện của mọi ngôn ngữ (khóa "News" dùng chung); lọc theo ngôn ngữ và thể loại ở dưới
+                        return _storyController.GetStoryDataContracts().ToList(); //Lấy tin mới nhất;
                     });
                     // An empty result is never cached, so an empty category is fetched again on
                     // every request.
@@ -54,7 +45,7 @@ namespace www.Controllers
 
                 // Skip(0) with Take(DefaultPageSize) keeps only the first page; later pages come
                 // from the partial action.
-                ViewBag.StoryComic = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 19).OrderByDescending(o => o.Id).Skip(0).Take(Constants.DefaultPageSize).ToList();
+                ViewBag.StoryComic = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 18).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
                 ViewBag.url = "http://storyhub.example/Home/AngleSaidWorkplace/" + cul;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidTitle");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidDecription");
@@ -63,7 +54,7 @@ namespace www.Controllers
                 {
                     // Uses the same query as ViewBag.StoryComic, so the model and that ViewBag
                     // entry hold the same stories.
-                    return lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 19).OrderByDescending(o => o.Id).Skip(0).Take(Constants.DefaultPageSize).ToList();
+                    return lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 18).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
                 });
                 return View(model);
             }
@@ -78,12 +69,14 @@ namespace www.Controllers
         {
             var model = await Task.Run(() =>
             {
-                // Uses a page size of 18 here, which need not match Constants.DefaultPageSize used
-                // for the first page.
+                // Trang tiếp theo của thể loại 18, DefaultPageSize truyện mỗi trang như trang đầu.
                 return GetPaginatedAngleSaid(page, 18);
             });
             return PartialView("AngleSaidWorkplacePartial", model);
         }
+        /// <summary>
+        /// "Công sở" là cùng thể loại với nơi làm việc (18): seed không có thể loại riêng.
+        /// </summary>
         public async Task<ActionResult> AngleSaidOffice(string cul)
         {
             try
@@ -95,7 +88,7 @@ namespace www.Controllers
                 {
                     lData = await Task.Run(() =>
                     {
-                        return _serviceRelax.GetNewsBySettings(0, 0, Languagecode, "", false).Where(p => p.CategoryId == 19).ToList(); //Lấy tin mới nhất;
+                        return _storyController.GetStoryDataContracts().ToList(); //Lấy tin mới nhất;
                     });
                     if (lData.Any())
                     {
@@ -103,7 +96,7 @@ namespace www.Controllers
                         _cache.Set("News", lData, policy);
                     }
                 }
-                ViewBag.StoryComic = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 19).OrderByDescending(o => o.Id).Skip(0).Take(Constants.DefaultPageSize).ToList();
+                ViewBag.StoryComic = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 18).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
 
                 // The canonical url carries the culture segment as passed in, so cul must be the
                 // same value the route received.
@@ -113,7 +106,7 @@ namespace www.Controllers
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidKeyword");
                 var model = await Task.Run(() =>
                 {
-                    return lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 19).OrderByDescending(o => o.Id).Skip(0).Take(Constants.DefaultPageSize).ToList();
+                    return lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 18).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
                 });
                 return View(model);
             }
@@ -128,7 +121,7 @@ namespace www.Controllers
             {
                 var model = await Task.Run(() =>
                 {
-                    return GetPaginatedAngleSaidOfice(page);
+                    return GetPaginatedAngleSaid(page, 18);
                 });
                 return PartialView("AngleSaidOfficePartial", model);
             }

@@ -7,9 +7,6 @@ using System.Web;
 using System.Web.Mvc;
 using AjaxControlToolkit;
 using Core.Contract.DataContract;
-using Core.Entity.Managements;
-using Core.Entity.ParameterEntity;
-using Core.IModel.IManagements;
 using www.Models;
 
 namespace www.Controllers
@@ -18,7 +15,7 @@ namespace www.Controllers
     {
 #pragma warning disable 1998
         /// <summary>
-        /// Shows the newest articles of category 15383. The shared "News" list is loaded and cached
+        /// Shows the newest articles of category 19 (pregnancy). The shared "News" list is loaded and cached
         /// only when the cache has no entry. Any exception falls through to the model-less view.
         /// </summary>
         public async Task<ActionResult> AngleSaidPregnancy(string cul)
@@ -29,11 +26,11 @@ namespace www.Controllers
                 GetCulture(cul);
                 GetInfoBasic();
                 var lData = (List<RelaxStoryDataContract>)_cache["News"];
-                // On a miss the first 21 items are loaded. An empty result is not cached, so every
+                // On a miss every story is loaded. An empty result is not cached, so every
                 // request queries again until data exists.
                 if (lData == null)
                 {
-                    lData = await Task.Run(() => AngleSaidFamily(0, 21));
+                    lData = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                     if (lData.Any())
                     {
                         //insert list vào cache, thiết lập cache hết hạn sau 27 tiếng
@@ -46,13 +43,13 @@ namespace www.Controllers
                 }
                 // Skip(0) keeps the first page, and the page size comes from DefaultPageSize.
                 ViewBag.AngleSaidFamily =
-                    lData.Where(p => p.CategoryId == 15383).OrderByDescending(p => p.Id).Skip(0).Take(DefaultPageSize).ToList();
+                    lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 19).OrderByDescending(p => p.Id).Skip(0).Take(DefaultPageSize).ToList();
                 ViewBag.url = "http://www.site.example/Home/AngleSaidPregnancy/" + cul;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidTitle");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidDecription");
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidKeyword");
-                // The view model comes from MaxLow, separate from the cached list.
-                var maxLow = await Task.Run(() => MaxLow());
+                // Trang 1 của thể loại 19 làm model (cùng danh sách với ViewBag.AngleSaidFamily).
+                var maxLow = await Task.Run(() => GetPaginatedAngleSaid(1, 19));
                 return View(maxLow);
             }
             catch (Exception)
@@ -63,12 +60,12 @@ namespace www.Controllers
 
         public async Task<ActionResult> AngleSaidPregnancyPartial(int page)
         {
-            // Pages are 9 items of category 15383, so page 2 covers items 10 to 18.
-            var list = await Task.Run(() => GetPaginatedAngleSaid(page, 9, 15383));
+            // Trang tiếp theo của thể loại 19, DefaultPageSize truyện mỗi trang như trang đầu.
+            var list = await Task.Run(() => GetPaginatedAngleSaid(page, 19));
             return PartialView("AngleSaidPregnancyPartial", list);
         }
 
-        public async Task<ActionResult> AngleSaidPregnancyDetails(string cul, long catId, long id)
+        public async Task<ActionResult> AngleSaidPregnancyDetails(string cul, long catId = 0, long id = 0)
         {
             GetCulture(cul);
             GetInfoBasic();
@@ -89,9 +86,9 @@ namespace www.Controllers
                 }
                 else
                 {
-                    // A cache miss for this category replaces the shared "News" entry with 15
-                    // items of this category only, which narrows what the list page later reads.
-                    var a = _storyController.GetStoryByPaginate(1, 15, catId);
+                    // Không có truyện nào của thể loại trong cache: nạp lại mọi truyện (cả danh sách "News"
+                    // dùng chung, không chỉ thể loại này)
+                    var a = _storyController.GetStoryDataContracts().ToList();
                     if (a.Any())
                     {
                         //insert list vào cache, thiết lập cache hết hạn sau 27 tiếng
@@ -99,20 +96,24 @@ namespace www.Controllers
                         {
                             AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                         };
-                        HttpContext.Cache.Remove("News");
                         _cache.Set("News", a, cacheItemPolicy);
                         _storyController.UpdateView(id);
                         lDataDetail = _cache["News"] as List<RelaxStoryDataContract>;
                     }
                 }
-                // If the category reload returns nothing, lDataDetail can still be null here. The
+                // If the reload returns nothing, lDataDetail can still be null here. The
                 // exception is caught and the request redirects to the list.
                 var model = lDataDetail.FirstOrDefault(p => p.Active == 1 &&
                                                             p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) &&
                                                             p.Id == id);
-                // Only items of category 15383 are shown as related, up to 10.
+                // Lượt xem vừa đếm trong cơ sở dữ liệu, ghi cả vào bản trong cache
+                if (model != null)
+                {
+                    model.View += 1;
+                }
+                // Only other items of category 19 are shown as related, up to 10.
                 ViewBag.AngleSaidFamily =
-                    lRelatedNews.Where(p => p.CategoryId == 15383).OrderByDescending(p => p.Id).Skip(0).Take(10).ToList();
+                    lRelatedNews.Where(p => p.CategoryId == 19 && p.Id != id).OrderByDescending(p => p.Id).Skip(0).Take(10).ToList();
                 return View("AngleSaidPregnancyDetails", model);
             }
             catch (Exception ex)

@@ -15,24 +15,13 @@ using www.Controllers;
 
 namespace www.Controllers {
     public partial class HomeController : Controller {
-        public async Task<ActionResult> AngleSaidPregnancy(String cul = null)
-        {
-            try {
-                GetCulture(cul);
-                GetInfoBasic();
-            } catch (Exception ex) {
-            }
-
-            return View();
-        }
-        
         public async Task<ActionResult> GetAngleSaidPregnancyDataContract(int page){
-                string cul = Session["Culture"].ToString();
+                string cul = Session["Culture"] as string;
                 GetCulture(cul);
                 GetInfoBasic();
                 var pagedList1 = await Task.Run(() => GetPaginatedAngleSaid(page, 19));
 
-                return PartialView("StoryShortScroll", pagedList1);
+                return PartialView("AngleSaidPregnancyPartial", pagedList1);
         }
         public async Task<ActionResult> Send(FormCollection collection)
         {
@@ -222,22 +211,9 @@ namespace www.Controllers {
         }
 
 
-        [HttpGet]
-        public async Task<ActionResult> Ragecomic(String cul = null)
-        {
-            try
-            {
-                GetCulture(cul);
-                GetInfoBasic();
-            }
-            catch (Exception ex)
-            {
-            }
-            return View();
-        }
         public async Task<ActionResult> GetRagcomicDataContract(int page)
         {
-            string cul = Session["Culture"].ToString();
+            string cul = Session["Culture"] as string;
             GetCulture(cul);
             GetInfoBasic();
             
@@ -253,46 +229,36 @@ namespace www.Controllers {
             string systemPath = Server.MapPath("/Content");
             try
             {
-                string path = systemPath + "/DownFile/" + mymodel.Id + "new.jpg";
+                // Ảnh thu nhỏ (PNG) lưu sẵn ở Content/DownFile; ảnh gốc nằm dưới thư mục gốc của trang (Images/RagComic/...)
+                Directory.CreateDirectory(systemPath + "/DownFile");
+                string path = systemPath + "/DownFile/" + mymodel.Id + "new.png";
                 if (System.IO.File.Exists(path) == false)
                 {
-                    using (var originalImage = new Bitmap(Image.FromFile((systemPath) + mymodel.Image)))
+                    using (var originalImage = new Bitmap(Image.FromFile(Server.MapPath("~/" + mymodel.Image))))
                     using (var newImage = PhoUtil.Scale(originalImage, 390, String.Empty, "png"))
                     {
-                        newImage.Save(path);
+                        newImage.Save(path, System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }
                 byte[] fileBytes = System.IO.File.ReadAllBytes(path);
-                return File(fileBytes,"img/jpg", mymodel.Id + ".jpg");
+                return File(fileBytes,"image/png", mymodel.Id + ".png");
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show(ex.Message);
+                // Không tải được (không có ảnh, ảnh hỏng): quay lại danh sách
+                Console.Write(ex.Message);
             }
 
             return RedirectToAction("Ragecomic", "Home");
         } 
         public async Task<ActionResult> GetMemeDataContract(int page)
         {
-            string cul = Session["Culture"].ToString();
+            string cul = Session["Culture"] as string;
             GetCulture(cul);
             GetInfoBasic();
             var pagedList1 = await Task.Run(() => GetPaginatedRagcomic(page, 1));
 
             return PartialView("RagcomicScroll", pagedList1);
-        }
-        [HttpGet]
-        public async Task<ActionResult> Meme(String cul = null)
-        {
-            try
-            {
-                GetCulture(cul);
-                GetInfoBasic();
-            }
-            catch (Exception ex)
-            {
-            }
-            return View();
         }
         [HttpGet]
         public ActionResult Search(String cul = null) {

@@ -50,15 +50,17 @@ namespace www.Controllers
                     _cache.Set("News", Data, cacheItemPolicy);
                 }
             }
-            // Related items come from the same category, newest id first, limited to
+            // Related items come from the same category (active, in the session's language), newest id first, limited to
             // DefaultPageSize; with catId matching nothing the list is empty, not null.
-            this.ViewBag.AngleSaidCategory = Data.Where(p => p.CategoryId == catId).OrderByDescending(p => p.Id).Skip(0).Take(DefaultPageSize).ToList();
+            this.ViewBag.AngleSaidCategory = Data.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == catId).OrderByDescending(p => p.Id).Skip(0).Take(DefaultPageSize).ToList();
             //count view
-            RelaxStoryDataContract firsordefault = Data.FirstOrDefault(p => p.Id == id);
+            RelaxStoryDataContract firsordefault = Data.FirstOrDefault(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.Id == id);
             if (firsordefault != null)
             {
                 await Task.Run(() =>
                         {
+                            // Đếm lượt xem trong cơ sở dữ liệu
+                            _storyController.UpdateView(firsordefault.Id);
                             // The increment changes the object held in the cached list itself, so
                             // the new count is seen by every later request served from the cache
                             // until the entry expires.

@@ -5,16 +5,9 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using Core.Contract.DataContract;
-using Core.Services;
 using System.Net;
 using System.Xml.Serialization;
-using System.Net.Http.Formatting;
-using Utility;
 using System.Net.Mail;
-using ClosedXML.Excel;
-using System.Data.OleDb;
-using System.Web.Script.Serialization;
-using System.Net.Http;
 using System.Collections.Concurrent;
 using System.Data.SqlClient;
 using System.Threading.Tasks;
@@ -22,11 +15,8 @@ using Core.Common;
 using WebMatrix.WebData;
 using www.Models;
 using System.Web.Routing;
-using www.Utility;
 using System.Data.Common;
 using System.Web.Security;
-using Page.presenter;
-using System.Data.Entity.Migrations;
 using Newtonsoft.Json;
 using System.Runtime.Caching;
 
@@ -38,9 +28,10 @@ namespace www.Controllers
 
         /// <summary>
         /// Login gate for the rage comic list. Builds the shared "Meme" cache on a miss, then shows
-        /// up to 50 active items of type 0 with the highest Id first.
+        /// the first page (DefaultPageSize) of active items of type 0 (ảnh chế, như trang quản trị) with the highest Id first.
         /// </summary>
-        public async Task<ActionResult> Ragecomic(string cul)
+        [HttpGet]
+        public async Task<ActionResult> Ragecomic(string cul = null)
         {
             try
             {
@@ -61,8 +52,7 @@ namespace www.Controllers
                 {
                     var LData = await Task.Run(
                         () =>
-                            memercomic.GetListRagecomicMeme(Convert.ToByte(Session["Success"]),
-                                Convert.ToByte(Session["Ratting"]))
+                            _rageComicMemeController.GetRagcomicMemeDataContracts().ToList()
                     );
                     // An empty result is never cached, so every request queries again until an
                     // item exists.
@@ -72,8 +62,7 @@ namespace www.Controllers
                         {
                             AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                         };
-                        // The list is cached under one key for all visitors, though it was loaded
-                        // with the first caller's "Success" and "Ratting" values. It lasts 27
+                        // The list is cached under one key for all visitors. It lasts 27
                         // hours from when it was set.
                         _cache.Set("Meme", LData.ToList(), policy);
                     }
@@ -89,7 +78,7 @@ namespace www.Controllers
                         lData1.Where(p=>p.Active == 1 && p.Type== 0)
                             .OrderByDescending(o => o.Id)
                             .Skip(0)
-                            .Take(50)
+                            .Take(DefaultPageSize)
                             .ToList()
                       );
                 return View(result);
@@ -112,8 +101,8 @@ namespace www.Controllers
         #region Meme Lubealng
 
         /// <summary>
-        /// Records a download click for a cached item, saves its image, then redirects. Ids not in
-        /// the cache record nothing.
+        /// Gửi cho khách ảnh gốc của một ảnh chế / meme trong cache. Ids not in
+        /// the cache go back to the list.
         /// </summary>
         [HttpPost]
         public async Task<ActionResult> Meme(long id)
@@ -122,8 +111,6 @@ namespace www.Controllers
             {
                 GetCulture(null);
                 GetInfoBasic();
-
-                var client = new WebClient();
 
                 var lData = (List<RelaxRagcomicMemeDataContract>)_cache["Meme"] ?? new List<RelaxRagcomicMemeDataContract>();
                 var first = lData.FirstOrDefault(p => p.Id == id);
@@ -136,20 +123,9 @@ namespace www.Controllers
                     else
                         return RedirectToAction("Meme", "Home");
                 }
-                memercomic.UpDowLoadClick(first.Id);
-                await Task.Run(
-                    () =>
-                    {
-                        // The file name keeps the leading '/', so "a/b.png" gives "/b.png". An
-                        // image path with no '/' keeps the whole path.
-                        string filename = first.Image.Substring(first.Image.LastIndexOf('/'));
-                        client.DownloadFile("http://media-host.example/" + first.Image, filename);
-                    }
-            );
-                if (Convert.ToString(Session["check"]) == "6")
-                    return RedirectToAction("Ragecomic", "Home");
-                else
-                    return RedirectToAction("Meme", "Home");
+                // Ảnh nằm dưới thư mục gốc của trang (Images/RagComic/...), gửi thẳng cho khách
+                string filename = first.Image.Substring(first.Image.LastIndexOf('/') + 1);
+                return File(Server.MapPath("~/" + first.Image), MimeMapping.GetMimeMapping(filename), filename);
             }
             catch (Exception)
             {

@@ -6,37 +6,23 @@ using System.Web.Mvc;
 using System.Net.WebSockets;
 using Microsoft.Web.WebPages.OAuth;
 using WebMatrix.WebData;
-using www.Filters;
 using www.Models;
 using www.Core.Contract.DataContract;
 using Core.Contract.DataContract;
 using System.Threading.Tasks;
 using System.Runtime.Caching;
-using Microsoft.Ajax.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using www;
 using www.Core;
 using www.Core.Contract.ServiceContract;
-using Core.Contract.ServiceContract;
 
 namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
-        public async Task<ActionResult> ComicPartial(int page)
-        {
-            var data = await Task.Run(() => {
-                List<RelaxRagcomicMemeDataContract> lData1 = new List<RelaxRagcomicMemeDataContract>();
-                lData1 = RelaxRagcomicMemeDataAccess.GetListComicById(page);
-
-                return lData1;
-            });
-
-            return PartialView("ComicPartial", data);
-        }
-
-        public async Task<ActionResult> Meme(string cul)
+        [HttpGet]
+        public async Task<ActionResult> Meme(string cul = null)
         {
             // A missing "Success" value converts to false, so guests are sent to the login page.
             var success = Convert.ToBoolean(Session["Success"]);
@@ -54,7 +40,7 @@ namespace www.Controllers
                 {
                     // The list is cached only when non-empty, so an empty result is fetched again
                     // on every request instead of being held for 27 hours.
-                    var lData = await Task.Run(() => RelaxRagcomicMemeDataAccess.GetListComic());
+                    var lData = await Task.Run(() => _rageComicMemeController.GetRagcomicMemeDataContracts().ToList());
                     if (lData.Any())
                     {
                         CacheItemPolicy rules = new CacheItemPolicy();
@@ -71,9 +57,9 @@ namespace www.Controllers
                     lData1 = new List<RelaxRagcomicMemeDataContract>();
                 }
                 var data = await Task.Run(() => {
-                    // Only active entries of type 0 are shown, newest first by Id, capped at
-                    // fifty.
-                    return lData1.Where(p => p.Active == 1 && (p.Type == 0)).OrderByDescending(o => o.Id).Skip(0).Take(50).ToList();
+                    // Only active entries of type 1 (meme, như trang quản trị) are shown, newest first by Id, capped at
+                    // DefaultPageSize (trang 1; trang sau qua MemePartial).
+                    return lData1.Where(p => p.Active == 1 && (p.Type == 1)).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
                 });
 
                 return View(data);
