@@ -234,7 +234,7 @@ namespace www.Controllers {
                 string path = systemPath + "/DownFile/" + mymodel.Id + "new.png";
                 if (System.IO.File.Exists(path) == false)
                 {
-                    using (var originalImage = new Bitmap(Image.FromFile(Server.MapPath("~/" + mymodel.Image))))
+                    using (var originalImage = new Bitmap(Image.FromFile(Server.MapPath("~/" + mymodel.Image.TrimStart('/')))))
                     using (var newImage = PhoUtil.Scale(originalImage, 390, String.Empty, "png"))
                     {
                         newImage.Save(path, System.Drawing.Imaging.ImageFormat.Png);

@@ -125,7 +125,7 @@ namespace www.Controllers
                 }
                 // Ảnh nằm dưới thư mục gốc của trang (Images/RagComic/...), gửi thẳng cho khách
                 string filename = first.Image.Substring(first.Image.LastIndexOf('/') + 1);
-                return File(Server.MapPath("~/" + first.Image), MimeMapping.GetMimeMapping(filename), filename);
+                return File(Server.MapPath("~/" + first.Image.TrimStart('/')), MimeMapping.GetMimeMapping(filename), filename);
             }
             catch (Exception)
             {
