@@ -9,9 +9,21 @@ using System.Xml.Linq;
 using www.Models;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+[assembly: Xunit.TestCollectionOrderer("Tests.HomeTestsFirst", "Tests")]
 
 namespace Tests
 {
+    /// <summary>
+    /// HomeTests chạy trước: trang công khai nạp cache một lần với dữ liệu PublicData, trước khi các test khác thêm bài mới hơn và làm mới cache.
+    /// </summary>
+    public class HomeTestsFirst : Xunit.ITestCollectionOrderer
+    {
+        public IEnumerable<Xunit.Abstractions.ITestCollection> OrderTestCollections(IEnumerable<Xunit.Abstractions.ITestCollection> collections)
+        {
+            return collections.OrderBy(c => c.DisplayName.Contains("HomeTests") ? 0 : 1);
+        }
+    }
+
     /// <summary>
     /// Trình duyệt nhỏ cho trang WebForms đang chạy (SITE_URL): giữ cookie phiên, gửi lại các trường ẩn của form.
     /// </summary>
