@@ -1,32 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using Core.Contract.AppBasicInfoContract;
 using Core.Contract.DataContract;
-using Core.Contract.JobContract;
-using Core.Contract.SearchContract;
-using Core.DomainModel;
-using Core.Service.CacheService;
-using Core.Service.EFCategoryService;
-using Core.Service.EFGameService;
-using Core.Service.EFHistoryService;
-using Core.Service.EFLinkService;
-using Core.Service.EFMagazineService;
-using Core.Service.EFRelaxStoryService;
-using Core.Service.EFStoryService;
-using Core.Service.EFTinTucService;
-using Core.Service.EFUserHouseService;
-using Core.Service.EFVideoService;
-using log4net;
-using RepositoryAccessLayer.ObjectModel;
-using www.ViewModels;
-using System.Web.Security;
-using System.Web.Profile;
-using WebMatrix.WebData;
-using System.Web.Http;
 
 namespace www.Controllers
 {
@@ -49,13 +26,12 @@ namespace www.Controllers
                 var newStory = (List<RelaxStoryDataContract>)_cache["News"];
                 if (newStory == null)
                 {
-                    // Page 1 with int.MaxValue as page size loads every matching story in one
-                    // call; the sections below are cut from this in-memory list.
+                    // Mọi truyện, mọi ngôn ngữ (như GetInfoBasic); các mục bên dưới cắt từ danh sách này.
                     newStory =
                         await
                             System.Threading.Tasks.Task.Run(
                                 () =>
-                                    ObjRelaxStoryDataContract.GetAll(1, int.MaxValue,new SearchCriteria().GetSearchCriteria(SearchContract.sc.StatusID, OperatorComparer.Equal, (int)Status.isUse).GetSearchCriteria(SearchContract.sc. StatusApprove, OperatorComparer.Equal, (int)Status.Approve).Get()) as List<RelaxStoryDataContract>);
+                                    _storyController.GetStoryDataContracts().ToList());
 
                     // An empty result is not cached, so the next request queries again instead of
                     // showing empty sections for 27 hours.
@@ -66,27 +42,29 @@ namespace www.Controllers
                     }
                 }
 
-                List<RelaxStoryDataContract> lStory = newStory;
+                // Chỉ truyện đã duyệt (Active 1) bằng ngôn ngữ của khách
+                List<RelaxStoryDataContract> lStory = newStory.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).ToList();
 
                 // Descending Id puts the newest stories first; comic and love sections keep at
-                // most 10, the short and IsChuyenMa sections keep DefaultPageSize.
-                var comicOrderByDesc = lStory.Where(p => p.CategoryId == 11).OrderByDescending(o => o.Id);
+                // most 10, the short and vova/ghost sections keep DefaultPageSize.
+                // Mã thể loại như trang đăng truyện: tình yêu 11, ngắn 12, tiếu lâm 13, Vova 14, ma 15
+                var comicOrderByDesc = lStory.Where(p => p.CategoryId == 13).OrderByDescending(o => o.Id);
                 var comicStory = comicOrderByDesc.Skip(0).Take(10).ToList();
                 ViewBag.ComicStory = comicStory;
                 //Story comic
 
 
-                var loveOrderByDesc = lStory.Where(p => p.CategoryId == 12).OrderByDescending(o => o.Id);
+                var loveOrderByDesc = lStory.Where(p => p.CategoryId == 11).OrderByDescending(o => o.Id);
                 var LoveStory = loveOrderByDesc.Skip(0).Take(10).ToList();
                 ViewBag.LoveStory = LoveStory;
                 //Story love
 
-                var shortOrderByDesc = lStory.Where(p => p.CategoryId == 13).OrderByDescending(o => o.Id);
+                var shortOrderByDesc = lStory.Where(p => p.CategoryId == 12).OrderByDescending(o => o.Id);
                 var shortStory = shortOrderByDesc.Skip(0).Take(DefaultPageSize).ToList();
                 ViewBag.ShortStory = shortStory;
                 //Story ShortStory
 
-                var vovaOrderByDesc = lStory.Where(p => p.IsChuyenMa == false).OrderByDescending(o => o.Id);
+                var vovaOrderByDesc = lStory.Where(p => p.CategoryId == 14 || p.CategoryId == 15).OrderByDescending(o => o.Id);
                 var vovaStory = vovaOrderByDesc.Skip(0).Take(DefaultPageSize).ToList();
                 ViewBag.VovaAndGhost = vovaStory;
                 //Story Vova and ghost

@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;   
-using System.Security.Cryptography;
 using System.Runtime.Caching;
-using www.Code;
-using Core.Bll;
-using Core.Contract.ViewDataContract;
 using Core.Contract.DataContract;
 using System.Threading.Tasks;
-using Utility;
 
 namespace www.Controllers
 {
@@ -28,12 +23,11 @@ namespace www.Controllers
                 GetCulture(cul);
 
                 GetInfoBasic();
-                // The cache key "News" is shared, so this list holds whatever was stored under it
-                // first, and it is read before any fetch.
+                // "News" giữ mọi truyện của mọi ngôn ngữ (GetInfoBasic), nên chỉ nạp lại đủ danh sách đó.
                 List<RelaxStoryDataContract> list = (List<RelaxStoryDataContract>)_cache["News"];
                 if (list == null)
                 {
-                    list = await Task.Run(() => RelaxStoryBll.Instance.GetPaginatedStory(1, DefaultPageSize, 11)); //11 là Tiếu Lâm
+                    list = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                     // An empty result is not cached, so the next request queries again instead of
                     // holding an empty list for 27 hours.
                     if (list.Any())
@@ -48,13 +42,13 @@ namespace www.Controllers
                 // The cached list is shared by every language; filtering by the session language
                 // happens on each request, after the cache read.
                 var lStory = list.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])
-                    && p.CategoryId == 11.ToInt64()).OrderByDescending(o => o.Id);
+                    && p.CategoryId == 13).OrderByDescending(o => o.Id); //13 là Tiếu Lâm
                 ViewBag.Vova = (lStory.Skip(0).Take(DefaultPageSize)).ToList();
                 ViewBag.url = "http://stories.example/Home/StoryComic/" + cul;
-                ViewBag.Title = GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
-                ViewBag.Decription = GetResource.GetResouceValue(Session["Culture"], "lblStoryDecription");
-                ViewBag.Keyword = GetResource.GetResouceValue(Session["Culture"], "lblStoryKeyword");
-                var data = await Task.Run(() => GetPaginatedStory(1));
+                ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
+                ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryDecription");
+                ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryKeyword");
+                var data = await Task.Run(() => GetPaginatedStory(1, 13));
 
                 return View(data);
             }
@@ -74,7 +68,7 @@ namespace www.Controllers
         public async Task<ActionResult> StoryComicPartial(int page)
         {
             string _name = "StoryComicPartial";
-            // Later pages ask for 13 items, while the first page uses DefaultPageSize.
+            // Trang tiếp theo của truyện tiếu lâm (thể loại 13), mỗi trang DefaultPageSize truyện.
             var lData = await Task.Run(() => GetPaginatedStory(page, 13));
             return PartialView(_name, lData);
         }

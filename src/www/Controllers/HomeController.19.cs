@@ -5,25 +5,14 @@ using System.Runtime.Caching;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
-using System.Web.Security;
 using Core.Contract.DataContract;
-using Core.Domain.Constant;
-using Core.Domain.Entity;
-using Core.Domain.Enum;
-using Core.Service.ServiceFace;
-using Core.Utility;
-using DotNetOpenAuth.AspNet;
-using Microsoft.Web.WebPages.OAuth;
-using WebMatrix.WebData;
-using www.Filters;
-using www.Models;
 
 namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
         /// <summary>
-        /// Shows the newest active stories of category 12 in the session's language, using a shared
+        /// Shows the newest active stories of category 11 (love) in the session's language, using a shared
         /// cached list so most requests skip the data fetch.
         /// </summary>
         public async Task<ActionResult> StoryLove(string cul)
@@ -37,7 +26,8 @@ namespace www.Controllers
                 List<RelaxStoryDataContract> lData = (List<RelaxStoryDataContract>)this._cache["News"];
                 if (lData == null)
                 {
-                    lData = await Task.Run(() => this.GetPaginatedStory(1, 11));
+                    // Mọi truyện của mọi ngôn ngữ, như GetInfoBasic, để các trang khác đọc "News" không bị thiếu
+                    lData = await Task.Run(() => this._storyController.GetStoryDataContracts().ToList());
                     // An empty result is not cached, so the next request fetches again instead of
                     // keeping an empty list for the full 27 hours.
                     if (lData.Any())
@@ -54,7 +44,7 @@ namespace www.Controllers
                 // first.
                 this.ViewBag.AngleSaid = (
                     from p in lData
-                    where p.Active == 1 && p.Languagecode == Convert.ToInt32(this.Session["LanguageCode"]) && p.CategoryId == 12L
+                    where p.Active == 1 && p.Languagecode == Convert.ToInt32(this.Session["LanguageCode"]) && p.CategoryId == 11L
                     select p).OrderByDescending<RelaxStoryDataContract, long>((RelaxStoryDataContract o) => o.Id).Skip<RelaxStoryDataContract>(0).Take<RelaxStoryDataContract>(DefaultPageSize).ToList<RelaxStoryDataContract>();
                 this.ViewBag.url = "http://stories.example/Home/StoryLove/" + cul;
                 this.ViewBag.Title = Utility.GetResource.GetResouceValue(this.Session["Culture"], "lblStoryTitle");
@@ -62,7 +52,7 @@ namespace www.Controllers
                 this.ViewBag.Keyword = Utility.GetResource.GetResouceValue(this.Session["Culture"], "lblStoryKeyword");
                 List<RelaxStoryDataContract> lStory = await Task.Run<List<RelaxStoryDataContract>>(() => (
                     from p in lData
-                    where p.Active == 1 && p.Languagecode == Convert.ToInt32(this.Session["LanguageCode"]) && p.CategoryId == 12L
+                    where p.Active == 1 && p.Languagecode == Convert.ToInt32(this.Session["LanguageCode"]) && p.CategoryId == 11L
                     select p).OrderByDescending<RelaxStoryDataContract, long>((RelaxStoryDataContract o) => o.Id).Skip<RelaxStoryDataContract>(0).Take<RelaxStoryDataContract>(DefaultPageSize).ToList<RelaxStoryDataContract>());
                 return this.View(lStory);
             }
@@ -75,8 +65,7 @@ namespace www.Controllers
         }
 
         /// <summary>
-        /// Pages are fetched with a size of 11 on each call, with no cache and no language or
-        /// category filter.
+        /// Trang tiếp theo của truyện tình yêu (thể loại 11), theo ngôn ngữ của phiên.
         /// </summary>
         public async Task<ActionResult> StoryLovePartial(int page = 1)
         {

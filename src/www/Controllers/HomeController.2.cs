@@ -172,83 +172,27 @@ namespace www.Controllers
         }
         #endregion
         #region Story
-        public async Task<ActionResult> Story(string cul = null)
-        {
-            return View();
-        }
-        public async Task<ActionResult> StoryComic(string cul = null)
-        {
-           
-            return View();
-        }
+        // Các trang truyện nằm ở HomeController.17-.24; các trang cuộn dưới đây trả trang tiếp theo của từng loại.
         public async Task<ActionResult> GetStoryComicDataContract(int page)
         {
-
-            return View();
+            return await StoryComicPartial(page);
         }
 
-
-        public async Task<ActionResult> StoryLove(string cul = null)
-        {
-           
-            return View();
-        }
         public async Task<ActionResult> GetStoryLoveDataContract(int page)
         {
-            
-            return View();
+            return await StoryLovePartial(page);
         }
 
-
-        public async Task<ActionResult> StoryShort(string cul = null)
-        {
-            return View();
-        }
         public async Task<ActionResult> GetStoryShortDataContract(int page)
         {
-           
-            return View();
+            return await StoryShortPartial(page);
         }
 
-
-        public async Task<ActionResult> StoryVova(string cul = null)
-        {
-            return View();
-        }
         public async Task<ActionResult> GetStoryVovaDataContract(int page)
         {
-            
-            return View();
-        }
-
-        public async Task<ActionResult> StoryGhost(string cul = null)
-        {
-            return View();
-        }
-        public async Task<ActionResult> GetStoryGhostDataContract(int page)
-        {
-           
-            return View();
+            return await StoryVovaAndGhostPartial(page);
         }
         #endregion
-        #region Story Detail
-        /// <summary>
-        /// As with NewsDetail, a missing catId or id arrives as zero.
-        /// </summary>
-        public async Task<ActionResult> StoryDetail(string cul, long catId = 0, long id = 0)
-        {
-            return View();
-        }
-        #endregion
-        /// <summary>
-        /// Same null rule for keySearch as the other search actions.
-        /// </summary>
-        public async Task<ActionResult> List(string cul, string keySearch)
-        {
-           
-            return View();
-
-        }
         
 
         public async Task<ActionResult> AngleSaid(string cul = null)

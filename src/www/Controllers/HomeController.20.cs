@@ -3,15 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using Core.Application;
-using Core.Contract.Interface;
-using Core.Domain.InputModel;
-using Core.Domain.Model;
 using Core.Contract.DataContract;
-using Core.Endity;
-using PagedList;
-using Utility;
-using FredCK.FCKeditorV2;
 using System.Runtime.Caching;
 using System.Threading.Tasks;
 
@@ -26,14 +18,13 @@ namespace www.Controllers
             {
                 GetCulture(cul);
                 GetInfoBasic();
-                // The "News" entry is shared across all visitors and cultures, so whichever
-                // culture first fills it is what everyone sees until it expires.
+                // "News" giữ mọi truyện của mọi ngôn ngữ; mỗi yêu cầu tự lọc theo ngôn ngữ của mình.
                 var lData = (List<RelaxStoryDataContract>)_cache["News"];
                 if (lData == null)
                 {
                     lData = await Task.Run(() =>
                     {
-                        return GetPaginatedStory(DefaultStartPage, 12);
+                        return _storyController.GetStoryDataContracts().ToList();
                     });
 
                     // An empty result is not cached, so the next request queries again instead of
@@ -44,9 +35,8 @@ namespace www.Controllers
                         _cache.Set("News", lData, _policy);
                     }
                 }
-                // Only stories flagged '1' are kept, newest Id first, capped at DefaultPageSize
-                // from the cached list of up to 12.
-                ViewBag.AngleSaidFamily = lData.Where(p => p.AngleSaidFamily == '1').OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList<RelaxStoryDataContract>();
+                // Truyện ngắn (thể loại 12) đã duyệt, bằng ngôn ngữ của khách, mới nhất trước.
+                ViewBag.AngleSaidFamily = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 12).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList<RelaxStoryDataContract>();
                 ViewBag.url = "http://site.example/Home/StoryShort/" + cul;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryDecription");
@@ -55,7 +45,7 @@ namespace www.Controllers
                 // The page model is fetched again on every request, independent of the cache.
                 var data = await Task.Run(() =>
                 {
-                    return GetPaginatedStory(DefaultStartPage, 12);
+                    return GetPaginatedStory(1, 12);
                 });
 
                 return View(data);
@@ -68,7 +58,7 @@ namespace www.Controllers
         }
 
         /// <summary>
-        /// page defaults to 1 when the query string omits it; each call returns 12 stories.
+        /// page defaults to 1 when the query string omits it; each call returns one page of short stories (12).
         /// </summary>
         public async Task<ActionResult> StoryShortPartial(int page = 1)
         {

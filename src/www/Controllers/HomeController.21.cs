@@ -1,4 +1,3 @@
-using www.Models.Home;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,18 +6,16 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
 using Core.Contract.DataContract;
-using Utility;
-using Utility.Const;
 
 namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
         /// <summary>
-        /// Only the first 15 stories of the shared "News" cache entry are shown, filtered per
+        /// Truyện Vova (thể loại 14): the shared "News" cache entry holds every story, filtered per
         /// request by the session language, so one cached list serves every culture.
         /// </summary>
-        public async Task<ActionResult> StoryComic(string cul)
+        public async Task<ActionResult> StoryVova(string cul = null)
         {
             GetCulture(cul);
             GetInfoBasic();
@@ -27,7 +24,7 @@ namespace www.Controllers
                 List<RelaxStoryDataContract> lData = (List<RelaxStoryDataContract>)_cache["News"];
                 if (lData == null)
                 {
-                    lData = await Task.Run(() => _dataModel.GetData(15, 0, null, "", 19));
+                    lData = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
 
                     // An empty result is never cached, so the next request queries the data model
                     // again instead of serving nothing for 27 hours.
@@ -42,7 +39,7 @@ namespace www.Controllers
                 // Filtering happens after the cache read, so inactive or wrong-category rows
                 // stored in the cache are dropped on every request.
                 ViewBag.StoryComic = lData
-                    .Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 15)
+                    .Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 14)
                     .OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
                 ViewBag.url = "http://stories.example/Home/StoryVova/" + cul;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");

@@ -5,13 +5,8 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using System.Threading.Tasks;
-using System.Data.Entity;
 using System.Runtime.Caching;
 
-using StoryFac = Core.BusinessLogic.Story;
-using StoryPartialFac = Core.BusinessLogic.StoryPartial;
-
-using Utility;
 using Core.Contract.DataContract;
 
 namespace www.Controllers
@@ -19,8 +14,8 @@ namespace www.Controllers
     public partial class HomeController : Controller
     {
         //
-        // GET: /Home/
-        public async Task<ActionResult> Index(string cateName, string title, string s, string cul)
+        // GET: /Home/StoryGhost (truyện ma, thể loại 15)
+        public async Task<ActionResult> StoryGhost(string cateName, string title, string s, string cul)
         {
             try
             {
@@ -33,10 +28,8 @@ namespace www.Controllers
 
                 if (lData == null)
                 {
-                    // On a cache miss the list is loaded for the first id from UncommonData; if
-                    // that sequence is empty, First() throws and the catch renders the view
-                    // without a model.
-                    lData = await Task.Run(() => GetStoryPartialByCategoryId(UncommonData().Select(o => o.Id).First()));
+                    // "News" giữ mọi truyện của mọi ngôn ngữ (như GetInfoBasic).
+                    lData = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
 
                     // Only a non-empty list is cached, so an empty result is fetched again on
                     // every request.
@@ -51,16 +44,15 @@ namespace www.Controllers
 
                 }
 
-                // From the cached list, only category 8 is used, newest first, limited to the
-                // first page of DefaultPageSize.
-                ViewBag.StoryShort = lData.Where(o => o.CategoryId == 8).OrderByDescending(o => o.PublishDate).Skip(0).Take(DefaultPageSize).ToList();
+                // From the cached list, only category 15 (ghost) in the session language is used,
+                // newest first, limited to the first page of DefaultPageSize.
+                ViewBag.StoryShort = lData.Where(o => o.Active == 1 && o.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && o.CategoryId == 15).OrderByDescending(o => o.Date).Skip(0).Take(DefaultPageSize).ToList();
                 ViewBag.url = "http://stories.example/Home/StoryGhost/" + cul;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryDecription");
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryKeyword");
-                // The model is loaded directly for category 8 on each request and does not come
-                // from the cache.
-                var model = await Task.Run(() => GetStoryPartialByCategoryId(8));
+                // The model is the first page of category 15.
+                var model = await Task.Run(() => GetPaginatedStory(1, 15));
                 return View(model);
             }
 
@@ -70,10 +62,10 @@ namespace www.Controllers
             }
         }
 
-      public async Task<ActionResult> GetPaginatedStory(int page)
+      public async Task<ActionResult> GetStoryGhostDataContract(int page)
         {
 
-            // Page size is fixed at 15 here, separate from DefaultPageSize.
+            // Trang tiếp theo của truyện ma (thể loại 15).
             var data = await Task.Run(() => GetPaginatedStory(page, 15));
           return    PartialView("StoryVovaAndGhostPartial",data);
         }
@@ -86,23 +78,24 @@ namespace www.Controllers
                 GetInfoBasic();
                 
 
-                var lData = await Task.Run(() => GetStoryPartialByCategoryId(catId));
+                var lData = await Task.Run(() => ((List<RelaxStoryDataContract>)_cache["News"]).Where(p => p.CategoryId == catId).ToList());
 
                 if (url == null)
                 {
-                    // With no url, the first active story in the session language for this
-                    // category is saved.
+                    // With no url, the view is counted when the story is active in the session
+                    // language for this category.
                     RelaxStoryDataContract firsordefault = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])
-                    && p.CategoryId == catId).FirstOrDefault();
+                    && p.CategoryId == catId && p.Id == id).FirstOrDefault();
 
                     if (firsordefault != null)
                     {
-                        GetSaveStoryById(catId, firsordefault.Id, cul);
+                        _storyController.UpdateView(firsordefault.Id);
+                        firsordefault.View += 1;
                     }
                 }
                 else
                 {
-                    GetSaveStoryByUrl(catId, id, url, cul);
+                    _storyController.UpdateView(id);
                 }
 
                 // A missing LanguageCode converts to 0, so only stories with language code 0
@@ -114,26 +107,27 @@ namespace www.Controllers
 
                 if (obj != null)
                 {
-                    ViewBag.BreadCount += " » <a href='" + Session["DomainPath"] + "/" + obj.UrlSeo.Trim() + ".html'>" + obj.Title + "</a>";
+                    ViewBag.BreadCount += " » <a href='" + Session["DomainPath"] + "/" + obj.Tag.Trim() + ".html'>" + obj.Name + "</a>";
                 }
 
-                ViewBag._Title = obj.Title.Trim();
-                ViewBag._UrlImage = obj.UrlImageMedium;
-                ViewBag._Decription = obj.Description;
+                ViewBag._Title = obj.Name.Trim();
+                ViewBag._UrlImage = obj.Image;
+                ViewBag._Decription = obj.Decription;
 
 
-                var lDataTag = await Task.Run(() => GetStoryPartialTag());
+                // Từ khóa của truyện ở mọi ngôn ngữ (các dòng cùng Id trong thể loại)
+                var lDataTag = lData.Where(p => !string.IsNullOrWhiteSpace(p.Keyword)).ToList();
 
-                // If any tags exist at all, keywords come from this story's active tags and can be
-                // an empty string; the title is used only when the whole tag list is empty.
+                // If any keywords exist in the category, keywords come from this story's active rows and can be
+                // an empty string; the title is used only when the whole list is empty.
                 if (lDataTag.Any())
                 {
-                    var result = string.Join(",", lDataTag.Where(p => p.Active == 1 && p.StoryPartialId == id).ToList().Select(p => p.Name.Trim()));
+                    var result = string.Join(",", lDataTag.Where(p => p.Active == 1 && p.Id == id).ToList().Select(p => p.Keyword.Trim()));
                     ViewBag._Keywords = result;
                 }
                 else
                 {
-                    ViewBag._Keywords = obj.Title.Trim();
+                    ViewBag._Keywords = obj.Name.Trim();
                 }
 
                 return View(obj);

@@ -7,8 +7,6 @@ using System.Runtime.Caching;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using Core.Contract.DataContract;
-using Utility;
-using www.Utilities;
 
 #endregion
 
@@ -16,7 +14,7 @@ namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
-        public async Task<ActionResult> StoryDetail(string cul, long catId, long id)
+        public async Task<ActionResult> StoryDetail(string cul, long catId = 0, long id = 0)
         {
             // Ids of zero or below fall back to the home page for the session culture.
             if (id > 0)
@@ -28,7 +26,7 @@ namespace www.Controllers
                 var lst = (List<RelaxStoryDataContract>) _cache["News"];
                 if (lst == null)
                 {
-                    var arr = await Task.Run(() => Services.GetAllStory());
+                    var arr = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                     lst = arr;
                     // An empty result is not cached, so the next request queries the database
                     // again instead of holding an empty list for 27 hours.
@@ -44,7 +42,7 @@ namespace www.Controllers
                 // excluding the story being shown, newest first, capped at DefaultPageSize.
                 ViewBag.StoryCategory = lst.Where(p =>
                     p.Active == 1 &&
-                    p.Languagecode.ToString() == (string) Session["LanguageCode"] && p.CategoryId == catId &&
+                    p.Languagecode.ToString() == Convert.ToString(Session["LanguageCode"]) && p.CategoryId == catId &&
                     p.Id != id)
                     .OrderByDescending(p => p.Id)
                     .Skip(0)
@@ -55,7 +53,7 @@ namespace www.Controllers
                 var firsordefault = lst.FirstOrDefault(p => p.Id == id);
                 if (firsordefault != null)
                 {
-                    await Task.Run(() => Services.UpdateRelaxViewStory(firsordefault.Id));
+                    await Task.Run(() => _storyController.UpdateView(firsordefault.Id));
                     // The database increment is mirrored onto the cached object so the shown count
                     // stays current until the cache entry expires, without reloading every story.
                     firsordefault.View += 1;
@@ -69,18 +67,21 @@ namespace www.Controllers
                 }
                 else
                 {
-                    ViewBag.Title = GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
+                    ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
                 }
-                var obj = await Task.Run(() => Services.getStoryById(id));
+                // Truyện đọc từ cơ sở dữ liệu, bằng ngôn ngữ của khách (số lượt xem đã tăng)
+                var languageCode = Convert.ToInt64(Session["LanguageCode"]);
+                var obj = await Task.Run(() => _storyController.GetStoryDataContract().FirstOrDefault(p => p.Id == id && p.Languagecode == languageCode));
 
                 return View(obj);
             }
             return RedirectToAction(@"Index", "Home", new {cul = Session["Culture"]});
         }
 
-        public async Task<ActionResult> Search(string cul, string keySearch)
+        // Trang tìm truyện theo tên (tên cũ Search trùng với trang tìm kiếm chung của .3)
+        public async Task<ActionResult> StorySearch(string cul, string keySearch)
         {
-            Session["Culture"] = GetCulture(cul);
+            GetCulture(cul);
             GetInfoBasic();
             // Empty or whitespace-only phrases redirect before any cache or database work.
             if (string.IsNullOrWhiteSpace(keySearch))
@@ -91,7 +92,7 @@ namespace www.Controllers
             var lst = (List<RelaxStoryDataContract>) _cache["News"];
             if (lst == null)
             {
-                var arr = await Task.Run(() => Services.GetAllStory());
+                var arr = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                 lst = arr;
                 if (lst.Any())
                 {
@@ -106,10 +107,10 @@ namespace www.Controllers
             ViewBag.HotNews = lst.Where(
                 p =>
                     p.Active == 1 &&
-                    p.Languagecode.ToString() == (string) Session["LanguageCode"] &&
+                    p.Languagecode.ToString() == Convert.ToString(Session["LanguageCode"]) &&
                     (p.CategoryId != 14 && p.CategoryId != 11 && p.CategoryId != 12 && p.CategoryId != 13 &&
                      p.CategoryId != 15)
-                && ConvertToUnSign(p.Name).ToLower().Contains(ConvertToUnSign(keySearch).ToLower()))
+                && Utility.ConvertToUnSign(Convert.ToString(p.Name)).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower()))
                 .OrderByDescending(p => p.Id)
                 .ToList();
             // This list holds the complementary categories 11 to 15 and ignores the search phrase.
@@ -117,12 +118,13 @@ namespace www.Controllers
                 lst.Where(
                     p =>
                          p.Active == 1 &&
-                        p.Languagecode.ToString() == (string) Session["LanguageCode"] &&
+                        p.Languagecode.ToString() == Convert.ToString(Session["LanguageCode"]) &&
                         (p.CategoryId == 14 || p.CategoryId == 11 || p.CategoryId == 12 || p.CategoryId == 13 ||
                          p.CategoryId == 15))
                     .OrderByDescending(p => p.Id)
                     .ToList();
-            var obj = await Task.Run(() => Services.getStoryByKeySearch(keySearch));
+            // Truyện (thể loại 11-15) có tên chứa cụm từ, bằng ngôn ngữ của khách
+            var obj = await Task.Run(() => ((List<RelaxStoryDataContract>)ViewBag.HotStory).Where(p => Utility.ConvertToUnSign(Convert.ToString(p.Name)).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).ToList());
             // Tags are de-duplicated with the default string comparison, so tags that differ only
             // in case stay separate.
             ViewBag.TaglLstStory = (from b in obj

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
 using Core.Contract.DataContract;
-using Core.Contract.ENUM;
 
 using System.Threading.Tasks;
 
@@ -13,10 +12,10 @@ namespace www.Controllers
     public partial class HomeController : Controller
     {
 		/// <summary>
-		/// Action for the story search page; any exception in the body is swallowed and the view is
+		/// Action for the story search page (url List); any exception in the body is swallowed and the view is
 		/// rendered with no model.
 		/// </summary>
-		public async Task<ActionResult> Story(string cul,string keySearch)
+		public async Task<ActionResult> List(string cul,string keySearch)
 		{
             try
 			{
@@ -29,9 +28,10 @@ namespace www.Controllers
 					lstCache = new List<RelaxStoryDataContract>();
 				}
 
-				// keySearch is compared as given against upper-cased text, so it only matches when
-				// it is itself upper case; a null keySearch makes Contains throw.
-				List<RelaxStoryDataContract> lst = lstCache.Where(o => o.WAIT_ALL.ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(100).ToList();
+				// Cụm từ (từ đường dẫn hoặc form) so không phân biệt hoa thường; để trống thì khớp mọi truyện
+				keySearch = Convert.ToString(keySearch ?? Request.Form["keySearch"]).Trim().ToUpper();
+				// Truyện đã duyệt bằng ngôn ngữ của khách
+				List<RelaxStoryDataContract> lst = lstCache.Where(o => o.Active == 1 && o.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && Convert.ToString(o.Name).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(100).ToList();
 
 				// lst is already a subset of lstCache in the same order, so this is the first 30
 				// of lst.
@@ -45,10 +45,6 @@ namespace www.Controllers
 
 				var obj = await Task.Run(() =>
 				{
-
-					// Jump target for the date search retry; the whole form is re-read on each
-					// pass.
-					Process:
 
 					string[] key;
 					double times = 0;
@@ -81,8 +77,8 @@ namespace www.Controllers
 						if (Request.Form["dateFrom"] != "")
 						{
 							times = (DateTime.Today - Convert.ToDateTime(Request.Form["dateFrom"])).TotalDays;
-							// Under 30 days sorts by newest, under 90 by lowest ExposureRate,
-							// otherwise by highest LikeRate.
+							// Under 30 days sorts by newest, under 90 by fewest views,
+							// otherwise by highest priority.
 							if (times < 30)
 							{
 								orderByType = 1;
@@ -105,49 +101,39 @@ namespace www.Controllers
 
 						// Splits the search phrase on spaces, dropping empty pieces; a blank
 						// phrase leaves key null.
-						key = Request.Form["keySearch"].Trim() != "" ? Request.Form["keySearch"].Trim().Split(new char[1] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : null;
+						key = Convert.ToString(Request.Form["keySearch"]).Trim() != "" ? Request.Form["keySearch"].Trim().Split(new char[1] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : null;
 					}
 
 					switch (Request.Form["orderby"])
 					{
 						case "time":
-							ViewBag.StorySearch = lst.Where(o => o.URL != null
-								&& o.WAIT_ALL.ToUpper().Contains(keySearch)
+							ViewBag.StorySearch = lst.Where(o => o.Tag != null
+								&& Convert.ToString(o.Name).ToUpper().Contains(keySearch)
 								 ).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "Title":
-							ViewBag.StorySearch = lst.Where(o => o.URL != null && o.WAIT_TITLE.ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
+							ViewBag.StorySearch = lst.Where(o => o.Tag != null && Convert.ToString(o.Name).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "Contents":
-							ViewBag.StorySearch = lst.Where(o => o.URL != null
-								&& o.WAIT_CONTENT.ToUpper().Contains(keySearch)
+							ViewBag.StorySearch = lst.Where(o => o.Tag != null
+								&& Convert.ToString(o.Detail).ToUpper().Contains(keySearch)
 								 ).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "Decription":
-							ViewBag.StorySearch = lst.Where(o => o.URL != null && o.WAIT_DES.ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
+							ViewBag.StorySearch = lst.Where(o => o.Tag != null && Convert.ToString(o.Decription).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "Keyword":
-							ViewBag.StorySearch = lst.Where(o => o.URL != null && o.KEYWORD_ID.ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
+							ViewBag.StorySearch = lst.Where(o => o.Tag != null && Convert.ToString(o.Keyword).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "url":
-							ViewBag.StorySearch = lst.Where(o => o.URL != null && o.URL.ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
+							ViewBag.StorySearch = lst.Where(o => o.Tag != null && o.Tag.ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "dateStory":
-							List<RelaxStoryDataContract> lstStory = lst.Where(o => o.URL != null && o.Date.Value >= Convert.ToDateTime(key[0]) && o.Date.Value <= Convert.ToDateTime(key[1])).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList(); ;
+							List<RelaxStoryDataContract> lstStory = lst.Where(o => o.Tag != null && o.Date >= Convert.ToDateTime(key[0]) && o.Date < Convert.ToDateTime(key[1]).AddDays(1)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList(); ;
+							// Khoảng ngày (tính cả ngày cuối) không có truyện nào thì danh sách để trống
 							ViewBag.StorySearch = lstStory;
-							if (lstStory.Count == 0)
-							{
-								// Clamps the widening step to 30..89 days, e.g. 120 becomes 89 and
-								// 10 becomes 30.
-								times = (times > 89 ? 89 : times);
-								times = (times < 30 ? 30 : times);
-								// The stored start date is moved back and the block re-run; the
-								// filter reads key from the form, not from Session.
-								times = (Convert.ToDateTime(Session["dateFrom"]) - DateTime.Today).TotalDays < 6 ? (Convert.ToDateTime(Session["dateFrom"]) - DateTime.Today).TotalDays : times;
-								Session["dateFrom"] = DateTime.Today.AddDays(times * -1).ToString("yyyy-MM-dd");
-								goto Process;
-							}
-							else { orderByType = 1; }
+							if (lstStory.Count != 0)
+							{ orderByType = 1; }
 							break;
 					}
 
@@ -156,15 +142,15 @@ namespace www.Controllers
 					// the field-filtered list.
 					if (orderByType == 1)
 					{
-						lstNews = lst.Where(o => o.URL != null).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
+						lstNews = lst.Where(o => o.Tag != null).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 					}
 					else if (orderByType == 2)
 					{
-						lstNews = lst.Where(o => o.URL != null).OrderBy(o => o.ExposureRate).Skip(0).Take(30).ToList();
+						lstNews = lst.Where(o => o.Tag != null).OrderBy(o => o.View).Skip(0).Take(30).ToList();
 					}
 					else
 					{
-						lstNews = lst.Where(o => o.URL != null).OrderByDescending(o => o.LikeRate).Skip(0).Take(30).ToList();
+						lstNews = lst.Where(o => o.Tag != null).OrderByDescending(o => o.Priority).Skip(0).Take(30).ToList();
 					}
 
 					return lstNews;
