@@ -110,7 +110,7 @@ namespace www.Controllers
                     p.Languagecode.ToString() == Convert.ToString(Session["LanguageCode"]) &&
                     (p.CategoryId != 14 && p.CategoryId != 11 && p.CategoryId != 12 && p.CategoryId != 13 &&
                      p.CategoryId != 15)
-                && Utility.ConvertToUnSign(Convert.ToString(p.Name)).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower()))
+                && Utility.ConvertToUnSign(p.Name ?? string.Empty).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower()))
                 .OrderByDescending(p => p.Id)
                 .ToList();
             // This list holds the complementary categories 11 to 15 and ignores the search phrase.
@@ -124,7 +124,7 @@ namespace www.Controllers
                     .OrderByDescending(p => p.Id)
                     .ToList();
             // Truyện (thể loại 11-15) có tên chứa cụm từ, bằng ngôn ngữ của khách
-            var obj = await Task.Run(() => ((List<RelaxStoryDataContract>)ViewBag.HotStory).Where(p => Utility.ConvertToUnSign(Convert.ToString(p.Name)).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).ToList());
+            var obj = await Task.Run(() => ((List<RelaxStoryDataContract>)ViewBag.HotStory).Where(p => Utility.ConvertToUnSign(p.Name ?? string.Empty).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).ToList());
             // Tags are de-duplicated with the default string comparison, so tags that differ only
             // in case stay separate.
             ViewBag.TaglLstStory = (from b in obj

@@ -28,10 +28,10 @@ namespace www.Controllers
 					lstCache = new List<RelaxStoryDataContract>();
 				}
 
-				// Cụm từ (từ đường dẫn hoặc form) so không phân biệt hoa thường; để trống thì khớp mọi truyện
-				keySearch = Convert.ToString(keySearch ?? Request.Form["keySearch"]).Trim().ToUpper();
-				// Truyện đã duyệt bằng ngôn ngữ của khách
-				List<RelaxStoryDataContract> lst = lstCache.Where(o => o.Active == 1 && o.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && Convert.ToString(o.Name).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(100).ToList();
+				// Cụm từ (từ form hoặc đường dẫn) so không phân biệt hoa thường; để trống thì khớp mọi truyện
+				keySearch = (keySearch ?? string.Empty).Trim().ToUpper();
+				// Truyện đã duyệt bằng ngôn ngữ của khách, cụm từ nằm ở tên, mô tả, nội dung hoặc từ khóa
+				List<RelaxStoryDataContract> lst = lstCache.Where(o => o.Active == 1 && o.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && (o.Name + " " + o.Decription + " " + o.Detail + " " + o.Keyword).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(100).ToList();
 
 				// lst is already a subset of lstCache in the same order, so this is the first 30
 				// of lst.
@@ -101,29 +101,29 @@ namespace www.Controllers
 
 						// Splits the search phrase on spaces, dropping empty pieces; a blank
 						// phrase leaves key null.
-						key = Convert.ToString(Request.Form["keySearch"]).Trim() != "" ? Request.Form["keySearch"].Trim().Split(new char[1] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : null;
+						key = (Request.Form["keySearch"] ?? string.Empty).Trim() != "" ? Request.Form["keySearch"].Trim().Split(new char[1] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : null;
 					}
 
 					switch (Request.Form["orderby"])
 					{
 						case "time":
 							ViewBag.StorySearch = lst.Where(o => o.Tag != null
-								&& Convert.ToString(o.Name).ToUpper().Contains(keySearch)
+								&& (o.Name + " " + o.Decription + " " + o.Detail + " " + o.Keyword).ToUpper().Contains(keySearch)
 								 ).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "Title":
-							ViewBag.StorySearch = lst.Where(o => o.Tag != null && Convert.ToString(o.Name).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
+							ViewBag.StorySearch = lst.Where(o => o.Tag != null && (o.Name ?? string.Empty).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "Contents":
 							ViewBag.StorySearch = lst.Where(o => o.Tag != null
-								&& Convert.ToString(o.Detail).ToUpper().Contains(keySearch)
+								&& (o.Detail ?? string.Empty).ToUpper().Contains(keySearch)
 								 ).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "Decription":
-							ViewBag.StorySearch = lst.Where(o => o.Tag != null && Convert.ToString(o.Decription).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
+							ViewBag.StorySearch = lst.Where(o => o.Tag != null && (o.Decription ?? string.Empty).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "Keyword":
-							ViewBag.StorySearch = lst.Where(o => o.Tag != null && Convert.ToString(o.Keyword).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
+							ViewBag.StorySearch = lst.Where(o => o.Tag != null && (o.Keyword ?? string.Empty).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
 							break;
 						case "url":
 							ViewBag.StorySearch = lst.Where(o => o.Tag != null && o.Tag.ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList();
