@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Core.Contract.DataContract;
@@ -21,47 +19,23 @@ namespace Tests
     /// </summary>
     public class NewsPhotoVideoTests
     {
-        static NewsPhotoVideoTests()
-        {
-            // Như BusinessTests: giữ App.config của tiến trình test khi DAO ảnh gọi HttpUtility.
-            System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
-        }
-
-        /// <summary>
-        /// Tạo lớp nghiệp vụ nối vào CSDL của trang (chuỗi kết nối của Web.config), không phải relax_test của App.config:
-        /// mỗi DAO đọc chuỗi kết nối khi được tạo, nên chỉ đổi tạm lúc tạo rồi trả lại.
-        /// </summary>
-        static T OnSite<T>(Func<T> create)
-        {
-            var setting = ConfigurationManager.ConnectionStrings[RelaxDataContext.ConnectionStringName];
-            var readOnly = typeof(ConfigurationElement).GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
-                .First(f => f.Name == "readOnly" || f.Name == "_bReadOnly");
-            var before = setting.ConnectionString;
-            var site = (string)XDocument.Load(Path.Combine(Site.WwwDir, "Web.config")).Descendants("add")
-                .First(a => (string)a.Attribute("name") == RelaxDataContext.ConnectionStringName).Attribute("connectionString");
-            readOnly.SetValue(setting, false);
-            setting.ConnectionString = site;
-            try { return create(); }
-            finally { setting.ConnectionString = before; }
-        }
-
         static string U(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         /// <summary>Thêm một bài (tin) đang hiện, tên tiếng Việt name và tiếng Anh name+"en".</summary>
-        static long Story(long category, string name) => OnSite(() => new StoryController()).Add(new List<RelaxStoryDataContract>
+        static long Story(long category, string name) => Site.OnSite(() => new StoryController()).Add(new List<RelaxStoryDataContract>
         {
             new RelaxStoryDataContract { Date = DateTime.Now, CategoryId = category, Active = 1, Userid = 1, Image = "/Images/" + name + ".png",
                 Name = name, Tag = name, Keyword = "kw", Decription = "mô tả", Detail = "<p>nội dung " + name + "</p>", Languagecode = 1 },
             new RelaxStoryDataContract { Name = name + "en", Tag = name, Keyword = "kw", Decription = "desc", Detail = "<p>" + name + "</p>", Languagecode = 2 }
         });
 
-        static long Photo(long category, string name) => OnSite(() => new PhotoController()).Add(new List<RelaxPhotoDataContract>
+        static long Photo(long category, string name) => Site.OnSite(() => new PhotoController()).Add(new List<RelaxPhotoDataContract>
         {
             new RelaxPhotoDataContract { Date = DateTime.Now, CategoryId = category, Active = 1, Userid = 1, Name = name, Tag = name, Image = "/Images/" + name + ".png", Languagecode = 1 },
             new RelaxPhotoDataContract { Name = name + "en", Tag = name, Image = "/Images/" + name + ".png", Languagecode = 2 }
         });
 
-        static long Video(string name) => OnSite(() => new VideoController()).Add(new List<RelaxVideoDataContract>
+        static long Video(string name) => Site.OnSite(() => new VideoController()).Add(new List<RelaxVideoDataContract>
         {
             new RelaxVideoDataContract { Date = DateTime.Now, CategoryId = 8, Active = 1, Userid = 1, Name = name, Tag = name, Code = "https://www.youtube.com/watch?v=" + name, Languagecode = 1 },
             new RelaxVideoDataContract { Name = name + "en", Tag = name, Code = name, Languagecode = 2 }

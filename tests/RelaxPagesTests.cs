@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Core.Contract.DataContract;
@@ -25,27 +23,12 @@ namespace Tests
 
         static string Setting(string key) => (string)Settings.Elements("add").Single(a => (string)a.Attribute("key") == key).Attribute("value");
 
-        /// <summary>Chạy insert với chuỗi kết nối của trang (Web.config) thay cho App.config của test (relax_test).</summary>
-        static T OnSiteDatabase<T>(Func<T> insert)
-        {
-            System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
-            var setting = ConfigurationManager.ConnectionStrings[RelaxDataContext.ConnectionStringName];
-            var readOnly = typeof(ConfigurationElement).GetField("readOnly", BindingFlags.NonPublic | BindingFlags.Instance)
-                ?? typeof(ConfigurationElement).GetField("_bReadOnly", BindingFlags.NonPublic | BindingFlags.Instance);
-            var before = setting.ConnectionString;
-            readOnly.SetValue(setting, false);
-            setting.ConnectionString = (string)XDocument.Load(System.IO.Path.Combine(Site.WwwDir, "Web.config")).Descendants("add")
-                .First(a => (string)a.Attribute("name") == RelaxDataContext.ConnectionStringName).Attribute("connectionString");
-            try { return insert(); }
-            finally { setting.ConnectionString = before; }
-        }
-
-        static long AddPhoto(long category, string name) => OnSiteDatabase(() => new PhotoController().Add(new List<RelaxPhotoDataContract>
+        static long AddPhoto(long category, string name) => Site.OnSite(() => new PhotoController().Add(new List<RelaxPhotoDataContract>
         {
             new RelaxPhotoDataContract { Date = DateTime.Now, CategoryId = category, Active = 1, Userid = 1, Name = name, Tag = "t", Image = "/Images/" + name + ".png", Languagecode = 1 }
         }));
 
-        static long AddStory(long category, string name, params int[] languages) => OnSiteDatabase(() => new StoryController().Add(languages.Select(l =>
+        static long AddStory(long category, string name, params int[] languages) => Site.OnSite(() => new StoryController().Add(languages.Select(l =>
             new RelaxStoryDataContract { Date = DateTime.Now, CategoryId = category, Active = 1, Userid = 1, Image = "/Images/" + name + ".png", Name = name + " " + l, Tag = "t", Detail = "<p>nội dung " + name + " " + l + "</p>", Languagecode = l }).ToList()));
 
         /// <summary>Khách có phiên tiếng Việt (cookie phiên giữ lại).</summary>

@@ -44,9 +44,32 @@ namespace Tests
         /// <summary>Cơ sở dữ liệu của trang đang chạy (chuỗi kết nối trong src/www/Web.config).</summary>
         public static RelaxDataContext Db()
         {
+            return new RelaxDataContext(ConnectionString());
+        }
+
+        static string ConnectionString()
+        {
             var add = XDocument.Load(System.IO.Path.Combine(WwwDir, "Web.config")).Descendants("add")
                 .First(a => (string)a.Attribute("name") == RelaxDataContext.ConnectionStringName);
-            return new RelaxDataContext((string)add.Attribute("connectionString"));
+            return (string)add.Attribute("connectionString");
+        }
+
+        /// <summary>
+        /// Chạy create (tạo lớp nghiệp vụ, thêm dữ liệu) với chuỗi kết nối của trang thay cho relax_test của App.config:
+        /// mỗi DAO đọc chuỗi kết nối khi được tạo, nên chỉ đổi tạm rồi trả lại.
+        /// </summary>
+        public static T OnSite<T>(Func<T> create)
+        {
+            // Như BusinessTests: DAO ảnh gọi HttpUtility ngoài ứng dụng web.
+            System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
+            var setting = System.Configuration.ConfigurationManager.ConnectionStrings[RelaxDataContext.ConnectionStringName];
+            var readOnly = typeof(System.Configuration.ConfigurationElement).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .First(f => f.Name == "readOnly" || f.Name == "_bReadOnly");
+            var before = setting.ConnectionString;
+            readOnly.SetValue(setting, false);
+            setting.ConnectionString = ConnectionString();
+            try { return create(); }
+            finally { setting.ConnectionString = before; }
         }
 
         // Dữ liệu của trang công khai phải có trong CSDL trước yêu cầu đầu tiên: trang đó nạp MemoryCache một lần.
