@@ -54,8 +54,8 @@ stop() {
   [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
   for p in fastcgi smtp; do [ -f "$RUN/$p.pid" ] && kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true; rm -f "$RUN/$p.pid"; done
   pkill -f "fastcgi-mono-server4.*socket=tcp:127.0.0.1:$FCGI_PORT" 2>/dev/null || true
-  # Chờ máy chủ FastCGI cũ thoát hẳn, kẻo nó còn giữ cổng khi khởi động lại.
-  for i in $(seq 20); do pgrep -f "fastcgi-mono-server4.*socket=tcp:127.0.0.1:$FCGI_PORT" >/dev/null || break; sleep 0.5; done
+  # Chờ cổng FastCGI được nhả hẳn (kể cả TIME_WAIT), kẻo máy chủ mới không mở được cổng khi khởi động lại.
+  for i in $(seq 90); do ss -Htan "( sport = :$FCGI_PORT )" 2>/dev/null | grep -q . || break; sleep 1; done
 }
 
 case "$1" in

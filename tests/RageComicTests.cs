@@ -22,10 +22,16 @@ namespace Tests
             return site.Post(new Dictionary<string, string> { { "ddlType", type } }, "lbtsave1", "", Tuple.Create("fufile", fileName, Png));
         }
 
-        /// <summary>Dòng của lưới chứa text, và tiền tố UniqueID của dòng đó (grid_Ragecomic$ctlNN).</summary>
+        /// <summary>Dòng của lưới chứa text (lật trang khi cần), và tiền tố UniqueID của dòng đó (grid_Ragecomic$ctlNN).</summary>
         static string Row(Site site, string text)
         {
-            return Regex.Split(site.Html, "<tr").FirstOrDefault(r => r.Contains(text));
+            var row = Regex.Split(site.Html, "<tr").FirstOrDefault(r => r.Contains(text));
+            for (var page = 2; row == null && site.Html.Contains("Page$" + page + "&#39;"); page++)
+            {
+                site.Post(new Dictionary<string, string>(), "grid_Ragecomic", "Page$" + page);
+                row = Regex.Split(site.Html, "<tr").FirstOrDefault(r => r.Contains(text));
+            }
+            return row;
         }
 
         static string Ctl(string row)
