@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Web;
 using System.Web.Mvc;
@@ -51,7 +52,20 @@ namespace www
         {
             using (var done = new ManualResetEvent(false))
             {
-                var inner = base.BeginInvokeActionMethod(controllerContext, actionDescriptor, parameters, ar => done.Set(), null);
+                // Bắt đầu action trên một luồng riêng, không thuộc thread pool: Task.Run trong action vào hàng đợi chung của pool.
+                // Gọi từ luồng request (một luồng của pool) thì việc vào hàng đợi riêng của luồng đó, và có lúc nằm đó mãi khi luồng này chờ.
+                IAsyncResult inner = null;
+                ExceptionDispatchInfo error = null;
+                var context = HttpContext.Current;
+                var starter = new Thread(() =>
+                {
+                    HttpContext.Current = context;
+                    try { inner = base.BeginInvokeActionMethod(controllerContext, actionDescriptor, parameters, ar => done.Set(), null); }
+                    catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
+                });
+                starter.Start();
+                starter.Join();
+                if (error != null) error.Throw();
                 done.WaitOne();
                 var result = new CompletedResult(inner, state);
                 if (callback != null) callback(result);

@@ -119,6 +119,8 @@ namespace www.Admin
                     Response.Flush();
                     // Response.End raises a ThreadAbortException. The empty catch below does not
                     // stop it, because that exception is raised again when the catch block ends.
+                    // Dưới Mono, Response.End có lúc chỉ kết thúc yêu cầu mà không dừng luồng, trang vẫn render tiếp: bỏ phần còn lại.
+                    Response.SuppressContent = true;
                     Response.End();
                 }
                 else
