@@ -27,14 +27,6 @@ namespace Tests
                 return name;
             }));
 
-        /// <summary>Phần nội dung của trang (bỏ cột bên của layout).</summary>
-        static string Content(string html)
-        {
-            var start = html.IndexOf("<div id=\"content\">", StringComparison.Ordinal);
-            var end = html.IndexOf("<div id=\"sidebar\">", StringComparison.Ordinal);
-            return start < 0 ? html : html.Substring(start, end - start);
-        }
-
         static long Id(string name)
         {
             using (var db = Site.Db()) return Convert.ToInt64(db.NEWS_VALUEs.First(v => v.name == name).newid);
@@ -55,7 +47,7 @@ namespace Tests
         {
             var names = Kinds.Value;
             var site = new Site();
-            foreach (var html in new[] { Content(site.Get("/Home/" + page + "?cul=en-US")), site.Get("/Home/" + scroll + "?page=1") })
+            foreach (var html in new[] { Site.Content(site.Get("/Home/" + page + "?cul=en-US")), site.Get("/Home/" + scroll + "?page=1") })
             {
                 Assert.Contains(">" + names[category] + " 2</a>", html);
                 Assert.DoesNotContain(">" + names[category] + "</a>", html);
@@ -75,7 +67,7 @@ namespace Tests
             var name = Kinds.Value[category];
             var id = Id(name);
             var before = Views(id);
-            var html = Content(new Site().Get("/Home/" + action + "/en-US/" + category + "/" + id + "/" + name));
+            var html = Site.Content(new Site().Get("/Home/" + action + "/en-US/" + category + "/" + id + "/" + name));
             Assert.Contains("<h2>" + name + " 2</h2>", html);
             Assert.Equal(before + 1, Views(id));
         }
@@ -115,7 +107,7 @@ namespace Tests
         {
             var files = Images.Value;
             var visitor = SignedIn();
-            foreach (var html in new[] { Content(visitor.Html("/Home/" + page + "?cul=en-US")), visitor.Html("/Home/" + scroll + "?page=1"), visitor.Html("/Home/" + partial + "?page=1") })
+            foreach (var html in new[] { Site.Content(visitor.Html("/Home/" + page + "?cul=en-US")), visitor.Html("/Home/" + scroll + "?page=1"), visitor.Html("/Home/" + partial + "?page=1") })
             {
                 Assert.Contains("src=\"/Images/RagComic/" + files[type] + "\"", html);
                 Assert.DoesNotContain(files[1 - type], html);

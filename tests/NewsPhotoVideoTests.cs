@@ -19,8 +19,6 @@ namespace Tests
     /// </summary>
     public class NewsPhotoVideoTests
     {
-        static string U(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-
         /// <summary>Thêm một bài (tin) đang hiện, tên tiếng Việt name và tiếng Anh name+"en".</summary>
         static long Story(long category, string name) => Site.OnSite(() => new StoryController()).Add(new List<RelaxStoryDataContract>
         {
@@ -41,38 +39,23 @@ namespace Tests
             new RelaxVideoDataContract { Name = name + "en", Tag = name, Code = name, Languagecode = 2 }
         });
 
-        /// <summary>Bỏ danh sách kind ("News"/"Photo"/"Video") khỏi cache của trang bằng nút Làm mới của trang duyệt.</summary>
-        static void Refresh(string page, string category)
-        {
-            var site = new Site().Login();
-            site.Get("/Admin/Brower" + page + ".aspx");
-            site.Post(Posts.F("ddlCategory1", category, "ddlLanguage", "1"), "lbtrefresh1");
-        }
-
-        /// <summary>Phần nội dung của trang (bỏ menu và cột bên của layout).</summary>
-        static string Content(string html)
-        {
-            var m = Regex.Match(html, "<div id=\"content\">(.*?)<div id=\"sidebar\">", RegexOptions.Singleline);
-            return m.Success ? m.Groups[1].Value : html;
-        }
-
         /// <summary>Danh sách chính (#list) của trang.</summary>
         static string List(string html) => Regex.Match(html, "<div id=\"list\">(.*?)</div>", RegexOptions.Singleline).Groups[1].Value;
 
         static int Views(string html) => int.Parse(Regex.Match(html, "<span id=\"views\">(\\d+)</span>").Groups[1].Value);
 
-        static string Heading(string html) => WebUtility.HtmlDecode(Regex.Match(Content(html), "<h2>(.*?)</h2>").Groups[1].Value);
+        static string Heading(string html) => WebUtility.HtmlDecode(Regex.Match(Site.Content(html), "<h2>(.*?)</h2>").Groups[1].Value);
 
         [Fact]
         public void News_lists_hot_and_all_news_of_the_language_and_a_detail_counts_views()
         {
-            var hot = U("hot");
-            var tech = U("tech");
+            var hot = Posts.Uid("hot");
+            var tech = Posts.Uid("tech");
             var hotId = Story(9, hot);
             Story(10, tech);
-            var love = U("love");
+            var love = Posts.Uid("love");
             Story(11, love);
-            Refresh("Confide", "9");
+            Posts.Refresh("Confide", "9");
             var site = new Site();
 
             var hotList = List(site.Get("/Home/HotNews?cul=vi-VN"));
@@ -96,13 +79,13 @@ namespace Tests
         [Fact]
         public void Photos_list_by_category_and_language_detail_counts_views_back_next_and_search()
         {
-            var older = U("comic");
-            var newer = U("comic");
-            var sexy = U("sexy");
+            var older = Posts.Uid("comic");
+            var newer = Posts.Uid("comic");
+            var sexy = Posts.Uid("sexy");
             var olderId = Photo(6, older);
             var newerId = Photo(6, newer);
             Photo(7, sexy);
-            Refresh("Photo", "6");
+            Posts.Refresh("Photo", "6");
             var site = new Site();
 
             var comic = List(site.Get("/Home/PhotoComic?cul=vi-VN"));
@@ -128,11 +111,11 @@ namespace Tests
         [Fact]
         public void Videos_list_of_the_language_detail_plays_code_counts_views_back_next_and_search()
         {
-            var older = U("video");
-            var newer = U("video");
+            var older = Posts.Uid("video");
+            var newer = Posts.Uid("video");
             var olderId = Video(older);
             var newerId = Video(newer);
-            Refresh("Video", "8");
+            Posts.Refresh("Video", "8");
             var site = new Site();
 
             foreach (var page in new[] { "/Home/Video?cul=vi-VN", "/Home/Videos?cul=vi-VN" })
@@ -163,12 +146,12 @@ namespace Tests
         [InlineData("GetVideooDataContract", "Video", 8, 0)]
         public void Next_pages_hold_the_category_of_the_list(string action, string kind, int category, int other)
         {
-            var name = U("page");
-            var otherName = U("other");
+            var name = Posts.Uid("page");
+            var otherName = Posts.Uid("other");
             Func<int, string, long> add = kind == "Confide" ? (c, n) => Story(c, n) : kind == "Photo" ? (c, n) => Photo(c, n) : (Func<int, string, long>)((c, n) => Video(n));
             add(category, name);
             if (other > 0) add(other, otherName);
-            Refresh(kind, category.ToString());
+            Posts.Refresh(kind, category.ToString());
             var site = new Site();
             site.Get("/Home/Index?cul=vi-VN");
 

@@ -21,6 +21,14 @@ namespace Tests
     {
         public static string Uid(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 
+        /// <summary>Nút Làm mới của trang duyệt Brower{page}.aspx: trang nạp lại danh sách ("News"/"Photo"/"Video") của cache từ cơ sở dữ liệu.</summary>
+        public static void Refresh(string page, string category)
+        {
+            var site = new Site().Login();
+            site.Get("/Admin/Brower" + page + ".aspx");
+            site.Post(F("ddlCategory1", category, "ddlLanguage", "1"), "lbtrefresh1");
+        }
+
         public static Dictionary<string, string> F(params string[] kv)
         {
             var d = new Dictionary<string, string>();

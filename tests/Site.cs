@@ -107,6 +107,14 @@ namespace Tests
             return Read(_client.PostAsync(Url + Path, multipart).Result);
         }
 
+        /// <summary>Phần nội dung của trang công khai (bỏ menu và cột bên của layout, nơi cũng có bài mới).</summary>
+        public static string Content(string html)
+        {
+            var start = html.IndexOf("<div id=\"content\">", StringComparison.Ordinal);
+            var end = html.IndexOf("<div id=\"sidebar\">", StringComparison.Ordinal);
+            return start < 0 ? html : html.Substring(start, end - start);
+        }
+
         /// <summary>Đăng nhập quản trị bằng LoginAdmin.aspx.</summary>
         public Site Login(string user = "admin", string password = "admin123")
         {

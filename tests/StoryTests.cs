@@ -28,29 +28,12 @@ namespace Tests
             }
         }
 
-        /// <summary>Trang lưu truyện trong bộ nhớ đệm "News": nút Làm mới của trang duyệt truyện (BrowerConfide) nạp lại từ cơ sở dữ liệu.</summary>
-        static void Refresh()
-        {
-            var keep = Posts.F("ddlCategory1", "11", "ddlLanguage", "1");
-            var site = new Site().Login();
-            site.Get("/Admin/BrowerConfide.aspx");
-            site.Post(keep, "lbtrefresh1");
-        }
-
-        /// <summary>Phần nội dung của trang (bỏ cột bên của layout, nơi cũng có truyện mới).</summary>
-        static string Content(string html)
-        {
-            var start = html.IndexOf("<div id=\"content\">", StringComparison.Ordinal);
-            var end = html.IndexOf("<div id=\"sidebar\">", StringComparison.Ordinal);
-            return start < 0 ? html : html.Substring(start, end - start);
-        }
-
         /// <summary>Một truyện (tiếng Việt và tiếng Anh) cho mỗi loại 11-15, thêm một lần cho cả lớp.</summary>
         static readonly Lazy<Dictionary<int, string>> Kinds = new Lazy<Dictionary<int, string>>(() =>
         {
             var names = Enumerable.Range(11, 5).ToDictionary(c => c, c => Posts.Uid("truyen" + c + "_"));
             foreach (var kind in names) Insert(kind.Key, kind.Value, DateTime.Now, 1, 2);
-            Refresh();
+            Posts.Refresh("Confide", "11");
             return names;
         });
 
@@ -64,7 +47,7 @@ namespace Tests
         {
             var names = Kinds.Value;
             var site = new Site();
-            foreach (var html in new[] { Content(site.Get("/Home/" + page + "?cul=en-US")), site.Get("/Home/" + scroll + "?page=1") })
+            foreach (var html in new[] { Site.Content(site.Get("/Home/" + page + "?cul=en-US")), site.Get("/Home/" + scroll + "?page=1") })
             {
                 Assert.Contains(names[category] + " 2", html);
                 Assert.DoesNotContain(names[category] + " 1", html);
@@ -93,10 +76,10 @@ namespace Tests
         {
             var name = Posts.Uid("chitiet");
             var id = Insert(12, name, DateTime.Now, 1);
-            Refresh();
+            Posts.Refresh("Confide", "11");
             var site = new Site();
             site.Get("/Home/" + action + "/vi-VN/12/" + id + "/" + name);
-            var html = Content(site.Get("/Home/" + action + "/vi-VN/12/" + id + "/" + name));
+            var html = Site.Content(site.Get("/Home/" + action + "/vi-VN/12/" + id + "/" + name));
             Assert.Contains(name + " 1", html);
             Assert.Contains("<span id=\"views\">2</span>", html);
             using (var db = Site.Db()) Assert.Equal(2, db.NEWS_REFs.Single(r => r.id == id).view);
@@ -112,7 +95,7 @@ namespace Tests
         {
             var name = Posts.Uid("ngay");
             Insert(13, name, new DateTime(1971, 3, 10, 10, 0, 0), 1);
-            Refresh();
+            Posts.Refresh("Confide", "11");
             var site = new Site();
             site.Get("/Home/List?cul=vi-VN");
             site.Post(Posts.F("typeKey", "dateStory", "orderby", "dateStory", "dateFrom", from, "dateTo", to));
@@ -128,7 +111,7 @@ namespace Tests
         {
             var name = Posts.Uid("tim");
             Insert(11, name, DateTime.Now, 1, 2);
-            Refresh();
+            Posts.Refresh("Confide", "11");
             var site = new Site();
             var list = Regex.Match(site.Get("/Home/List?cul=vi-VN&keySearch=" + name.ToUpper()), "<ul id=\"found\">(.*?)</ul>", RegexOptions.Singleline).Groups[1].Value;
             Assert.Contains(name + " 1", list);
