@@ -47,7 +47,7 @@ namespace Tests
         }
 
         /// <summary>Chọn nhà cung cấp ở Account/Login; nếu được gửi sang trang của nó thì gõ tên và gửi; trả về nơi chuyển đến cuối cùng.</summary>
-        public string SignIn(string provider, string name)
+        public string SignIn(string provider, string name, string gender = "female")
         {
             var login = Html("/Account/Login");
             var form = Regex.Match(login, "<form action=\"([^\"]+)\" method=\"post\"><input name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
@@ -58,7 +58,7 @@ namespace Tests
             if (!next.StartsWith("/OAuth/SignIn")) return next;
             var page = Html(next);
             var callback = WebUtility.HtmlDecode(Regex.Match(page, "<form method=\"post\" action=\"([^\"]+)\"").Groups[1].Value);
-            return Location(Send(HttpMethod.Post, callback, new Dictionary<string, string> { { "username", name } }));
+            return Location(Send(HttpMethod.Post, callback, new Dictionary<string, string> { { "username", name }, { "gender", gender } }));
         }
     }
 
@@ -105,6 +105,22 @@ namespace Tests
             // Lần sau: tìm thấy, không thêm lần nữa.
             Assert.Equal("/Home/Post", SignIn("linkedin", name));
             Assert.Equal(1, Logins(name));
+        }
+
+        [Fact]
+        public void Facebook_visitor_is_added_with_name_gender_and_saved_picture_and_returns_to_the_posting_page()
+        {
+            Assert.Equal("/Account/Login", Location(Send(HttpMethod.Post, "/Home/PostImage", new Dictionary<string, string> { { "txtName", "x" } })));
+            var name = "fb_" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            Assert.Equal("/Home/PostImage", _visitor.SignIn("facebook", name, "male"));
+            using (var db = Site.Db())
+            {
+                var member = db.RelaxMembers.Single(m => m.id == db.RelaxLogins.Single(l => l.username == name).memberid);
+                Assert.Equal(name + "|1|Images/u/" + name + ".jpg", member.name + "|" + member.gender + "|" + member.image);
+            }
+            var picture = System.IO.File.ReadAllBytes(System.IO.Path.Combine(Site.WwwDir, "Images", "u", name + ".jpg"));
+            Assert.Equal(new byte[] { 0xFF, 0xD8 }, picture.Take(2));
+            Assert.Contains("<img src=\"/Images/u/" + name + ".jpg\"", Html("/Home/PostImage"));
         }
 
         [Theory]

@@ -11,7 +11,7 @@ namespace Tests
     public class BrowerTests : IClassFixture<SitemapFixture>
     {
         /// <summary>Bài khách gửi đang chờ duyệt (Active 2), ghi thẳng vào cơ sở dữ liệu của trang; trả về id.</summary>
-        static long Pending(string kind, int category, string name)
+        static long Pending(string kind, int category, string name, long language = 1)
         {
             using (var db = Site.Db())
             {
@@ -38,7 +38,7 @@ namespace Tests
                     var r = new NEWS_REF { date = DateTime.Now, priority = 1, image = "Images/News/" + name + ".png", categoryId = category, isdefault = 0, active = 2, userId = login.id, view = 0, report = 0, userbrower = 0 };
                     db.NEWS_REFs.InsertOnSubmit(r);
                     db.SubmitChanges();
-                    db.NEWS_VALUEs.InsertOnSubmit(new NEWS_VALUE { newid = id = r.id, languagecode = 1, name = name, tag = name, keyword = "kw", decription = "mô tả", detail = "nội dung" });
+                    db.NEWS_VALUEs.InsertOnSubmit(new NEWS_VALUE { newid = id = r.id, languagecode = language, name = name, tag = name, keyword = "kw", decription = "mô tả", detail = "nội dung" });
                 }
                 db.SubmitChanges();
                 return id;
@@ -56,9 +56,9 @@ namespace Tests
         }
 
         /// <summary>Quản trị (đăng nhập 1) mở trang duyệt của loại bài, làm mới danh sách chờ, mở chi tiết bài rồi duyệt.</summary>
-        static Site Approve(string kind, string category, string name)
+        static Site Approve(string kind, string category, string name, string language = "1")
         {
-            var keep = Posts.F("ddlCategory1", category, "ddlLanguage", "1");
+            var keep = Posts.F("ddlCategory1", category, "ddlLanguage", language);
             var site = new Site().Login();
             site.Get("/Admin/Brower" + kind + ".aspx");
             site.Post(keep, "ddlCategory1");
@@ -68,7 +68,7 @@ namespace Tests
             if (kind == "Confide")
             {
                 var form = Posts.Form(category, name);
-                form["ddlLanguage"] = "1";
+                form["ddlLanguage"] = language;
                 site.Post(form, "lbtsave1", "", Posts.Image());
             }
             else site.Post(keep, "lbtsave1");
@@ -89,6 +89,16 @@ namespace Tests
             Assert.Equal(Tuple.Create(1, (long?)1), State(kind, id));
             Assert.Null(Posts.InRow(site, "grid_PostConfide", name, "lbtdetail", Posts.F("ddlCategory1", category.ToString(), "ddlLanguage", "1")));
             Assert.Contains(kindLink + id + "/" + name + "</loc>", File.ReadAllText(SitemapFixture.PathName));
+        }
+
+        [Fact]
+        public void A_story_posted_in_English_only_is_approved_from_its_row_and_shown_in_English()
+        {
+            var name = Posts.Uid("khach");
+            var id = Pending("Confide", 13, name, 2);
+            Approve("Confide", "13", name, "2");
+            Assert.Equal(1, State("Confide", id).Item1);
+            Assert.Contains(">" + name + "<", Site.Content(new Site().Get("/Home/StoryComic?cul=en-US")));
         }
 
         [Fact]

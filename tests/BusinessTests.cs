@@ -159,7 +159,7 @@ namespace Tests
             var id = c.Add(new RelaxLoginsDataContract { UserName = "client-" + tag, Password = "p", MemberName = "member " + tag, Image = tag + ".png", Email = tag + "@mail.vn", Birthday = new DateTime(1990, 1, 2), Gender = 1, Active = 1, Role = 3 });
             var row = c.GetAllClientUser().Single(r => r.Id == id);
             // Image comes from the joined RelaxMember, so it also shows the login points at the new member.
-            Assert.Equal($"client-{tag}|p|{tag}.png|3|1", $"{row.UserName}|{row.Password}|{row.Image}|{row.Role}|{row.Active}");
+            Assert.Equal($"client-{tag}|p|{tag}.png|3|1|member {tag}", $"{row.UserName}|{row.Password}|{row.Image}|{row.Role}|{row.Active}|{row.MemberName}");
             Assert.True(row.MemberId > 0);
         }
 

@@ -137,6 +137,41 @@ namespace Tests
             Assert.DoesNotContain("<li>", List(site.Get("/Home/ListVideo?cul=vi-VN&keySearch=")));
         }
 
+        [Fact]
+        public void Picture_stored_relative_to_the_site_root_loads_on_list_and_detail_pages()
+        {
+            var name = Posts.Uid("pic");
+            File.WriteAllBytes(Path.Combine(Site.WwwDir, "Images", "ImgComic", name + ".png"), new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+            var id = Site.OnSite(() => new PhotoController()).Add(new List<RelaxPhotoDataContract>
+            {
+                new RelaxPhotoDataContract { Date = DateTime.Now, CategoryId = 6, Active = 1, Userid = 1, Name = name, Tag = name, Image = "Images/ImgComic/" + name + ".png", Languagecode = 1 }
+            });
+            Posts.Refresh("Photo", "6");
+            var site = new Site();
+            foreach (var page in new[] { "/Home/Photo?cul=vi-VN", "/Home/PhotoDetail/vi-VN/" + id + "/" + name })
+            {
+                var src = Regex.Match(site.Get(page), "<img src=\"([^\"]*" + name + "\\.png)\"").Groups[1].Value;
+                new Site().Get(new Uri(new Uri(Site.Url + site.Path), src).PathAndQuery);
+            }
+        }
+
+        [Theory]
+        [InlineData("PhotoSexy", "GetPhotoSexyDataContract")]
+        [InlineData("Video", "GetVideooDataContract")]
+        public void First_page_and_next_page_share_no_item(string list, string next)
+        {
+            for (var i = 0; i < 21; i++)
+                if (list == "Video") Video(Posts.Uid("video"));
+                else Photo(7, Posts.Uid("sexy"));
+            Posts.Refresh(list == "Video" ? "Video" : "Photo", list == "Video" ? "8" : "7");
+            var site = new Site();
+            Func<string, List<string>> ids = html => Regex.Matches(html, "/(?:PhotoDetail|VideoDetail)/[^/]+/(\\d+)/").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            var first = ids(List(site.Get("/Home/" + list + "?cul=vi-VN")));
+            var second = ids(site.Get("/Home/" + next + "?page=2"));
+            Assert.NotEmpty(second);
+            Assert.Empty(first.Intersect(second));
+        }
+
         /// <summary>Các trang kế (Get*DataContract) trả danh sách của đúng thể loại, theo ngôn ngữ của phiên.</summary>
         [Theory]
         [InlineData("GetHotNewsDataContract", "Confide", 9, 10)]

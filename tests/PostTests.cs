@@ -62,9 +62,11 @@ namespace Tests
             Tuple.Create(field, Uid("img") + ".png", new byte[] { 0x89, 0x50, 0x4E, 0x47 });
 
         /// <summary>Mở trang, chọn danh mục, bấm Thêm mới, thêm các bản dịch, lưu; trang ở lại form vừa lưu.</summary>
-        public static Site Add(string page, string category, string name, params int[] languages)
+        public static Site Add(string page, string category, string name, params int[] languages) => Add(new Site().Login(), page, category, name, Image(), languages);
+
+        /// <summary>As Add, on a signed-in site, uploading file.</summary>
+        public static Site Add(Site site, string page, string category, string name, Tuple<string, string, byte[]> file, params int[] languages)
         {
-            var site = new Site().Login();
             site.Get(page);
             site.Post(F("ddlCategory1", category), "ddlCategory1");
             site.Post(F("ddlCategory1", category), "lbtinsert1");
@@ -75,7 +77,7 @@ namespace Tests
                     "txtKeywordValue", "kw", "txtDecription_Value", "desc", "txtDetailValue", "<p>" + tr + "</p>"), "btnThemValue");
                 Assert.Contains(tr, site.Html);
             }
-            site.Post(Form(category, name), "lbtsave1", "", Image());
+            site.Post(Form(category, name), "lbtsave1", "", file);
             Assert.Contains("alert('Thêm Thành Công !')", site.Html);
             return site;
         }
@@ -126,6 +128,15 @@ namespace Tests
             site.Post(keep, Posts.InRow(site, "grid_PostConfide", name + "X", "lbtdelete", keep));
             Assert.Contains("alert('Xóa Thành Công')", site.Html);
             Assert.Null(Posts.InRow(site, "grid_PostConfide", name + "X", "lbtedit", keep));
+        }
+
+        [Fact]
+        public void Upload_is_stored_under_a_time_stamp_with_its_own_extension()
+        {
+            var name = Posts.Uid("Anh");
+            Posts.Add(new Site().Login(), "/Admin/PostPhoto.aspx", "6", name, Tuple.Create("fuUpload", "p.png", new byte[] { 0x89, 0x50, 0x4E, 0x47 }));
+            using (var db = Site.Db())
+                Assert.Matches(@"^Images/ImgComic/1_[0-9_]+\.png$", db.PHOTO_VALUEs.Single(v => v.name == name).image);
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace Tests
     /// <summary>
     /// Nhân viên (Staff.aspx), danh sách phân quyền (ManagerUser.aspx) và cấp quyền menu (GrandRole.aspx) trên trang đang chạy.
     /// </summary>
-    public class StaffTests
+    public class StaffTests : IClassFixture<SitemapFixture>
     {
         const string Password = "pass123";
 
@@ -54,6 +54,30 @@ namespace Tests
                 .Select(r => Regex.Match(r, pattern).Value).FirstOrDefault();
         }
 
+        /// <summary>Opens GrandRole.aspx for the staff member from ManagerUser.aspx and grants them the given back-office pages.</summary>
+        static void Grant(Site admin, string name, params string[] pages)
+        {
+            admin.Post(new Dictionary<string, string>(), InRow(LastPage(admin, "/Admin/ManagerUser.aspx", "grid_ManagerUser"), "grid_ManagerUser", name, "lbtgrandrole"));
+            foreach (var page in pages)
+                admin.Post(new Dictionary<string, string>(), InRow(admin.Html, "grvnotmap", "Admin/" + page, "lbtinsert"));
+        }
+
+        /// <summary>Adds a staff member with a login, runs test(admin, name, login name), then deletes the staff member.</summary>
+        static void WithNewStaff(Action<Site, string, string> test)
+        {
+            var admin = new Site().Login();
+            var name = NewName();
+            var user = AddStaff(admin, name);
+            try
+            {
+                test(admin, name, user);
+            }
+            finally
+            {
+                DeleteStaff(admin, name);
+            }
+        }
+
         static void DeleteStaff(Site admin, string name)
         {
             var target = InRow(LastPage(admin, "/Admin/Staff.aspx", "grid_staff"), "grid_staff", name, "lbtdelete");
@@ -63,10 +87,7 @@ namespace Tests
         [Fact]
         public void Added_staff_is_listed_and_its_login_signs_in_but_is_refused_admin_pages()
         {
-            var admin = new Site().Login();
-            var name = NewName();
-            var user = AddStaff(admin, name);
-            try
+            WithNewStaff((admin, name, user) =>
             {
                 Assert.NotNull(InRow(LastPage(admin, "/Admin/Staff.aspx", "grid_staff"), "grid_staff", name, "lbtedit"));
                 Assert.NotNull(InRow(LastPage(admin, "/Admin/ManagerUser.aspx", "grid_ManagerUser"), "grid_ManagerUser", name, "lbtgrandrole"));
@@ -79,11 +100,7 @@ namespace Tests
                     staff.Get(page);
                     Assert.EndsWith("/Admin/Default.aspx", staff.Path);
                 }
-            }
-            finally
-            {
-                DeleteStaff(admin, name);
-            }
+            });
         }
 
         [Fact]
@@ -103,12 +120,9 @@ namespace Tests
         public void GrandRole_from_ManagerUser_grants_toggles_and_revokes_a_menu_of_the_staff_sidebar()
         {
             const string link = "../Admin/ExportLink.aspx";
-            var admin = new Site().Login();
-            var name = NewName();
-            var user = AddStaff(admin, name);
-            try
+            WithNewStaff((admin, name, user) =>
             {
-                admin.Post(new Dictionary<string, string>(), InRow(LastPage(admin, "/Admin/ManagerUser.aspx", "grid_ManagerUser"), "grid_ManagerUser", name, "lbtgrandrole"));
+                Grant(admin, name);
                 Assert.Matches(@"/Admin/GrandRole\.aspx\?id=\d+$", admin.Path);
                 var staff = new Site().Login(user, Password);
                 Assert.DoesNotContain(link, staff.Html);
@@ -126,11 +140,47 @@ namespace Tests
                 Assert.DoesNotContain(link, staff.Get("/Admin/Default.aspx"));
                 Assert.Null(InRow(admin.Html, "grvExists", "Xuất link", "lbtdelete"));
                 Assert.NotNull(InRow(admin.Html, "grvnotmap", "Admin/ExportLink.aspx", "lbtinsert"));
-            }
-            finally
+            });
+        }
+
+        [Fact]
+        public void New_staff_granted_posting_and_approval_pages_gets_the_categories_under_them()
+        {
+            WithNewStaff((admin, name, user) =>
             {
-                DeleteStaff(admin, name);
-            }
+                Grant(admin, name, "PostPhoto.aspx", "BrowerConfide.aspx");
+                var staff = new Site().Login(user, Password);
+                Assert.Contains("<option value=\"6\">", staff.Get("/Admin/PostPhoto.aspx"));
+                Assert.Contains("<option value=\"11\">", staff.Get("/Admin/BrowerConfide.aspx"));
+            });
+        }
+
+        [Fact]
+        public void Photo_of_staff_added_since_start_shows_its_poster()
+        {
+            WithNewStaff((admin, name, user) =>
+            {
+                Grant(admin, name, "PostPhoto.aspx");
+                var photo = Posts.Uid("Anh");
+                var staff = Posts.Add(new Site().Login(user, Password), "/Admin/PostPhoto.aspx", "6", photo, Posts.Image());
+                Posts.Back(staff, "6");
+                Assert.NotNull(Posts.InRow(staff, "grid_PostConfide", photo, "lbtedit", Posts.F("ddlCategory1", "6")));
+                Assert.Contains(name, Posts.Row(staff.Html, photo));
+            });
+        }
+
+        [Theory]
+        [InlineData("BrowerPhotoAdmin.aspx", "BrowerPhoto.aspx")]
+        [InlineData("BrowerVideoAdmin.aspx", "BrowerVideo.aspx")]
+        public void Approved_lists_offer_the_categories_granted_to_the_chosen_staff_member(string page, string granted)
+        {
+            WithNewStaff((admin, name, user) =>
+            {
+                Grant(admin, name, granted);
+                var staffId = Regex.Match(admin.Get("/Admin/" + page), "<option value=\"(\\d+)\">" + Regex.Escape(name) + "</option>").Groups[1].Value;
+                admin.Post(new Dictionary<string, string> { { "ddlStaff", staffId } }, "ddlStaff");
+                Assert.Contains("<option value=\"6\">", admin.Html);
+            });
         }
 
         [Fact]

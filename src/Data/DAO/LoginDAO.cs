@@ -24,7 +24,7 @@ namespace Data.DAO
             IQueryable<RelaxLoginsDataContract> queryablelogin = LoginInfos.Join(MemberInfos, 
                 l => l.memberid, 
                 m => m.id,(l, m) => new 
-                    RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, Image = m.image, Role = Convert.ToInt32(l.role ?? 0) });
+                    RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, Image = m.image, MemberName = m.name, Role = Convert.ToInt32(l.role ?? 0) });
             return queryablelogin;
         }
 

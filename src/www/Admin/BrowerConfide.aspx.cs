@@ -291,7 +291,7 @@ namespace www.Admin
                     var filename = Path.GetFileName(fufileimages.FileName);
                     var imageLogos = new List<RelaxStoryDataContract>();
                     if (news == null) return;
-                    var itemnew = news.FirstOrDefault(p => p.Id == _id && p.Languagecode == (int)Commons.ELanguage.VietNam);
+                    var itemnew = news.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
                     if (itemnew == null)
                         return;
                     var delFilename = itemnew.Image;

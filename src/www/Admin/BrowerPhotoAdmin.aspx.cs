@@ -269,13 +269,16 @@ namespace www.Admin
             if (lsMenu == null) return;
             if (lsMenuStaff == null) return;
             if (lsCategory == null) return;
+            // Grants are stored under the chosen staff member's login id (as in LoadData).
+            var login = ((List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList()).FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
+            var loginId = login != null ? login.Id : 0;
             // Language 1 is the only language used to build the category list. Categories join to
             // active menus, then to the active menu rows of the chosen staff member. A category
             // can therefore appear once per matching menu.
             var iCategories = lsCategory.Where(p => p.Languagecode == 1 && p.Active == 1)
                     .Join(lsMenu.Where(p => p.Languagecode == 1 && p.Active == 1), c => c.Id, m => m.CategoryId, //Category - menu
                         (c, m) => new { c, m })
-                    .Join(lsMenuStaff.Where(p => p.MemberId == Convert.ToInt32(ddlStaff.SelectedValue) && p.Active == 1), //result 1
+                    .Join(lsMenuStaff.Where(p => p.MemberId == loginId && p.Active == 1), //result 1
                     result1 => result1.m.Id, s => s.MenuId,
                     (result1, s) => new
                     {

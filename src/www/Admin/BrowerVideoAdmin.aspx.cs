@@ -278,6 +278,9 @@ namespace www.Admin
             if (xMenuDataContracts == null) return;
             if (xStaffMenuDataContracts == null) return;
             if (xCategoryDataContracts == null) return;
+            // Grants are stored under the chosen staff member's login id (as in LoadData).
+            var login = ((List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList()).FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
+            var loginId = login != null ? login.Id : 0;
 
             var fCategory = (from c in xCategoryDataContracts
                              join m in xMenuDataContracts on c.Id equals m.CategoryId
@@ -285,7 +288,7 @@ namespace www.Admin
                              select new { c, m }
                                  into a
                                  join s in xStaffMenuDataContracts on a.m.Id equals s.MenuId
-                                 where s.MemberId == Convert.ToInt32(ddlStaff.SelectedValue) && s.Active == 1
+                                 where s.MemberId == loginId && s.Active == 1
                                  select new { a.c.Id, a.c.Name, a.c.Type }).ToList();
 
             var ListCategory = fCategory.ToList();

@@ -787,7 +787,7 @@ namespace www.Admin
 
                             string time = Convert.ToString(Session["StaffId"]) + "_" + DateTime.Now.Year + "_" + DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second + "_" + DateTime.Now.Ticks;
 
-                            timelog = postedFile.FileName.Replace(timelog, time);
+                            timelog = time + fileExtension;
 
                             physicalPath = physicalPath + timelog;
                         }
@@ -927,7 +927,7 @@ namespace www.Admin
 
                         var time = Convert.ToString(Session["StaffId"]) + "_" + DateTime.Now.Year + "_" + DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second + "_" + DateTime.Now.Ticks;
 
-                        timelog = postedFile.FileName.Replace(timelog, time);
+                        timelog = time + fileExtension;
 
                         physicalPath = physicalPath + timelog;
                         dataContract.Image = physicalPath;

@@ -326,7 +326,7 @@ namespace www.Admin
                                     + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_"
                                     + DateTime.Now.Second + "_" + DateTime.Now.Ticks;
                     
-                    filename = fufile.PostedFile.FileName.Replace(filename, imageName);
+                    filename = imageName + extension;
 
                     image += filename;
                     fufile.PostedFile.SaveAs(Server.MapPath("~/" + image));

@@ -429,6 +429,7 @@ namespace www.Admin
                             };
                             long idlogin = _loginController.Add(logincontract);
                             logincontract.Id = idlogin;
+                            contract.LoginId = idlogin;
                             logins.Add(logincontract);
                             _cache["Staff"] = logins;
 

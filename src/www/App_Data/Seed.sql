@@ -13,6 +13,8 @@ INSERT INTO "LANGUAGE_VALUE" ("languageid", "languagecode", "name", "short_name"
 INSERT INTO "RelaxManagerMember" ("id", "name", "image", "gender", "tel", "degree", "ministry", "hometown", "email", "identification", "salaryratio", "salary", "allowance", "birthday", "datebegin", "dateend", "active") VALUES
   (1, 'Quản trị', '', 1, '', '', 'Quản trị', '', 'admin@relax.vn', 0, 0, 0, 0, '1990-01-01', '2013-01-01', '2099-01-01', 1);
 INSERT INTO "RelaxLogin" ("id", "username", "password", "memberid", "Staffid", "role", "active") VALUES (1, 'admin', 'M81T2Hd8h/VJlJCJWRnpqg==', NULL, 1, 1, 1);
+-- The posting and approval pages carry the category root they work in (photos and videos under 1,
+-- stories under 2): a staff member granted a page on GrandRole.aspx gets the categories under its root.
 INSERT INTO "MENU_REF" ("id", "parent", "link", "target", "ord", "active", "type", "categoryid") VALUES
   (1, NULL, 'Admin/Category.aspx', '_self', 1, 1, 2, 0),
   (2, NULL, 'Admin/Type.aspx', '_self', 2, 1, 2, 0),
@@ -22,18 +24,18 @@ INSERT INTO "MENU_REF" ("id", "parent", "link", "target", "ord", "active", "type
   (6, NULL, 'Admin/Staff.aspx', '_self', 6, 1, 2, 0),
   (7, NULL, 'Admin/ManagerUser.aspx', '_self', 7, 1, 2, 0),
   (8, NULL, 'Admin/RageComic.aspx', '_self', 8, 1, 2, 0),
-  (9, NULL, 'Admin/PostPhoto.aspx', '_self', 9, 1, 2, 0),
-  (10, NULL, 'Admin/PostVideo.aspx', '_self', 10, 1, 2, 0),
-  (11, NULL, 'Admin/PostConfide.aspx', '_self', 11, 1, 2, 0),
-  (12, NULL, 'Admin/PostPhotoAdmin.aspx', '_self', 12, 1, 2, 0),
-  (13, NULL, 'Admin/PostVideoAdmin.aspx', '_self', 13, 1, 2, 0),
-  (14, NULL, 'Admin/PostConfideAdmin.aspx', '_self', 14, 1, 2, 0),
-  (15, NULL, 'Admin/BrowerPhoto.aspx', '_self', 15, 1, 2, 0),
-  (16, NULL, 'Admin/BrowerVideo.aspx', '_self', 16, 1, 2, 0),
-  (17, NULL, 'Admin/BrowerConfide.aspx', '_self', 17, 1, 2, 0),
-  (18, NULL, 'Admin/BrowerPhotoAdmin.aspx', '_self', 18, 1, 2, 0),
-  (19, NULL, 'Admin/BrowerVideoAdmin.aspx', '_self', 19, 1, 2, 0),
-  (20, NULL, 'Admin/BrowerConfideAdmin.aspx', '_self', 20, 1, 2, 0),
+  (9, NULL, 'Admin/PostPhoto.aspx', '_self', 9, 1, 2, 1),
+  (10, NULL, 'Admin/PostVideo.aspx', '_self', 10, 1, 2, 1),
+  (11, NULL, 'Admin/PostConfide.aspx', '_self', 11, 1, 2, 2),
+  (12, NULL, 'Admin/PostPhotoAdmin.aspx', '_self', 12, 1, 2, 1),
+  (13, NULL, 'Admin/PostVideoAdmin.aspx', '_self', 13, 1, 2, 1),
+  (14, NULL, 'Admin/PostConfideAdmin.aspx', '_self', 14, 1, 2, 2),
+  (15, NULL, 'Admin/BrowerPhoto.aspx', '_self', 15, 1, 2, 1),
+  (16, NULL, 'Admin/BrowerVideo.aspx', '_self', 16, 1, 2, 1),
+  (17, NULL, 'Admin/BrowerConfide.aspx', '_self', 17, 1, 2, 2),
+  (18, NULL, 'Admin/BrowerPhotoAdmin.aspx', '_self', 18, 1, 2, 1),
+  (19, NULL, 'Admin/BrowerVideoAdmin.aspx', '_self', 19, 1, 2, 1),
+  (20, NULL, 'Admin/BrowerConfideAdmin.aspx', '_self', 20, 1, 2, 2),
   (21, NULL, 'Admin/ExportLink.aspx', '_self', 21, 1, 2, 0);
 INSERT INTO "MENU_VALUE" ("menuid", "languagecode", "name", "tag", "keyword", "decription") VALUES
   (1, 1, 'Thể loại', 'category', '', ''),

@@ -16,6 +16,8 @@ namespace www
             // Đặt trước route mặc định {controller}/{action}/{id}.
             var page = new SignInPage();
             RouteTable.Routes.Insert(0, new Route(SignInPage.Url, null, new RouteValueDictionary { { "direction", page } }, page));
+            var picture = new ProfilePicture();
+            RouteTable.Routes.Insert(0, new Route(ProfilePicture.Url, null, new RouteValueDictionary { { "direction", picture } }, picture));
             OAuthWebSecurity.RegisterClient(new SignInPageClient("google"), "Google", null);
             OAuthWebSecurity.RegisterClient(new SignInPageClient("facebook"), "Facebook", null);
             OAuthWebSecurity.RegisterClient(new SignInPageClient("twitter"), "Twitter", null);

@@ -152,7 +152,7 @@ namespace www.Controllers
 
             try
             {
-                var request = WebRequest.Create(string.Format("https://graph.facebook.com/{0}/picture", faceBookId));
+                var request = WebRequest.Create(string.Format(WebConfigurationManager.AppSettings["FacebookPictureUrl"] ?? "https://graph.facebook.com/{0}/picture", faceBookId));
                 response = request.GetResponse();
                 pictureUrl = response.ResponseUri.ToString();
             }

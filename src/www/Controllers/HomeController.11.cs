@@ -49,7 +49,7 @@ namespace www.Controllers
 
                 return View(await Task.Run(() =>
                 {
-                    return lphotos.ToList();
+                    return lphotos.Take(DefaultPageSize).ToList();
                 }));
             }
             catch (Exception ex)

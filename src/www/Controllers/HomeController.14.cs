@@ -51,7 +51,7 @@ namespace www.Controllers
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoTitle");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
-                var video = await Task.Run(() => lvideo
+                var video = await Task.Run(() => lvideo.Take(DefaultPageSize).ToList()
                 );
                 return View(video);
             }

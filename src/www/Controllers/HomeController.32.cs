@@ -223,7 +223,7 @@ namespace www.Controllers
                             + "_" + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" +
                             DateTime.Now.Second + "_" + DateTime.Now.Ticks;
 
-                var reqFileName = file.FileName.Replace(vTemp, vName);
+                var reqFileName = vName + fileType;
 
                 var relaxStory = new RelaxStoryDataContract
                 {

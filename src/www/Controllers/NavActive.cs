@@ -18,5 +18,16 @@ namespace www.Controllers
             else
                 return string.Empty;
         }
+
+        /// <summary>
+        /// Stored pictures ("Images/…", "~/Images/…", "/Content/…") resolve from the site root,
+        /// whatever the page's URL; absolute URLs (YouTube thumbnails) stay as they are.
+        /// </summary>
+        public static string Picture(this UrlHelper urlHelper, string path)
+        {
+            if (string.IsNullOrEmpty(path) || path.StartsWith("//") || path.Contains("://"))
+                return path;
+            return urlHelper.Content("~/" + path.TrimStart('~', '/'));
+        }
     }
 }
