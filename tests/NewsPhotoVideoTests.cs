@@ -29,8 +29,8 @@ namespace Tests
 
         static long Photo(long category, string name) => Site.OnSite(() => new PhotoController()).Add(new List<RelaxPhotoDataContract>
         {
-            new RelaxPhotoDataContract { Date = DateTime.Now, CategoryId = category, Active = 1, Userid = 1, Name = name, Tag = name, Image = "/Images/" + name + ".png", Languagecode = 1 },
-            new RelaxPhotoDataContract { Name = name + "en", Tag = name, Image = "/Images/" + name + ".png", Languagecode = 2 }
+            new RelaxPhotoDataContract { Date = DateTime.Now, CategoryId = category, Active = 1, Userid = 1, Name = name, Tag = name, Image = "Images/ImgComic/" + name + ".png", Languagecode = 1 },
+            new RelaxPhotoDataContract { Name = name + "en", Tag = name, Image = "Images/ImgComic/" + name + ".png", Languagecode = 2 }
         });
 
         static long Video(string name) => Site.OnSite(() => new VideoController()).Add(new List<RelaxVideoDataContract>
@@ -142,10 +142,7 @@ namespace Tests
         {
             var name = Posts.Uid("pic");
             File.WriteAllBytes(Path.Combine(Site.WwwDir, "Images", "ImgComic", name + ".png"), new byte[] { 0x89, 0x50, 0x4E, 0x47 });
-            var id = Site.OnSite(() => new PhotoController()).Add(new List<RelaxPhotoDataContract>
-            {
-                new RelaxPhotoDataContract { Date = DateTime.Now, CategoryId = 6, Active = 1, Userid = 1, Name = name, Tag = name, Image = "Images/ImgComic/" + name + ".png", Languagecode = 1 }
-            });
+            var id = Photo(6, name);
             Posts.Refresh("Photo", "6");
             var site = new Site();
             foreach (var page in new[] { "/Home/Photo?cul=vi-VN", "/Home/PhotoDetail/vi-VN/" + id + "/" + name })

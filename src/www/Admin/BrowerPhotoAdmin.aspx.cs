@@ -259,6 +259,23 @@ namespace www.Admin
             }
         }
 
+        /// <summary>The login id of the staff member chosen in ddlStaff, or 0.</summary>
+        private Int64 ChosenStaffLoginId()
+        {
+            Int64 userId = 0;
+            List<RelaxLoginsDataContract> logins = (List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList();
+            if (logins != null)
+            {
+                var login = logins.FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
+
+                if (login != null)
+                {
+                    userId = login.Id;
+                }
+            }
+            return userId;
+        }
+
         private void LoadCategory()
         {
             LoadStaffMenu();
@@ -269,9 +286,8 @@ namespace www.Admin
             if (lsMenu == null) return;
             if (lsMenuStaff == null) return;
             if (lsCategory == null) return;
-            // Grants are stored under the chosen staff member's login id (as in LoadData).
-            var login = ((List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList()).FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
-            var loginId = login != null ? login.Id : 0;
+            // Grants are stored under the chosen staff member's login id, as the approved items are.
+            var loginId = ChosenStaffLoginId();
             // Language 1 is the only language used to build the category list. Categories join to
             // active menus, then to the active menu rows of the chosen staff member. A category
             // can therefore appear once per matching menu.
@@ -478,17 +494,7 @@ namespace www.Admin
             // Photos are filtered by UserBrower, the login id linked to the chosen staff member.
             // When no staff is chosen or no login matches, userId stays 0 and only photos with
             // UserBrower 0 are listed.
-            Int64 userId = 0;
-            List<RelaxLoginsDataContract> logins = (List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList();
-            if (logins != null)
-            {
-                var login = logins.FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
-
-                if (login != null)
-                {
-                    userId = login.Id;
-                }
-            }
+            Int64 userId = ChosenStaffLoginId();
 
             List<RelaxPhotoDataContract> itemCache = (List<RelaxPhotoDataContract>)_cache["Photo"];
             if (itemCache != null)

@@ -269,6 +269,22 @@ namespace www.Admin
             }
         }
 
+        /// <summary>The login id of the staff member chosen in ddlStaff, or 0.</summary>
+        private long ChosenStaffLoginId()
+        {
+            long userId = 0;
+            var xUser = (List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList();
+            if (xUser != null)
+            {
+                var yRelaxLoginsDataContract = xUser.FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
+                if (yRelaxLoginsDataContract != null)
+                {
+                    userId = yRelaxLoginsDataContract.Id;
+                }
+            }
+            return userId;
+        }
+
         private void LoadCategory()
         {
             LoadStaffMenu();
@@ -278,9 +294,8 @@ namespace www.Admin
             if (xMenuDataContracts == null) return;
             if (xStaffMenuDataContracts == null) return;
             if (xCategoryDataContracts == null) return;
-            // Grants are stored under the chosen staff member's login id (as in LoadData).
-            var login = ((List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList()).FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
-            var loginId = login != null ? login.Id : 0;
+            // Grants are stored under the chosen staff member's login id, as the approved items are.
+            var loginId = ChosenStaffLoginId();
 
             var fCategory = (from c in xCategoryDataContracts
                              join m in xMenuDataContracts on c.Id equals m.CategoryId
@@ -475,16 +490,7 @@ namespace www.Admin
                     _cache.Set("Video", xAutomotiveDataContract.ToList(), policy);
                 }
             }
-            long userId = 0;
-            var xUser = (List<RelaxLoginsDataContract>)_cache["Staff"] ?? _loginController.GetAllUser().ToList();
-            if (xUser != null)
-            {
-                var yRelaxLoginsDataContract = xUser.FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
-                if (yRelaxLoginsDataContract != null)
-                {
-                    userId = yRelaxLoginsDataContract.Id;
-                }
-            }
+            long userId = ChosenStaffLoginId();
             var xData = (List<RelaxVideoDataContract>)_cache["Video"];
             if (xData != null)
             {
