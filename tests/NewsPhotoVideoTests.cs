@@ -138,7 +138,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Picture_stored_relative_to_the_site_root_loads_on_list_and_detail_pages()
+        public void Picture_stored_relative_to_the_site_root_and_the_logo_load_on_list_and_detail_pages()
         {
             var name = Posts.Uid("pic");
             File.WriteAllBytes(Path.Combine(Site.WwwDir, "Images", "ImgComic", name + ".png"), new byte[] { 0x89, 0x50, 0x4E, 0x47 });
@@ -149,6 +149,9 @@ namespace Tests
             {
                 var src = Regex.Match(site.Get(page), "<img src=\"([^\"]*" + name + "\\.png)\"").Groups[1].Value;
                 new Site().Get(new Uri(new Uri(Site.Url + site.Path), src).PathAndQuery);
+                var logo = Regex.Match(site.Html, "<a href=\"/\"><img src=\"([^\"]+)\"").Groups[1].Value;
+                Assert.EndsWith("Logo.gif", logo);
+                new Site().Get(new Uri(new Uri(Site.Url + site.Path), logo).PathAndQuery);
             }
         }
 
