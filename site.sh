@@ -1,6 +1,6 @@
 #!/bin/bash
-# Khởi động cả trang trên máy này: ./site.sh start | stop | test
-# Cổng web: SITE_PORT (mặc định 8080); cổng SMTP cục bộ: SMTP_PORT (2525, khớp Web.config).
+# Start the whole site on this machine: ./site.sh start | stop | test
+# Web port: SITE_PORT (default 8080); local SMTP port: SMTP_PORT (2525, matching Web.config).
 set -e
 ROOT="$(cd "$(dirname "$0")" && pwd)"
 WWW="$ROOT/src/www"
@@ -54,7 +54,7 @@ stop() {
   [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
   for p in fastcgi smtp; do [ -f "$RUN/$p.pid" ] && kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true; rm -f "$RUN/$p.pid"; done
   pkill -f "fastcgi-mono-server4.*socket=tcp:127.0.0.1:$FCGI_PORT" 2>/dev/null || true
-  # Chờ cổng FastCGI được nhả hẳn (kể cả TIME_WAIT), kẻo máy chủ mới không mở được cổng khi khởi động lại.
+  # Wait until the FastCGI port is fully released (TIME_WAIT included), or a restarted server cannot open it.
   for i in $(seq 90); do ss -Htan "( sport = :$FCGI_PORT )" 2>/dev/null | grep -q . || break; sleep 1; done
 }
 

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Khách trên trang công khai: giữ cookie, không theo chuyển hướng (xem header Location), đăng nhập qua nhà cung cấp thay thế.
+    /// Visitor on the public site: keeps cookies, does not follow redirects (see the Location header), signs in through the stand-in provider.
     /// </summary>
     public class Visitor
     {
@@ -46,7 +46,7 @@ namespace Tests
             return response.Headers.Location.OriginalString;
         }
 
-        /// <summary>Chọn nhà cung cấp ở Account/Login; nếu được gửi sang trang của nó thì gõ tên và gửi; trả về nơi chuyển đến cuối cùng.</summary>
+        /// <summary>Picks a provider on Account/Login; if sent to its page, types a name and submits; returns the final redirect target.</summary>
         public string SignIn(string provider, string name, string gender = "female")
         {
             var login = Html("/Account/Login");
@@ -63,8 +63,8 @@ namespace Tests
     }
 
     /// <summary>
-    /// Khách đăng nhập qua nhà cung cấp ngoài (Account/Login → ExternalLogin → trang của nhà cung cấp thay thế
-    /// → ExternalLoginCallback) và đăng xuất (Account/LogOff).
+    /// Visitor signs in through an external provider (Account/Login → ExternalLogin → the stand-in provider's page
+    /// → ExternalLoginCallback) and signs out (Account/LogOff).
     /// </summary>
     public class AccountTests
     {
@@ -89,7 +89,7 @@ namespace Tests
                 Assert.Contains("name=\"provider\" value=\"" + provider + "\"", login);
 
             var name = "acc_" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            // Chưa có trang đăng bài nào ghi Session["check"]: về trang Post.
+            // No posting page has set Session["check"] yet: back to the Post page.
             Assert.Equal("/Home/Post", SignIn("google", name));
             Assert.Contains("<span id=\"visitor-name\">" + name + "</span>", Html("/Home/Post"));
             using (var db = Site.Db())
@@ -102,7 +102,7 @@ namespace Tests
                 Assert.Equal(name, member.mail);
             }
 
-            // Lần sau: tìm thấy, không thêm lần nữa.
+            // Next time: found, not added again.
             Assert.Equal("/Home/Post", SignIn("linkedin", name));
             Assert.Equal(1, Logins(name));
         }
@@ -128,7 +128,7 @@ namespace Tests
         [InlineData("twitter", "/Account/ExternalLoginFailure")]
         public void Sign_in_refused_adds_no_login(string provider, string expected)
         {
-            // Nhà cung cấp không đăng ký → về Login; không gõ tên → nhà cung cấp từ chối → ExternalLoginFailure.
+            // Unregistered provider → back to Login; no name typed → the provider refuses → ExternalLoginFailure.
             Assert.Equal(expected, SignIn(provider, ""));
             Assert.Equal(0, Logins(""));
             Assert.Equal(HttpStatusCode.OK, Send(HttpMethod.Get, expected).StatusCode);
@@ -142,13 +142,13 @@ namespace Tests
         [InlineData("PostNews")]
         public void Visitor_sent_to_sign_in_by_a_posting_page_comes_back_to_it_signed_in_and_signs_out(string page)
         {
-            // Gửi bài khi chưa đăng nhập → trang đăng nhập; đăng nhập xong → về đúng trang đăng bài, thấy tên mình.
+            // Posting while signed out → sign-in page; after signing in → back to the same posting page, showing own name.
             Assert.Equal("/Account/Login", Location(Send(HttpMethod.Post, "/Home/" + page, new Dictionary<string, string> { { "txtName", "x" } })));
             var name = "acc_" + Guid.NewGuid().ToString("N").Substring(0, 10);
             Assert.Equal("/Home/" + page, SignIn("google", name));
             Assert.Contains("<span id=\"visitor-name\">" + name + "</span>", Html("/Home/" + page));
 
-            // Đăng xuất: về trang chủ, trang đăng bài lại đòi đăng nhập.
+            // Sign out: back to the home page, and the posting page asks for sign-in again.
             Assert.Equal("/", Location(Send(HttpMethod.Post, "/Account/LogOff")));
             Assert.Equal("/Account/Login", Location(Send(HttpMethod.Get, "/Home/" + page)));
             Assert.Equal(HttpStatusCode.NotFound, Send(HttpMethod.Get, "/Account/LogOff").StatusCode);

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Đăng nhập, đăng xuất, đổi mật khẩu, lấy lại mật khẩu qua trang quản trị đang chạy.
+    /// Sign in, sign out, change password and recover password through the running back office.
     /// </summary>
     public class AdminLoginTests
     {

@@ -6,11 +6,11 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Quảng cáo (Admin/Advertise.aspx): thêm có ảnh tải lên, xem theo vị trí + ngôn ngữ, xóa các dòng đã chọn.
+    /// Ads (Admin/Advertise.aspx): add with an uploaded image, view by position + language, delete the selected rows.
     /// </summary>
     public class AdvertiseTests
     {
-        // PNG 1x1; tên tệp cố định để các lần chạy ghi đè cùng một tệp trong Images/Advertise/.
+        // 1x1 PNG; fixed file name so every run overwrites the same file in Images/Advertise/.
         static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR4nGNgYGD4DwABBAEAwS2OUAAAAABJRU5ErkJggg==");
         const string FileName = "advertise-test.png";
 
@@ -38,7 +38,7 @@ namespace Tests
             return site;
         }
 
-        // Dòng lưới chứa tên (lật qua các trang của lưới nếu cần), null nếu không có.
+        // Grid row containing the name (paging through the grid if needed), null if there is none.
         static string FindRow(Site site, string name)
         {
             for (int page = 2; ; page++)

@@ -10,15 +10,15 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Trang "người nói" (Home/AngleSaid*: danh sách theo loại, trang cuộn, chi tiết đếm lượt xem) và ảnh chế / meme
-    /// (Home/Ragecomic, Meme: danh sách theo loại, tải ảnh). Dữ liệu vào qua trang quản trị (PostConfide, RageComic),
-    /// tức qua StoryController / RageComic_MemeController, và vào luôn bộ nhớ đệm "News" / "Meme" của trang.
+    /// The "speaker" pages (Home/AngleSaid*: list by category, scroll page, detail counting views) and rage comics / memes
+    /// (Home/Ragecomic, Meme: list by category, image download). Data goes in through the back office (PostConfide, RageComic),
+    /// i.e. through StoryController / RageComic_MemeController, and straight into the site's "News" / "Meme" cache.
     /// </summary>
     public class AngleSaidRageComicTests : IClassFixture<SitemapFixture>
     {
         static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==");
 
-        /// <summary>Một bài (tiếng Việt "tên", tiếng Anh "tên 2") cho mỗi loại 16-19, thêm một lần cho cả lớp.</summary>
+        /// <summary>One story (Vietnamese "name", English "name 2") for each category 16-19, added once for the whole class.</summary>
         static readonly Lazy<Dictionary<int, string>> Kinds = new Lazy<Dictionary<int, string>>(() =>
             Enumerable.Range(16, 4).ToDictionary(c => c, c =>
             {
@@ -53,7 +53,7 @@ namespace Tests
                 Assert.DoesNotContain(">" + names[category] + "</a>", html);
                 foreach (var other in names.Where(n => n.Key != category)) Assert.DoesNotContain(other.Value, html);
             }
-            // Trang chung: mỗi loại trong phần của nó, bằng tiếng Việt.
+            // Shared page: each category in its own section, in Vietnamese.
             var all = site.Get("/Home/AngleSaid?cul=vi-VN");
             var section = new Dictionary<int, string> { { 16, "love" }, { 17, "family" }, { 18, "workplace" }, { 19, "pregnancy" } }[category];
             Assert.Contains(">" + names[category] + "</a>", Regex.Match(all, "<ul id=\"" + section + "\">(.*?)</ul>", RegexOptions.Singleline).Groups[1].Value);
@@ -72,7 +72,7 @@ namespace Tests
             Assert.Equal(before + 1, Views(id));
         }
 
-        /// <summary>Quản trị tải lên một ảnh (đang hiện) loại type ở RageComic.aspx; trả về id.</summary>
+        /// <summary>The admin uploads a (visible) image of the given type on RageComic.aspx; returns its id.</summary>
         static long Upload(string type, string file)
         {
             var site = new Site().Login();
@@ -83,7 +83,7 @@ namespace Tests
             using (var db = Site.Db()) return db.MEME_RAGCOMICs.Single(m => m.image == "Images/RagComic/" + file).id;
         }
 
-        /// <summary>Ảnh chế (loại 0) và meme (loại 1) của lớp, thêm một lần.</summary>
+        /// <summary>The class's rage comic (type 0) and meme (type 1), added once.</summary>
         static readonly Lazy<Dictionary<int, string>> Images = new Lazy<Dictionary<int, string>>(() =>
             new[] { 0, 1 }.ToDictionary(t => t, t =>
             {
@@ -92,7 +92,7 @@ namespace Tests
                 return file;
             }));
 
-        /// <summary>Khách đã đăng nhập (danh sách ảnh chế / meme chỉ mở cho khách đã đăng nhập).</summary>
+        /// <summary>Signed-in visitor (rage comic / meme lists are open only to signed-in visitors).</summary>
         static Visitor SignedIn()
         {
             var visitor = new Visitor();
@@ -131,7 +131,7 @@ namespace Tests
             Assert.Equal(HttpStatusCode.OK, small.StatusCode);
             Assert.Equal("image/png", small.Content.Headers.ContentType.MediaType);
             var bytes = small.Content.ReadAsByteArrayAsync().Result;
-            // Chữ ký PNG, rồi chiều rộng trong khối IHDR (byte 16-19).
+            // PNG signature, then the width in the IHDR chunk (bytes 16-19).
             Assert.Equal(Png.Take(8), bytes.Take(8));
             Assert.Equal(390, (bytes[16] << 24) | (bytes[17] << 16) | (bytes[18] << 8) | bytes[19]);
             File.Delete(Path.Combine(Site.WwwDir, "Content", "DownFile", id + "new.png"));

@@ -7,10 +7,10 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Brower* (nhân viên duyệt bài khách gửi) và Brower*Admin (quản trị xem bài một nhân viên đã duyệt).</summary>
+    /// <summary>Brower* (staff review visitor posts) and Brower*Admin (admin views the posts a staff member approved).</summary>
     public class BrowerTests : IClassFixture<SitemapFixture>
     {
-        /// <summary>Bài khách gửi đang chờ duyệt (Active 2), ghi thẳng vào cơ sở dữ liệu của trang; trả về id.</summary>
+        /// <summary>Visitor post awaiting review (Active 2), written straight into the site's database; returns its id.</summary>
         static long Pending(string kind, int category, string name, long language = 1)
         {
             using (var db = Site.Db())
@@ -55,7 +55,7 @@ namespace Tests
             }
         }
 
-        /// <summary>Quản trị (đăng nhập 1) mở trang duyệt của loại bài, làm mới danh sách chờ, mở chi tiết bài rồi duyệt.</summary>
+        /// <summary>The admin (login 1) opens the review page of the post type, refreshes the pending list, opens the post's detail, then approves it.</summary>
         static Site Approve(string kind, string category, string name, string language = "1")
         {
             var keep = Posts.F("ddlCategory1", category, "ddlLanguage", language);

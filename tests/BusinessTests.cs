@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Add rồi Get… qua RelaxDataContext thật, trên cơ sở dữ liệu relax_test.
+    /// Add, then Get… through the real RelaxDataContext, on the relax_test database.
     /// </summary>
     public class BusinessTests
     {

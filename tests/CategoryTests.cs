@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Category.aspx và Type.aspx: thêm (kèm bản dịch), sửa, ẩn/hiện, xóa.</summary>
+    /// <summary>Category.aspx and Type.aspx: add (with translations), edit, hide/show, delete.</summary>
     public class CategoryTests
     {
         static string Uid(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -16,11 +16,11 @@ namespace Tests
             { "txtname", name }, { "txtKeyword", "kw" }, { "txtdecription", "mô tả " + name }, { "txtord", "5" }, { "chkactive", "on" }
         };
 
-        /// <summary>Hàng &lt;tr&gt; của lưới có chứa text (null nếu không có).</summary>
+        /// <summary>The grid's &lt;tr&gt; row containing text (null if there is none).</summary>
         static string Row(string html, string text) =>
             Regex.Matches(html, "<tr>.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).FirstOrDefault(r => r.Contains(text));
 
-        /// <summary>Tiền tố UniqueID của hàng chứa text, ví dụ "grid_Category$ctl03$".</summary>
+        /// <summary>UniqueID prefix of the row containing text, e.g. "grid_Category$ctl03$".</summary>
         static string RowId(string html, string grid, string text)
         {
             var row = Row(html, text);
@@ -28,14 +28,14 @@ namespace Tests
             return Regex.Match(row, Regex.Escape(grid) + @"\$ctl\d+\$").Value;
         }
 
-        /// <summary>Quay về danh sách, sang trang cuối của lưới (hàng mới thêm nằm cuối).</summary>
+        /// <summary>Back to the list, then to the grid's last page (a newly added row is last).</summary>
         static void BackToList(Site site, string grid)
         {
             site.Post(new Dictionary<string, string>(), "lbtback1");
             site.Post(new Dictionary<string, string>(), grid, "Page$Last");
         }
 
-        /// <summary>Thêm một mục (kèm bản dịch nếu có) rồi về danh sách.</summary>
+        /// <summary>Adds an item (with translations, if any), then goes back to the list.</summary>
         static Site Add(string page, string grid, string name, string translation = null)
         {
             var site = new Site().Login();

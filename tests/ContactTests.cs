@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Admin/Contact.aspx: trả lời thư liên hệ của khách (Type 2) và thêm/sửa/xóa thông tin liên hệ (Type 1).
+    /// Admin/Contact.aspx: reply to visitors' contact messages (Type 2) and add/edit/delete contact details (Type 1).
     /// </summary>
     public class ContactTests
     {
@@ -49,7 +49,7 @@ namespace Tests
             Assert.DoesNotContain(title, site.Html);
         }
 
-        /// <summary>Ghi một thư của khách vào CSDL của trang, mở Contact.aspx, Làm mới, bấm Trả lời ở dòng đó.</summary>
+        /// <summary>Writes a visitor message into the site's database, opens Contact.aspx, clicks Refresh, then Reply on that row.</summary>
         static Site OpenAnswerForm(string mail)
         {
             using (var db = Site.Db())
@@ -70,7 +70,7 @@ namespace Tests
             site.Post(new Dictionary<string, string> { { "txtmailto", Value(site.Html, "txtmailto") }, { "txtname", Value(site.Html, "txtname") }, { "txtmailfrom", sender }, { "txtpassword", "matkhau" }, { "txtdetail1", body } }, "lbtsend1");
         }
 
-        /// <summary>Đích __doPostBack của nút (buttonId) trong dòng lưới có chứa text.</summary>
+        /// <summary>__doPostBack target of the button (buttonId) in the grid row containing text.</summary>
         static string Target(string html, string text, string grid, string buttonId)
         {
             return Regex.Match(html.Substring(html.IndexOf(text)), Regex.Escape(grid) + @"\$ctl\d+\$" + buttonId).Value;
@@ -89,7 +89,7 @@ namespace Tests
             return WebUtility.HtmlDecode(Regex.Match(input, "value=\"([^\"]*)\"").Groups[1].Value);
         }
 
-        /// <summary>run/mail.log của trang (hộp thư SMTP cục bộ), chờ tối đa 5 giây.</summary>
+        /// <summary>The site's run/mail.log (local SMTP mailbox), waiting up to 5 seconds.</summary>
         static bool MailLogHas(string text)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);

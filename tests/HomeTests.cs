@@ -9,8 +9,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Dữ liệu của trang công khai, ghi vào CSDL của trang trước yêu cầu đầu tiên của lần chạy (Site gọi Seed),
-    /// rồi nạp cache ngay: trang công khai nạp MemoryCache một lần. Mỗi mục có một bản cho mỗi ngôn ngữ 1, 2, 3, tên kết thúc bằng "-mã ngôn ngữ".
+    /// Public-site data, written into the site's database before the run's first request (Site calls Seed),
+    /// then the cache is loaded at once: the public site loads MemoryCache only once. Each item has one copy per language 1, 2, 3, its name ending in "-language code".
     /// </summary>
     public static class PublicData
     {
@@ -68,7 +68,7 @@ namespace Tests
                     }
                     db.SubmitChanges();
                 }
-                // Nạp cache của trang công khai ngay, trước khi bài của các test khác chen vào danh sách mới nhất.
+                // Load the public site's cache now, before stories from other tests push into the latest list.
                 new Site().Get("/");
             }
             catch (Exception e)
@@ -79,7 +79,7 @@ namespace Tests
     }
 
     /// <summary>
-    /// Trang công khai (HomeController): trang chủ, layout, đổi ngôn ngữ, trang tĩnh, liên hệ, tìm kiếm.
+    /// Public site (HomeController): home page, layout, language switch, static pages, contact, search.
     /// </summary>
     public class HomeTests
     {
@@ -88,7 +88,7 @@ namespace Tests
             Assert.Null(PublicData.Error);
         }
 
-        /// <summary>Phần &lt;ul id="…"&gt; của trang (đã giải mã HTML).</summary>
+        /// <summary>The page's &lt;ul id="…"&gt; section (HTML-decoded).</summary>
         static string Section(string html, string id)
         {
             html = WebUtility.HtmlDecode(html);
@@ -97,7 +97,7 @@ namespace Tests
             return html.Substring(start, html.IndexOf("</ul>", start) - start);
         }
 
-        /// <summary>Một yêu cầu không đi theo chuyển hướng, trong phiên của cookies.</summary>
+        /// <summary>One request that does not follow redirects, in the session of cookies.</summary>
         static HttpResponseMessage Send(CookieContainer cookies, string path, HttpContent form = null, string referer = null)
         {
             var client = new HttpClient(new HttpClientHandler { CookieContainer = cookies, AllowAutoRedirect = false });
@@ -164,7 +164,7 @@ namespace Tests
             Assert.All(CategoryNames(lang, 1), name => Assert.Contains(name, Section(html, "menu-main")));
         }
 
-        /// <summary>Lần đầu: ngôn ngữ trình duyệt (kể cả hậu tố ;q=) chọn ngôn ngữ phiên; mọi danh sách lọc theo ngôn ngữ đó.</summary>
+        /// <summary>First visit: the browser language (even with a ;q= suffix) picks the session's language; every list filters by it.</summary>
         [Theory]
         [InlineData("vi-VN,vi;q=0.9", 1)]
         [InlineData("zh-CN;q=0.8", 3)]
@@ -275,7 +275,7 @@ namespace Tests
             Assert.Equal(list + "?cul=vi-VN&keySearch=" + Uri.EscapeDataString("mèo"), response.Headers.Location.OriginalString);
         }
 
-        /// <summary>Phiên mở trang quản trị trước đã có mã ngôn ngữ: nút Xóa trên dòng thể loại xóa bản ngôn ngữ đó.</summary>
+        /// <summary>A session that opens the back office first already has a language code: the Delete button on a category row deletes that language's copy.</summary>
         [Fact]
         public void Back_office_first_session_holds_the_browser_language_code()
         {

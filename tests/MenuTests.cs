@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Menu.aspx: thêm/sửa/kích hoạt/sắp xếp menu, thêm rồi xóa bản dịch, từ chối khi chưa đăng nhập.
+    /// Menu.aspx: add/edit/activate/order menus, add then delete translations, refuse when not signed in.
     /// </summary>
     public class MenuTests
     {
@@ -17,7 +17,7 @@ namespace Tests
             var site = Open();
             var name = "mn-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             AddMenu(site, name, 2);
-            // "Thêm mới" rồi mở lại danh sách từ menu bên: lần sửa sau vẫn lưu tại chỗ, không thêm bản sao
+            // "Thêm mới" then reopen the list from the side menu: the next edit still saves in place, without adding a copy
             site.Post(new Dictionary<string, string>(), "lbtinsert1");
             site.Get("/Admin/Menu.aspx");
             var row = FindRow(site, name);
@@ -46,7 +46,7 @@ namespace Tests
             var id = FindRow(site, name).Groups[1].Value;
 
             site.Post(new Dictionary<string, string>(), "lbtord1");
-            // ddlmenu chỉ được nạp khi đổi loại menu
+            // ddlmenu is only filled when the menu type changes
             site.Post(new Dictionary<string, string> { { "ddlTypeMenu", "1" } }, "ddlTypeMenu");
             Assert.Contains("<option value=\"" + id + "\">" + name + "</option>", site.Html);
             site.Post(new Dictionary<string, string> { { "ddlTypeMenu", "1" }, { "ddlmenu", id }, { "txtord2", "777" } }, "lbtsave3");
@@ -81,7 +81,7 @@ namespace Tests
             }
         }
 
-        /// <summary>Mở trang rồi "Sắp xếp" → "Quay lại": Back() xóa trạng thái tĩnh (_id) do lần sửa trước để lại.</summary>
+        /// <summary>Opens the page, then "Sắp xếp" → "Quay lại": Back() clears the static state (_id) left by an earlier edit.</summary>
         static Site Open()
         {
             var site = new Site().Login();
@@ -100,7 +100,7 @@ namespace Tests
             };
         }
 
-        /// <summary>Thêm mới menu loại 2 với các bản dịch cho các ngôn ngữ đã cho, lưu, rồi quay lại danh sách.</summary>
+        /// <summary>Adds a new type-2 menu with translations for the given languages, saves, then goes back to the list.</summary>
         static void AddMenu(Site site, string name, params int[] languages)
         {
             site.Post(new Dictionary<string, string>(), "lbtinsert1");
@@ -119,7 +119,7 @@ namespace Tests
             site.Post(new Dictionary<string, string>(), "lbtback5");
         }
 
-        /// <summary>Dòng của menu trong grid_menu (nhóm 1: Id, nhóm 2: tiền tố UniqueID), lật trang khi cần.</summary>
+        /// <summary>The menu's row in grid_menu (group 1: Id, group 2: UniqueID prefix), paging when needed.</summary>
         static Match FindRow(Site site, string name)
         {
             var pattern = "<tr>\\s*<td>(\\d+)</td><td>" + Regex.Escape(name) + "</td>.*?__doPostBack\\(&#39;(grid_menu\\$ctl\\d+)\\$lbtedit";

@@ -14,12 +14,12 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Trang công khai tin tức, ảnh, video (issue 9): dữ liệu thêm qua các lớp nghiệp vụ vào CSDL của trang đang chạy,
-    /// rồi làm mới cache của trang bằng nút "Làm mới" của trang duyệt bài (Brower*.aspx).
+    /// Public news, photo and video pages (issue 9): data added through the business classes into the running site's database,
+    /// then the site's cache is refreshed with the "Làm mới" button of the review page (Brower*.aspx).
     /// </summary>
     public class NewsPhotoVideoTests
     {
-        /// <summary>Thêm một bài (tin) đang hiện, tên tiếng Việt name và tiếng Anh name+"en".</summary>
+        /// <summary>Adds a visible story (news), with Vietnamese name and English name+"en".</summary>
         static long Story(long category, string name) => Site.OnSite(() => new StoryController()).Add(new List<RelaxStoryDataContract>
         {
             new RelaxStoryDataContract { Date = DateTime.Now, CategoryId = category, Active = 1, Userid = 1, Image = "/Images/" + name + ".png",
@@ -39,7 +39,7 @@ namespace Tests
             new RelaxVideoDataContract { Name = name + "en", Tag = name, Code = name, Languagecode = 2 }
         });
 
-        /// <summary>Danh sách chính (#list) của trang.</summary>
+        /// <summary>The page's main list (#list).</summary>
         static string List(string html) => Regex.Match(html, "<div id=\"list\">(.*?)</div>", RegexOptions.Singleline).Groups[1].Value;
 
         static int Views(string html) => int.Parse(Regex.Match(html, "<span id=\"views\">(\\d+)</span>").Groups[1].Value);
@@ -172,7 +172,7 @@ namespace Tests
             Assert.Empty(first.Intersect(second));
         }
 
-        /// <summary>Các trang kế (Get*DataContract) trả danh sách của đúng thể loại, theo ngôn ngữ của phiên.</summary>
+        /// <summary>The next pages (Get*DataContract) return the list of the right category, in the session's language.</summary>
         [Theory]
         [InlineData("GetHotNewsDataContract", "Confide", 9, 10)]
         [InlineData("GetNewsDataContract", "Confide", 10, 11)]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Giữ sitemap.xml như trước khi chạy lớp test (các trang ghi link vào đó).</summary>
+    /// <summary>Keeps sitemap.xml as it was before the test class ran (the pages write links into it).</summary>
     public class SitemapFixture : IDisposable
     {
         public static readonly string PathName = Path.Combine(Site.WwwDir, "sitemap.xml");
@@ -16,12 +16,12 @@ namespace Tests
         public void Dispose() { File.WriteAllText(PathName, _before); }
     }
 
-    /// <summary>Các bước chung của trang bài đăng: dòng lưới, form đầy đủ, thêm bài.</summary>
+    /// <summary>Shared steps for the posting pages: grid row, full form, adding a story.</summary>
     public static class Posts
     {
         public static string Uid(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        /// <summary>Nút Làm mới của trang duyệt Brower{page}.aspx: trang nạp lại danh sách ("News"/"Photo"/"Video") của cache từ cơ sở dữ liệu.</summary>
+        /// <summary>The Refresh button of the review page Brower{page}.aspx: the site reloads the cache's list ("News"/"Photo"/"Video") from the database.</summary>
         public static void Refresh(string page, string category)
         {
             var site = new Site().Login();
@@ -36,7 +36,7 @@ namespace Tests
             return d;
         }
 
-        /// <summary>Tên control "control" trong dòng lưới có chứa text (lật trang khi cần), hoặc null.</summary>
+        /// <summary>Name of the control "control" in the grid row containing text (paging when needed), or null.</summary>
         public static string InRow(Site site, string grid, string text, string control, Dictionary<string, string> keep)
         {
             var pattern = Regex.Escape(grid) + @"\$ctl\d+\$" + control + @"\b";
@@ -49,11 +49,11 @@ namespace Tests
             }
         }
 
-        /// <summary>Dòng &lt;tr&gt; của lưới có chứa text (null nếu không có).</summary>
+        /// <summary>The grid's &lt;tr&gt; row containing text (null if there is none).</summary>
         public static string Row(string html, string text) =>
             Regex.Matches(html, "<tr>.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).FirstOrDefault(r => r.Contains(text));
 
-        /// <summary>Các trường của form thêm/sửa, đủ cho cả ba trang (trường thừa bị bỏ qua).</summary>
+        /// <summary>Fields of the add/edit form, enough for all three pages (extra fields are ignored).</summary>
         public static Dictionary<string, string> Form(string category, string name) => F(
             "ddlCategory1", category, "ddlCategory", category, "txtname", name, "txtord", "3", "chkactive", "on",
             "txtUrl", "https://www.youtube.com/watch?v=" + name, "txtKeyword", "kw", "txtdecription", "mô tả", "txtDetail", "<p>nội dung " + name + "</p>");
@@ -61,7 +61,7 @@ namespace Tests
         public static Tuple<string, string, byte[]> Image(string field = "fuUpload") =>
             Tuple.Create(field, Uid("img") + ".png", new byte[] { 0x89, 0x50, 0x4E, 0x47 });
 
-        /// <summary>Mở trang, chọn danh mục, bấm Thêm mới, thêm các bản dịch, lưu; trang ở lại form vừa lưu.</summary>
+        /// <summary>Opens the page, picks the category, clicks Add new, adds the translations, saves; the page stays on the saved form.</summary>
         public static Site Add(string page, string category, string name, params int[] languages) => Add(new Site().Login(), page, category, name, Image(), languages);
 
         /// <summary>As Add, on a signed-in site, uploading file.</summary>
@@ -82,11 +82,11 @@ namespace Tests
             return site;
         }
 
-        /// <summary>Quay về danh sách của danh mục.</summary>
+        /// <summary>Back to the category's list.</summary>
         public static void Back(Site site, string category) => site.Post(F("ddlCategory1", category), "lbtback1");
     }
 
-    /// <summary>PostPhoto/PostVideo/PostConfide (nhân viên đăng bài), Post*Admin (quản trị xem lại) và ExportLink.</summary>
+    /// <summary>PostPhoto/PostVideo/PostConfide (staff posting), Post*Admin (admin review) and ExportLink.</summary>
     public class PostTests : IClassFixture<SitemapFixture>
     {
         [Theory]
@@ -115,7 +115,7 @@ namespace Tests
             var site = Posts.Add("/Admin/PostPhoto.aspx", "6", name);
             Posts.Back(site, "6");
             site.Post(keep, Posts.InRow(site, "grid_PostConfide", name, "lbtedit", keep));
-            // Ảnh có nội dung soạn thảo: tab chính mở sẵn ô soạn thảo với nội dung đó.
+            // Photo with editor content: the main tab opens the editor already holding that content.
             Assert.Matches("<textarea name=\"txtDetail\"[^>]*>\\s*&lt;p&gt;nội dung " + name, site.Html);
             Assert.Contains("value=\"" + name + "\"", site.Html);
 

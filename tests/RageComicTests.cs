@@ -10,19 +10,19 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Ảnh chế / meme trên RageComic.aspx: tải ảnh lên theo loại, bật/tắt hiển thị, sửa ảnh, xóa các dòng đã chọn.
+    /// Rage comics / memes on RageComic.aspx: upload images by type, show/hide, edit the image, delete the selected rows.
     /// </summary>
     public class RageComicTests
     {
         static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==");
 
-        /// <summary>Bấm nút Lưu (lbtsave1) với ảnh tải lên.</summary>
+        /// <summary>Clicks the Save button (lbtsave1) with an uploaded image.</summary>
         static string Save(Site site, string type, string fileName)
         {
             return site.Post(new Dictionary<string, string> { { "ddlType", type } }, "lbtsave1", "", Tuple.Create("fufile", fileName, Png));
         }
 
-        /// <summary>Dòng của lưới chứa text (lật trang khi cần), và tiền tố UniqueID của dòng đó (grid_Ragecomic$ctlNN).</summary>
+        /// <summary>The grid row containing text (paging when needed), and that row's UniqueID prefix (grid_Ragecomic$ctlNN).</summary>
         static string Row(Site site, string text)
         {
             var row = Regex.Split(site.Html, "<tr").FirstOrDefault(r => r.Contains(text));
@@ -50,7 +50,7 @@ namespace Tests
             Assert.Contains("alert('1 bản ghi đã được thêm thành công.')", Save(site, "1", name));
             site.Post(new Dictionary<string, string>(), "lbtback1");
 
-            // Loại Meme liệt kê ảnh vừa tải, file nằm trên đĩa và được trang phục vụ.
+            // The Meme type lists the image just uploaded; the file is on disk and served by the site.
             var row = Row(site, "Images/RagComic/" + name);
             Assert.NotNull(row);
             Assert.Contains("Đang ẩn", row);
@@ -58,13 +58,13 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(Site.WwwDir, "Images", "RagComic", name)));
             Assert.Equal(Png, new System.Net.WebClient().DownloadData(Site.Url + "/Images/RagComic/" + name));
 
-            // Bật hiển thị.
+            // Show it.
             site.Post(new Dictionary<string, string>(), Ctl(row) + "$lbtactive");
             site.Post(new Dictionary<string, string>(), "lbtrefresh1");
             row = Row(site, "\">" + id + "</span>");
             Assert.Contains("Đang hiển thị", row);
 
-            // Sửa: ảnh mới được lưu với tên mới, file cũ vẫn trên đĩa.
+            // Edit: the new image is saved under a new name; the old file stays on disk.
             site.Post(new Dictionary<string, string>(), Ctl(row) + "$lbtedit");
             Save(site, "1", "new.png");
             site.Post(new Dictionary<string, string>(), "lbtrefresh1");
@@ -73,7 +73,7 @@ namespace Tests
             Assert.NotEqual("Images/RagComic/" + name, image);
             Assert.True(File.Exists(Path.Combine(Site.WwwDir, image)));
 
-            // Xóa dòng đã chọn: dòng biến mất, file ảnh bị xóa.
+            // Delete the selected row: the row disappears and the image file is deleted.
             Assert.Contains("alert('Có 1 bản ghi xóa thành công.')",
                 site.Post(new Dictionary<string, string> { { Ctl(row) + "$chkselect", "on" } }, "lbtdel1"));
             site.Post(new Dictionary<string, string>(), "lbtrefresh1");

@@ -14,8 +14,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Trang thư viện ảnh, tổng quan và chi tiết của HomeController1/2: dữ liệu thêm qua lớp nghiệp vụ vào cơ sở dữ liệu
-    /// của trang đang chạy, rồi đọc trang qua HTTP (phiên tiếng Việt).
+    /// Photo gallery, overview and detail pages of HomeController1/2: data added through the business classes into the database
+    /// of the running site, then pages read over HTTP (Vietnamese session).
     /// </summary>
     public class RelaxPagesTests
     {
@@ -31,7 +31,7 @@ namespace Tests
         static long AddStory(long category, string name, params int[] languages) => Site.OnSite(() => new StoryController().Add(languages.Select(l =>
             new RelaxStoryDataContract { Date = DateTime.Now, CategoryId = category, Active = 1, Userid = 1, Image = "/Images/" + name + ".png", Name = name + " " + l, Tag = "t", Detail = "<p>nội dung " + name + " " + l + "</p>", Languagecode = l }).ToList()));
 
-        /// <summary>Khách có phiên tiếng Việt (cookie phiên giữ lại).</summary>
+        /// <summary>Visitor with a Vietnamese session (the session cookie is kept).</summary>
         static HttpClient Visitor()
         {
             var client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
@@ -95,7 +95,7 @@ namespace Tests
         [Theory]
         [InlineData("DetailRelaxNew", new[] { 1, 2 }, 1)]
         [InlineData("DetailRelaxStory", new[] { 1, 2 }, 1)]
-        // Truyện chưa có bản tiếng Việt: trang chi tiết truyện đưa bản tiếng Anh.
+        // Story without a Vietnamese version: the story detail page shows the English version.
         [InlineData("DetailRelaxStory", new[] { 2 }, 2)]
         public void Detail_shows_the_story_in_the_visitors_language(string action, int[] storyLanguages, int shown)
         {

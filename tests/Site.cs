@@ -14,7 +14,7 @@ using www.Models;
 namespace Tests
 {
     /// <summary>
-    /// HomeTests chạy trước: trang công khai nạp cache một lần với dữ liệu PublicData, trước khi các test khác thêm bài mới hơn và làm mới cache.
+    /// HomeTests runs first: the public site loads its cache once with the PublicData data, before other tests add newer stories and refresh the cache.
     /// </summary>
     public class HomeTestsFirst : Xunit.ITestCollectionOrderer
     {
@@ -25,13 +25,13 @@ namespace Tests
     }
 
     /// <summary>
-    /// Trình duyệt nhỏ cho trang WebForms đang chạy (SITE_URL): giữ cookie phiên, gửi lại các trường ẩn của form.
+    /// Small browser for the running WebForms site (SITE_URL): keeps the session cookie, posts back the form's hidden fields.
     /// </summary>
     public class Site
     {
         public static readonly string Url = Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:8080";
 
-        /// <summary>Thư mục gốc của trang (src/www), tìm ngược từ thư mục chạy test.</summary>
+        /// <summary>The site's root folder (src/www), searched upward from the test run folder.</summary>
         public static readonly string WwwDir = FindWwwDir();
 
         static string FindWwwDir()
@@ -41,7 +41,7 @@ namespace Tests
             return System.IO.Path.Combine(dir.FullName, "src", "www");
         }
 
-        /// <summary>Cơ sở dữ liệu của trang đang chạy (chuỗi kết nối trong src/www/Web.config).</summary>
+        /// <summary>The running site's database (connection string in src/www/Web.config).</summary>
         public static RelaxDataContext Db()
         {
             return new RelaxDataContext(ConnectionString());
@@ -55,12 +55,12 @@ namespace Tests
         }
 
         /// <summary>
-        /// Chạy create (tạo lớp nghiệp vụ, thêm dữ liệu) với chuỗi kết nối của trang thay cho relax_test của App.config:
-        /// mỗi DAO đọc chuỗi kết nối khi được tạo, nên chỉ đổi tạm rồi trả lại.
+        /// Runs create (creating business classes, adding data) with the site's connection string instead of App.config's relax_test:
+        /// each DAO reads the connection string when created, so it is only swapped temporarily and then restored.
         /// </summary>
         public static T OnSite<T>(Func<T> create)
         {
-            // Như BusinessTests: DAO ảnh gọi HttpUtility ngoài ứng dụng web.
+            // As in BusinessTests: the photo DAO calls HttpUtility outside a web application.
             System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
             var setting = System.Configuration.ConfigurationManager.ConnectionStrings[RelaxDataContext.ConnectionStringName];
             var readOnly = typeof(System.Configuration.ConfigurationElement).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -72,12 +72,12 @@ namespace Tests
             finally { setting.ConnectionString = before; }
         }
 
-        // Dữ liệu của trang công khai phải có trong CSDL trước yêu cầu đầu tiên: trang đó nạp MemoryCache một lần.
+        // The public site's data must be in the database before the first request: that site loads MemoryCache only once.
         static Site() { PublicData.Seed(); }
 
         readonly HttpClient _client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
 
-        /// <summary>language: ngôn ngữ trình duyệt gửi trong Accept-Language (ví dụ "vi-VN"), không gửi nếu null.</summary>
+        /// <summary>language: browser language sent in Accept-Language (e.g. "vi-VN"), not sent if null.</summary>
         public Site(string language = null)
         {
             if (language != null) _client.DefaultRequestHeaders.AcceptLanguage.ParseAdd(language);
@@ -85,13 +85,13 @@ namespace Tests
         public string Html { get; private set; }
         public string Path { get; private set; }
 
-        /// <summary>GET một trang, ví dụ "/Admin/LoginAdmin.aspx".</summary>
+        /// <summary>GETs a page, e.g. "/Admin/LoginAdmin.aspx".</summary>
         public string Get(string path)
         {
             return Read(_client.GetAsync(Url + path).Result);
         }
 
-        /// <summary>Gửi form của trang vừa mở: các trường ẩn, rồi các trường cho sẵn; eventTarget cho LinkButton/__doPostBack; file: (tên trường, tên file, nội dung) gửi dạng multipart.</summary>
+        /// <summary>Posts the form of the page just opened: the hidden fields, then the given fields; eventTarget for LinkButton/__doPostBack; file: (field name, file name, content) sent as multipart.</summary>
         public string Post(Dictionary<string, string> fields, string eventTarget = "", string eventArgument = "", Tuple<string, string, byte[]> file = null)
         {
             var form = new Dictionary<string, string>();
@@ -107,7 +107,7 @@ namespace Tests
             return Read(_client.PostAsync(Url + Path, multipart).Result);
         }
 
-        /// <summary>Phần nội dung của trang công khai (bỏ menu và cột bên của layout, nơi cũng có bài mới).</summary>
+        /// <summary>Content part of a public page (without the layout's menu and side column, which also show new stories).</summary>
         public static string Content(string html)
         {
             var start = html.IndexOf("<div id=\"content\">", StringComparison.Ordinal);
@@ -115,7 +115,7 @@ namespace Tests
             return start < 0 ? html : html.Substring(start, end - start);
         }
 
-        /// <summary>Đăng nhập quản trị bằng LoginAdmin.aspx.</summary>
+        /// <summary>Back-office sign-in through LoginAdmin.aspx.</summary>
         public Site Login(string user = "admin", string password = "admin123")
         {
             Get("/Admin/LoginAdmin.aspx");

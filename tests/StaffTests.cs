@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Nhân viên (Staff.aspx), danh sách phân quyền (ManagerUser.aspx) và cấp quyền menu (GrandRole.aspx) trên trang đang chạy.
+    /// Staff (Staff.aspx), the permission list (ManagerUser.aspx) and menu permission grants (GrandRole.aspx) on the running site.
     /// </summary>
     public class StaffTests : IClassFixture<SitemapFixture>
     {
@@ -22,7 +22,7 @@ namespace Tests
             return "NV " + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
-        /// <summary>Thêm nhân viên kèm tài khoản (quyền 2) và ảnh (form multipart); trả về tên đăng nhập.</summary>
+        /// <summary>Adds a staff member with an account (role 2) and a photo (multipart form); returns the login name.</summary>
         static string AddStaff(Site admin, string name)
         {
             var user = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -38,14 +38,14 @@ namespace Tests
             return user;
         }
 
-        /// <summary>Mở trang lưới ở trang cuối (nhân viên mới nằm cuối danh sách).</summary>
+        /// <summary>Opens the grid page on its last page (a new staff member is last in the list).</summary>
         static string LastPage(Site admin, string path, string grid)
         {
             admin.Get(path);
             return admin.Post(new Dictionary<string, string>(), grid, "Page$Last");
         }
 
-        /// <summary>Tên (UniqueID) của control "control" trong dòng lưới có chứa text, hoặc null.</summary>
+        /// <summary>Name (UniqueID) of the control "control" in the grid row containing text, or null.</summary>
         static string InRow(string html, string grid, string text, string control)
         {
             var pattern = Regex.Escape(grid) + @"\$ctl\d+\$" + control + @"\b";

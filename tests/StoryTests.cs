@@ -7,10 +7,10 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Trang truyện công khai: danh sách từng loại (và trang cuộn), chi tiết đếm lượt xem, tìm truyện (Home/List).</summary>
+    /// <summary>Public story pages: list per category (and scroll page), detail counting views, story search (Home/List).</summary>
     public class StoryTests
     {
-        /// <summary>Truyện đã duyệt, ghi thẳng vào cơ sở dữ liệu của trang: một dòng nội dung cho mỗi ngôn ngữ ("tên ngôn-ngữ"); trả về id.</summary>
+        /// <summary>Approved story, written straight into the site's database: one content row per language ("name language"); returns its id.</summary>
         static long Insert(int category, string name, DateTime date, params int[] languages)
         {
             using (var db = Site.Db())
@@ -28,7 +28,7 @@ namespace Tests
             }
         }
 
-        /// <summary>Một truyện (tiếng Việt và tiếng Anh) cho mỗi loại 11-15, thêm một lần cho cả lớp.</summary>
+        /// <summary>One story (Vietnamese and English) for each category 11-15, added once for the whole class.</summary>
         static readonly Lazy<Dictionary<int, string>> Kinds = new Lazy<Dictionary<int, string>>(() =>
         {
             var names = Enumerable.Range(11, 5).ToDictionary(c => c, c => Posts.Uid("truyen" + c + "_"));

@@ -8,14 +8,14 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Khách đã đăng nhập đăng bài ở trang công khai (Home/PostImage, PostVideo, PostVide, PostStory, PostAngleSaid, PostNews):
-    /// bài nằm chờ duyệt (active 2) dưới tên khách; giới hạn số bài theo cookie.
+    /// Signed-in visitor posts on the public site (Home/PostImage, PostVideo, PostVide, PostStory, PostAngleSaid, PostNews):
+    /// the post awaits review (active 2) under the visitor's name; the number of posts is limited by a cookie.
     /// </summary>
     public class VisitorPostTests
     {
         static readonly byte[] Png = { 0x89, 0x50, 0x4E, 0x47 };
 
-        /// <summary>Khách mới đăng nhập qua nhà cung cấp thay thế; trả về id đăng nhập của khách.</summary>
+        /// <summary>New visitor signed in through the stand-in provider; returns the visitor's login id.</summary>
         static long SignedIn(Visitor visitor)
         {
             var name = Posts.Uid("khach");
@@ -23,7 +23,7 @@ namespace Tests
             using (var db = Site.Db()) return db.RelaxLogins.Single(l => l.username == name).id;
         }
 
-        /// <summary>(active, categoryId, userId, mã video hoặc ảnh) của bài tên "name" trong bảng của loại bài.</summary>
+        /// <summary>(active, categoryId, userId, video code or image) of the post named "name" in the post type's table.</summary>
         static Tuple<int, long?, long?, string> Saved(string kind, string name)
         {
             using (var db = Site.Db())
@@ -51,11 +51,11 @@ namespace Tests
             var form = new Dictionary<string, string>
             {
                 { "txtName", name }, { "txtSummary", "tóm tắt" },
-                // Mã YouTube kèm tham số sau '&': chỉ giữ mã.
+                // YouTube code with parameters after '&': only the code is kept.
                 { "txtVideo", "dQw4w9WgXcQ&t=5" }, { "txtUrl", "https://www.youtube.com/watch?v=dQw4w9WgXcQ" }
             };
             if (typeField != null) form[typeField] = category;
-            // Nội dung HTML chỉ ở các trang bài viết ([ValidateInput(false)]).
+            // HTML content only on the article pages ([ValidateInput(false)]).
             if (fileField == "fufile") form["txtdetail"] = "<p>nội dung</p>";
             var file = fileField == null ? null : Tuple.Create(fileField, "anh.png", Png);
             var response = visitor.Send(HttpMethod.Post, "/Home/" + page, form, file);
@@ -75,7 +75,7 @@ namespace Tests
         [InlineData("PostStory", "timepostStory", "1", null)]
         public void Cookie_limit_refuses_a_ninth_post_and_a_second_within_a_minute(string page, string cookie, string times, string hour)
         {
-            // Hơn 7 bài, hoặc bài trước mới trong phút này: không lưu.
+            // More than 7 posts, or the previous post within this minute: not saved.
             var visitor = new Visitor();
             SignedIn(visitor);
             hour = hour ?? (DateTime.Now.Hour * 60 + DateTime.Now.Minute).ToString();

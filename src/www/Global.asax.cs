@@ -16,13 +16,13 @@ namespace www
         {
             RegisterRoutes(RouteTable.Routes);
             AuthConfig.RegisterAuth();
-            // Mono không có SynchronizationContext của ASP.NET: action async chạy xong trên luồng request rồi mới render view.
+            // Mono has no ASP.NET SynchronizationContext: async actions finish on the request thread before the view is rendered.
             DependencyResolver.SetResolver(t => t == typeof(IAsyncActionInvoker) ? new RequestThreadActionInvoker() : null, t => Enumerable.Empty<object>());
         }
 
         /// <summary>
-        /// Yêu cầu đầu tiên của một phiên (trang công khai hay trang quản trị) đặt ngôn ngữ theo trình duyệt như
-        /// HomeController.GetCulture, vì trang quản trị đọc Session["LanguageCode"] mà không tự đặt.
+        /// The first request of a session (public site or back office) sets the language from the browser like
+        /// HomeController.GetCulture, because the back office reads Session["LanguageCode"] without setting it.
         /// </summary>
         protected void Session_Start(object sender, EventArgs e)
         {
@@ -44,7 +44,7 @@ namespace www
     }
 
     /// <summary>
-    /// Chờ action (kể cả async) chạy xong rồi trả về IAsyncResult đã hoàn tất, để filter và view chạy trên luồng request.
+    /// Waits for the action (async ones too) to finish, then returns a completed IAsyncResult, so filters and the view run on the request thread.
     /// </summary>
     public class RequestThreadActionInvoker : AsyncControllerActionInvoker
     {
@@ -52,8 +52,8 @@ namespace www
         {
             using (var done = new ManualResetEvent(false))
             {
-                // Bắt đầu action trên một luồng riêng, không thuộc thread pool: Task.Run trong action vào hàng đợi chung của pool.
-                // Gọi từ luồng request (một luồng của pool) thì việc vào hàng đợi riêng của luồng đó, và có lúc nằm đó mãi khi luồng này chờ.
+                // Start the action on a thread of its own, outside the thread pool: a Task.Run in the action then goes to the pool's global queue.
+                // Called from the request thread (a pool thread), the work goes to that thread's local queue, and can stay there for good while the thread waits.
                 IAsyncResult inner = null;
                 ExceptionDispatchInfo error = null;
                 var context = HttpContext.Current;

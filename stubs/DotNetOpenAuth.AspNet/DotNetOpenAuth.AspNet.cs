@@ -18,7 +18,7 @@ namespace DotNetOpenAuth.AspNet
     using System.Collections.Generic;
     using System.Web;
 
-    /// <summary>Kết quả đăng nhập mà nhà cung cấp trả về.</summary>
+    /// <summary>Login result returned by the provider.</summary>
     public class AuthenticationResult
     {
         public AuthenticationResult(bool isSuccessful, string provider, string providerUserId, string userName, IDictionary<string, string> extraData)
@@ -37,7 +37,7 @@ namespace DotNetOpenAuth.AspNet
         public IDictionary<string, string> ExtraData { get; private set; }
     }
 
-    /// <summary>Một nhà cung cấp đăng nhập: gửi khách sang trang của nó, rồi đọc câu trả lời ở callback.</summary>
+    /// <summary>A login provider: sends the visitor to its page, then reads the answer at the callback.</summary>
     public interface IAuthenticationClient
     {
         string ProviderName { get; }
@@ -53,7 +53,7 @@ namespace DotNetOpenAuth.AspNet.Clients
     using System.Web;
     using System.Web.Routing;
 
-    /// <summary>Nhà cung cấp thay thế: trang SignInPage của chính trang web hỏi tên đăng nhập.</summary>
+    /// <summary>Substitute provider: the site's own SignInPage asks for the user name.</summary>
     public class SignInPageClient : IAuthenticationClient
     {
         public SignInPageClient(string providerName)
@@ -80,8 +80,8 @@ namespace DotNetOpenAuth.AspNet.Clients
         }
     }
 
-    /// <summary>Trang đăng nhập của nhà cung cấp thay thế: khách gõ tên, form gửi tên về URL callback.
-    /// Route của nó chỉ nhận request đến (IRouteConstraint), không dùng để tạo URL cho các action.</summary>
+    /// <summary>Sign-in page of the substitute provider: the visitor types a name, the form sends it to the callback URL.
+    /// Its route only matches incoming requests (IRouteConstraint); it is not used to build URLs for actions.</summary>
     public class SignInPage : IHttpHandler, IRouteHandler, IRouteConstraint
     {
         public const string Url = "OAuth/SignIn";

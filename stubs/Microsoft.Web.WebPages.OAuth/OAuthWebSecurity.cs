@@ -19,7 +19,7 @@ namespace Microsoft.Web.WebPages.OAuth
     using DotNetOpenAuth.AspNet;
     using WebMatrix.WebData;
 
-    /// <summary>Một nhà cung cấp đã đăng ký, với tên hiển thị.</summary>
+    /// <summary>A registered provider, with its display name.</summary>
     public class AuthenticationClientData
     {
         public AuthenticationClientData(IAuthenticationClient authenticationClient, string displayName, IDictionary<string, object> extraData)
@@ -34,7 +34,7 @@ namespace Microsoft.Web.WebPages.OAuth
         public IDictionary<string, object> ExtraData { get; private set; }
     }
 
-    /// <summary>Một tài khoản ngoài: nhà cung cấp và id người dùng ở đó.</summary>
+    /// <summary>An external account: the provider and the user's id there.</summary>
     public class OAuthAccount
     {
         public OAuthAccount(string provider, string providerUserId)
@@ -51,7 +51,7 @@ namespace Microsoft.Web.WebPages.OAuth
     {
         const string ProviderKey = "__provider__";
         static readonly List<AuthenticationClientData> Clients = new List<AuthenticationClientData>();
-        // Tài khoản ngoài đã đăng nhập thành công, theo tên người dùng.
+        // External accounts that have logged in successfully, by user name.
         static readonly List<KeyValuePair<string, OAuthAccount>> Accounts = new List<KeyValuePair<string, OAuthAccount>>();
 
         public static ICollection<AuthenticationClientData> RegisteredClientData
@@ -76,7 +76,7 @@ namespace Microsoft.Web.WebPages.OAuth
             }
         }
 
-        /// <summary>Gửi khách sang trang của nhà cung cấp; nhà cung cấp trả lời về returnUrl.</summary>
+        /// <summary>Sends the visitor to the provider's page; the provider answers at returnUrl.</summary>
         public static void RequestAuthentication(string provider, string returnUrl)
         {
             var client = GetOAuthClientData(provider).AuthenticationClient;
@@ -84,7 +84,7 @@ namespace Microsoft.Web.WebPages.OAuth
             client.RequestAuthentication(new HttpContextWrapper(HttpContext.Current), url);
         }
 
-        /// <summary>Đọc câu trả lời của nhà cung cấp trong request hiện tại (URL callback mang tên nhà cung cấp).</summary>
+        /// <summary>Reads the provider's answer in the current request (the callback URL carries the provider name).</summary>
         public static AuthenticationResult VerifyAuthentication(string returnUrl)
         {
             var context = new HttpContextWrapper(HttpContext.Current);
@@ -111,7 +111,7 @@ namespace Microsoft.Web.WebPages.OAuth
                 return Accounts.Where(a => string.Equals(a.Key, userName, StringComparison.OrdinalIgnoreCase)).Select(a => a.Value).ToList();
         }
 
-        /// <summary>Người dùng có tài khoản cục bộ (trong kho thành viên của WebSecurity) hay không.</summary>
+        /// <summary>Whether the user has a local account (in WebSecurity's membership store).</summary>
         public static bool HasLocalAccount(int userId)
         {
             return WebSecurity.HasUser(userId);

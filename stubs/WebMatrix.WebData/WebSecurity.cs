@@ -14,10 +14,10 @@ namespace WebMatrix.WebData
 {
     public static class WebSecurity
     {
-        // Người dùng của kho thành viên: tên → id.
+        // Users of the membership store: name → id.
         static readonly Dictionary<string, int> UserIds = new Dictionary<string, int>(System.StringComparer.OrdinalIgnoreCase);
 
-        /// <summary>Id của người dùng, -1 nếu không có.</summary>
+        /// <summary>The user's id, -1 if there is none.</summary>
         public static int GetUserId(string userName)
         {
             lock (UserIds)
@@ -27,7 +27,7 @@ namespace WebMatrix.WebData
             }
         }
 
-        /// <summary>Thêm người dùng (không mật khẩu) nếu chưa có; trả về id.</summary>
+        /// <summary>Adds the user (without a password) if not there yet; returns the id.</summary>
         internal static int CreateUser(string userName)
         {
             lock (UserIds)
@@ -39,7 +39,7 @@ namespace WebMatrix.WebData
             }
         }
 
-        /// <summary>Id có thuộc một người dùng của kho thành viên hay không.</summary>
+        /// <summary>Whether the id belongs to a user of the membership store.</summary>
         internal static bool HasUser(int userId)
         {
             lock (UserIds)

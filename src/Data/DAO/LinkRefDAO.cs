@@ -51,7 +51,7 @@ namespace Data.DAO
         }
 
         /// <summary>
-        /// Chỉ đọc LINK_REF, không join: link vừa thêm (chưa có LINK_VALUE) vẫn có mặt.
+        /// Reads LINK_REF only, no join: a link just added (with no LINK_VALUE yet) is still present.
         /// </summary>
         public IQueryable<RelaxLinkDataContract> GetLinkId()
         {

@@ -53,7 +53,7 @@ namespace Data.DAO
             return datacontracts.Distinct();
         }
         /// <summary>
-        /// Như GetStoryDataContracts nhưng không join RelaxLogins: mỗi tin một dòng mỗi ngôn ngữ, UserName để trống.
+        /// Like GetStoryDataContracts but without the RelaxLogins join: one row per story per language, UserName left empty.
         /// </summary>
         public IQueryable<RelaxStoryDataContract> GetStoryDataContract()
         {

@@ -1,6 +1,6 @@
 namespace www.Admin
 {
-    /// <summary>Loại ngôn ngữ (LANGUAGE_VALUE.type = 1) và mã ngôn ngữ (1 tiếng Việt, 2 tiếng Anh).</summary>
+    /// <summary>Language type (LANGUAGE_VALUE.type = 1) and language codes (1 Vietnamese, 2 English).</summary>
     public enum EnumLanguage
     {
         Country = 1,
@@ -8,13 +8,13 @@ namespace www.Admin
         English = 2
     }
 
-    /// <summary>Quyền menu đang được cấp (RelaxMenu_ManagerMember.active = 1).</summary>
+    /// <summary>A menu permission currently granted (RelaxMenu_ManagerMember.active = 1).</summary>
     public enum StaffMenuAction
     {
         Menu = 1
     }
 
-    /// <summary>Trạng thái bài: 1 đã duyệt (2 là bài khách gửi đang chờ duyệt).</summary>
+    /// <summary>Post status: 1 approved (2 is a visitor's post awaiting approval).</summary>
     public enum ProductStatus
     {
         Approve = 1
@@ -23,14 +23,14 @@ namespace www.Admin
 
 namespace www.Admin.Commons
 {
-    /// <summary>Mã ngôn ngữ: 1 tiếng Việt, 2 tiếng Anh.</summary>
+    /// <summary>Language codes: 1 Vietnamese, 2 English.</summary>
     public enum ELanguage
     {
         VietNam = 1,
         English = 2
     }
 
-    /// <summary>Các thể loại truyện (id ghi sẵn): 9-10 tin tức, 11-15 truyện, 16-19 góc nói.</summary>
+    /// <summary>Story categories (hard-coded ids): 9-10 news, 11-15 stories, 16-19 Angle said.</summary>
     public enum ECategory
     {
         Knowledge = 9,

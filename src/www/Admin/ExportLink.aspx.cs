@@ -119,7 +119,7 @@ namespace www.Admin
                     Response.Flush();
                     // Response.End raises a ThreadAbortException. The empty catch below does not
                     // stop it, because that exception is raised again when the catch block ends.
-                    // Dưới Mono, Response.End có lúc chỉ kết thúc yêu cầu mà không dừng luồng, trang vẫn render tiếp: bỏ phần còn lại.
+                    // Under Mono, Response.End can end the request without stopping the thread, and the page goes on rendering: drop the rest.
                     Response.SuppressContent = true;
                     Response.End();
                 }

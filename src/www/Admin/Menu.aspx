@@ -128,7 +128,7 @@
                                 <p>Từ khóa: <input type="text" id="txtKeywordValue" runat="server" /></p>
                                 <p>Mô tả: <textarea id="txtDecriptionValue" runat="server" rows="3" cols="50"></textarea></p>
                                 <p><input type="button" id="btnThem" runat="server" value="Thêm ngôn ngữ" onserverclick="btnThemValue_Click" /></p>
-                                <%-- RelaxMenuDataContract chỉ có field (không có property) nên không dùng BoundField/Eval được --%>
+                                <%-- RelaxMenuDataContract has only fields (no properties), so BoundField/Eval cannot be used --%>
                                 <asp:GridView ID="grvNgonngu" runat="server" AutoGenerateColumns="false" OnRowCommand="grvNgonngu_RowCommand">
                                     <Columns>
                                         <asp:TemplateField HeaderText="Ngôn ngữ">

@@ -6,7 +6,7 @@
 <%@ Register Src="~/Admin/ucControl/Sidebars.ascx" TagPrefix="uc" TagName="Sidebars" %>
 <%@ Register Src="~/Admin/ucControl/Footers.ascx" TagPrefix="uc" TagName="Footers" %>
 <script runat="server">
-    // grvNgonngu nhận khi thì kiểu ẩn danh (thuộc tính), khi thì RelaxStoryDataContract (trường, Eval không đọc được).
+    // grvNgonngu gets sometimes an anonymous type (properties), sometimes RelaxStoryDataContract (fields, which Eval cannot read).
     object Field(object item, string name)
     {
         var f = item.GetType().GetField(name);

@@ -13,15 +13,15 @@ using Controllerss;
 namespace www.Admin
 {
     /// <summary>
-    /// Quản lý kiểu (TYPE_REF/TYPE_VALUE) theo cách của Category: không có kiểu cha, không có từ khóa.
+    /// Manages types (TYPE_REF/TYPE_VALUE) the way Category does: no parent type, no keywords.
     /// </summary>
     public partial class Type : Page
     {
-        // Các biến static giữ giá trị giữa các lần postback cho cả ứng dụng, như ở Category.
+        // The static fields keep their values between postbacks for the whole application, as in Category.
         static bool _insert = false;
         static int _id = 0;
         static bool _insertNew = false;
-        // Các bản dịch (mọi ngôn ngữ trừ ngôn ngữ chính) của kiểu đang sửa hoặc đang thêm.
+        // The translations (every language but the main one) of the type being edited or added.
         private static List<RelaxTypeDataContract> _lAdvertiseValue;
         readonly ObjectCache _cache = MemoryCache.Default;
         readonly LanguageController _languageController = new LanguageController();
@@ -49,7 +49,7 @@ namespace www.Admin
                 var lLanguageDataContracts = (List<RelaxLanguageDataContract>)Cache["Language"];
                 if (lLanguageDataContracts != null)
                 {
-                    // Ngôn ngữ chính (Id 1) nhập ở các ô chính, danh sách chỉ có ngôn ngữ Type 1.
+                    // The main language (Id 1) is entered in the main fields; the list holds only Type 1 languages.
                     var lLanguageDataContract = lLanguageDataContracts.Where(l => l.Id != 1 && l.Type == 1);
                     Addlist(lLanguageDataContract);
                 }
@@ -160,7 +160,7 @@ namespace www.Admin
                     txtdecription.Value = value.Decription;
                     txtord.Value = value.Ord.ToString();
                     chkactive.Checked = (value.Active == 1);
-                    // Bản dịch: các dòng cùng Id, ngôn ngữ khác 1.
+                    // Translations: the rows with the same Id and a language other than 1.
                     var valueTemp = data.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
                     _lAdvertiseValue = valueTemp;
                     var valueChangeLanguage = valueTemp.Select(c => new
@@ -181,7 +181,7 @@ namespace www.Admin
                 }
                 if (e.CommandName == "cmd_delete")
                 {
-                    // Mã ngôn ngữ 0: xóa kiểu với mọi ngôn ngữ, cả trong cache.
+                    // Language code 0: delete the type in every language, in the cache too.
                     _typeController.Delete(new List<long> { _id }, 0);
                     data.RemoveAll(p => p.Id == _id);
                     _cache["Type"] = data;
@@ -216,7 +216,7 @@ namespace www.Admin
                 if (e.CommandName == "cmd_edit")
                 {
                     EditLanguage(Convert.ToInt32(strId));
-                    // Lần thêm kế tiếp cùng ngôn ngữ sẽ ghi đè dòng đang sửa.
+                    // The next add in the same language overwrites the row being edited.
                     _insertNew = true;
                 }
                 else if (e.CommandName == "cmd_delete")
@@ -248,13 +248,13 @@ namespace www.Admin
             {
                 if (_lAdvertiseValue == null)
                 {
-                    // Kiểu đã có: lấy các bản dịch đã lưu trong cache; kiểu mới: danh sách rỗng.
+                    // Existing type: take its translations saved in the cache; new type: an empty list.
                     _lAdvertiseValue = iD > 0 && lData != null
                         ? lData.Where(p => p.Id == iD && p.Languagecode != 1).ToList()
                         : new List<RelaxTypeDataContract>();
                 }
                 int languageCode = Convert.ToInt32(ddlLanguage.Value);
-                // Mỗi ngôn ngữ chỉ một dòng; thêm trùng bị từ chối trừ khi vừa bấm sửa dòng đó.
+                // One row per language; a duplicate add is refused unless that row's edit was just clicked.
                 var searchValue = _lAdvertiseValue.Where(p => p.Languagecode == languageCode).ToList();
                 if (searchValue.Any())
                 {
@@ -309,7 +309,7 @@ namespace www.Admin
         private void DeleteLanguage(int iLanguageCode)
         {
             if (iLanguageCode <= 0) return;
-            // Kiểu đã có (_id > 0): xóa cả trong csdl; kiểu mới: chỉ bỏ khỏi danh sách đến khi lưu.
+            // Existing type (_id > 0): delete in the database too; new type: only drop it from the list until saved.
             if (_id > 0)
             {
                 _typeController.Delete(new List<long> { _id }, iLanguageCode);
@@ -368,7 +368,7 @@ namespace www.Admin
                             {
                                 valExisted.Name = item.Name;
                                 valExisted.Tag = item.Tag;
-                                // Ord và Active dùng chung cho mọi ngôn ngữ, lấy theo dòng chính.
+                                // Ord and Active are shared by every language and taken from the main row.
                                 valExisted.Ord = listValue[0].Ord;
                                 valExisted.Decription = item.Decription;
                                 valExisted.Active = listValue[0].Active;
@@ -408,7 +408,7 @@ namespace www.Admin
                         listValue.AddRange(_lAdvertiseValue);
                     }
 
-                    // Add trả về Id mới; gán cho dòng chính và mọi bản dịch trong cache.
+                    // Add returns the new Id; assign it to the main row and every translation in the cache.
                     var iId = _typeController.Add(listValue);
                     foreach (var item in listValue)
                     {
@@ -463,7 +463,7 @@ namespace www.Admin
                         lIds.Add(Convert.ToInt32(strId));
                     }
                 }
-                // Mã ngôn ngữ 0: xóa kiểu với mọi ngôn ngữ.
+                // Language code 0: delete the type in every language.
                 _typeController.Delete(lIds, 0);
 
                 var valueCache = (List<RelaxTypeDataContract>)_cache["Type"];
@@ -495,7 +495,7 @@ namespace www.Admin
                 var lTypeDataContracts = _typeController.GeTypeDataContracts();
                 if (lTypeDataContracts.Any())
                 {
-                    // Cache 27 giờ kể từ lần nạp đầu; danh sách rỗng không được cache.
+                    // Cached for 27 hours from the first load; an empty list is not cached.
                     var policy = new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };
                     _cache.Set("Type", lTypeDataContracts.ToList(), policy);
                 }
@@ -503,7 +503,7 @@ namespace www.Admin
             var lListValue = (List<RelaxTypeDataContract>)_cache["Type"];
             if (lListValue != null)
             {
-                // Lưới chỉ liệt kê dòng ngôn ngữ chính (mã 1) của mỗi kiểu.
+                // The grid lists only the main-language row (code 1) of each type.
                 var lValue = lListValue.Where(p => p.Languagecode == 1)
                     .Select(c => new
                     {

@@ -1,4 +1,4 @@
--- Dữ liệu ban đầu: ngôn ngữ, tài khoản quản trị (admin / admin123), menu quản trị và quyền của admin.
+-- Initial data: languages, the admin account (admin / admin123), the admin menus and the admin's permissions.
 INSERT INTO "LANGUAGE_REF" ("id", "image", "active", "isdefault") VALUES (1, 'Images/vi.png', 1, 1), (2, 'Images/en.png', 1, 0), (3, 'Images/zh.png', 1, 0);
 INSERT INTO "LANGUAGE_VALUE" ("languageid", "languagecode", "name", "short_name", "default_url", "type") VALUES
   (1, 1, 'Tiếng Việt', 'vi-VN', '/Home/vi_VN', 1),
@@ -81,7 +81,7 @@ INSERT INTO "RelaxMenu_ManagerMember" ("managermemberId", "menuId", "active") VA
   (1, 19, 1),
   (1, 20, 1),
   (1, 21, 1);
--- Thể loại: gốc 1 (menu chính) và 2 (menu dòng), Type = id thể loại cha; id 6-19 là các id mà code ghi sẵn.
+-- Categories: roots 1 (main menu) and 2 (flow menu), Type = parent category id; ids 6-19 are the ids hard-coded in the code.
 INSERT INTO "CATEGORY_REF" ("id", "typeid", "ord", "active") VALUES
   (1, 0, 1, 1),
   (2, 0, 2, 1),
@@ -148,7 +148,7 @@ INSERT INTO "CATEGORY_VALUE" ("categoryid", "languagecode", "name", "tag", "keyw
   (19, 1, 'Góc nói bà bầu', 'goc-noi-ba-bau', 'Góc nói bà bầu', ''),
   (19, 2, 'Angle said: pregnancy', 'goc-noi-ba-bau', 'Angle said: pregnancy', ''),
   (19, 3, '孕妇话题', 'goc-noi-ba-bau', '孕妇话题', '');
--- Menu gắn hai thể loại gốc, cấp cho admin: nhân viên đăng bài vào các thể loại con của thể loại được cấp.
+-- Menus tied to the two root categories, granted to admin: staff post into the subcategories of the granted category.
 INSERT INTO "MENU_REF" ("id", "parent", "link", "target", "ord", "active", "type", "categoryid") VALUES
   (22, NULL, 'Home/Index', '_blank', 22, 1, 1, 1),
   (23, NULL, 'Home/Story', '_blank', 23, 1, 1, 2);

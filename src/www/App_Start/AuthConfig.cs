@@ -5,15 +5,15 @@ using Microsoft.Web.WebPages.OAuth;
 namespace www
 {
     /// <summary>
-    /// Đăng ký các nhà cung cấp đăng nhập ngoài mà AccountController.ExternalLoginCallback xử lý.
-    /// Dịch vụ thật không có ở đây: mỗi nhà cung cấp là SignInPageClient (stubs/DotNetOpenAuth.AspNet),
-    /// trang đăng nhập của nó (SignInPage) do chính trang web phục vụ.
+    /// Registers the external login providers that AccountController.ExternalLoginCallback handles.
+    /// No real service is available here: each provider is a SignInPageClient (stubs/DotNetOpenAuth.AspNet),
+    /// whose sign-in page (SignInPage) is served by the site itself.
     /// </summary>
     public static class AuthConfig
     {
         public static void RegisterAuth()
         {
-            // Đặt trước route mặc định {controller}/{action}/{id}.
+            // Placed before the default route {controller}/{action}/{id}.
             var page = new SignInPage();
             RouteTable.Routes.Insert(0, new Route(SignInPage.Url, null, new RouteValueDictionary { { "direction", page } }, page));
             var picture = new ProfilePicture();

@@ -513,7 +513,7 @@ namespace www.Controllers
                 }
                 catch (Exception)
                 {
-                    // Nhà cung cấp không có: quay lại trang đăng nhập.
+                    // Provider not found: go back to the login page.
                     context.HttpContext.Response.Redirect(new UrlHelper(context.RequestContext).Action("Login", "Account"), false);
                 }
 

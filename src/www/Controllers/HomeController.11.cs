@@ -39,7 +39,7 @@ namespace www.Controllers
                     }
                 }
 
-                // Ảnh sexy (thể loại 7) đang hiện của ngôn ngữ phiên
+                // Active sexy photos (category 7) of the session's language
                 var lphotos = photos.Where(p => p.Active == 1 && p.CategoryId == 7 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id);
                 ViewBag.RelaxPhotoDataContracts = lphotos.Where(p => p.Id > 0).Skip(0).Take(DefaultPageSize).ToList();
                 ViewBag.url = "http://gallery.example/Home/PhotoSexy/" + cul;

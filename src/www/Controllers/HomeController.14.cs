@@ -105,7 +105,7 @@ namespace www.Controllers
                 if (video != null)
                 {
                     ViewBag.Image = "http://i.ytimg.com/vi/"+video.Code+"/hqdefault.jpg";
-                    // Video không có mô tả: tiêu đề là tên video, mô tả lấy từ tài nguyên.
+                    // Videos have no description: the title is the video's name, the description comes from the resources.
                     ViewBag.Title = video.Name;
                     ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoDecription");
                     ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");

@@ -66,7 +66,7 @@ namespace www.Controllers
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblVideoKeyword");
                 // Name and search text are both accent-stripped and lowercased, so matching
                 // ignores case and accents; at most 100 newest results are shown.
-                // Ô tìm trống thì không có kết quả.
+                // An empty search box gives no results.
                 var lVideoNew = await Task<List<RelaxVideoDataContract>>.Run(() => lVideo.Where(p => !string.IsNullOrEmpty(keySearch) && p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && Utility.ConvertToUnSign(p.Name).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).Distinct().OrderByDescending(o => o.Id).Skip(0).Take(100).ToList());
                 return View(lVideoNew);
 

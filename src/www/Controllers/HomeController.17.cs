@@ -26,7 +26,7 @@ namespace www.Controllers
                 var newStory = (List<RelaxStoryDataContract>)_cache["News"];
                 if (newStory == null)
                 {
-                    // Mọi truyện, mọi ngôn ngữ (như GetInfoBasic); các mục bên dưới cắt từ danh sách này.
+                    // Every story in every language (as GetInfoBasic); the sections below are cut from this list.
                     newStory =
                         await
                             System.Threading.Tasks.Task.Run(
@@ -42,12 +42,12 @@ namespace www.Controllers
                     }
                 }
 
-                // Chỉ truyện đã duyệt (Active 1) bằng ngôn ngữ của khách
+                // Only approved stories (Active 1) in the visitor's language
                 List<RelaxStoryDataContract> lStory = newStory.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).ToList();
 
                 // Descending Id puts the newest stories first; comic and love sections keep at
                 // most 10, the short and vova/ghost sections keep DefaultPageSize.
-                // Mã thể loại như trang đăng truyện: tình yêu 11, ngắn 12, tiếu lâm 13, Vova 14, ma 15
+                // Category ids as on the story posting page: love 11, short 12, comic 13, Vova 14, ghost 15
                 var comicOrderByDesc = lStory.Where(p => p.CategoryId == 13).OrderByDescending(o => o.Id);
                 var comicStory = comicOrderByDesc.Skip(0).Take(10).ToList();
                 ViewBag.ComicStory = comicStory;

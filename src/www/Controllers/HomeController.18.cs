@@ -23,7 +23,7 @@ namespace www.Controllers
                 GetCulture(cul);
 
                 GetInfoBasic();
-                // "News" giữ mọi truyện của mọi ngôn ngữ (GetInfoBasic), nên chỉ nạp lại đủ danh sách đó.
+                // "News" holds every story in every language (GetInfoBasic), so only that whole list is reloaded.
                 List<RelaxStoryDataContract> list = (List<RelaxStoryDataContract>)_cache["News"];
                 if (list == null)
                 {
@@ -42,7 +42,7 @@ namespace www.Controllers
                 // The cached list is shared by every language; filtering by the session language
                 // happens on each request, after the cache read.
                 var lStory = list.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])
-                    && p.CategoryId == 13).OrderByDescending(o => o.Id); //13 là Tiếu Lâm
+                    && p.CategoryId == 13).OrderByDescending(o => o.Id); //13 is comic stories
                 ViewBag.Vova = (lStory.Skip(0).Take(DefaultPageSize)).ToList();
                 ViewBag.url = "http://stories.example/Home/StoryComic/" + cul;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
@@ -68,7 +68,7 @@ namespace www.Controllers
         public async Task<ActionResult> StoryComicPartial(int page)
         {
             string _name = "StoryComicPartial";
-            // Trang tiếp theo của truyện tiếu lâm (thể loại 13), mỗi trang DefaultPageSize truyện.
+            // Next page of comic stories (category 13), DefaultPageSize stories a page.
             var lData = await Task.Run(() => GetPaginatedStory(page, 13));
             return PartialView(_name, lData);
         }

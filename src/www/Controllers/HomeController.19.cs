@@ -26,7 +26,7 @@ namespace www.Controllers
                 List<RelaxStoryDataContract> lData = (List<RelaxStoryDataContract>)this._cache["News"];
                 if (lData == null)
                 {
-                    // Mọi truyện của mọi ngôn ngữ, như GetInfoBasic, để các trang khác đọc "News" không bị thiếu
+                    // Every story in every language, as GetInfoBasic, so other pages reading "News" miss nothing
                     lData = await Task.Run(() => this._storyController.GetStoryDataContracts().ToList());
                     // An empty result is not cached, so the next request fetches again instead of
                     // keeping an empty list for the full 27 hours.
@@ -65,7 +65,7 @@ namespace www.Controllers
         }
 
         /// <summary>
-        /// Trang tiếp theo của truyện tình yêu (thể loại 11), theo ngôn ngữ của phiên.
+        /// Next page of love stories (category 11), in the session's language.
         /// </summary>
         public async Task<ActionResult> StoryLovePartial(int page = 1)
         {

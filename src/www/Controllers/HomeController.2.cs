@@ -21,23 +21,23 @@ namespace www.Controllers
         /// </summary>
         public async Task<ActionResult> GetPhotoDataContract(int page)
         {
-            // Trang kế của ảnh hài (thể loại 6)
+            // Next page of comic photos (category 6)
             return await ImgComicPartial(page);
         }
         public async Task<ActionResult> GetPhotoSexyDataContract(int page)
         {
-            // Trang kế của ảnh sexy (thể loại 7)
+            // Next page of sexy photos (category 7)
             return await ImgComicSexyPartial(page);
         }
         public async Task<ActionResult> GetNewsDataContract(int page)
         {
-            // Trang kế của tất cả tin tức
+            // Next page of all news
             return await AjaxNewsList(page);
         }
      
         public async Task<ActionResult> GetHotNewsDataContract(int page)
         {
-            // Trang kế của tin nóng
+            // Next page of hot news
             return await _AjaxList(page);
         }
         public async Task<ActionResult> GetTechnologyNewsDataContract(int page)
@@ -60,13 +60,13 @@ namespace www.Controllers
         /// </summary>
         public async Task<ActionResult> GetVideooDataContract(int page)
         {
-            // Trang kế của video
+            // Next page of videos
             return await VideoPartial(page);
         }
         #region Video
         #endregion
         #region Story
-        // Các trang truyện nằm ở HomeController.17-.24; các trang cuộn dưới đây trả trang tiếp theo của từng loại.
+        // The story pages are in HomeController.17-.24; the scrolling actions below return the next page of each kind.
         public async Task<ActionResult> GetStoryComicDataContract(int page)
         {
             return await StoryComicPartial(page);
@@ -89,7 +89,7 @@ namespace www.Controllers
         #endregion
         
 
-        // Các trang "người nói" nằm ở HomeController.25-.30; các trang cuộn dưới đây trả trang tiếp theo của từng loại.
+        // The "angle said" pages are in HomeController.25-.30; the scrolling actions below return the next page of each kind.
         public async Task<ActionResult> GetAngleSaidLoveDataContract(int page)
         {
             return await AngleSaidLovePartial(page);

@@ -18,7 +18,7 @@ namespace www.Controllers
             {
                 GetCulture(cul);
                 GetInfoBasic();
-                // "News" giữ mọi truyện của mọi ngôn ngữ; mỗi yêu cầu tự lọc theo ngôn ngữ của mình.
+                // "News" holds every story in every language; each request filters by its own language.
                 var lData = (List<RelaxStoryDataContract>)_cache["News"];
                 if (lData == null)
                 {
@@ -35,7 +35,7 @@ namespace www.Controllers
                         _cache.Set("News", lData, _policy);
                     }
                 }
-                // Truyện ngắn (thể loại 12) đã duyệt, bằng ngôn ngữ của khách, mới nhất trước.
+                // Approved short stories (category 12) in the visitor's language, newest first.
                 ViewBag.AngleSaidFamily = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == 12).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList<RelaxStoryDataContract>();
                 ViewBag.url = "http://site.example/Home/StoryShort/" + cul;
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");

@@ -12,7 +12,7 @@ namespace www.Controllers
     public partial class HomeController : Controller
     {
         /// <summary>
-        /// Truyện Vova (thể loại 14): the shared "News" cache entry holds every story, filtered per
+        /// Vova stories (category 14): the shared "News" cache entry holds every story, filtered per
         /// request by the session language, so one cached list serves every culture.
         /// </summary>
         public async Task<ActionResult> StoryVova(string cul = null)

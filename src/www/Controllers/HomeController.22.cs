@@ -14,7 +14,7 @@ namespace www.Controllers
     public partial class HomeController : Controller
     {
         //
-        // GET: /Home/StoryGhost (truyện ma, thể loại 15)
+        // GET: /Home/StoryGhost (ghost stories, category 15)
         public async Task<ActionResult> StoryGhost(string cateName, string title, string s, string cul)
         {
             try
@@ -28,7 +28,7 @@ namespace www.Controllers
 
                 if (lData == null)
                 {
-                    // "News" giữ mọi truyện của mọi ngôn ngữ (như GetInfoBasic).
+                    // "News" holds every story in every language (as GetInfoBasic).
                     lData = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
 
                     // Only a non-empty list is cached, so an empty result is fetched again on
@@ -65,7 +65,7 @@ namespace www.Controllers
       public async Task<ActionResult> GetStoryGhostDataContract(int page)
         {
 
-            // Trang tiếp theo của truyện ma (thể loại 15).
+            // Next page of ghost stories (category 15).
             var data = await Task.Run(() => GetPaginatedStory(page, 15));
           return    PartialView("StoryVovaAndGhostPartial",data);
         }
@@ -115,7 +115,7 @@ namespace www.Controllers
                 ViewBag._Decription = obj.Decription;
 
 
-                // Từ khóa của truyện ở mọi ngôn ngữ (các dòng cùng Id trong thể loại)
+                // The story's keywords in every language (the rows with the same Id in the category)
                 var lDataTag = lData.Where(p => !string.IsNullOrWhiteSpace(p.Keyword)).ToList();
 
                 // If any keywords exist in the category, keywords come from this story's active rows and can be

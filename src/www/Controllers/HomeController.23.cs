@@ -69,7 +69,7 @@ namespace www.Controllers
                 {
                     ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
                 }
-                // Truyện đọc từ cơ sở dữ liệu, bằng ngôn ngữ của khách (số lượt xem đã tăng)
+                // The story read from the database, in the visitor's language (with the view just counted)
                 var languageCode = Convert.ToInt64(Session["LanguageCode"]);
                 var obj = await Task.Run(() => _storyController.GetStoryDataContract().FirstOrDefault(p => p.Id == id && p.Languagecode == languageCode));
 
@@ -78,7 +78,7 @@ namespace www.Controllers
             return RedirectToAction(@"Index", "Home", new {cul = Session["Culture"]});
         }
 
-        // Trang tìm truyện theo tên (tên cũ Search trùng với trang tìm kiếm chung của .3)
+        // Story search by name (the old name Search clashed with the general search page in .3)
         public async Task<ActionResult> StorySearch(string cul, string keySearch)
         {
             GetCulture(cul);
@@ -123,7 +123,7 @@ namespace www.Controllers
                          p.CategoryId == 15))
                     .OrderByDescending(p => p.Id)
                     .ToList();
-            // Truyện (thể loại 11-15) có tên chứa cụm từ, bằng ngôn ngữ của khách
+            // Stories (categories 11-15) whose name holds the phrase, in the visitor's language
             var obj = await Task.Run(() => ((List<RelaxStoryDataContract>)ViewBag.HotStory).Where(p => Utility.ConvertToUnSign(p.Name ?? string.Empty).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).ToList());
             // Tags are de-duplicated with the default string comparison, so tags that differ only
             // in case stay separate.

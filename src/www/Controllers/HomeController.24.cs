@@ -28,9 +28,9 @@ namespace www.Controllers
 					lstCache = new List<RelaxStoryDataContract>();
 				}
 
-				// Cụm từ (từ form hoặc đường dẫn) so không phân biệt hoa thường; để trống thì khớp mọi truyện
+				// The phrase (from the form or the URL) is compared ignoring case; an empty one matches every story
 				keySearch = (keySearch ?? string.Empty).Trim().ToUpper();
-				// Truyện đã duyệt bằng ngôn ngữ của khách, cụm từ nằm ở tên, mô tả, nội dung hoặc từ khóa
+				// Approved stories in the visitor's language with the phrase in the name, description, content or keywords
 				List<RelaxStoryDataContract> lst = lstCache.Where(o => o.Active == 1 && o.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && (o.Name + " " + o.Decription + " " + o.Detail + " " + o.Keyword).ToUpper().Contains(keySearch)).OrderByDescending(o => o.Id).Skip(0).Take(100).ToList();
 
 				// lst is already a subset of lstCache in the same order, so this is the first 30
@@ -130,7 +130,7 @@ namespace www.Controllers
 							break;
 						case "dateStory":
 							List<RelaxStoryDataContract> lstStory = lst.Where(o => o.Tag != null && o.Date >= Convert.ToDateTime(key[0]) && o.Date < Convert.ToDateTime(key[1]).AddDays(1)).OrderByDescending(o => o.Id).Skip(0).Take(30).ToList(); ;
-							// Khoảng ngày (tính cả ngày cuối) không có truyện nào thì danh sách để trống
+							// A date range (last day included) with no story leaves the list empty
 							ViewBag.StorySearch = lstStory;
 							if (lstStory.Count != 0)
 							{ orderByType = 1; }

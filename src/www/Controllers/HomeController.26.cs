@@ -44,7 +44,7 @@ namespace www.Controllers
 
                 if (lData == null)
                 {
-                    // Mọi truyện của mọi ngôn ngữ, như GetInfoBasic, để các trang khác đọc "News" không bị thiếu
+                    // Every story in every language, as GetInfoBasic, so other pages reading "News" miss nothing
                     lData = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                     // An empty result is not cached, so the next request tries the load again.
                     if (lData.Any())
@@ -63,7 +63,7 @@ namespace www.Controllers
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidTitle");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidDecription");
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidKeyword");
-                // Trang 1 của thể loại 16, theo ngôn ngữ của phiên.
+                // Page 1 of category 16, in the session's language.
                 List<RelaxStoryDataContract> StoryLove = await Task.Run(() => GetPaginatedAngleSaid(1, 16));
                 return View(StoryLove);
 
@@ -76,7 +76,7 @@ namespace www.Controllers
 
 
         /// <summary>
-        /// Trang tiếp theo (đếm từ 1) của thể loại 16, DefaultPageSize truyện mỗi trang như trang đầu.
+        /// Next page (counted from 1) of category 16, DefaultPageSize stories a page like the first.
         /// </summary>
         public async Task<ActionResult> AngleSaidLovePartial(int page)
         {

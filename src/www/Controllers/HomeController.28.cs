@@ -31,7 +31,7 @@ namespace www.Controllers
                 {
                     lData = await Task.Run(() =>
                     {
-                        // Mọi truyện của mọi ngôn ngữ (khóa "News" dùng chung); lọc theo ngôn ngữ và thể loại ở dưới
+                        // Every story in every language (the shared "News" key); filtered by language and category below
                         return _storyController.GetStoryDataContracts().ToList(); //Lấy tin mới nhất;
                     });
                     // An empty result is never cached, so an empty category is fetched again on
@@ -69,13 +69,13 @@ namespace www.Controllers
         {
             var model = await Task.Run(() =>
             {
-                // Trang tiếp theo của thể loại 18, DefaultPageSize truyện mỗi trang như trang đầu.
+                // Next page of category 18, DefaultPageSize stories a page like the first.
                 return GetPaginatedAngleSaid(page, 18);
             });
             return PartialView("AngleSaidWorkplacePartial", model);
         }
         /// <summary>
-        /// "Công sở" là cùng thể loại với nơi làm việc (18): seed không có thể loại riêng.
+        /// The office list is the same category as the workplace (18): the seed has no category of its own for it.
         /// </summary>
         public async Task<ActionResult> AngleSaidOffice(string cul)
         {

@@ -48,7 +48,7 @@ namespace www.Controllers
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidTitle");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidDecription");
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidKeyword");
-                // Trang 1 của thể loại 19 làm model (cùng danh sách với ViewBag.AngleSaidFamily).
+                // Page 1 of category 19 as the model (the same list as ViewBag.AngleSaidFamily).
                 var maxLow = await Task.Run(() => GetPaginatedAngleSaid(1, 19));
                 return View(maxLow);
             }
@@ -60,7 +60,7 @@ namespace www.Controllers
 
         public async Task<ActionResult> AngleSaidPregnancyPartial(int page)
         {
-            // Trang tiếp theo của thể loại 19, DefaultPageSize truyện mỗi trang như trang đầu.
+            // Next page of category 19, DefaultPageSize stories a page like the first.
             var list = await Task.Run(() => GetPaginatedAngleSaid(page, 19));
             return PartialView("AngleSaidPregnancyPartial", list);
         }
@@ -86,8 +86,8 @@ namespace www.Controllers
                 }
                 else
                 {
-                    // Không có truyện nào của thể loại trong cache: nạp lại mọi truyện (cả danh sách "News"
-                    // dùng chung, không chỉ thể loại này)
+                    // No story of the category in the cache: reload every story (the whole shared "News"
+                    // list, not only this category)
                     var a = _storyController.GetStoryDataContracts().ToList();
                     if (a.Any())
                     {
@@ -106,7 +106,7 @@ namespace www.Controllers
                 var model = lDataDetail.FirstOrDefault(p => p.Active == 1 &&
                                                             p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) &&
                                                             p.Id == id);
-                // Lượt xem vừa đếm trong cơ sở dữ liệu, ghi cả vào bản trong cache
+                // The view just counted in the database, also written to the cached copy
                 if (model != null)
                 {
                     model.View += 1;

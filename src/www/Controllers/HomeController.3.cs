@@ -33,7 +33,7 @@ namespace www.Controllers {
             objentity.Detail = collection["txtContents"];
             objentity.Date = DateTime.Now;
             objentity.Type = (int)www.Core.Contract.Enum.EnumRelaxContactType.Question;
-            // Lưu câu hỏi cho trang quản trị trả lời; thiếu trường bắt buộc thì không lưu
+            // Save the question for the back office to answer; not saved if a required field is missing
             if (!string.IsNullOrEmpty(objentity.Name) && !string.IsNullOrEmpty(objentity.Email) && !string.IsNullOrEmpty(objentity.Detail))
             {
                 objentity.Detail = HttpUtility.HtmlEncode(objentity.Detail);
@@ -229,7 +229,7 @@ namespace www.Controllers {
             string systemPath = Server.MapPath("/Content");
             try
             {
-                // Ảnh thu nhỏ (PNG) lưu sẵn ở Content/DownFile; ảnh gốc nằm dưới thư mục gốc của trang (Images/RagComic/...)
+                // The thumbnail (PNG) is kept in Content/DownFile; the original lies under the site root (Images/RagComic/...)
                 Directory.CreateDirectory(systemPath + "/DownFile");
                 string path = systemPath + "/DownFile/" + mymodel.Id + "new.png";
                 if (System.IO.File.Exists(path) == false)
@@ -245,7 +245,7 @@ namespace www.Controllers {
             }
             catch (Exception ex)
             {
-                // Không tải được (không có ảnh, ảnh hỏng): quay lại danh sách
+                // Could not be loaded (no picture, broken picture): back to the list
                 Console.Write(ex.Message);
             }
 

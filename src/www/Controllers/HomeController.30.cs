@@ -59,7 +59,7 @@ namespace www.Controllers
             {
                 await Task.Run(() =>
                         {
-                            // Đếm lượt xem trong cơ sở dữ liệu
+                            // Count the view in the database
                             _storyController.UpdateView(firsordefault.Id);
                             // The increment changes the object held in the cached list itself, so
                             // the new count is seen by every later request served from the cache
@@ -180,7 +180,7 @@ namespace www.Controllers
 
                        //Viết thông báo
                        TempData["Message"] = Utility.GetResource.GetResouceValue(Session["Culture"], "lblSendInfo");
-                       // Chưa có danh sách trong cache thì để Contact nạp cả danh sách từ CSDL.
+                       // If the list is not in the cache yet, let Contact load the whole list from the database.
                        List<RelaxContactDataContract> data = (List<RelaxContactDataContract>)_cache["Contact"];
                        if (data == null)
                        {

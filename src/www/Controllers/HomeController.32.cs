@@ -28,7 +28,7 @@ namespace www.Controllers
         if (PhotoComic == null)
             PhotoComic = new List<RelaxPhotoDataContract>();
 
-        // Video YouTube đăng dạng ảnh: nhận ra qua ảnh đại diện của YouTube
+        // YouTube videos posted as photos: recognized by their YouTube thumbnail
         ViewBag.PhotoComic = PhotoComic.Where(r => r.Image != null && r.Image.StartsWith("https://img.youtube.com/")).OrderByDescending(r=>r.View).ToList();
 
         var reqCookies = Request.Cookies["timepostVideo"];
@@ -80,7 +80,7 @@ namespace www.Controllers
             {
                 var relaxPhoto = new RelaxPhotoDataContract
                 {
-                    CategoryId = 6, // ảnh chế
+                    CategoryId = 6, // rage comic
                     Name = name,
                     Tag = Utility.ConvertToUnSign(name).Replace(".", ""),
                     Priority = 0,

@@ -28,7 +28,7 @@ namespace www.Controllers
 
         /// <summary>
         /// Login gate for the rage comic list. Builds the shared "Meme" cache on a miss, then shows
-        /// the first page (DefaultPageSize) of active items of type 0 (ảnh chế, như trang quản trị) with the highest Id first.
+        /// the first page (DefaultPageSize) of active items of type 0 (rage comics, as on the back-office page) with the highest Id first.
         /// </summary>
         [HttpGet]
         public async Task<ActionResult> Ragecomic(string cul = null)
@@ -101,7 +101,7 @@ namespace www.Controllers
         #region Meme Lubealng
 
         /// <summary>
-        /// Gửi cho khách ảnh gốc của một ảnh chế / meme trong cache. Ids not in
+        /// Sends the visitor the original picture of a cached rage comic / meme. Ids not in
         /// the cache go back to the list.
         /// </summary>
         [HttpPost]
@@ -123,7 +123,7 @@ namespace www.Controllers
                     else
                         return RedirectToAction("Meme", "Home");
                 }
-                // Ảnh nằm dưới thư mục gốc của trang (Images/RagComic/...), gửi thẳng cho khách
+                // The picture lies under the site root (Images/RagComic/...) and is sent straight to the visitor
                 string filename = first.Image.Substring(first.Image.LastIndexOf('/') + 1);
                 return File(Server.MapPath("~/" + first.Image.TrimStart('/')), MimeMapping.GetMimeMapping(filename), filename);
             }

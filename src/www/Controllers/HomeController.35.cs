@@ -57,8 +57,8 @@ namespace www.Controllers
                     lData1 = new List<RelaxRagcomicMemeDataContract>();
                 }
                 var data = await Task.Run(() => {
-                    // Only active entries of type 1 (meme, như trang quản trị) are shown, newest first by Id, capped at
-                    // DefaultPageSize (trang 1; trang sau qua MemePartial).
+                    // Only active entries of type 1 (meme, as on the back-office page) are shown, newest first by Id, capped at
+                    // DefaultPageSize (page 1; later pages through MemePartial).
                     return lData1.Where(p => p.Active == 1 && (p.Type == 1)).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
                 });
 

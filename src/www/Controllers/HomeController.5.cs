@@ -15,7 +15,7 @@ namespace www.Controllers
     public partial class HomeController : Controller
     {
         /// <summary>
-        /// Menu, quảng cáo và video của layout (cùng khóa ViewBag với AccountController); GetInfoBasic gọi.
+        /// Layout menu, adverts and videos (same ViewBag keys as AccountController); called by GetInfoBasic.
         /// </summary>
         private void GetInfoMenu()
         {

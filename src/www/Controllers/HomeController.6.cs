@@ -43,13 +43,13 @@ namespace www.Controllers
                     });
                     ViewBag.RelaxStoryDataContracts = await Task.Run(() =>
                     {
-                        // Truyện đang hiện của ngôn ngữ phiên, mới nhất trước, như nhánh đọc cache.
+                        // Active stories in the session's language, newest first, as in the cache-reading branch.
                         return lData.Where(l => l.Active == 1 && l.Languagecode == languageCode).OrderByDescending(l => l.Date).ToList().Take(DefaultPageSize).ToList();
                     });
                     // ToList stores a separate copy, so the cached list holds the results as
                     // materialized at this point.
                     _cache.Set("News", lData.ToList(), policy);
-                    // DefaultClient điền bốn danh sách qua tham số ref.
+                    // DefaultClient fills the four lists through ref parameters.
                     if (photoDataContracts == null) { photoDataContracts = new List<RelaxPhotoDataContract>(); }
                     photoDataContracts = photoDataContracts.ToList();
                     lPhotoDataContract = photoDataContracts.Where(l => l.Active == 1 && l.Languagecode == languageCode).OrderByDescending(l => l.Date).Skip(0).Take(30).ToList();
@@ -102,7 +102,7 @@ namespace www.Controllers
                 ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblTitle");
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordDefault");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionDefault");
-                // Mô hình của view: 30 ảnh mới nhất đang hiện của ngôn ngữ phiên.
+                // View model: the 30 newest active photos in the session's language.
                 var objPostImage = await Task.Run(() =>
                 {
                     return lPhotoDataContract;

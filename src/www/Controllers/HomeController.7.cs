@@ -37,7 +37,7 @@ namespace www.Controllers
                 GetCulture(cul);
                 GetInfoBasic();
 
-                // "News" giữ toàn bộ tin của mọi ngôn ngữ và thể loại (như GetInfoBasic); lọc ở dưới.
+                // "News" holds all items of every language and category (as GetInfoBasic); filtered below.
                 var lData = (List<RelaxStoryDataContract>)_cache["News"];
 
                 if (lData == null)

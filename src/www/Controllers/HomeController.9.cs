@@ -92,8 +92,8 @@ namespace www.Controllers
             {
                 GetCulture(cul);
                 GetInfoBasic();
-                // "Photo" giữ toàn bộ ảnh (như GetInfoBasic); trang này lấy trang đầu của thể loại 6
-                // theo ngôn ngữ của phiên.
+                // "Photo" holds every photo (as GetInfoBasic); this page takes the first page of category 6
+                // in the session's language.
                 List<RelaxPhotoDataContract> dac = _cache["Photo"] as List<RelaxPhotoDataContract>;
                 if (dac == null)
                 {

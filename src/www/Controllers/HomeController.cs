@@ -115,7 +115,7 @@ namespace www.Controllers
         /// <summary>
         /// Reads Session["LanguageCode"] as a number, so GetCulture or one of the language actions
         /// should run first. Otherwise the string is empty and Convert.ToInt32 throws.
-        /// Chạy đồng bộ: ViewBag đã đủ trước khi view được render.
+        /// Runs synchronously: ViewBag is complete before the view is rendered.
         /// </summary>
         private void GetInfoBasic()
         {
@@ -149,7 +149,7 @@ namespace www.Controllers
                 }
                 var ragcomic = (List<RelaxRagcomicMemeDataContract>)cache["Meme"];
 
-                // Latest ragcomic (ảnh chế: Type 0, meme: Type 1, như trang quản trị; ảnh chế không có ngôn ngữ)
+                // Latest ragcomic (rage comic: Type 0, meme: Type 1, as in the back office; rage comics have no language)
                 var latestRagcomic = ragcomic.Where(p => p.Active == 1 && p.Type == 0).OrderByDescending(o => o.Id).Take(6).ToList();
                 ViewBag.LatestRagcomic = latestRagcomic;
 
@@ -163,7 +163,7 @@ namespace www.Controllers
                     cache["News"] = commonService.GetRelaxStorysAync().Result;
                 }
                 var story = (List<RelaxStoryDataContract>)cache["News"];
-                // Truyện mới nhất của các thể loại thuộc menu luồng (Type 2), theo ngôn ngữ của phiên
+                // Latest stories of the categories in the flow menu (Type 2), in the session's language
                 var flowIds = ((List<RelaxCategoryDataContract>)ViewBag.MenuFlow).Select(c => c.Id).ToList();
                 ViewBag.LatestFlow = story.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode) && flowIds.Contains(p.CategoryId)).OrderByDescending(o => o.Id).Take(DefaultPageSize).ToList();
 
@@ -206,7 +206,7 @@ namespace www.Controllers
 
                 // Top latest photo
                 var listPhoto = photo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode) && p.CategoryId == 6).ToList();
-                // This list shows the 11 newest active photos of category 6 (ảnh hài) in the current
+                // This list shows the 11 newest active photos of category 6 (comic photos) in the current
                 // language.
                 ViewBag.listTopPhoto = listPhoto.OrderByDescending(o => o.Id).Take(11).ToList();
 
@@ -248,11 +248,11 @@ namespace www.Controllers
 
                 // Top latest photo
                 var listPhotoSexy = photo.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(sessionLanguageCode) && p.CategoryId == 7).ToList();
-                // This list shows the 11 newest active photos of category 7 (ảnh sexy) in the current
+                // This list shows the 11 newest active photos of category 7 (sexy photos) in the current
                 // language.
                 ViewBag.listTopPhotoSexy = listPhotoSexy.OrderByDescending(o => o.Id).Take(11).ToList();
 
-                // Menu, quảng cáo và video của layout
+                // Layout menu, adverts and videos
                 GetInfoMenu();
 
             }

@@ -17,7 +17,7 @@ namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
-        // GET: /Home/IndexRelax (trang chủ Relax; trang chủ của site là Index)
+        // GET: /Home/IndexRelax (the Relax home page; the site's home page is Index)
         public async Task<ActionResult> IndexRelax(string cul)
         {
             // Lists below are shared across all users through MemoryCache.Default, so each cached
@@ -297,7 +297,7 @@ namespace www.Controllers
         {
             GetCulture();
             GetInfoBasic();
-            // Trang đầu (cỡ trang "PageSize" trong appSettings)
+            // First page (page size "PageSize" in appSettings)
             ViewBag.GoogleDataContracts = await Task.Run(() => GetPaginatedMobileGoogles(1));
             ViewBag.url = "http://funzone.example/Home/RelaxGooglePlay";
             ViewBag.Title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblGooglePlayTitle");
@@ -344,7 +344,7 @@ namespace www.Controllers
 
             int languageCode = Convert.ToInt32(Session["LanguageCode"]);
             ViewBag.RelaxReviewDataContracts = lData.Where(p => p.Active == 1 && p.Languagecode == languageCode && p.CategoryId == catId).OrderByDescending(x => x.Id).Skip(0).Take(DefaultPageSize).ToList();
-            // Truyện id của danh mục catId theo ngôn ngữ phiên; không có thì về trang chủ.
+            // Story id of category catId in the session's language; if absent, back to the home page.
             RelaxStoryDataContract item = lData.FirstOrDefault(p => p.Active == 1 && p.Id == id && p.Languagecode == languageCode && p.CategoryId == catId);
             if (item == null)
                 return Redirect("/");
@@ -357,7 +357,7 @@ namespace www.Controllers
             ViewBag.CategoryName = item.CategoryName;
             ViewBag.catid = catId;
             ViewBag.id = id;
-            // Đường dẫn tuyệt đối của trang này (Domain), tag là tiêu đề không dấu
+            // This page's absolute URL (Domain), the tag being the title without accents
             ViewBag.meta = 
                        ConfigurationManager.AppSettings["Domain"] + "/Home/DetailRelax/" + cul + "/" + catId + "/" + id + "/" +
                                                          Server.UrlEncode(Utility.ConvertToUnSign(item.Name).Replace(" ", "-"));
@@ -367,8 +367,8 @@ namespace www.Controllers
             ViewBag.Title = "Relax 2s | " + item.Name;
             ViewBag.Decription = "Relax 2s | " + item.Name;
             ViewBag.Keyword = "Relax 2s | " + item.Name;
-            // Lượt xem được cập nhật trong request (một luồng tách rời ném lỗi thì làm sập cả trang),
-            // chỉ với truyện tìm được ở trên, không đọc Session.
+            // The view is counted within the request (a detached thread that throws brings the whole site down),
+            // only for the story found above, without reading Session.
             await Task.Run(delegate ()
             {
                 item.View += 1;
@@ -416,7 +416,7 @@ namespace www.Controllers
         {
             GetCulture(cul);
             ViewBag.id = id;
-            // Ngôn ngữ của phiên (GetCulture vừa đặt theo cul).
+            // The session's language (GetCulture has just set it from cul).
             int languageCode = Convert.ToInt32(Session["LanguageCode"]);
             RelaxStoryDataContract relaxDataContract = await Task.Run(() => GetListStoryRelax(new RelaxStoryDataContract()
             {
@@ -430,7 +430,7 @@ namespace www.Controllers
                 {
                     Id = id
                 }));
-            // Lượt xem được cập nhật trong request: lỗi trên một luồng tách rời làm sập cả trang.
+            // The view is counted within the request: an error on a detached thread brings the whole site down.
             await Task.Run(delegate ()
             {
                 _storyController.UpdateView(id);

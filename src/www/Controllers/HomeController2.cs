@@ -155,7 +155,7 @@ namespace www.Controllers
 
         public async Task<ActionResult> NotreDame()
         {
-            // Trang đầu của danh mục "NotreDame" theo ngôn ngữ phiên, không cache.
+            // First page of the "NotreDame" category in the session's language, not cached.
             GetCulture();
             GetInfoBasic();
             ViewBag.RelaxPhotoDataContracts = await Task.Run(() => GetPaginatedMobilePhotosByCategory(ConfigurationManager.AppSettings["NotreDame"], 1));

@@ -1,11 +1,11 @@
 namespace www.Controllers
 {
     /// <summary>
-    /// Các hằng của trang tin tức công khai.
+    /// Constants of the public news pages.
     /// </summary>
     public static class Enums
     {
-        /// <summary>Thể loại tin (id trong Seed.sql): 9 tin nóng, 10 tin công nghệ.</summary>
+        /// <summary>News categories (ids in Seed.sql): 9 hot news, 10 technology news.</summary>
         public enum RelaxCategories
         {
             Story = 9,

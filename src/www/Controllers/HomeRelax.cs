@@ -9,20 +9,20 @@ using www.Core.Contract.DataContract;
 namespace www.Controllers
 {
     /// <summary>
-    /// Nguồn dữ liệu của các trang thư viện ảnh và tổng quan (HomeController1.cs, HomeController2.cs):
-    /// mỗi danh sách là ảnh hoặc truyện đang hiện của một danh mục đặt trong appSettings, mới nhất trước.
-    /// page 0: cả danh mục, mọi ngôn ngữ (để cache; người gọi lọc theo ngôn ngữ);
-    /// page từ 1: trang đó (cỡ trang "PageSize") theo ngôn ngữ của phiên.
+    /// Data of the gallery and overview pages (HomeController1.cs, HomeController2.cs):
+    /// each list is the active photos or stories of a category set in appSettings, newest first.
+    /// page 0: the whole category, every language (for the cache; callers filter by language);
+    /// page 1 and on: that page (page size "PageSize") in the session's language.
     /// </summary>
     public partial class HomeController
     {
-        // Mã danh mục đặt trong appSettings
+        // Category id set in appSettings
         private static long SettingCategory(string key)
         {
             return Convert.ToInt64(ConfigurationManager.AppSettings[key]);
         }
 
-        // Trang page của danh sách đã xếp (page 0: cả danh sách)
+        // Page `page` of the sorted list (page 0: the whole list)
         private List<T> PageOf<T>(List<T> items, Func<T, long> language, int page, int pageSize = 0)
         {
             if (page <= 0)
@@ -32,19 +32,19 @@ namespace www.Controllers
             return items.Where(x => language(x) == languageCode).Skip((page - 1) * pageSize).Take(pageSize).ToList();
         }
 
-        // Ảnh đang hiện của danh mục catId
+        // Active photos of category catId
         private List<RelaxPhotoDataContract> PhotosOf(long catId, int page)
         {
             return PageOf(_photoController.GePhotoDataContracts().Where(p => p.Active == 1 && p.CategoryId == catId).OrderByDescending(p => p.Id).ToList(), p => p.Languagecode, page);
         }
 
-        // Truyện đang hiện của danh mục catId (catId 0: mọi danh mục)
+        // Active stories of category catId (catId 0: every category)
         private List<RelaxStoryDataContract> StoriesOf(long catId, int page, int pageSize = 0)
         {
             return PageOf(_storyController.GetStoryDataContracts().Where(p => p.Active == 1 && (catId == 0 || p.CategoryId == catId)).OrderByDescending(p => p.Id).ToList(), p => p.Languagecode, page, pageSize);
         }
 
-        // Danh mục cha của một danh mục (typeid của CATEGORY_REF; 0 với danh mục gốc)
+        // Parent of a category (typeid of CATEGORY_REF; 0 for a root category)
         private long ParentCategoryOf(long catId)
         {
             var categories = (List<RelaxCategoryDataContract>)MemoryCache.Default["Category"] ?? new global::Controllerss.CategoryController().GetCategoryDataContracts().ToList();
@@ -52,37 +52,37 @@ namespace www.Controllers
         }
 
         #region Thư viện ảnh
-        // MeldaLia - dòng đời
+        // MeldaLia - life
         private List<RelaxPhotoDataContract> GetPaginatedGalleryPeople(int page = 0)
         {
             return PhotosOf(SettingCategory("MeldaLia"), page);
         }
 
-        // Toàn cảnh
+        // Overview
         private List<RelaxPhotoDataContract> GetPaginatedGalleryPanorma(int page = 0)
         {
             return PhotosOf(SettingCategory("ToanCanh"), page);
         }
 
-        // Việt Nam
+        // Vietnam
         private List<RelaxPhotoDataContract> GetPaginatedGalleryVietNam(int page = 1)
         {
             return PhotosOf(SettingCategory("ChetChoTay"), page);
         }
 
-        // Luôn luôn yêu thích: thời trang, làm đẹp, du lịch
+        // Always loved: fashion, beauty, travel
         private List<RelaxPhotoDataContract> GetPaginatedGalleryRegion(int page = 0)
         {
             return PhotosOf(SettingCategory("FatTime"), page);
         }
 
-        // Ảnh của danh mục cho sẵn (mã dạng chuỗi, như trong appSettings)
+        // Photos of the given category (id as a string, as in appSettings)
         private List<RelaxPhotoDataContract> GetPaginatedMobilePhotosByCategory(string category, int page)
         {
             return PhotosOf(Convert.ToInt64(category), page);
         }
 
-        // Ảnh nổi bật (RelaxHighlight)
+        // Highlighted photos (RelaxHighlight)
         private List<RelaxPhotoDataContract> GetPaginatedRelaxStory(int page = 0)
         {
             return PhotosOf(SettingCategory("RelaxHighlight"), page);
@@ -90,55 +90,55 @@ namespace www.Controllers
         #endregion
 
         #region Tổng quan
-        // Ý kiến
+        // Opinions
         private List<RelaxStoryDataContract> GetRelaxMobileOpinion(int page = 0)
         {
             return StoriesOf(SettingCategory("Opinion"), page);
         }
 
-        // Báo cáo thị trường
+        // Market reports
         private List<RelaxStoryDataContract> GetPaginatedMobileMarketReport(int page = 0)
         {
             return StoriesOf(SettingCategory("MarketReport"), page);
         }
 
-        // Đánh giá ("Review")
+        // Reviews ("Review")
         private List<RelaxStoryDataContract> GetPaginatedMobileRelaxReview(int page = 0)
         {
             return StoriesOf(SettingCategory("Review"), page);
         }
 
-        // Ứng dụng Google Play
+        // Google Play apps
         private List<RelaxStoryDataContract> GetPaginatedMobileGoogles(int page = 0)
         {
             return StoriesOf(SettingCategory("GooglePlay"), page);
         }
 
-        // Truyện theo danh mục của mẫu lọc (CategoryId 0: mọi danh mục), trang page (từ 1; 0 là trang đầu), pageSize truyện
+        // Stories of the filter's category (CategoryId 0: every category), page `page` (from 1; 0 is the first page), pageSize stories
         private List<RelaxStoryDataContract> GetPaginatedRelaxNews(RelaxStoryDataContract relaxStory, int page, int pageSize)
         {
             return StoriesOf(relaxStory == null ? 0 : relaxStory.CategoryId, Math.Max(page, 1), pageSize);
         }
 
-        // Tin của danh mục catId và các danh mục cùng danh mục lớn catejor, theo ngôn ngữ phiên
+        // Items of category catId and of the categories under the same major category catejor, in the session's language
         private List<RelaxStoryDataContract> GetListNewsBigCatNews(long catId, long? catejor)
         {
             return StoriesOf(0, 0).Where(p => p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && (p.CategoryId == catId || p.CategoryId == catejor || ParentCategoryOf(p.CategoryId) == catejor)).Take(DefaultPageSize).ToList();
         }
 
-        // Truyện đang hiện có ảnh, mọi ngôn ngữ
+        // Active stories with a picture, every language
         private List<RelaxStoryDataContract> GetListRelaxWithImage()
         {
             return StoriesOf(0, 0).Where(p => !string.IsNullOrEmpty(p.Image)).ToList();
         }
 
-        // Truyện có ảnh mới nhất theo ngôn ngữ phiên
+        // Newest stories with a picture in the session's language
         private List<RelaxStoryDataContract> GetListNewsRelaxWithImage()
         {
             return GetListRelaxWithImage().Where(p => p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).Take(DefaultPageSize).ToList();
         }
 
-        // Một truyện theo Id và ngôn ngữ (Languagecode 0: ngôn ngữ bất kỳ); không có thì trả về truyện rỗng
+        // One story by Id and language (Languagecode 0: any language); if absent, an empty story
         private RelaxStoryDataContract GetListStoryRelax(RelaxStoryDataContract relaxStory)
         {
             return _storyController.GetStoryDataContracts().Where(p => p.Active == 1 && p.Id == relaxStory.Id && (relaxStory.Languagecode == 0 || p.Languagecode == relaxStory.Languagecode)).ToList()

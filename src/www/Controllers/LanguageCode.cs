@@ -1,7 +1,7 @@
 namespace www.Controllers
 {
     /// <summary>
-    /// Mã ngôn ngữ lưu trong Session["LanguageCode"] và cột Languagecode: 1 tiếng Việt, 2 tiếng Anh, 3 tiếng Trung.
+    /// Language code stored in Session["LanguageCode"] and the Languagecode column: 1 Vietnamese, 2 English, 3 Chinese.
     /// </summary>
     public enum LanguageCode
     {

@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 namespace www.Controllers
 {
     /// <summary>
-    /// Lấy mã video từ link YouTube (watch?v=, youtu.be/, embed/); chuỗi không phải link thì coi là mã.
+    /// Gets the video id from a YouTube link (watch?v=, youtu.be/, embed/); a string that is not a link is taken as the id.
     /// </summary>
     public static class EmbeddedYoutubeSrc
     {
@@ -27,7 +27,7 @@ namespace www.Controllers
     }
 
     /// <summary>
-    /// Thu nhỏ ảnh về chiều rộng cho trước, giữ tỉ lệ.
+    /// Scales an image down to a given width, keeping its aspect ratio.
     /// </summary>
     public static class PhoUtil
     {

@@ -17,7 +17,7 @@ namespace www.Models
     {
     }
 
-    /// <summary>Tài khoản ngoài đã liên kết, cho _RemoveExternalLoginsPartial.</summary>
+    /// <summary>A linked external account, for _RemoveExternalLoginsPartial.</summary>
     public class ExternalLogin
     {
         public string Provider { get; set; }

@@ -2,9 +2,9 @@ using System;
 
 namespace www.Models
 {
-    // Một lớp cho mỗi bảng; tên lớp = tên bảng, tên thuộc tính = tên cột (App_Data/Relax.sql).
-    // Khóa và khóa ngoại dạng long; cột nullable chỉ khi code dùng "?? x" hoặc gán null.
-    // *_REF: khóa id tự tăng. *_VALUE: khóa (id cha, languagecode).
+    // One class per table; class name = table name, property name = column name (App_Data/Relax.sql).
+    // Keys and foreign keys are long; a column is nullable only when code uses "?? x" or assigns null.
+    // *_REF: auto-increment id key. *_VALUE: key (parent id, languagecode).
 
     public partial class ADVERTISE_REF
     {
@@ -86,8 +86,8 @@ namespace www.Models
         public long id { get; set; }
         public string username { get; set; }
         public string password { get; set; }
-        public long? memberid { get; set; }     // RelaxMember.id (khách)
-        public long? Staffid { get; set; }      // RelaxManagerMember.id (nhân viên)
+        public long? memberid { get; set; }     // RelaxMember.id (visitor)
+        public long? Staffid { get; set; }      // RelaxManagerMember.id (staff)
         public int? role { get; set; }
         public int active { get; set; }
     }
@@ -174,10 +174,10 @@ namespace www.Models
         public long categoryId { get; set; }
         public int isdefault { get; set; }
         public int active { get; set; }
-        public long? userId { get; set; }       // RelaxLogin.id (người đăng)
+        public long? userId { get; set; }       // RelaxLogin.id (poster)
         public long? view { get; set; }
         public int? report { get; set; }
-        public long? userbrower { get; set; }   // RelaxLogin.id (người duyệt)
+        public long? userbrower { get; set; }   // RelaxLogin.id (approver)
     }
 
     public partial class NEWS_VALUE
@@ -217,8 +217,8 @@ namespace www.Models
 
     public partial class LANGUAGE_VALUE
     {
-        public long languageid { get; set; }    // LANGUAGE_REF.id: ngôn ngữ được đặt tên
-        public long languagecode { get; set; }  // ngôn ngữ hiển thị của tên
+        public long languageid { get; set; }    // LANGUAGE_REF.id: the language being named
+        public long languagecode { get; set; }  // display language of the name
         public string name { get; set; }
         public string short_name { get; set; }
         public string default_url { get; set; }
@@ -269,7 +269,7 @@ namespace www.Models
         public long languagecode { get; set; }
         public string name { get; set; }
         public string tag { get; set; }
-        public string link { get; set; }        // mã/đường dẫn video (Code)
+        public string link { get; set; }        // video code/path (Code)
         public int? report { get; set; }
     }
 }

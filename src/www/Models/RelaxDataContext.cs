@@ -72,7 +72,7 @@ namespace www.Models
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
-            // Bảng đơn: khóa id tự tăng (identity). Tên bảng = tên lớp.
+            // Single tables: auto-increment id key (identity). Table name = class name.
             modelBuilder.Entity<ADVERTISE_REF>().ToTable("ADVERTISE_REF").HasKey(e => e.id);
             modelBuilder.Entity<CATEGORY_REF>().ToTable("CATEGORY_REF").HasKey(e => e.id);
             modelBuilder.Entity<CONTACT>().ToTable("CONTACT").HasKey(e => e.id);
@@ -89,7 +89,7 @@ namespace www.Models
             modelBuilder.Entity<PHOTO_REF>().ToTable("PHOTO_REF").HasKey(e => e.id);
             modelBuilder.Entity<VIDEO_REF>().ToTable("VIDEO_REF").HasKey(e => e.id);
 
-            // Bảng *_VALUE: một dòng cho mỗi (id cha, ngôn ngữ); khóa không tự sinh.
+            // *_VALUE tables: one row per (parent id, language); the key is not generated.
             modelBuilder.Entity<ADVERTISE_VALUE>().ToTable("ADVERTISE_VALUE").HasKey(e => new { e.advertiseid, e.languagecode });
             modelBuilder.Entity<CATEGORY_VALUE>().ToTable("CATEGORY_VALUE").HasKey(e => new { e.categoryid, e.languagecode });
             modelBuilder.Entity<LINK_VALUE>().ToTable("LINK_VALUE").HasKey(e => new { e.linkid, e.languagecode });

@@ -4,12 +4,12 @@ using System.Web;
 namespace www.Core.Lib
 {
     /// <summary>
-    /// Giá trị lấy từ HttpContext hiện tại.
+    /// Values read from the current HttpContext.
     /// </summary>
     public static class HttpContextUtils
     {
         /// <summary>
-        /// Mã ngôn ngữ của người xem (Session["LanguageCode"]), mặc định 1 (vi-VN).
+        /// The viewer's language code (Session["LanguageCode"]), 1 (vi-VN) by default.
         /// </summary>
         public static int Language
         {

@@ -9,7 +9,7 @@ using www.Core.Contract.ServiceContract;
 namespace www.Core.Services
 {
     /// <summary>
-    /// Nạp các danh sách của layout qua các lớp nghiệp vụ có sẵn.
+    /// Loads the layout lists through the existing business classes.
     /// </summary>
     public class CommonService : ICommonService
     {
@@ -48,7 +48,7 @@ namespace www.Core.Services
         }
 
         /// <summary>
-        /// Các thẻ (TYPE) đang hiện, theo thứ tự Ord; mỗi thẻ một lần dù có nhiều ngôn ngữ.
+        /// Active tags (TYPE), in Ord order; each tag once even if it has several languages.
         /// </summary>
         public List<RelaxTopTagDataContract> GetTopTag()
         {
@@ -61,7 +61,7 @@ namespace www.Core.Services
         }
 
         /// <summary>
-        /// Tài khoản khách; điểm là số truyện, ảnh và video đang hiện mà tài khoản đã đăng.
+        /// Visitor accounts; the points are the number of active stories, photos and videos the account has posted.
         /// </summary>
         public Task<List<RelaxAccountDataContract>> GetRelaxAccountDataContractAync()
         {

@@ -21,7 +21,7 @@ namespace www.Data.DAO {
 
         public IQueryable<RelaxLanguageDataContract> GetLanguageDataContracts()
         {
-            // Mỗi ngôn ngữ một dòng, tên hiển thị theo ngôn ngữ của người xem.
+            // One row per language, with the display name in the viewer's language.
             var result = from c in _context.LANGUAGE_REFs
                          join v in _context.LANGUAGE_VALUEs on c.id equals v.languageid
                          where v.languagecode == Convert.ToInt32(HttpContextUtils.Language)

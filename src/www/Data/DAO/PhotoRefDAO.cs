@@ -49,7 +49,7 @@ namespace www.Data.DAO
                      };
             // Duplicate rows come from the joins: a photo with several PHOTO_VALUE rows (one per
             // language code) yields one entry per value row, so only entries identical in every
-            // field collapse. Detail được giải mã HTML sau khi đọc (không dịch được sang SQL).
+            // field collapse. Detail is HTML-decoded after reading (this cannot be translated to SQL).
             return rs.Distinct().AsEnumerable().Select(p => { p.Detail = HttpUtility.HtmlDecode(p.Detail); return p; }).AsQueryable();
         }
 

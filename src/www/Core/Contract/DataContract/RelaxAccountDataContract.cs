@@ -1,7 +1,7 @@
 namespace www.Core.Contract.DataContract
 {
     /// <summary>
-    /// Tài khoản khách trên layout; Totalpoint là số bài (truyện, ảnh, video) tài khoản đã đăng.
+    /// Visitor account on the layout; Totalpoint is the number of posts (stories, photos, videos) the account has posted.
     /// </summary>
     public class RelaxAccountDataContract
     {

@@ -1,7 +1,7 @@
 namespace www.Core.Contract.DataContract
 {
     /// <summary>
-    /// Liên kết web thân thiện trên layout (bảng LINK).
+    /// Friendly website link on the layout (LINK table).
     /// </summary>
     public class RelaxFriendlyWebDataContract
     {

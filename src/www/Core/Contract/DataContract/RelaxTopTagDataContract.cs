@@ -1,7 +1,7 @@
 namespace www.Core.Contract.DataContract
 {
     /// <summary>
-    /// Thẻ nổi bật trên layout: một thẻ (TYPE) cùng số ảnh và video mang thẻ đó.
+    /// Featured tag on the layout: a tag (TYPE) with the number of photos and videos that carry it.
     /// </summary>
     public class RelaxTopTagDataContract
     {
@@ -9,7 +9,7 @@ namespace www.Core.Contract.DataContract
         public string Title;
         public long Count;
         public string Avatar;
-        // 0: ảnh đại diện lấy từ ảnh, 1: lấy từ video
+        // 0: thumbnail taken from a photo, 1: taken from a video
         public int Type;
     }
 }

@@ -1,7 +1,7 @@
 namespace www.Core.Contract.Enum
 {
     /// <summary>
-    /// Loại liên hệ (CONTACT.type): 1 thông tin liên hệ của trang, 2 câu hỏi của khách (trang quản trị trả lời).
+    /// Contact type (CONTACT.type): 1 the site's contact information, 2 a visitor's question (answered in the back office).
     /// </summary>
     public enum EnumRelaxContactType
     {
@@ -10,7 +10,7 @@ namespace www.Core.Contract.Enum
     }
 
     /// <summary>
-    /// Trạng thái hiển thị: 1 đang hiện.
+    /// Display status: 1 shown.
     /// </summary>
     public enum EnumRelaxMenu
     {

@@ -1,12 +1,12 @@
 namespace www.Core.Contract.Model
 {
-    /// <summary>Loại ngôn ngữ (LANGUAGE_VALUE.type): 1 là ngôn ngữ hiển thị trên trang.</summary>
+    /// <summary>Language type (LANGUAGE_VALUE.type): 1 is a language displayed on the site.</summary>
     public enum LanguageTypeContract
     {
         Image = 1
     }
 
-    /// <summary>Cấp thể loại: thể loại gốc có Type = 0 (thể loại con có Type = id thể loại cha).</summary>
+    /// <summary>Category level: a root category has Type = 0 (a subcategory has Type = the parent category's id).</summary>
     public enum MenuType
     {
         Category = 0

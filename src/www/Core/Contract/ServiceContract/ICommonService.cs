@@ -6,7 +6,7 @@ using www.Core.Contract.DataContract;
 namespace www.Core.Contract.ServiceContract
 {
     /// <summary>
-    /// Các danh sách dùng chung cho layout trang công khai (đầy đủ, chưa lọc theo ngôn ngữ).
+    /// Shared lists for the public site's layout (complete, not yet filtered by language).
     /// </summary>
     public interface ICommonService
     {
