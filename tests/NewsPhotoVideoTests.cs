@@ -147,11 +147,11 @@ namespace Tests
             var site = new Site();
             foreach (var page in new[] { "/Home/Photo?cul=vi-VN", "/Home/PhotoDetail/vi-VN/" + id + "/" + name })
             {
-                var src = Regex.Match(site.Get(page), "<img src=\"([^\"]*" + name + "\\.png)\"").Groups[1].Value;
-                new Site().Get(new Uri(new Uri(Site.Url + site.Path), src).PathAndQuery);
+                var picture = Regex.Match(site.Get(page), "<img src=\"([^\"]*" + name + "\\.png)\"").Groups[1].Value;
                 var logo = Regex.Match(site.Html, "<a href=\"/\"><img src=\"([^\"]+)\"").Groups[1].Value;
                 Assert.EndsWith("Logo.gif", logo);
-                new Site().Get(new Uri(new Uri(Site.Url + site.Path), logo).PathAndQuery);
+                foreach (var src in new[] { picture, logo })
+                    new Site().Get(new Uri(new Uri(Site.Url + site.Path), src).PathAndQuery);
             }
         }
 
