@@ -228,7 +228,7 @@ namespace Tests
         /// <summary>
         /// Add (languages 1, 2): the new id reads back one value row per language.
         /// Update (1 renamed, 3 new): 1 is updated and 3, which had no row, is added.
-        /// Delete 2, then 1 (one of two): the others and the REF row stay. Delete 3 (the last): the REF row is gone.
+        /// Delete 2, then 1 (one of two), then 2 again (no text): the others and the REF row stay. Delete 3 (the last): the REF row is gone.
         /// </summary>
         static void LanguageRules<T>(Func<long, long, string, T> make, Func<List<T>, long> add, Func<List<T>, bool> update,
             Func<List<long>, long, bool> delete, Func<long, IQueryable<T>> get, Func<T, string> show, Func<long, bool> refExists)
@@ -246,6 +246,8 @@ namespace Tests
 
             delete(new List<long> { id0 }, 2);
             delete(new List<long> { id0 }, 1);
+            // 2 again, which has no text left: the one text (3) and the REF row stay.
+            delete(new List<long> { id0 }, 2);
             Assert.Equal(expect(new[] { make(id0, 3, "zh " + tag) }), actual(id0));
             Assert.True(refExists(id0));
 

@@ -49,9 +49,9 @@ namespace Data.DAO
         public void Delete(long iId, long iLanguageCode)
         { 
             var items = _context.ADVERTISE_VALUEs.Where(a => a.advertiseid == iId);
-            // Counted over all languages before narrowing, so deleting the single remaining
-            // language, or passing 0 for all, also removes the shared record.
-            var itemsToDelete = 1 == items.Count() || 0 == iLanguageCode;
+            // Decided before narrowing, so deleting the single remaining language, or passing 0
+            // for all, also removes the shared record.
+            var itemsToDelete = 1 == items.Count() && items.Any(p => p.languagecode == iLanguageCode) || 0 == iLanguageCode;
             if (0 != iLanguageCode)
             {
                 items = items.Where(p => p.languagecode == iLanguageCode);

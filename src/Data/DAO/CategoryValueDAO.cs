@@ -44,8 +44,8 @@ namespace Data.DAO
         {
             var items = _context.CATEGORY_VALUEs.Where(c=>c.categoryid== iId);
             // Decided before filtering: the shared record goes when the whole category is targeted
-            // (language 0) or only one language row is left.
-            var itemsToDelete = 1 == items.Count() || 0 == iLanguageCode;
+            // (language 0) or the only language row left is the one being deleted.
+            var itemsToDelete = 1 == items.Count() && items.Any(p => p.languagecode == iLanguageCode) || 0 == iLanguageCode;
             // Zero means every language of the category.
             if (0 != iLanguageCode)
             {

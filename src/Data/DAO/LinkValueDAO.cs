@@ -39,8 +39,8 @@ namespace Data.DAO
 
 
             // The shared link is removed when every language is being deleted (code 0) or when
-            // only one text exists, counted before the language filter narrows the query.
-            bool flag = listFood.Count() == 1 || iLanguageCode == 0;
+            // its only text is the one in the language being deleted.
+            bool flag = listFood.Count() == 1 && listFood.Any(p => p.languagecode == iLanguageCode) || iLanguageCode == 0;
             // A language code of 0 means all languages, so the query is left unfiltered.
             if (iLanguageCode != 0)
             {

@@ -44,7 +44,7 @@ namespace Data.DAO
             var listFood = _context.MENU_VALUEs.Where(p => p.menuid == iId);
 
             //Kiểm tra xem có phải xóa hết cả hay không
-            bool flag = listFood.Count() == 1 || iLanguageCode == 0;
+            bool flag = listFood.Count() == 1 && listFood.Any(p => p.languagecode == iLanguageCode) || iLanguageCode == 0;
 
             // Code 0 deletes every language of the entry.
             if (iLanguageCode != 0)

@@ -48,9 +48,9 @@ namespace Data.DAO
         public void Delete(long iId, long iLanguageCode)
         {
             var vs = _context.NEWS_VALUEs.Where(c => c.newid == iId);
-            // Counted over all languages before narrowing: one existing text, or code 0, means the
-            // base record is deleted too.
-            bool deleteRef = vs.Count() == 1 || iLanguageCode == 0;
+            // Decided before narrowing: code 0, or one existing text that is in the language being
+            // deleted, means the base record is deleted too.
+            bool deleteRef = vs.Count() == 1 && vs.Any(c => c.languagecode == iLanguageCode) || iLanguageCode == 0;
             if (iLanguageCode != 0)
             {
                 vs = vs.Where(c => c.languagecode == iLanguageCode);

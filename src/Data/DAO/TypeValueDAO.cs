@@ -44,9 +44,9 @@ namespace Data.DAO
         public void Delete(long iId, long iLanguageCode)
         {
             var vs = _context.TYPE_VALUEs.Where(p => p.typeid == iId);
-            // The decision uses the unfiltered count: a single remaining text, or language code 0,
-            // triggers base record deletion.
-            bool deleteRef = vs.Count() == 1 || iLanguageCode == 0;
+            // A single remaining text in the language being deleted, or language code 0, triggers
+            // base record deletion.
+            bool deleteRef = vs.Count() == 1 && vs.Any(p => p.languagecode == iLanguageCode) || iLanguageCode == 0;
             if (iLanguageCode != 0)
             {
                 vs = vs.Where(p => p.languagecode == iLanguageCode);

@@ -133,8 +133,8 @@ namespace www.Controllerss
         }
 
         /// <summary>
-        /// Removes only the rows for the given language from each photo; the PHOTO_REF parent rows
-        /// are left in place.
+        /// Removes only the rows for the given language from each photo; a PHOTO_REF parent row
+        /// goes too once its last language row is gone (language 0 removes all).
         /// </summary>
         public bool Delete(List<long> lId, long iLanguageCode)
         {

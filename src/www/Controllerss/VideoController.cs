@@ -129,8 +129,8 @@ namespace www.Controllerss
         }
 
         /// <summary>
-        /// Removes only the language rows for the given language code; the parent rows are left in
-        /// place.
+        /// Removes only the language rows for the given language code; a parent row goes too once
+        /// its last language row is gone (language 0 removes all).
         /// </summary>
         public bool Delete(List<long> lId, long iLanguageCode)
         {

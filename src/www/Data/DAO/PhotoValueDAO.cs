@@ -48,9 +48,9 @@ namespace www.Data.DAO
         public void Delete(long iId, long iLanguageCode)
         {
             var vs = _context.PHOTO_VALUEs.Where(p => p.photoid == iId);
-            // The count is taken before filtering, so a photo with exactly one text loses its base
-            // record even if that text has another language code; zero deletes every language.
-            bool deleteRef = vs.Count() == 1 || iLanguageCode == 0;
+            // Decided before filtering: a photo loses its base record when its one text is in the
+            // language being deleted; zero deletes every language.
+            bool deleteRef = vs.Count() == 1 && vs.Any(p => p.languagecode == iLanguageCode) || iLanguageCode == 0;
             if (iLanguageCode != 0)
             {
                 vs = vs.Where(p => p.languagecode == iLanguageCode);

@@ -53,9 +53,9 @@ namespace www.Data.DAO
         {
             // This query is lazy. It is run again at the Count and again at the foreach loop.
             var valueToDelete = _context.VIDEO_VALUEs.Where(p => p.videoid == iId);
-            // Count runs before the language filter, so it counts every language row of the video.
-            // A language code of 0 always counts as last.
-            bool bLastOne = valueToDelete.Count() == 1 || iLanguageCode == 0;
+            // Runs before the language filter: last when the video's only language row is in the
+            // language being deleted. A language code of 0 always counts as last.
+            bool bLastOne = valueToDelete.Count() == 1 && valueToDelete.Any(p => p.languagecode == iLanguageCode) || iLanguageCode == 0;
             if (iLanguageCode != 0)
             {
                 valueToDelete = valueToDelete.Where(p => p.languagecode == iLanguageCode);
