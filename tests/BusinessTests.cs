@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Controllerss;
 using Core.Contract.DataContract;
+using Data.BO;
 using www.Controllerss;
 using www.Core.Contract.DataContract;
 using www.Models;
@@ -216,7 +217,50 @@ namespace Tests
             Assert.Equal(name, adverts.Single(r => r.Id == advertise).Name);
         }
 
+        [Fact]
+        public void Add_returns_its_own_rows_id_while_a_row_with_a_higher_id_stands_beside_it()
+        {
+            var n = "own " + U();
+            var ca = new CategoryController(); var ad = new AdvertiseController(); var li = new LinkController(); var me = new MenuController();
+            var ty = new TypeController(); var st = new StoryController(); var ph = new PhotoController(); var vi = new VideoController();
+            var co = new ContactController(); var ra = new RageComic_MemeController(); var lo = new LoginController(); var mm = new MenuMemberController();
+            var login = lo.AddLogin(new RelaxLoginsDataContract { UserName = n });
+            var cases = new Dictionary<object[], Func<string>>
+            {
+                [new object[] { new CATEGORY_REF() }] = () => Name(ca.Add(new List<RelaxCategoryDataContract> { Category(0, 1, n) }), id => ca.GetCategoryDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new ADVERTISE_REF() }] = () => Name(ad.Add(new List<RelaxAdvertiseDataContract> { Advertise(0, 1, n) }), id => ad.GetAdvertiseDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new LINK_REF() }] = () => Name(li.Add(new List<RelaxLinkDataContract> { Link(0, 1, n) }), id => li.GetLinkDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new MENU_REF() }] = () => Name(me.Add(new List<RelaxMenuDataContract> { Menu(0, 1, n) }), id => me.GetMenuDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new TYPE_REF() }] = () => Name(ty.Add(new List<RelaxTypeDataContract> { new RelaxTypeDataContract { Languagecode = 1, Name = n, Ord = 1, Active = 1 } }), id => ty.GeTypeDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new NEWS_REF() }] = () => Name(st.Add(new List<RelaxStoryDataContract> { Story(0, 1, n) }), id => st.GetStoryDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new PHOTO_REF() }] = () => Name(ph.Add(new List<RelaxPhotoDataContract> { Photo(0, 1, n) }), id => ph.GePhotoDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new VIDEO_REF() }] = () => Name(vi.Add(new List<RelaxVideoDataContract> { Video(0, 1, n) }), id => vi.GeVideoDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new CONTACT() }] = () => Name(co.Add(new RelaxContactDataContract { Name = n, Date = DateTime.Today }), id => co.GetContactDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new MEME_RAGCOMIC() }] = () => Name(ra.Add(new RelaxRagcomicMemeDataContract { Image = n }), id => ra.GetRagcomicMemeDataContracts().Where(r => r.Id == id).Select(r => r.Image)),
+                [new object[] { new RelaxManagerMember() }] = () => Name(new StaffController().Add(new RelaxStaffDataContract { Name = n }), id => new StaffBO().GetStaffDataContract().Where(r => r.Id == id).Select(r => r.Name)),
+                // Member and login: the login must point at the new member, and the id returned must be the login's.
+                [new object[] { new RelaxMember(), new RelaxLogin() }] = () => Name(lo.Add(new RelaxLoginsDataContract { UserName = n, MemberName = n }), id => lo.GetAllClientUser().Where(r => r.Id == id).Select(r => r.MemberName)),
+                [new object[] { new RelaxLogin() }] = () => Name(lo.AddLogin(new RelaxLoginsDataContract { UserName = n }), id => lo.GetAllUser().Where(r => r.Id == id).Select(r => r.UserName)),
+                // The later grant is admin's (login 1); this one is for a login named n.
+                [new object[] { new RelaxMenu_ManagerMember { managermemberId = 1 } }] = () => Name(mm.Add(new List<RelaxMenuMemberDataContract> { new RelaxMenuMemberDataContract { MemberId = login, MenuId = 1 } }).Single(), id => mm.GetMenuMemberDataContracts().Where(r => r.Id == id).Select(r => r.MemberName))
+            };
+            var actual = cases.Select(c =>
+            {
+                // A row another request inserted just after this one's: its id is higher.
+                foreach (var row in c.Key) row.GetType().GetProperty("id").SetValue(row, Later + new Random().Next(100000000));
+                Db(db => { db.AddRange(c.Key); return db.SaveChanges(); });
+                try { return c.Key[0].GetType().Name + ": " + c.Value(); }
+                finally { Db(db => { db.RemoveRange(c.Key); return db.SaveChanges(); }); }
+            }).ToList();
+            Assert.Equal(cases.Keys.Select(k => k[0].GetType().Name + ": " + n), actual);
+        }
+
         // ---- helpers ----
+
+        const long Later = 2000000000;
+
+        /// <summary>What reads back under the id an Add returned (null when nothing does); the id must not be a later row's.</summary>
+        static string Name(long id, Func<long, IQueryable<string>> get) => id >= Later ? "later row's id " + id : get(id).ToList().FirstOrDefault();
 
         static string U() => Guid.NewGuid().ToString("N").Substring(0, 8);
 

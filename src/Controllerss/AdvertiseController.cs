@@ -43,7 +43,7 @@ namespace Controllerss
                 };
                 _advertiseBo.Add(advertiseRef);
 
-                var advertiseDataContractMax = _advertiseBo.GetDataItem().OrderByDescending(o => o.Id).FirstOrDefault();
+                var advertiseDataContractMax = _advertiseBo.GetDataItem().FirstOrDefault(o => o.Id == advertiseRef.id);
                 if (advertiseDataContractMax != null)
                 {
                     result = Convert.ToInt32(advertiseDataContractMax.Id);

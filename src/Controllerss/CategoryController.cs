@@ -44,7 +44,7 @@ namespace Controllerss
                 };
                 _categoryBo.Add(categoryRef);
 
-                var categoryDataContractMax = _categoryBo.GetCategoryDataContract().OrderByDescending(o => o.Id).FirstOrDefault();
+                var categoryDataContractMax = _categoryBo.GetCategoryDataContract().FirstOrDefault(o => o.Id == categoryRef.id);
                 if (categoryDataContractMax != null)
                 {
                     result = Convert.ToInt32(categoryDataContractMax.Id);

@@ -52,7 +52,7 @@ namespace Controllerss
                 };
                 _contactBo.Add(contactRef);
 
-                var contactDataContractMax = _contactBo.GetAllContactDataContracts().OrderByDescending(o => o.Id).FirstOrDefault();
+                var contactDataContractMax = _contactBo.GetAllContactDataContracts().FirstOrDefault(o => o.Id == contactRef.id);
                 if (contactDataContractMax != null)
                 {
                     result = Convert.ToInt32(contactDataContractMax.Id);

@@ -45,7 +45,7 @@ namespace Controllerss
                 };
                 _linkBo.Add(linkRef);
 
-                var linkDataContractMax = _linkBo.GetLinkId().OrderByDescending(o => o.Id).FirstOrDefault();
+                var linkDataContractMax = _linkBo.GetLinkId().FirstOrDefault(o => o.Id == linkRef.id);
                 if (linkDataContractMax != null)
                 {
                     result = Convert.ToInt32(linkDataContractMax.Id);

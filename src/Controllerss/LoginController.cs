@@ -85,12 +85,12 @@ namespace Controllerss
                 _memberBo.Add(member);
 
                 RelaxMemberDataContract relaxMemberDataContract = _memberBo.GetMbDataContracts()
-                    .OrderByDescending(o => o.Id).FirstOrDefault();
+                    .FirstOrDefault(o => o.Id == member.id);
                 if (relaxMemberDataContract != null)
                     login.memberid = Convert.ToInt32(relaxMemberDataContract.Id);
                 _loginBo.Add(login);
 
-                RelaxLoginsDataContract lastMember = _loginBo.GetAllUser().OrderByDescending(o => o.Id).FirstOrDefault();
+                RelaxLoginsDataContract lastMember = _loginBo.GetAllUser().FirstOrDefault(o => o.Id == login.id);
                 if (lastMember != null)
                     id = Convert.ToInt32(lastMember.Id);
 
@@ -115,7 +115,7 @@ namespace Controllerss
 
                 _loginBo.Add(login);
 
-                RelaxLoginsDataContract lastMember = _loginBo.GetAllUser().OrderByDescending(o => o.Id).FirstOrDefault();
+                RelaxLoginsDataContract lastMember = _loginBo.GetAllUser().FirstOrDefault(o => o.Id == login.id);
                 if (lastMember != null)
                     id = Convert.ToInt32(lastMember.Id);
 

@@ -45,8 +45,8 @@ namespace Controllerss
                 _menuBo.Add(menuRef);
 
 
-                RelaxMenuDataContract relaxMenuDataContract = _menuBo.GetMenuId().OrderByDescending(o => o.Id)
-                    .FirstOrDefault();
+                RelaxMenuDataContract relaxMenuDataContract = _menuBo.GetMenuId()
+                    .FirstOrDefault(o => o.Id == menuRef.id);
                 if (relaxMenuDataContract != null)
                 {
                     id = relaxMenuDataContract.Id;

@@ -39,7 +39,7 @@ namespace Controllerss
                     _menuMemberBo.Add(menuMember);
 
                     RelaxMenuMemberDataContract menuMemberDataContractR =
-                        _menuMemberBo.GetMenuMemberDataContracts().OrderByDescending(o => o.Id).FirstOrDefault();
+                        _menuMemberBo.GetMenuMemberDataContracts().FirstOrDefault(o => o.Id == menuMember.id);
                     if (menuMemberDataContractR != null)
                         lId.Add(Convert.ToInt32(menuMemberDataContractR.Id));
                 }

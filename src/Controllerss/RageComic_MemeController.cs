@@ -43,9 +43,9 @@ namespace Controllerss
                     };
                 _menuBo.Add(comic);
 
-                // The new id is taken as the highest id after the insert. If no row is found, 0 is
-                // returned.
-                RelaxRagcomicMemeDataContract posts = _menuBo.GetRagcomicMemeDataContracts().OrderByDescending(o => o.Id).FirstOrDefault();
+                // The new id is read back from the inserted row (filled in by the insert). If no row is
+                // found, 0 is returned.
+                RelaxRagcomicMemeDataContract posts = _menuBo.GetRagcomicMemeDataContracts().FirstOrDefault(o => o.Id == comic.id);
                 if (posts != null)
                 {
                     imemeId = posts.Id;

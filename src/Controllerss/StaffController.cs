@@ -51,7 +51,7 @@ namespace Controllerss
                 };
                 _staffBo.Add(staff);
 
-                RelaxStaffDataContract lastStaff = _staffBo.GetStaffDataContract().OrderByDescending(o => o.Id).FirstOrDefault();
+                RelaxStaffDataContract lastStaff = _staffBo.GetStaffDataContract().FirstOrDefault(o => o.Id == staff.id);
                 if (lastStaff != null)
                     id = Convert.ToInt32(lastStaff.Id);
 

@@ -37,7 +37,7 @@ namespace Controllerss
                 };
                 _typeBo.Add(typeRef);
 
-                RelaxTypeDataContract lastType = _typeBo.GetTypeDataContract().OrderByDescending(o => o.Id).FirstOrDefault();
+                RelaxTypeDataContract lastType = _typeBo.GetTypeDataContract().FirstOrDefault(o => o.Id == typeRef.id);
                 if (lastType != null)
                 {
                     id = Convert.ToInt32(lastType.Id);

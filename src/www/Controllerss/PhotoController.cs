@@ -49,9 +49,9 @@ namespace www.Controllerss
                                          type = photoDataContracts[0].Type
                                      };
                 _photoReBo.Add(post);
-                // The parent id is taken as the highest existing id after the insert. If nothing
-                // is found, no language rows are written and 0 is returned.
-                var postChild = _photoReBo.GetPhotoDataContract().OrderByDescending(o => o.Id).FirstOrDefault();
+                // The parent id is read back from the inserted row (filled in by the insert). If
+                // nothing is found, no language rows are written and 0 is returned.
+                var postChild = _photoReBo.GetPhotoDataContract().FirstOrDefault(o => o.Id == post.id);
                 if (postChild != null)
                 {
                     iPostId = Convert.ToInt32(postChild.Id);

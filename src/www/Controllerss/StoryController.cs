@@ -56,7 +56,7 @@ namespace www.Controllerss
                 };
                 _storyBo.Add(newRef);
 
-                RelaxStoryDataContract lastNew = _storyBo.GetStoryId().OrderByDescending(o => o.Id).FirstOrDefault();
+                RelaxStoryDataContract lastNew = _storyBo.GetStoryId().FirstOrDefault(o => o.Id == newRef.id);
                 if (lastNew != null)
                 {
                     id = Convert.ToInt32(lastNew.Id);

@@ -47,10 +47,9 @@ namespace www.Controllerss
                         userbrower = videoDataContracts[0].UserBrower,
                     };
                 _videoRefBo.Add(video);
-                // The new id is taken as the highest id after the insert, so this relies on ids
-                // that only increase. If nothing is found, 0 is returned and no language rows are
-                // written.
-                var videoChild = _videoRefBo.GetVideoDataContract().OrderByDescending(o => o.Id).FirstOrDefault();
+                // The new id is read back from the inserted row (filled in by the insert). If
+                // nothing is found, 0 is returned and no language rows are written.
+                var videoChild = _videoRefBo.GetVideoDataContract().FirstOrDefault(o => o.Id == video.id);
                 if (videoChild != null)
                 {
                     iPostId = Convert.ToInt32(videoChild.Id);
