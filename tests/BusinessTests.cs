@@ -255,6 +255,17 @@ namespace Tests
             Assert.Equal(cases.Keys.Select(k => k[0].GetType().Name + ": " + n), actual);
         }
 
+        [Fact]
+        public void UpdateView_counts_a_story_or_video_stored_without_a_count()
+        {
+            var story = new StoryController().Add(new List<RelaxStoryDataContract> { Story(0, 1, "view " + U()) });
+            var video = new VideoController().Add(new List<RelaxVideoDataContract> { Video(0, 1, "view " + U()) });
+            Db(db => { db.NEWS_REFs.Single(r => r.id == story).view = null; db.VIDEO_REFs.Single(r => r.id == video).view = null; return db.SaveChanges(); });
+            new StoryController().UpdateView(story);
+            new VideoController().UpdateView(video);
+            Assert.Equal(new long?[] { 1, 1 }, Db(db => new[] { db.NEWS_REFs.Single(r => r.id == story).view, db.VIDEO_REFs.Single(r => r.id == video).view }));
+        }
+
         // ---- helpers ----
 
         const long Later = 2000000000;

@@ -146,10 +146,9 @@ namespace Data.DAO
 
             if (updatestory != null)
             {
-                // If view is null, the lifted ++ leaves it null, so a story stored with a null
-                // count never starts counting. Two requests at once can each read the same count,
-                // and one increment is then lost.
-                updatestory.view++;
+                // A null view count is treated as zero, so the first view stores 1. Two requests at
+                // once can each read the same count, and one increment is then lost.
+                updatestory.view = (updatestory.view ?? 0) + 1;
                 this._context.SubmitChanges();
             }
 

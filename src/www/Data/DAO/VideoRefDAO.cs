@@ -95,7 +95,7 @@ namespace www.Data.DAO
             var item = _context.VIDEO_REFs.FirstOrDefault(p => p.id == id);
             if (item != null)
             {
-                item.view = item.view + 1;
+                item.view = (item.view ?? 0) + 1;
                 _context.SubmitChanges();
             }
         }
