@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Controllerss;
 using Core.Contract.DataContract;
+using Core.SQLBuilder;
 using Data.BO;
 using www.Controllerss;
 using www.Core.Contract.DataContract;
@@ -264,6 +265,17 @@ namespace Tests
             new StoryController().UpdateView(story);
             new VideoController().UpdateView(video);
             Assert.Equal(new long?[] { 1, 1 }, Db(db => new[] { db.NEWS_REFs.Single(r => r.id == story).view, db.VIDEO_REFs.Single(r => r.id == video).view }));
+        }
+
+        [Fact]
+        public void WhereClause_builds_the_same_SQL_on_every_call()
+        {
+            var where = new WhereClause();
+            where.Add(new SQLClause("name", "Lan", "LIKE"));
+            where.Add(new SQLClause("date", new DateTime(2013, 1, 6), "="));
+            // Built once for a count and once for the data: both calls give the same literals.
+            var sql = "Where  name LIKE '%Lan%' OR date = DATETIME'2013-01-06 00:00:00'";
+            Assert.Equal(new[] { sql, sql }, new[] { where.ToSQL(), where.ToSQL() });
         }
 
         // ---- helpers ----

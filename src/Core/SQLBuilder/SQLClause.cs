@@ -31,21 +31,22 @@ namespace Core.SQLBuilder
         }
         public String ToSQL()
         {
-
-            if (val.GetType() == typeof(DateTime))
+            // Works on a copy, so the stored value stays as given and every call builds the same literal.
+            Object sqlVal = val;
+            if (sqlVal.GetType() == typeof(DateTime))
             {
-                DateTime time = (DateTime)val;
-                val = "DATETIME'" + time.ToString("yyyy-MM-dd 00:00:00") + "'";
+                DateTime time = (DateTime)sqlVal;
+                sqlVal = "DATETIME'" + time.ToString("yyyy-MM-dd 00:00:00") + "'";
             }
-            else if (val.GetType() == typeof(String))
+            else if (sqlVal.GetType() == typeof(String))
             {
                 if (op == "LIKE")
                 {
-                    val = "%" + val + "%";
+                    sqlVal = "%" + sqlVal + "%";
                 }
-                val = "'" + ((String)val).Replace("'", "''") + "'";
+                sqlVal = "'" + ((String)sqlVal).Replace("'", "''") + "'";
             }
-            return String.Format("{0} {1} {2}", key, op, val);
+            return String.Format("{0} {1} {2}", key, op, sqlVal);
         }
     }
 }
