@@ -24,16 +24,19 @@ namespace Core.DAO
 
         public int Add(TEntity newEntity)
         {
-            ObjectContext.AddObject(newEntity.GetType().Name, newEntity);
-            return ObjectContext.SaveChanges();
+            // One context for the add and its save: outside a DAOScope each ObjectContext read is a new one.
+            var context = ObjectContext;
+            context.AddObject(newEntity.GetType().Name, newEntity);
+            return context.SaveChanges();
         }
 
         public int Delete(TEntity obsoleteEntity)
         {
             object objectFromStore;
-            ObjectContext.TryGetObjectByKey(obsoleteEntity.EntityKey, out objectFromStore);
-            ObjectContext.DeleteObject(objectFromStore);
-            return ObjectContext.SaveChanges();
+            var context = ObjectContext;
+            context.TryGetObjectByKey(obsoleteEntity.EntityKey, out objectFromStore);
+            context.DeleteObject(objectFromStore);
+            return context.SaveChanges();
         }
 
         public int Update(TEntity updatedEntity)
@@ -42,9 +45,10 @@ namespace Core.DAO
             try
             {
                 object objectFromStore;
-                ObjectContext.TryGetObjectByKey(updatedEntity.EntityKey, out objectFromStore);
-                ObjectContext.ApplyPropertyChanges((objectFromStore as TEntity).EntityKey.EntitySetName, updatedEntity);
-                result = ObjectContext.SaveChanges();
+                var context = ObjectContext;
+                context.TryGetObjectByKey(updatedEntity.EntityKey, out objectFromStore);
+                context.ApplyPropertyChanges((objectFromStore as TEntity).EntityKey.EntitySetName, updatedEntity);
+                result = context.SaveChanges();
             }
             catch (System.Exception)
             {
