@@ -436,7 +436,8 @@ namespace Core.Common
         /// </summary>
         public class AdminObject
         {
-            public const string MATKHAU = "<ADMIN_PASSWORD>";
+            // Kept out of the source: appSettings "AdminPassword" in Web.config.
+            public static readonly string MATKHAU = System.Configuration.ConfigurationManager.AppSettings["AdminPassword"];
             public const string TENDANGNHAP = "Administrator";
             public const string TENDAYDU = "Quản trị hệ thống";
         }
