@@ -67,7 +67,7 @@ namespace www.Controllers
                             firsordefault.View += 1;
                         });
 
-                _cache["News"] = Data;
+                _cache.Set("News", Data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                 this.ViewBag.url = "http://www.site.example/Home/AngleSaidDetail/" + cul + "/" + firsordefault.CategoryId + "/" + firsordefault.Id + "/" + firsordefault.Tag;
                 this.ViewBag.Image = "http://www.site.example/" + firsordefault.Image;
@@ -188,7 +188,7 @@ namespace www.Controllers
                        }
                        contact.Id = id;
                        data.Add(contact);
-                       _cache["Contact"] = data;
+                       _cache.Set("Contact", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                    }
 
                });
