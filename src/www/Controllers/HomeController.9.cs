@@ -58,9 +58,8 @@ namespace www.Controllers
                         // reloading; increments from concurrent requests on the same item can
                         // overlap.
                         firsordefault.View = firsordefault.View + 1;
-                        // Reassigning the key replaces the entry with a policy that has no
-                        // absolute expiration, so the 27-hour limit set on load no longer applies.
-                        _cache["News"] = newsList;
+                        // Stored again with the 27-hour expiry the list gets on load.
+                        _cache.Set("News", newsList, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27.0) }, null);
                         this.ViewBag.url = (("http://news-site.example/Home/NewsDetail/" + cul) + "/" + firsordefault.CategoryId) + "/" + firsordefault.Id + "/" + firsordefault.Tag;
                         this.ViewBag.Image = "http://news-site.example/" + firsordefault.Image;
                         this.ViewBag.Title = firsordefault.Name;

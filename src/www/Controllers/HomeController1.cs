@@ -373,9 +373,8 @@ namespace www.Controllers
             {
                 item.View += 1;
                 _storyController.UpdateView(id);
-                // Assigning through the indexer stores the list again with no expiration policy,
-                // replacing the 27-hour expiry set on load.
-                _cache["News"] = lData;
+                // Stored again with the 27-hour expiry the list gets on load.
+                _cache.Set("News", lData, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
             });
             return View(item);
         }
