@@ -24,8 +24,8 @@ namespace www.Admin
         readonly LanguageController _languageController = new LanguageController();
         readonly LoginController _loginController = new LoginController();
         readonly XMLClass _xmlClass = new XMLClass();
-        private static long _id = 0;
-        private static int iLanguageCode;
+        private long _id { get { return Convert.ToInt64(Session["BrowerConfide._id"]); } set { Session["BrowerConfide._id"] = value; } }
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerConfide.iLanguageCode"]); } set { Session["BrowerConfide.iLanguageCode"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Cache["Language"] == null)

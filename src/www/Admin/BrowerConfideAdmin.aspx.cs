@@ -16,7 +16,7 @@ namespace www.Admin
 {
     public partial class BrowerConfideAdmin : System.Web.UI.Page
     {
-        private static int iLanguageCode;
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerConfideAdmin.iLanguageCode"]); } set { Session["BrowerConfideAdmin.iLanguageCode"] = value; } }
         private readonly Controllerss.LanguageController _languageController = new www.Controllerss.LanguageController();
         private readonly StaffController _staffController = new StaffController();
         private readonly LoginController _loginController = new LoginController();
@@ -25,7 +25,7 @@ namespace www.Admin
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly StoryController _storyController = new StoryController();
         private readonly ObjectCache _cache = MemoryCache.Default;
-        private static long _id = 0;
+        private long _id { get { return Convert.ToInt64(Session["BrowerConfideAdmin._id"]); } set { Session["BrowerConfideAdmin._id"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Convert.ToInt32(Session["role"]) != 1 && Convert.ToInt32(Session["role"]) != 2)

@@ -43,12 +43,11 @@ namespace www.Admin
         readonly PhotoController _photoController = new PhotoController();
         readonly XMLClass _xmlClass = new XMLClass();
         /// <summary>
-        /// Static, so the selected photo survives postbacks, but it is shared by every request to
-        /// this page type. Together with iLanguageCode it names the row that Save and
-        /// DeleteLanguage act on.
+        /// Kept in the session, so the selected photo survives postbacks for this user alone.
+        /// Together with iLanguageCode it names the row that Save and DeleteLanguage act on.
         /// </summary>
-        private static long _id = 0;
-        private static int iLanguageCode;
+        private long _id { get { return Convert.ToInt64(Session["BrowerPhoto._id"]); } set { Session["BrowerPhoto._id"] = value; } }
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerPhoto.iLanguageCode"]); } set { Session["BrowerPhoto.iLanguageCode"] = value; } }
 
 
         protected void Page_Load(object sender, EventArgs e)

@@ -18,10 +18,10 @@ namespace www.Admin
     {
         private readonly ObjectCache _cache = MemoryCache.Default;
         /// <summary>
-        /// Static like _id, so one user's selection can replace another's between postbacks. It is
+        /// Kept in the session like _id, so each user's selection survives their postbacks. It is
         /// paired with _id to identify one photo row, since a photo id repeats once per language.
         /// </summary>
-        private static int iLanguageCode;
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerPhotoAdmin.iLanguageCode"]); } set { Session["BrowerPhotoAdmin.iLanguageCode"] = value; } }
         LanguageController _languageController = new LanguageController();
         StaffController _staffController = new StaffController();
         LoginController _loginController = new LoginController();
@@ -515,11 +515,11 @@ namespace www.Admin
             Response.Write("<script>alert('" + HttpUtility.JavaScriptStringEncode(str) + "');</script>");
         }
         /// <summary>
-        /// Static, so it is shared by every request and user of this page, not kept per session.
+        /// Kept in the session, so each user of this page has their own.
         /// The selected photo id is set by a row command and read back on later postbacks by Save
         /// and DeleteLanguage; 0 means nothing is selected.
         /// </summary>
-        private static Int64 _id = 0;
+        private Int64 _id { get { return Convert.ToInt64(Session["BrowerPhotoAdmin._id"]); } set { Session["BrowerPhotoAdmin._id"] = value; } }
 
 
     }

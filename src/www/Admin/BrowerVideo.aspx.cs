@@ -19,10 +19,10 @@ namespace www.Admin
     public partial class BrowerVideo : System.Web.UI.Page
     {
         /// <summary>
-        /// _id and iLanguageCode are static, so their values are shared by every request and user
-        /// of this page.
+        /// _id and iLanguageCode are kept in the session, so each user of this page has their own
+        /// values.
         /// </summary>
-        private static long _id = 0;
+        private long _id { get { return Convert.ToInt64(Session["BrowerVideo._id"]); } set { Session["BrowerVideo._id"] = value; } }
         private readonly ObjectCache _cache = MemoryCache.Default;
         private readonly www.Controllerss.LanguageController _languageController = new www.Controllerss.LanguageController();
         private readonly LoginController _loginController = new LoginController();
@@ -31,7 +31,7 @@ namespace www.Admin
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly www.Controllerss.VideoController _videoController = new www.Controllerss.VideoController();
         private readonly XMLClass _xmlClass = new XMLClass();
-        private static int iLanguageCode = 0;
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerVideo.iLanguageCode"]); } set { Session["BrowerVideo.iLanguageCode"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Cache["Language"] == null)

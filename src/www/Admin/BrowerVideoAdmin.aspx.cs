@@ -14,8 +14,8 @@ namespace www.Admin
 {
     public partial class BrowerVideoAdmin : Page
     {
-        private static long _id = 0;
-        private static int iLanguageCode = 0 ;
+        private long _id { get { return Convert.ToInt64(Session["BrowerVideoAdmin._id"]); } set { Session["BrowerVideoAdmin._id"] = value; } }
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerVideoAdmin.iLanguageCode"]); } set { Session["BrowerVideoAdmin.iLanguageCode"] = value; } }
         private readonly ObjectCache _cache = MemoryCache.Default;
         private readonly LanguageController _languageController = new LanguageController();
         private readonly StaffController _staffController = new StaffController();
