@@ -133,7 +133,7 @@ namespace www.Admin
                     
                     Controllers.Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
                     storys.Remove(item);
-                    _cache["News"] = storys;
+                    _cache.Set("News", storys, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -405,7 +405,7 @@ namespace www.Admin
                             _xmlClass.WriteUrl(ketdentin, DateTime.Now.ToShortDateString(), "hourly", "1");
                             pnLink.Visible = true;
                         }
-                        _cache["News"] = news;
+                        _cache.Set("News", news, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         _id = 0;
                         pncontrols.Visible = false;
@@ -485,7 +485,7 @@ namespace www.Admin
                     {
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache["News"] = lstImagegLogos;
+                    _cache.Set("News", lstImagegLogos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
 

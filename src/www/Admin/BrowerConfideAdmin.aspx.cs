@@ -208,7 +208,7 @@ namespace www.Admin
                     DeleteLanguage(iLanguageCode);
                     Utilities.DeleteFile(Server.MapPath("~/" + lStory.Image));
                     lStories.Remove(lStory);
-                    _cache["News"] = lStories;
+                    _cache.Set("News", lStories, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -492,7 +492,7 @@ namespace www.Admin
                                 lStories.Add(item);
                             }
                         }
-                        _cache["News"] = lStories;
+                        _cache.Set("News", lStories, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         _id = 0;
                         pncontrols.Visible = false;
@@ -569,7 +569,7 @@ namespace www.Admin
                     {
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache["News"] = lStories;
+                    _cache.Set("News", lStories, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }

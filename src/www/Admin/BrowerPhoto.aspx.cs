@@ -204,7 +204,7 @@ namespace www.Admin
                     //Xóa ảnh trên server
                     Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
                     pLst.Remove(item);
-                    _cache["Photo"] = pLst;
+                    _cache.Set("Photo", pLst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -402,7 +402,7 @@ namespace www.Admin
                     pnLink.Visible = true;
                     // The cached items were changed in place above, so this puts the same list
                     // back under the key.
-                    _cache["Photo"] = pLst;
+                    _cache.Set("Photo", pLst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sửa Thành Công !");
                     // The selection is cleared only after a successful update. On failure the
                     // detail panel stays open on the same photo.
@@ -497,7 +497,7 @@ namespace www.Admin
 
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache["Photo"] = pLst;
+                    _cache.Set("Photo", pLst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }

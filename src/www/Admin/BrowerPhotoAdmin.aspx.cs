@@ -182,7 +182,7 @@ namespace www.Admin
                     itemCache.Remove(news);
                     // Writing the list back keeps the cache entry in place; the list was already
                     // changed in place by Remove.
-                    _cache["Photo"] = itemCache;
+                    _cache.Set("Photo", itemCache, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -392,7 +392,7 @@ namespace www.Admin
                 lsPhotoDataContract.Add(itemPhotoDataContract);
                 if (_photoController.Update(lsPhotoDataContract))
                 {
-                    _cache["Photo"] = photoDataContracts;
+                    _cache.Set("Photo", photoDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sửa Thành Công !");
                     _id = 0;
                     iLanguageCode = 0;
@@ -468,7 +468,7 @@ namespace www.Admin
                     }
                     if (dem != 0) Message("Có " + dem + "bản ghi được Xóa Thành Công");
                     else Message("Không có bản ghi nào được xóa !");
-                    _cache["Photo"] = photoDataContracts;
+                    _cache.Set("Photo", photoDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }

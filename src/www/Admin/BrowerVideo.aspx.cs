@@ -164,7 +164,7 @@ namespace www.Admin
                     // throws, the catch below skips the cache removal and the row stays listed.
                     DeleteLanguage(iLanguageCode);
                     relaxVideoDataContracts.Remove(dataItem);
-                    _cache["Video"] = relaxVideoDataContracts;
+                    _cache.Set("Video", relaxVideoDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -339,7 +339,7 @@ namespace www.Admin
                         // "hourly" and priority "1".
                         _xmlClass.WriteUrl(fullurlLink, DateTime.Now.ToShortDateString(), "hourly", "1");
                         pnLink.Visible = true;
-                        _cache["Video"] = relaxVideoDataContracts;
+                        _cache.Set("Video", relaxVideoDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Duyệt Thành Công !");
                         _id = 0;
                         iLanguageCode = 0;
@@ -415,7 +415,7 @@ namespace www.Admin
 
                     if (icount != 0) { Message("Có " + icount + "bản ghi được Xóa Thành Công"); }
                     else { Message("Không có bản ghi nào được xóa !"); }
-                    _cache["Video"] = listvideo; 
+                    _cache.Set("Video", listvideo, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) }); 
                     LoadData();
                 }
 

@@ -187,7 +187,7 @@ namespace www.Admin
                 {
                     DeleteLanguage(iLanguageCode);
                     xVideo.Remove(yVideoDataContract);
-                    _cache["Video"] = xVideo;
+                    _cache.Set("Video", xVideo, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -389,7 +389,7 @@ namespace www.Admin
                 xVideos.Add(yVideo);
                 if (_videoController.Update(xVideos))
                 {
-                    _cache["Video"] = xVideo;
+                    _cache.Set("Video", xVideo, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Duyệt Thành Công !");
                     _id = 0;
                     iLanguageCode = 0;
@@ -463,7 +463,7 @@ namespace www.Admin
                         {
                             Message("Không có bản ghi nào được xóa !");
                         }
-                        _cache["Video"] = xList;
+                        _cache.Set("Video", xList, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         LoadData();
                     }
                 }
