@@ -129,7 +129,11 @@ namespace www.Admin
                 }
                 else if (e.CommandName == "cmd_delete")
                 {
-                    DeleteLanguage(iLanguageCode);
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
                     
                     Controllers.Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
                     storys.Remove(item);
@@ -433,13 +437,15 @@ namespace www.Admin
             _id = 0;
             LoadData();
         }
-        private void DeleteLanguage(int iLanguagecode)
+        private bool DeleteLanguage(int iLanguagecode)
         {
-            if (iLanguagecode <= 0) return;
+            if (iLanguagecode <= 0) return false;
             if (_id > 0)
             {
                 var ketqua = _storyControllers.Delete(new List<long>() { _id }, iLanguagecode);
+                return ketqua;
             }
+            return false;
         }
         private void Delete()
         {

@@ -147,7 +147,9 @@ namespace www.Admin
 
             try
             {
-                DeleteLanguage(iLanguageCode);
+                // The detail panel's delete takes the grid row's delete path, then shows the grid.
+                grid_advertise_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
+                Back();
             }
             catch (Exception)
             {
@@ -205,7 +207,11 @@ namespace www.Admin
 
                 else if (e.CommandName == "cmd_delete")
                 {
-                    DeleteLanguage(iLanguageCode);
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
                     Utilities.DeleteFile(Server.MapPath("~/" + lStory.Image));
                     lStories.Remove(lStory);
                     _cache.Set("News", lStories, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
@@ -518,14 +524,15 @@ namespace www.Admin
             LoadData();
         }
 
-        private void DeleteLanguage(int iLanguagecode)
+        private bool DeleteLanguage(int iLanguagecode)
         {
             if (iLanguagecode <= 0)
-                return;
+                return false;
             if (_id > 0)
             {
-                _storyController.Delete(new List<long> { _id }, iLanguagecode);
+                return _storyController.Delete(new List<long> { _id }, iLanguagecode);
             }
+            return false;
         }
         private void Delete()
         {

@@ -198,7 +198,11 @@ namespace www.Admin
                 else if (e.CommandName == "cmd_delete")
                 {
                     //Xóa bài viết ở ngôn ngữ hiện tại
-                    DeleteLanguage(iLanguageCode);
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
 
 
                     //Xóa ảnh trên server
@@ -432,16 +436,16 @@ namespace www.Admin
         }
         // Xóa trên CMS
 
-        private void DeleteLanguage(int iLanguagecode)
+        private bool DeleteLanguage(int iLanguagecode)
         {
             // Nothing is deleted unless both the language code and the selected _id are positive.
             if (iLanguagecode <= 0)
-                return;
+                return false;
             if (_id > 0)
             {
-                _photoController.Delete((new List<long> { _id }), iLanguagecode);
+                return _photoController.Delete((new List<long> { _id }), iLanguagecode);
             }
-
+            return false;
         }
         private void Delete()
         {

@@ -131,7 +131,9 @@ namespace www.Admin
         {
             try
             {
-                DeleteLanguage(iLanguageCode);
+                // The detail panel's delete takes the grid row's delete path, then shows the grid.
+                grid_advertise_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
+                Back();
             }
             catch (Exception ex)
             {
@@ -174,8 +176,12 @@ namespace www.Admin
                 else if (e.CommandName == "cmd_delete")
                 {
                     // The database row goes first. The image file and the cached entry are removed
-                    // only if that call returns without throwing.
-                    DeleteLanguage(iLanguageCode);
+                    // only if that call reports success.
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
                     // Image holds a path relative to the site root, so it is mapped from "~/" to a
                     // physical file path.
                     Utilities.DeleteFile(Server.MapPath("~/" + news.Image));
@@ -415,15 +421,16 @@ namespace www.Admin
             LoadData();
         }
 
-        private void DeleteLanguage(int iLanguagecode)
+        private bool DeleteLanguage(int iLanguagecode)
         {
             // A language code of 0 or less, the "---Chọn---" value or the reset state, means
             // nothing is deleted. The same applies when no photo id is selected.
-            if (iLanguagecode <= 0) return;
+            if (iLanguagecode <= 0) return false;
             if (_id > 0)
             {
-                _photoController.Delete(new List<long>() { _id }, iLanguagecode);
+                return _photoController.Delete(new List<long>() { _id }, iLanguagecode);
             }
+            return false;
         }
         /// <summary>
         /// Xóa

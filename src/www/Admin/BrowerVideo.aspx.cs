@@ -161,8 +161,12 @@ namespace www.Admin
                 else if (e.CommandName == "cmd_delete")
                 {
                     // The store is deleted first and the cached copy second. If the store delete
-                    // throws, the catch below skips the cache removal and the row stays listed.
-                    DeleteLanguage(iLanguageCode);
+                    // fails or throws, the cache removal is skipped and the row stays listed.
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
                     relaxVideoDataContracts.Remove(dataItem);
                     _cache.Set("Video", relaxVideoDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
@@ -363,14 +367,15 @@ namespace www.Admin
             iLanguageCode = 0;
             LoadData();
         }
-        private void DeleteLanguage(int iLanguageCode)
+        private bool DeleteLanguage(int iLanguageCode)
         {
 
             // A language code of zero or less, or an unset _id, means there is no target, so
             // nothing is deleted.
-            if (iLanguageCode <= 0) { return; }
+            if (iLanguageCode <= 0) { return false; }
             if (_id > 0)
-                _videoController.Delete(new List<long>() { _id }, iLanguageCode);
+                return _videoController.Delete(new List<long>() { _id }, iLanguageCode);
+            return false;
         }
         private void Delete()
         {

@@ -127,7 +127,9 @@ namespace www.Admin
         {
             try
             {
-                DeleteLanguage(iLanguageCode);
+                // The detail panel's delete takes the grid row's delete path, then shows the grid.
+                grid_advertise_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
+                Back();
             }
             catch (Exception)
             {
@@ -185,7 +187,11 @@ namespace www.Admin
                 }
                 else if (e.CommandName == "cmd_delete")
                 {
-                    DeleteLanguage(iLanguageCode);
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
                     xVideo.Remove(yVideoDataContract);
                     _cache.Set("Video", xVideo, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
@@ -413,13 +419,14 @@ namespace www.Admin
             LoadData();
         }
 
-        private void DeleteLanguage(int iLanguagecode)
+        private bool DeleteLanguage(int iLanguagecode)
         {
-            if (iLanguagecode <= 0) return;
+            if (iLanguagecode <= 0) return false;
             if (_id > 0)
             {
-                _videoController.Delete(new List<long>() { _id }, iLanguagecode);
+                return _videoController.Delete(new List<long>() { _id }, iLanguagecode);
             }
+            return false;
         }
         
         private void Delete()
