@@ -405,7 +405,7 @@ namespace www.Admin
                                                 : (item.Languagecode == (int)Commons.ELanguage.English ? "en-US" : "zh-CN")) + "/" + item.CategoryId + "/" +
                                             item.Id + "/" + item.Tag;
                             }
-                            lblMessageLink.InnerHtml += "<div>"  + ketdentin + "</div>";
+                            lblMessageLink.InnerHtml += "<div>"  + HttpUtility.HtmlEncode(ketdentin) + "</div>";
                             _xmlClass.WriteUrl(ketdentin, DateTime.Now.ToShortDateString(), "hourly", "1");
                             pnLink.Visible = true;
                         }

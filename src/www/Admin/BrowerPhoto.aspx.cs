@@ -399,7 +399,7 @@ namespace www.Admin
                         objectUrlNormal = "http://site.example/Home/PhotoDetail/" + (item.Languagecode == 1 ? "vi-VN" : (item.Languagecode == 2 ? "en-US" : "zh-CN")) + "/" + item.Id + "/" + item.Tag;
                     // Links append across saves within the same page state, so several approved
                     // links can show together.
-                    lblMessageLink.InnerHtml += "<div>" + objectUrlNormal + "</div>";
+                    lblMessageLink.InnerHtml += "<div>" + HttpUtility.HtmlEncode(objectUrlNormal) + "</div>";
                     // The public link is added to the sitemap with the current date, hourly
                     // frequency and priority 1.
                     _xmlClass.WriteUrl(objectUrlNormal, DateTime.Now.ToShortDateString(), "hourly", "1");
