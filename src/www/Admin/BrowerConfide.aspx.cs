@@ -289,7 +289,8 @@ namespace www.Admin
                 var isActive = chkactive.Checked ? 1 : 0;
                 var strFileurlimg = "Images/News/";
                 var fufileimages = fuUpload.PostedFile;
-                if (fufileimages != null)
+                // A new file must be a picture; any other file is refused like a missing one.
+                if (fufileimages != null && (string.IsNullOrEmpty(fufileimages.FileName) || new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(fufileimages.FileName), StringComparer.OrdinalIgnoreCase)))
                 {
 
                     var filename = Path.GetFileName(fufileimages.FileName);
