@@ -433,7 +433,7 @@ namespace www.Admin
                     var str = Path.GetFileName(fileimg.FileName);
                     var lStoryDataContracts = new List<RelaxStoryDataContract>();
                     if (lStories == null) return;
-                    var lDataCon = lStories.FirstOrDefault(p => p.Id == _id && p.Languagecode == 1);
+                    var lDataCon = lStories.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
                     if (lDataCon == null) return;
                     string root = lDataCon.Image;
                     string path = string.IsNullOrEmpty(str) ? lDataCon.Image : imgPath + str;
