@@ -24,8 +24,8 @@ namespace www.Admin
         readonly LanguageController _languageController = new LanguageController();
         readonly LoginController _loginController = new LoginController();
         readonly XMLClass _xmlClass = new XMLClass();
-        private static long _id = 0;
-        private static int iLanguageCode;
+        private long _id { get { return Convert.ToInt64(Session["BrowerConfide._id"]); } set { Session["BrowerConfide._id"] = value; } }
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerConfide.iLanguageCode"]); } set { Session["BrowerConfide.iLanguageCode"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Cache["Language"] == null)
@@ -129,11 +129,15 @@ namespace www.Admin
                 }
                 else if (e.CommandName == "cmd_delete")
                 {
-                    DeleteLanguage(iLanguageCode);
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
                     
                     Controllers.Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
                     storys.Remove(item);
-                    _cache["News"] = storys;
+                    _cache.Set("News", storys, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -285,7 +289,8 @@ namespace www.Admin
                 var isActive = chkactive.Checked ? 1 : 0;
                 var strFileurlimg = "Images/News/";
                 var fufileimages = fuUpload.PostedFile;
-                if (fufileimages != null)
+                // A new file must be a picture; any other file is refused like a missing one.
+                if (fufileimages != null && (string.IsNullOrEmpty(fufileimages.FileName) || new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(fufileimages.FileName), StringComparer.OrdinalIgnoreCase)))
                 {
 
                     var filename = Path.GetFileName(fufileimages.FileName);
@@ -401,11 +406,11 @@ namespace www.Admin
                                                 : (item.Languagecode == (int)Commons.ELanguage.English ? "en-US" : "zh-CN")) + "/" + item.CategoryId + "/" +
                                             item.Id + "/" + item.Tag;
                             }
-                            lblMessageLink.InnerHtml += "<div>"  + ketdentin + "</div>";
+                            lblMessageLink.InnerHtml += "<div>"  + HttpUtility.HtmlEncode(ketdentin) + "</div>";
                             _xmlClass.WriteUrl(ketdentin, DateTime.Now.ToShortDateString(), "hourly", "1");
                             pnLink.Visible = true;
                         }
-                        _cache["News"] = news;
+                        _cache.Set("News", news, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         _id = 0;
                         pncontrols.Visible = false;
@@ -433,13 +438,15 @@ namespace www.Admin
             _id = 0;
             LoadData();
         }
-        private void DeleteLanguage(int iLanguagecode)
+        private bool DeleteLanguage(int iLanguagecode)
         {
-            if (iLanguagecode <= 0) return;
+            if (iLanguagecode <= 0) return false;
             if (_id > 0)
             {
                 var ketqua = _storyControllers.Delete(new List<long>() { _id }, iLanguagecode);
+                return ketqua;
             }
+            return false;
         }
         private void Delete()
         {
@@ -485,7 +492,7 @@ namespace www.Admin
                     {
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache["News"] = lstImagegLogos;
+                    _cache.Set("News", lstImagegLogos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
 

@@ -16,7 +16,7 @@ namespace www.Admin
 {
     public partial class BrowerConfideAdmin : System.Web.UI.Page
     {
-        private static int iLanguageCode;
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerConfideAdmin.iLanguageCode"]); } set { Session["BrowerConfideAdmin.iLanguageCode"] = value; } }
         private readonly Controllerss.LanguageController _languageController = new www.Controllerss.LanguageController();
         private readonly StaffController _staffController = new StaffController();
         private readonly LoginController _loginController = new LoginController();
@@ -25,7 +25,7 @@ namespace www.Admin
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly StoryController _storyController = new StoryController();
         private readonly ObjectCache _cache = MemoryCache.Default;
-        private static long _id = 0;
+        private long _id { get { return Convert.ToInt64(Session["BrowerConfideAdmin._id"]); } set { Session["BrowerConfideAdmin._id"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Convert.ToInt32(Session["role"]) != 1 && Convert.ToInt32(Session["role"]) != 2)
@@ -147,7 +147,9 @@ namespace www.Admin
 
             try
             {
-                DeleteLanguage(iLanguageCode);
+                // The detail panel's delete takes the grid row's delete path, then shows the grid.
+                grid_advertise_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
+                Back();
             }
             catch (Exception)
             {
@@ -205,10 +207,14 @@ namespace www.Admin
 
                 else if (e.CommandName == "cmd_delete")
                 {
-                    DeleteLanguage(iLanguageCode);
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
                     Utilities.DeleteFile(Server.MapPath("~/" + lStory.Image));
                     lStories.Remove(lStory);
-                    _cache["News"] = lStories;
+                    _cache.Set("News", lStories, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -421,12 +427,13 @@ namespace www.Admin
 
                 const string imgPath = "Images/News/";
                 var fileimg = fuUpload.PostedFile;
-                if (fileimg != null)
+                // A new file must be a picture; any other file is refused like a missing one.
+                if (fileimg != null && (string.IsNullOrEmpty(fileimg.FileName) || new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(fileimg.FileName), StringComparer.OrdinalIgnoreCase)))
                 {
                     var str = Path.GetFileName(fileimg.FileName);
                     var lStoryDataContracts = new List<RelaxStoryDataContract>();
                     if (lStories == null) return;
-                    var lDataCon = lStories.FirstOrDefault(p => p.Id == _id && p.Languagecode == 1);
+                    var lDataCon = lStories.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
                     if (lDataCon == null) return;
                     string root = lDataCon.Image;
                     string path = string.IsNullOrEmpty(str) ? lDataCon.Image : imgPath + str;
@@ -492,7 +499,7 @@ namespace www.Admin
                                 lStories.Add(item);
                             }
                         }
-                        _cache["News"] = lStories;
+                        _cache.Set("News", lStories, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         _id = 0;
                         pncontrols.Visible = false;
@@ -518,14 +525,15 @@ namespace www.Admin
             LoadData();
         }
 
-        private void DeleteLanguage(int iLanguagecode)
+        private bool DeleteLanguage(int iLanguagecode)
         {
             if (iLanguagecode <= 0)
-                return;
+                return false;
             if (_id > 0)
             {
-                _storyController.Delete(new List<long> { _id }, iLanguagecode);
+                return _storyController.Delete(new List<long> { _id }, iLanguagecode);
             }
+            return false;
         }
         private void Delete()
         {
@@ -569,7 +577,7 @@ namespace www.Admin
                     {
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache["News"] = lStories;
+                    _cache.Set("News", lStories, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }

@@ -43,12 +43,11 @@ namespace www.Admin
         readonly PhotoController _photoController = new PhotoController();
         readonly XMLClass _xmlClass = new XMLClass();
         /// <summary>
-        /// Static, so the selected photo survives postbacks, but it is shared by every request to
-        /// this page type. Together with iLanguageCode it names the row that Save and
-        /// DeleteLanguage act on.
+        /// Kept in the session, so the selected photo survives postbacks for this user alone.
+        /// Together with iLanguageCode it names the row that Save and DeleteLanguage act on.
         /// </summary>
-        private static long _id = 0;
-        private static int iLanguageCode;
+        private long _id { get { return Convert.ToInt64(Session["BrowerPhoto._id"]); } set { Session["BrowerPhoto._id"] = value; } }
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerPhoto.iLanguageCode"]); } set { Session["BrowerPhoto.iLanguageCode"] = value; } }
 
 
         protected void Page_Load(object sender, EventArgs e)
@@ -199,13 +198,17 @@ namespace www.Admin
                 else if (e.CommandName == "cmd_delete")
                 {
                     //Xóa bài viết ở ngôn ngữ hiện tại
-                    DeleteLanguage(iLanguageCode);
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
 
 
                     //Xóa ảnh trên server
                     Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
                     pLst.Remove(item);
-                    _cache["Photo"] = pLst;
+                    _cache.Set("Photo", pLst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -396,14 +399,14 @@ namespace www.Admin
                         objectUrlNormal = "http://site.example/Home/PhotoDetail/" + (item.Languagecode == 1 ? "vi-VN" : (item.Languagecode == 2 ? "en-US" : "zh-CN")) + "/" + item.Id + "/" + item.Tag;
                     // Links append across saves within the same page state, so several approved
                     // links can show together.
-                    lblMessageLink.InnerHtml += "<div>" + objectUrlNormal + "</div>";
+                    lblMessageLink.InnerHtml += "<div>" + HttpUtility.HtmlEncode(objectUrlNormal) + "</div>";
                     // The public link is added to the sitemap with the current date, hourly
                     // frequency and priority 1.
                     _xmlClass.WriteUrl(objectUrlNormal, DateTime.Now.ToShortDateString(), "hourly", "1");
                     pnLink.Visible = true;
                     // The cached items were changed in place above, so this puts the same list
                     // back under the key.
-                    _cache["Photo"] = pLst;
+                    _cache.Set("Photo", pLst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sửa Thành Công !");
                     // The selection is cleared only after a successful update. On failure the
                     // detail panel stays open on the same photo.
@@ -433,16 +436,16 @@ namespace www.Admin
         }
         // Xóa trên CMS
 
-        private void DeleteLanguage(int iLanguagecode)
+        private bool DeleteLanguage(int iLanguagecode)
         {
             // Nothing is deleted unless both the language code and the selected _id are positive.
             if (iLanguagecode <= 0)
-                return;
+                return false;
             if (_id > 0)
             {
-                _photoController.Delete((new List<long> { _id }), iLanguagecode);
+                return _photoController.Delete((new List<long> { _id }), iLanguagecode);
             }
-
+            return false;
         }
         private void Delete()
         {
@@ -498,7 +501,7 @@ namespace www.Admin
 
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache["Photo"] = pLst;
+                    _cache.Set("Photo", pLst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }

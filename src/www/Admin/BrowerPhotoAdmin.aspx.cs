@@ -18,10 +18,10 @@ namespace www.Admin
     {
         private readonly ObjectCache _cache = MemoryCache.Default;
         /// <summary>
-        /// Static like _id, so one user's selection can replace another's between postbacks. It is
+        /// Kept in the session like _id, so each user's selection survives their postbacks. It is
         /// paired with _id to identify one photo row, since a photo id repeats once per language.
         /// </summary>
-        private static int iLanguageCode;
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerPhotoAdmin.iLanguageCode"]); } set { Session["BrowerPhotoAdmin.iLanguageCode"] = value; } }
         LanguageController _languageController = new LanguageController();
         StaffController _staffController = new StaffController();
         LoginController _loginController = new LoginController();
@@ -131,7 +131,9 @@ namespace www.Admin
         {
             try
             {
-                DeleteLanguage(iLanguageCode);
+                // The detail panel's delete takes the grid row's delete path, then shows the grid.
+                grid_advertise_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
+                Back();
             }
             catch (Exception ex)
             {
@@ -174,15 +176,19 @@ namespace www.Admin
                 else if (e.CommandName == "cmd_delete")
                 {
                     // The database row goes first. The image file and the cached entry are removed
-                    // only if that call returns without throwing.
-                    DeleteLanguage(iLanguageCode);
+                    // only if that call reports success.
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
                     // Image holds a path relative to the site root, so it is mapped from "~/" to a
                     // physical file path.
                     Utilities.DeleteFile(Server.MapPath("~/" + news.Image));
                     itemCache.Remove(news);
                     // Writing the list back keeps the cache entry in place; the list was already
                     // changed in place by Remove.
-                    _cache["Photo"] = itemCache;
+                    _cache.Set("Photo", itemCache, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -392,7 +398,7 @@ namespace www.Admin
                 lsPhotoDataContract.Add(itemPhotoDataContract);
                 if (_photoController.Update(lsPhotoDataContract))
                 {
-                    _cache["Photo"] = photoDataContracts;
+                    _cache.Set("Photo", photoDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sửa Thành Công !");
                     _id = 0;
                     iLanguageCode = 0;
@@ -415,15 +421,16 @@ namespace www.Admin
             LoadData();
         }
 
-        private void DeleteLanguage(int iLanguagecode)
+        private bool DeleteLanguage(int iLanguagecode)
         {
             // A language code of 0 or less, the "---Chọn---" value or the reset state, means
             // nothing is deleted. The same applies when no photo id is selected.
-            if (iLanguagecode <= 0) return;
+            if (iLanguagecode <= 0) return false;
             if (_id > 0)
             {
-                _photoController.Delete(new List<long>() { _id }, iLanguagecode);
+                return _photoController.Delete(new List<long>() { _id }, iLanguagecode);
             }
+            return false;
         }
         /// <summary>
         /// Xóa
@@ -468,7 +475,7 @@ namespace www.Admin
                     }
                     if (dem != 0) Message("Có " + dem + "bản ghi được Xóa Thành Công");
                     else Message("Không có bản ghi nào được xóa !");
-                    _cache["Photo"] = photoDataContracts;
+                    _cache.Set("Photo", photoDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }
@@ -515,11 +522,11 @@ namespace www.Admin
             Response.Write("<script>alert('" + HttpUtility.JavaScriptStringEncode(str) + "');</script>");
         }
         /// <summary>
-        /// Static, so it is shared by every request and user of this page, not kept per session.
+        /// Kept in the session, so each user of this page has their own.
         /// The selected photo id is set by a row command and read back on later postbacks by Save
         /// and DeleteLanguage; 0 means nothing is selected.
         /// </summary>
-        private static Int64 _id = 0;
+        private Int64 _id { get { return Convert.ToInt64(Session["BrowerPhotoAdmin._id"]); } set { Session["BrowerPhotoAdmin._id"] = value; } }
 
 
     }

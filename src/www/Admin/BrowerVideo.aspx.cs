@@ -19,10 +19,10 @@ namespace www.Admin
     public partial class BrowerVideo : System.Web.UI.Page
     {
         /// <summary>
-        /// _id and iLanguageCode are static, so their values are shared by every request and user
-        /// of this page.
+        /// _id and iLanguageCode are kept in the session, so each user of this page has their own
+        /// values.
         /// </summary>
-        private static long _id = 0;
+        private long _id { get { return Convert.ToInt64(Session["BrowerVideo._id"]); } set { Session["BrowerVideo._id"] = value; } }
         private readonly ObjectCache _cache = MemoryCache.Default;
         private readonly www.Controllerss.LanguageController _languageController = new www.Controllerss.LanguageController();
         private readonly LoginController _loginController = new LoginController();
@@ -31,7 +31,7 @@ namespace www.Admin
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly www.Controllerss.VideoController _videoController = new www.Controllerss.VideoController();
         private readonly XMLClass _xmlClass = new XMLClass();
-        private static int iLanguageCode = 0;
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerVideo.iLanguageCode"]); } set { Session["BrowerVideo.iLanguageCode"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Cache["Language"] == null)
@@ -161,10 +161,14 @@ namespace www.Admin
                 else if (e.CommandName == "cmd_delete")
                 {
                     // The store is deleted first and the cached copy second. If the store delete
-                    // throws, the catch below skips the cache removal and the row stays listed.
-                    DeleteLanguage(iLanguageCode);
+                    // fails or throws, the cache removal is skipped and the row stays listed.
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
                     relaxVideoDataContracts.Remove(dataItem);
-                    _cache["Video"] = relaxVideoDataContracts;
+                    _cache.Set("Video", relaxVideoDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -339,7 +343,7 @@ namespace www.Admin
                         // "hourly" and priority "1".
                         _xmlClass.WriteUrl(fullurlLink, DateTime.Now.ToShortDateString(), "hourly", "1");
                         pnLink.Visible = true;
-                        _cache["Video"] = relaxVideoDataContracts;
+                        _cache.Set("Video", relaxVideoDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Duyệt Thành Công !");
                         _id = 0;
                         iLanguageCode = 0;
@@ -363,14 +367,15 @@ namespace www.Admin
             iLanguageCode = 0;
             LoadData();
         }
-        private void DeleteLanguage(int iLanguageCode)
+        private bool DeleteLanguage(int iLanguageCode)
         {
 
             // A language code of zero or less, or an unset _id, means there is no target, so
             // nothing is deleted.
-            if (iLanguageCode <= 0) { return; }
+            if (iLanguageCode <= 0) { return false; }
             if (_id > 0)
-                _videoController.Delete(new List<long>() { _id }, iLanguageCode);
+                return _videoController.Delete(new List<long>() { _id }, iLanguageCode);
+            return false;
         }
         private void Delete()
         {
@@ -415,7 +420,7 @@ namespace www.Admin
 
                     if (icount != 0) { Message("Có " + icount + "bản ghi được Xóa Thành Công"); }
                     else { Message("Không có bản ghi nào được xóa !"); }
-                    _cache["Video"] = listvideo; 
+                    _cache.Set("Video", listvideo, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) }); 
                     LoadData();
                 }
 

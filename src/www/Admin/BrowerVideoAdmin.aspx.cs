@@ -14,8 +14,8 @@ namespace www.Admin
 {
     public partial class BrowerVideoAdmin : Page
     {
-        private static long _id = 0;
-        private static int iLanguageCode = 0 ;
+        private long _id { get { return Convert.ToInt64(Session["BrowerVideoAdmin._id"]); } set { Session["BrowerVideoAdmin._id"] = value; } }
+        private int iLanguageCode { get { return Convert.ToInt32(Session["BrowerVideoAdmin.iLanguageCode"]); } set { Session["BrowerVideoAdmin.iLanguageCode"] = value; } }
         private readonly ObjectCache _cache = MemoryCache.Default;
         private readonly LanguageController _languageController = new LanguageController();
         private readonly StaffController _staffController = new StaffController();
@@ -127,7 +127,9 @@ namespace www.Admin
         {
             try
             {
-                DeleteLanguage(iLanguageCode);
+                // The detail panel's delete takes the grid row's delete path, then shows the grid.
+                grid_advertise_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
+                Back();
             }
             catch (Exception)
             {
@@ -185,9 +187,13 @@ namespace www.Admin
                 }
                 else if (e.CommandName == "cmd_delete")
                 {
-                    DeleteLanguage(iLanguageCode);
+                    if (!DeleteLanguage(iLanguageCode))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
                     xVideo.Remove(yVideoDataContract);
-                    _cache["Video"] = xVideo;
+                    _cache.Set("Video", xVideo, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -389,7 +395,7 @@ namespace www.Admin
                 xVideos.Add(yVideo);
                 if (_videoController.Update(xVideos))
                 {
-                    _cache["Video"] = xVideo;
+                    _cache.Set("Video", xVideo, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Duyệt Thành Công !");
                     _id = 0;
                     iLanguageCode = 0;
@@ -413,13 +419,14 @@ namespace www.Admin
             LoadData();
         }
 
-        private void DeleteLanguage(int iLanguagecode)
+        private bool DeleteLanguage(int iLanguagecode)
         {
-            if (iLanguagecode <= 0) return;
+            if (iLanguagecode <= 0) return false;
             if (_id > 0)
             {
-                _videoController.Delete(new List<long>() { _id }, iLanguagecode);
+                return _videoController.Delete(new List<long>() { _id }, iLanguagecode);
             }
+            return false;
         }
         
         private void Delete()
@@ -463,7 +470,7 @@ namespace www.Admin
                         {
                             Message("Không có bản ghi nào được xóa !");
                         }
-                        _cache["Video"] = xList;
+                        _cache.Set("Video", xList, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         LoadData();
                     }
                 }
