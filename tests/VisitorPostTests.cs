@@ -9,7 +9,7 @@ namespace Tests
 {
     /// <summary>
     /// Signed-in visitor posts on the public site (Home/PostImage, PostVideo, PostVide, PostStory, PostAngleSaid, PostNews):
-    /// the post awaits review (active 2) under the visitor's name; the number of posts is limited by a cookie.
+    /// the post awaits review (active 2) under the visitor's name; the number of posts is limited in the visitor's session.
     /// </summary>
     public class VisitorPostTests
     {
@@ -70,21 +70,48 @@ namespace Tests
             else Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Site.WwwDir, saved.Item4)), saved.Item4);
         }
 
-        [Theory]
-        [InlineData("PostImage", "timepost", "8", "0")]
-        [InlineData("PostStory", "timepostStory", "1", null)]
-        public void Cookie_limit_refuses_a_ninth_post_and_a_second_within_a_minute(string page, string cookie, string times, string hour)
+        static Dictionary<string, string> Form(string name)
         {
-            // More than 7 posts, or the previous post within this minute: not saved.
+            return new Dictionary<string, string> { { "txtName", name }, { "Typeimage", "6" }, { "StoryType", "11" }, { "AngleSaidType", "16" }, { "NewsType", "9" }, { "txtSummary", "t" }, { "txtdetail", "d" } };
+        }
+
+        [Theory]
+        [InlineData("PostImage", "photo")]
+        [InlineData("PostStory", "story")]
+        [InlineData("PostAngleSaid", "story")]
+        [InlineData("PostNews", "story")]
+        public void Second_post_within_a_minute_is_refused_by_the_server_whatever_cookies_the_browser_keeps(string page, string kind)
+        {
+            // The two posts fall in the same minute of the clock.
+            if (DateTime.Now.Second > 40) System.Threading.Thread.Sleep((61 - DateTime.Now.Second) * 1000);
             var visitor = new Visitor();
             SignedIn(visitor);
-            hour = hour ?? (DateTime.Now.Hour * 60 + DateTime.Now.Minute).ToString();
-            visitor.Cookies.Add(new Uri(Site.Url), new Cookie(cookie, "times=" + times + "&hour=" + hour));
-            var name = Posts.Uid("bai");
-            var form = new Dictionary<string, string> { { "txtName", name }, { "Typeimage", "6" }, { "StoryType", "11" }, { "txtSummary", "t" }, { "txtdetail", "d" } };
-            var html = visitor.Send(HttpMethod.Post, "/Home/" + page, form, Tuple.Create("fufile", "anh.png", Png)).Content.ReadAsStringAsync().Result;
+            var first = Posts.Uid("bai");
+            visitor.Send(HttpMethod.Post, "/Home/" + page, Form(first), Tuple.Create("fufile", "anh.png", Png));
+            Assert.NotNull(Saved(kind, first));
+            // The browser keeps only the session cookie.
+            foreach (Cookie c in visitor.Cookies.GetCookies(new Uri(Site.Url)))
+                if (c.Name != "ASP.NET_SessionId") c.Expired = true;
+            var second = Posts.Uid("bai");
+            var html = visitor.Send(HttpMethod.Post, "/Home/" + page, Form(second), Tuple.Create("fufile", "anh.png", Png)).Content.ReadAsStringAsync().Result;
             Assert.Contains("<p id=\"message\">", html);
-            Assert.Null(Saved(page == "PostImage" ? "photo" : "story", name));
+            Assert.Null(Saved(kind, second));
+        }
+
+        [Theory]
+        [InlineData("PostImage", "photo")]
+        [InlineData("PostStory", "story")]
+        [InlineData("PostNews", "story")]
+        public void Vector_picture_is_refused(string page, string kind)
+        {
+            // Only .jpg .jpeg .png .gif .bmp pictures are stored under the site.
+            var visitor = new Visitor();
+            SignedIn(visitor);
+            var name = Posts.Uid("bai");
+            var svg = System.Text.Encoding.UTF8.GetBytes("<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"1\" height=\"1\"/>");
+            var html = visitor.Send(HttpMethod.Post, "/Home/" + page, Form(name), Tuple.Create("fufile", "anh.svg", svg)).Content.ReadAsStringAsync().Result;
+            Assert.Contains("<p id=\"message\">", html);
+            Assert.Null(Saved(kind, name));
         }
 
         [Fact]

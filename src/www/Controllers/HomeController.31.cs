@@ -14,9 +14,9 @@ namespace www.Controllers
     {
         private static bool IsImageExtension(string extension)
         {
+            // Only picture types that a browser cannot run as a page or script (no .svg)
             return !string.IsNullOrEmpty(extension) &&
-                   MimeMapping.GetMimeMapping("file" + extension)
-                       .StartsWith("image/", StringComparison.OrdinalIgnoreCase);
+                   Array.IndexOf(new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }, extension.ToLowerInvariant()) >= 0;
         }
         [HttpPost]
         public async Task<ActionResult> PostImage([Bind(Include =
@@ -50,7 +50,8 @@ namespace www.Controllers
                         };
                 List<SelectListItem> photo1 = photoTypes;
                 ViewBag.Typeimage = photo1;
-                var reqCookies = Request.Cookies["timepost"];
+                // Post count and time of the last post, kept in the session where the visitor cannot change them
+                var reqCookies = (HttpCookie)Session["timepost"];
                 if (reqCookies != null)
                 {
                     var timepost = Convert.ToInt32(reqCookies["times"]);
@@ -151,7 +152,7 @@ namespace www.Controllers
                             var fileName = Convert.ToString(Session["UserId"]) + "_" + DateTime.Now.Year + "_" +
                                            DateTime.Now.Month + "_" + DateTime.Now.Day + "_" +
                                            DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second +
-                                           "_" + DateTime.Now.Ticks;
+                                           "_" + DateTime.Now.Ticks + "_" + i; // the position keeps names apart within one clock tick
                             var imgName = fileName + extension;
                             postedFile.SaveAs(Server.MapPath("~/" + folder + imgName));
                             detail += "<img src='/" + folder + imgName + "' alt='" + name + "' /> <br />";
@@ -193,13 +194,13 @@ namespace www.Controllers
                             res.Add(photo);
                             ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"],
                                 "lblPostSuccess");
-                            _cache["Photo"] = res;
+                            _cache.Set("Photo", res, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             var cookie = new HttpCookie("timepost")
                             {
                                 Values = {["times"] = (Convert.ToInt32(reqCookies != null ? reqCookies["times"] ?? "0" : "0") + 1).ToString() }
                             };
                             cookie.Values["hour"] = (DateTime.Now.Hour*60 + DateTime.Now.Minute).ToString();
-                            Response.Cookies.Add(cookie);
+                            Session["timepost"] = cookie;
                         }
                     });
                 }
@@ -224,7 +225,8 @@ namespace www.Controllers
             }
             GetCulture(null);
             GetInfoBasic();
-            var reqCookies = Request.Cookies["timepostVideo"];
+            // Post count and time of the last post, kept in the session where the visitor cannot change them
+            var reqCookies = (HttpCookie)Session["timepostVideo"];
             if (reqCookies != null)
             {
                 var timepost = Convert.ToInt32(reqCookies["times"]);
@@ -275,14 +277,14 @@ namespace www.Controllers
                         }
                         video.Id = response;
                         res.Add(video);
-                        _cache["Video"] = res;
+                        _cache.Set("Video", res, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblPostSuccess");
                         var cookie = new HttpCookie("timepostVideo")
                         {
                             Values = {["times"] = (Convert.ToInt32(reqCookies != null ? reqCookies["times"] ?? "0" : "0") + 1).ToString() }
                         };
                         cookie.Values["hour"] = (DateTime.Now.Hour * 60 + DateTime.Now.Minute).ToString();
-                        Response.Cookies.Add(cookie);
+                        Session["timepostVideo"] = cookie;
                     }
                 });
             }

@@ -31,7 +31,8 @@ namespace www.Controllers
         // YouTube videos posted as photos: recognized by their YouTube thumbnail
         ViewBag.PhotoComic = PhotoComic.Where(r => r.Image != null && r.Image.StartsWith("https://img.youtube.com/")).OrderByDescending(r=>r.View).ToList();
 
-        var reqCookies = Request.Cookies["timepostVideo"];
+        // Post count and time of the last post, kept in the session where the visitor cannot change them
+        var reqCookies = (HttpCookie)Session["timepostVideo"];
 
         if (reqCookies != null)
         {
@@ -103,7 +104,7 @@ namespace www.Controllers
                     }
                     relaxPhoto.Id = videoId;
                     listVideos.Add(relaxPhoto);
-                    _cache["Photo"] = listVideos;
+                    _cache.Set("Photo", listVideos, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                     ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblPostSuccess");
 
@@ -112,7 +113,7 @@ namespace www.Controllers
                         (Convert.ToInt32(reqCookies != null ? (reqCookies["times"] ?? "0") : "0") + 1)
                         .ToString();
                     photoCookies["hour"] = (DateTime.Now.Hour*60 + DateTime.Now.Minute).ToString();
-                    Response.Cookies.Add(photoCookies);
+                    Session["timepostVideo"] = photoCookies;
                 }
             });
         return View();
@@ -169,7 +170,8 @@ namespace www.Controllers
 
         ViewBag.StoryType = Story;
 
-        var reqCookies = Request.Cookies["timepostStory"];
+        // Post count and time of the last post, kept in the session where the visitor cannot change them
+        var reqCookies = (HttpCookie)Session["timepostStory"];
 
         if (reqCookies != null)
         {
@@ -207,7 +209,7 @@ namespace www.Controllers
             return View();
         }
 
-        if (!MimeMapping.GetMimeMapping(file.FileName).StartsWith("image/", StringComparison.OrdinalIgnoreCase))
+        if (!IsImageFileName(file.FileName))
         {
             ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage");
             return View();
@@ -255,7 +257,7 @@ namespace www.Controllers
                     }
                     relaxStory.Id = newsId;
                     listNews.Add(relaxStory);
-                    _cache["News"] = listNews;
+                    _cache.Set("News", listNews, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                     file.SaveAs(Server.MapPath("~/" + path + reqFileName));
 
@@ -266,7 +268,7 @@ namespace www.Controllers
                         (Convert.ToInt32(reqCookies != null ? (reqCookies["times"] ?? "0") : "0") + 1)
                             .ToString();
                     photoCookies["hour"] = (DateTime.Now.Hour*60 + DateTime.Now.Minute).ToString();
-                    Response.Cookies.Add(photoCookies);
+                    Session["timepostStory"] = photoCookies;
                 }
             });
 

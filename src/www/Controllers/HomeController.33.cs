@@ -49,7 +49,8 @@ namespace www.Controllers
                                 }
                         };
             ViewBag.AngleSaidType = category;
-            var reqCookies = Request.Cookies["timepostAngleSaid"];
+            // Post count and time of the last post, kept in the session where the visitor cannot change them
+            var reqCookies = (HttpCookie)Session["timepostAngleSaid"];
             if (reqCookies!=null)
             {
                 if (Convert.ToInt32(reqCookies["times"] ?? "0") > 7)
@@ -121,13 +122,13 @@ namespace www.Controllers
                     }
                     rel.Id = addresult;
                     basics.Add(rel);
-                    _cache["News"] = basics;
+                    _cache.Set("News", basics, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     file.SaveAs(Server.MapPath("~/" + path + name1));
                     ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblPostSuccess");
                     var newCookie = new HttpCookie("timepostAngleSaid");
                     newCookie["times"] = (Convert.ToInt32(reqCookies != null ? reqCookies["times"] ?? "0" : "0") + 1).ToString();
                     newCookie["hour"] = (DateTime.Now.Hour*60 + DateTime.Now.Minute).ToString();
-                    Response.Cookies.Add(newCookie);
+                    Session["timepostAngleSaid"] = newCookie;
                 }
             });
             try
@@ -168,7 +169,8 @@ namespace www.Controllers
                         };
             ViewBag.NewsType = category;
 
-            var reqCookies = Request.Cookies["timepostNews"];
+            // Post count and time of the last post, kept in the session where the visitor cannot change them
+            var reqCookies = (HttpCookie)Session["timepostNews"];
             if(reqCookies!=null)
             {
                 if (Convert.ToInt32(reqCookies["times"] ?? "0") > 7)
@@ -240,13 +242,13 @@ namespace www.Controllers
                     }
                     rel.Id = addresult;
                     basics.Add(rel);
-                    _cache["News"] = basics;
+                    _cache.Set("News", basics, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     file.SaveAs(Server.MapPath("~/" + path + name1));
                     ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblPostSuccess");
                     var newCookie = new HttpCookie("timepostNews");
                     newCookie["times"] = (Convert.ToInt32(reqCookies != null ? reqCookies["times"] ?? "0" : "0") + 1).ToString();
                     newCookie["hour"] = (DateTime.Now.Hour*60 + DateTime.Now.Minute).ToString();
-                    Response.Cookies.Add(newCookie);
+                    Session["timepostNews"] = newCookie;
                 }
             });
             try
@@ -262,8 +264,8 @@ namespace www.Controllers
 
         private static bool IsImageFileName(string fileName)
         {
-            var mime = MimeMapping.GetMimeMapping(fileName);
-            return mime != null && mime.StartsWith("image/", StringComparison.OrdinalIgnoreCase);
+            // The same picture types as IsImageExtension
+            return IsImageExtension(Path.GetExtension(fileName));
         }
     }
 }
