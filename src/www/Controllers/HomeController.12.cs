@@ -122,7 +122,7 @@ namespace www.Controllers
                     if (v != null)
                     {
                         await Task.Run(() => { _photoController.UpdateView(v.Id); v.View++; });
-                        _cache["Photo"] = photo;
+                        _cache.Set("Photo", photo, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     }
                 }
                 else
@@ -131,7 +131,7 @@ namespace www.Controllers
                     if (p != null)
                     {
                         await Task.Run(() => { _photoController.UpdateView(id); p.View++; });
-                        _cache["Photo"] = photo;
+                        _cache.Set("Photo", photo, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         relaxPhotoDataContract = p;
                     }
                 }

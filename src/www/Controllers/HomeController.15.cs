@@ -72,7 +72,7 @@ namespace www.Controllers
                             // itself, and the list is stored again under the same key.
                             _videoController.UpdateView(dataVideo.Id);
                             dataVideo.View = dataVideo.View + 1;
-                            _cache["Video"] = Video;
+                            _cache.Set("Video", Video, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         });
                     }
                 }
@@ -86,7 +86,7 @@ namespace www.Controllers
                         {
                             _videoController.UpdateView(id);
                             dataVideo.View = dataVideo.View + 1;
-                            _cache["Video"] = Video;
+                            _cache.Set("Video", Video, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         });
 
                         videoDetail = dataVideo;

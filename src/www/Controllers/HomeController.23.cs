@@ -57,7 +57,7 @@ namespace www.Controllers
                     // The database increment is mirrored onto the cached object so the shown count
                     // stays current until the cache entry expires, without reloading every story.
                     firsordefault.View += 1;
-                    _cache["News"] = lst;
+                    _cache.Set("News", lst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     ViewBag.url = "http://stories.example/Home/StoryDetail/" + cul + "/" + firsordefault.CategoryId + "/" +
                                   firsordefault.Id + "/" + "" + firsordefault.Tag;
                     ViewBag.Image = "http://stories.example/" + firsordefault.Image;
