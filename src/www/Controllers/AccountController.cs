@@ -183,6 +183,15 @@ namespace www.Controllers
                 bool check = false;
                 await Task.Run(() =>
                 {
+                    // The user list expired or was never loaded (e.g. after a restart): read it as Login does, so a returning user is found and not added again
+                    if (_cache["UserClient"] == null)
+                    {
+                        var users = GetLoginDatabase().ToList();
+                        if (users.Any())
+                        {
+                            _cache.Set("UserClient", users, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                        }
+                    }
                     if (_cache["UserClient"] != null)
                     {
                         var listRelaxLoginsDataContracts = (List<RelaxLoginsDataContract>) _cache["UserClient"];
@@ -214,7 +223,7 @@ namespace www.Controllers
 
                                 loginsDataContract.Id = add;
                                 listRelaxLoginsDataContracts.Add(loginsDataContract);
-                                _cache["UserClient"] = listRelaxLoginsDataContracts;
+                                _cache.Set("UserClient", listRelaxLoginsDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 Session["Success"] = true;
                                 Session["Username"] = null;
                                 Session["UserId"] = add;
@@ -250,7 +259,7 @@ namespace www.Controllers
                                 loginsDataContract.Id = add;
                                 listRelaxLoginsDataContracts.Add(loginsDataContract);
 
-                                _cache["UserClient"] = listRelaxLoginsDataContracts;
+                                _cache.Set("UserClient", listRelaxLoginsDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 Session["Success"] = true;
                                 Session["Username"] = fileName;
                                 Session["Alt"] = result.ExtraData["name"];
@@ -277,7 +286,7 @@ namespace www.Controllers
                             {
                                 loginsDataContract.Id = result1;
                                 listRelaxLoginsDataContracts.Add(loginsDataContract);
-                                _cache["UserClient"] = listRelaxLoginsDataContracts;
+                                _cache.Set("UserClient", listRelaxLoginsDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 Session["Success"] = true;
                                 Session["Username"] = null;
                                 Session["Alt"] = result.UserName;
@@ -313,7 +322,7 @@ namespace www.Controllers
                                     listRelaxLoginsDataContracts = new List<RelaxLoginsDataContract>();
                                 }
                                 listRelaxLoginsDataContracts.Add(loginsDataContract);
-                                _cache["UserClient"] = listRelaxLoginsDataContracts;
+                                _cache.Set("UserClient", listRelaxLoginsDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 Session["Success"] = true;
                                 Session["Username"] = null;
                                 Session["Alt"] = result.UserName;
@@ -354,7 +363,7 @@ namespace www.Controllers
                                     listRelaxLoginsDataContracts = new List<RelaxLoginsDataContract>();
                                 }
                                 listRelaxLoginsDataContracts.Add(loginsDataContract);
-                                _cache["UserClient"] = listRelaxLoginsDataContracts;
+                                _cache.Set("UserClient", listRelaxLoginsDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 Session["Success"] = true;
                                 Session["Username"] = fileName;
                                 Session["Alt"] = result.ExtraData["name"];
@@ -386,7 +395,7 @@ namespace www.Controllers
                                     listRelaxLoginsDataContracts = new List<RelaxLoginsDataContract>();
                                 }
                                 listRelaxLoginsDataContracts.Add(loginsDataContract);
-                                _cache["UserClient"] = listRelaxLoginsDataContracts;
+                                _cache.Set("UserClient", listRelaxLoginsDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 Session["Success"] = true;
                                 Session["Username"] = null;
                                 Session["Alt"] = result.UserName;
