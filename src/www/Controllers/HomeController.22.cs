@@ -110,9 +110,9 @@ namespace www.Controllers
                     ViewBag.BreadCount += " » <a href='" + Session["DomainPath"] + "/" + obj.Tag.Trim() + ".html'>" + obj.Name + "</a>";
                 }
 
-                ViewBag._Title = obj.Name.Trim();
-                ViewBag._UrlImage = obj.Image;
-                ViewBag._Decription = obj.Decription;
+                ViewBag._Title = obj?.Name.Trim();
+                ViewBag._UrlImage = obj?.Image;
+                ViewBag._Decription = obj?.Decription;
 
 
                 // The story's keywords in every language (the rows with the same Id in the category)
@@ -127,7 +127,7 @@ namespace www.Controllers
                 }
                 else
                 {
-                    ViewBag._Keywords = obj.Name.Trim();
+                    ViewBag._Keywords = obj?.Name.Trim();
                 }
 
                 return View(obj);
