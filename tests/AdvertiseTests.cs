@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -51,13 +53,22 @@ namespace Tests
         }
 
         [Fact]
-        public void Add_with_image_lists_it_for_its_group_and_language_then_delete_selected_removes_it()
+        public void Add_with_image_lists_it_edit_saves_while_another_admin_adds_then_delete_selected_removes_it()
         {
             var site = OpenForm();
             var name = "QC " + Guid.NewGuid().ToString("N").Substring(0, 8);
             Assert.Contains("alert('Thêm Thành Công !')", Save(site, Fields(name)));
 
             site.Post(new Dictionary<string, string>(), "lbtback");
+            site.Post(new Dictionary<string, string> { { "ddlgroups", "4" }, { "ddlLanguage1", "2" } }, "ddlgroups");
+            site.Post(new Dictionary<string, string>(), Regex.Match(FindRow(site, name), "grid_advertise\\$ctl\\d+\\$lbtedit").Value);
+            OpenForm();
+            name += " sửa";
+            Assert.Contains("alert('Sửa Thành Công !')", Save(site, Fields(name)));
+
+            // A visit to the public side sets the session's language; the delete still takes the language shown.
+            site.Get("/");
+            site.Get("/Admin/Advertise.aspx");
             site.Post(new Dictionary<string, string> { { "ddlgroups", "4" }, { "ddlLanguage1", "2" } }, "ddlgroups");
             var row = FindRow(site, name);
             Assert.NotNull(row);
@@ -69,10 +80,11 @@ namespace Tests
             site.Post(new Dictionary<string, string> { { check, "on" } }, "lbtdel");
             Assert.Contains("bản ghi được Xóa Thành Công", site.Html);
             Assert.DoesNotContain(name, site.Html);
+            using (var db = Site.Db()) Assert.False(db.ADVERTISE_VALUEs.Any(a => a.name == name));
         }
 
         [Fact]
-        public void Save_refused_without_required_field_or_image()
+        public void Save_refused_without_required_field_or_image_or_with_a_file_that_is_no_image()
         {
             var site = OpenForm();
             var name = "QC " + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -80,6 +92,8 @@ namespace Tests
             fields["txtname"] = "";
             Assert.Contains("alert('Bạn phải nhập đầy đủ thông tin gợi ý trên')", Save(site, fields));
             Assert.Contains("alert('Bạn phải chọn ảnh !')", Save(site, Fields(name), false));
+            Assert.Contains("alert('Bạn phải chọn ảnh !')", site.Post(Fields(name), "lbtsave", "", Tuple.Create("fuadvertise", "ghichu.txt", new byte[] { 0x61 })));
+            Assert.False(File.Exists(Path.Combine(Site.WwwDir, "Images/Advertise/ghichu.txt")));
         }
     }
 }

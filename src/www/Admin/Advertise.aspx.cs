@@ -18,8 +18,8 @@ namespace www.Admin
         private readonly global::Controllerss.AdvertiseController _advertiseControllers = new global::Controllerss.AdvertiseController();
         private readonly Controllerss.LanguageController _languageController = new Controllerss.LanguageController();
         private readonly ObjectCache _cache = MemoryCache.Default;
-        private static bool _insert;
-        private static int _id;
+        private bool _insert { get { return Convert.ToBoolean(Session["Advertise._insert"]); } set { Session["Advertise._insert"] = value; } }
+        private int _id { get { return Convert.ToInt32(Session["Advertise._id"]); } set { Session["Advertise._id"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -122,6 +122,7 @@ namespace www.Admin
             try
             {
                 _id = Convert.ToInt32(e.CommandArgument.ToString());
+                if (_cache["Advertise"] == null) LoadData();
                 var lAdvertiseDataContracts = (List<RelaxAdvertiseDataContract>)_cache["Advertise"];
                 if (lAdvertiseDataContracts == null) return;
                 //Láy thông tin Model về
@@ -149,11 +150,15 @@ namespace www.Admin
                 else if (e.CommandName == "cmd_delete")
                 {
                     //Xóa dứt khoát
-                    DeleteLanguage(Convert.ToInt32(ddlLanguage1.SelectedValue));
+                    if (!DeleteLanguage(Convert.ToInt32(ddlLanguage1.SelectedValue)))
+                    {
+                        Message("Không có bản ghi nào được xóa !");
+                        return;
+                    }
 
                     Utilities.DeleteFile(Server.MapPath("~/" + lAdvertiseDataContract.Image));
                     lAdvertiseDataContracts.Remove(lAdvertiseDataContract);
-                    _cache["Advertise"] = lAdvertiseDataContracts;
+                    _cache.Set("Advertise", lAdvertiseDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -162,15 +167,15 @@ namespace www.Admin
                 {
                     lAdvertiseDataContract.Active = lAdvertiseDataContract.Active == 1 ? 0 : 1;
                     _advertiseControllers.Update(new List<RelaxAdvertiseDataContract> { lAdvertiseDataContract });
-                    _cache["Advertise"] = lAdvertiseDataContracts;
+                    _cache.Set("Advertise", lAdvertiseDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                     LoadData();
                     Message("Cập nhật Thành Công");
                     _id = 0;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Message(ex.Message);
             }
         }
         protected void lbtsave_Click(object sender, EventArgs e)
@@ -209,13 +214,14 @@ namespace www.Admin
             }
         }
 
-        private void DeleteLanguage(int iLanguageCode)
+        private bool DeleteLanguage(int iLanguageCode)
         {
-            if (iLanguageCode <= 0) return;
+            if (iLanguageCode <= 0) return false;
             if (_id > 0)
             {
-                _advertiseControllers.Delete(new List<long> { _id }, iLanguageCode);
+                return _advertiseControllers.Delete(new List<long> { _id }, iLanguageCode);
             }
+            return false;
         }
         
         private void Save()
@@ -231,6 +237,7 @@ namespace www.Admin
                     Message("Bạn phải nhập đầy đủ thông tin gợi ý trên");
                     return;
                 }
+                if (_cache["Advertise"] == null) LoadData();
                 List<RelaxAdvertiseDataContract> lAdvertiseDataContracts = (List<RelaxAdvertiseDataContract>)_cache["Advertise"];
 
                 string path = "Images/Advertise/";
@@ -239,6 +246,11 @@ namespace www.Admin
                 if (myfile != null)
                 {
                     String filename = Path.GetFileName(myfile.FileName);
+                    if (!string.IsNullOrEmpty(filename) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(filename).ToLowerInvariant()))
+                    {
+                        Message("Bạn phải chọn ảnh !");
+                        return;
+                    }
                     if (!_insert)
                     {
                         List<RelaxAdvertiseDataContract> lList = new List<RelaxAdvertiseDataContract>();
@@ -296,7 +308,7 @@ namespace www.Admin
                                 lNews.Active = item.Active;
                             }
                             //Change cache
-                            _cache["Advertise"] = lAdvertiseDataContracts;
+                            _cache.Set("Advertise", lAdvertiseDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                             Message("Sửa Thành Công !");
                             _id = 0;
                             pncontrols.Visible = false;
@@ -338,7 +350,7 @@ namespace www.Admin
                         }
                         if (lAdvertiseDataContracts == null) lAdvertiseDataContracts = new List<RelaxAdvertiseDataContract>();
                         lAdvertiseDataContracts.AddRange(lList);
-                        _cache["Advertise"] = lAdvertiseDataContracts;
+                        _cache.Set("Advertise", lAdvertiseDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                         myfile.SaveAs(Server.MapPath("~/" + path));
                         Message("Thêm Thành Công !");
                     }
@@ -379,15 +391,15 @@ namespace www.Admin
                         lDeleteIds.Add(Convert.ToInt32(ID));
                     }
                 }
-                _advertiseControllers.Delete(lDeleteIds, Convert.ToInt32(Session["LanguageCode"]));
+                _advertiseControllers.Delete(lDeleteIds, Convert.ToInt32(ddlLanguage1.SelectedValue));
                 List<RelaxAdvertiseDataContract> lAdvertiseDataContracts = (List<RelaxAdvertiseDataContract>)_cache["Advertise"];
                 if (lAdvertiseDataContracts != null && lAdvertiseDataContracts.Any())
                 {
                     foreach (var id in lDeleteIds)
                     {
-                        var p = lAdvertiseDataContracts.FirstOrDefault(p1 => p1.Id == id);
-                        if (p != null)
-                            lAdvertiseDataContracts.Remove(p);
+                        var p = lAdvertiseDataContracts.FirstOrDefault(p1 => p1.Id == id && p1.Languagecode == Convert.ToInt32(ddlLanguage1.SelectedValue));
+                        if (p == null) continue;
+                        lAdvertiseDataContracts.Remove(p);
                         flag++;
                     }
                 }
@@ -402,9 +414,9 @@ namespace www.Admin
                 //Load lại grid
                 LoadData();
             }
-            catch
+            catch (Exception ex)
             {
-
+                Message(ex.Message);
             }
         }
         //Load data to gridview
