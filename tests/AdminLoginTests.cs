@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -90,7 +91,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Reset_mails_a_link_that_sets_a_new_password()
+        public void Reset_mails_a_one_time_code_not_the_stored_password_and_sets_a_new_password_typed_twice_alike()
         {
             var site = new Site();
             site.Get("/Admin/Forget.aspx");
@@ -108,9 +109,13 @@ namespace Tests
             }
             Assert.Contains("To: admin@relax.vn", mail);
             var link = Regex.Match(mail, @"/Admin/ChangePassword\.aspx\?user=admin&code=[^' ""]+").Value;
+            using (var db = Site.Db())
+                Assert.NotEqual(db.RelaxLogins.First(l => l.username == "admin").password, WebUtility.UrlDecode(link.Substring(link.IndexOf("code=") + 5)));
             try
             {
                 site.Get(link);
+                site.Post(new Dictionary<string, string> { { "txtpassword", "resetpass1" }, { "txtRePassword", "resetpass2" }, { "btnlogin", "Đổi mật khẩu" } });
+                Assert.Contains("alert('Mật khẩu không trùng nhau.')", site.Html);
                 site.Post(new Dictionary<string, string> { { "txtpassword", "resetpass1" }, { "txtRePassword", "resetpass1" }, { "btnlogin", "Đổi mật khẩu" } });
                 Assert.EndsWith("/Admin/LoginAdmin.aspx", site.Path);
                 Assert.EndsWith("/Admin/Default.aspx", new Site().Login("admin", "resetpass1").Path);

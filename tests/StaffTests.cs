@@ -104,6 +104,34 @@ namespace Tests
         }
 
         [Fact]
+        public void Edit_saved_while_another_admin_adds_updates_the_staff_refuses_a_file_that_is_no_image_and_reset_takes_the_new_email()
+        {
+            WithNewStaff((admin, name, user) =>
+            {
+                admin.Post(new Dictionary<string, string>(), InRow(LastPage(admin, "/Admin/Staff.aspx", "grid_staff"), "grid_staff", name, "lbtedit"));
+                var other = new Site().Login();
+                other.Get("/Admin/Staff.aspx");
+                other.Post(new Dictionary<string, string>(), "lbtinsert1");
+                var email = user + "@example.com";
+                var form = new Dictionary<string, string>
+                {
+                    { "txtname", name }, { "txtbirthday", "1990-05-17" }, { "ddlgender", "1" }, { "txtidentification", "123456" },
+                    { "txttel", "0901234567" }, { "txtemail", email }, { "chkactive", "on" }
+                };
+                admin.Post(form, "lbtsave1", "", Tuple.Create("fustaff", user + ".txt", new byte[] { 0x61 }));
+                Assert.Contains("alert('Bạn phải chọn ảnh !')", admin.Html);
+                Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Site.WwwDir, "Images/Staff/" + user + ".txt")));
+                admin.Post(form, "lbtsave1", "", Tuple.Create("fustaff", user + ".png", new byte[] { 0x89, 0x50, 0x4E, 0x47 }));
+                Assert.Contains("alert('Sửa Thành Công !')", admin.Html);
+
+                var forget = new Site();
+                forget.Get("/Admin/Forget.aspx");
+                forget.Post(new Dictionary<string, string> { { "txtUsername", user }, { "txtEmail", email }, { "btnlogin", "Gửi yêu cầu" } });
+                Assert.Contains("alert('Yêu cầu lấy lại mật khẩu đã được gửi", forget.Html);
+            });
+        }
+
+        [Fact]
         public void Deleting_selected_staff_removes_the_row_and_the_login()
         {
             var admin = new Site().Login();

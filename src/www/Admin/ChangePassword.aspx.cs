@@ -54,7 +54,8 @@ namespace www.Admin
 
                 if (userLogin != null)
                 {
-                    var checkLogin = userLogin.FirstOrDefault(p => p.UserName == username && p.Password == pass);
+                    // The code is the one-time reset code that Forget keeps in the cache for this user.
+                    var checkLogin = userLogin.FirstOrDefault(p => p.UserName == username && username == (string)_cache["Reset." + pass]);
                     if (checkLogin != null)
                     {
                         if (string.IsNullOrEmpty(txtpassword.Value) || string.IsNullOrEmpty(txtRePassword.Value))
@@ -68,11 +69,18 @@ namespace www.Admin
                             Message("Mật khẩu không được nhỏ hơn 6 ký tự.");
                             return;
                         }
+
+                        if (txtpassword.Value != txtRePassword.Value)
+                        {
+                            Message("Mật khẩu không trùng nhau.");
+                            return;
+                        }
                         
                         checkLogin.Password = _utility.Encrypt("ENCRYPTION_KEY_PLACEHOLDER", txtpassword.Value);
                         if (_loginController.UpdateLogin(checkLogin))
                         {
-                            _cache["Staff"] = userLogin;
+                            _cache.Set("Staff", userLogin, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                            _cache.Remove("Reset." + pass);
                             Message("Thay đổi mật khẩu thành công.");
                             Response.Redirect("LoginAdmin.aspx");
                         }

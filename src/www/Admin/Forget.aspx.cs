@@ -2,6 +2,7 @@ namespace www.Admin
 {
     using System;
     using System.Collections.Generic;
+    using System.Configuration;
     using System.Linq;
     using System.Runtime.Caching;
     using System.Web;
@@ -60,9 +61,12 @@ namespace www.Admin
                 var password = "";
                 if (CheckExists(ref password))
                 {
-                    var content = "Welcome '" + txtUsername.Value + "' <br /> <br /> You are using the password retrieval function on funsite.example <br /> <a href='http://funsite.example/Admin/ChangePassword.aspx?user=" + txtUsername.Value + "&code=" + HttpUtility.UrlEncode(password) + "' > Click here password reset</a> <br /> Or copy paste the link into your browser <br /> http://funsite.example/Admin/ChangePassword.aspx?user=" + txtUsername.Value + "&code=" + HttpUtility.UrlEncode(password);
+                    // The link carries a one-time code kept for 24 hours, not the stored password.
+                    var code = Guid.NewGuid().ToString("N");
+                    _cache.Set("Reset." + code, txtUsername.Value, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(24) });
+                    var content = "Welcome '" + txtUsername.Value + "' <br /> <br /> You are using the password retrieval function on funsite.example <br /> <a href='http://funsite.example/Admin/ChangePassword.aspx?user=" + txtUsername.Value + "&code=" + HttpUtility.UrlEncode(code) + "' > Click here password reset</a> <br /> Or copy paste the link into your browser <br /> http://funsite.example/Admin/ChangePassword.aspx?user=" + txtUsername.Value + "&code=" + HttpUtility.UrlEncode(code);
                     var subject = "Re: Support required to retrieve your password";
-                    _utility.SendMail("noreply@funsite.example", "password", txtEmail.Value, content, subject);
+                    _utility.SendMail("noreply@funsite.example", ConfigurationManager.AppSettings["MailPassword"], txtEmail.Value, content, subject);
                     Message("Yêu cầu lấy lại mật khẩu đã được gửi vào mail bạn vui lòng check mail để lấy lại mật khẩu.");
                 }
                 else
@@ -117,7 +121,8 @@ namespace www.Admin
                 return false;
             }
 
-            var data = (List<RelaxLoginsDataContract>)_cache["Staff"];
+            // Read from the store, not the 27-hour "Staff" cache, so a changed email counts at once.
+            var data = _loginController.GetAllUser().ToList();
             if (data == null)
             {
                 return false;

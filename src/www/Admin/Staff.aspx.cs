@@ -20,8 +20,8 @@ namespace www.Admin
         private readonly StaffController _staffController = new StaffController();
         private readonly ObjectCache _cache = MemoryCache.Default;
         private readonly Utility _utility = new Utility();
-        private static bool _insert;
-        private static int _id;
+        private bool _insert { get { return Convert.ToBoolean(Session["Staff._insert"]); } set { Session["Staff._insert"] = value; } }
+        private int _id { get { return Convert.ToInt32(Session["Staff._id"]); } set { Session["Staff._id"] = value; } }
        
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -142,24 +142,25 @@ namespace www.Admin
                 }
                 else if (e.CommandName == "cmd_delete")
                 {
-
+                    // The login goes only once the staff record is gone.
+                    var deleted = _staffController.Delete(new List<long>() { _id });
                     var login = (List<RelaxLoginsDataContract>)_cache["Staff"];
-                    if (login != null)
+                    if (deleted && login != null)
                     {
                         var user = login.FirstOrDefault(p => p.StaffId == _id);
                         if (user != null)
                         {
                             _loginController.DeleteLogin(user.Id);
                             login.Remove(user);
-                            _cache["Staff"] = login;
+                            _cache.Set("Staff", login, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         }
                     }
 
-                    if (_staffController.Delete(new List<long>() { _id }))
+                    if (deleted)
                     {
                         Utilities.DeleteFile(Server.MapPath("~/" + staffcontract.Image)); 
                         list.Remove(staffcontract);
-                        _cache["Employee"] = list;
+                        _cache.Set("Employee", list, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         LoadData();
                         Message("Xóa Thành Công");
                         _id = 0;
@@ -173,7 +174,7 @@ namespace www.Admin
                 {
                     staffcontract.Active = staffcontract.Active == 1 ? 0 : 1;
                     _staffController.Update(staffcontract);
-                    _cache["Employee"] = list;
+                    _cache.Set("Employee", list, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Cập nhật Thành Công");
                     _id = 0;
@@ -231,6 +232,11 @@ namespace www.Admin
                 if (file != null)
                 {
                     var filename = Path.GetFileName(file.FileName);
+                    if (!string.IsNullOrEmpty(filename) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(filename).ToLowerInvariant()))
+                    {
+                        Message("Bạn phải chọn ảnh !");
+                        return;
+                    }
                     if (!_insert)
                     {
                         if (loadlist == null) return;
@@ -273,7 +279,7 @@ namespace www.Admin
                                 user.Password = _utility.Encrypt("ENCRYPTION_KEY_PLACEHOLDER", txtpassword.Value);
                                 user.Role = Convert.ToInt32(ddlRole.Value);
                                 _loginController.UpdateLogin(user);
-                                _cache["Staff"] = logins;
+                                _cache.Set("Staff", logins, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             }
                             else
                             {
@@ -288,7 +294,7 @@ namespace www.Admin
                                 long loginid = _loginController.AddLogin(login);
                                 login.Id = loginid;
                                 logins.Add(login);
-                                _cache["Staff"] = logins;
+                                _cache.Set("Staff", logins, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             }
                         }
                         var contract = new RelaxStaffDataContract
@@ -338,7 +344,7 @@ namespace www.Admin
                                 updatelisst.Salary = contract.Salary;
                                 updatelisst.SalaryRatio = contract.SalaryRatio;
                             }
-                            _cache["Employee"] = loadlist;
+                            _cache.Set("Employee", loadlist, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             Message("Sửa Thành Công !");
                             _id = 0;
                             txtusername.Disabled = true;
@@ -431,14 +437,14 @@ namespace www.Admin
                             logincontract.Id = idlogin;
                             contract.LoginId = idlogin;
                             logins.Add(logincontract);
-                            _cache["Staff"] = logins;
+                            _cache.Set("Staff", logins, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                             if (loadlist == null)
                             {
                                 loadlist = new List<RelaxStaffDataContract>();
                             }
                             loadlist.Add(contract);
-                            _cache["Employee"] = loadlist;
+                            _cache.Set("Employee", loadlist, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             file.SaveAs(Server.MapPath("~/" + directory));
                             LoadData();
                             Message("Thêm Thành Công !");
@@ -513,7 +519,9 @@ namespace www.Admin
                     }
                 }
 
-                if (login != null)
+                // The logins go only once the staff records are gone.
+                var deleted = _staffController.Delete(id);
+                if (deleted && login != null)
                 {
                     foreach (long staffId in id)
                     {
@@ -524,11 +532,11 @@ namespace www.Admin
                             login.Remove(user);
                         }
                     }
-                    _cache["Staff"] = login;
+                    _cache.Set("Staff", login, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                 }
                 
 
-                if (_staffController.Delete(id))
+                if (deleted)
                 {
                     var load = (List<RelaxStaffDataContract>)_cache["Employee"];
                     if (load.Any())
