@@ -68,11 +68,14 @@ namespace Tests
         }
 
         [Fact]
-        public void Category_edit_renames_and_active_toggles()
+        public void Category_edit_renames_while_another_admin_adds_and_active_toggles()
         {
             var name = Uid("Cat");
             var site = Add("/Admin/Category.aspx", "grid_Category", name);
             site.Post(new Dictionary<string, string>(), RowId(site.Html, "grid_Category", name) + "lbtedit");
+            var other = new Site().Login();
+            other.Get("/Admin/Category.aspx");
+            other.Post(new Dictionary<string, string>(), "lbtinsert1");
             site.Post(Fields(name + "X"), "lbtsave1");
             Assert.Contains("alert('Sửa Thành Công !')", site.Html);
             site.Post(new Dictionary<string, string>(), "grid_Category", "Page$Last");

@@ -14,11 +14,12 @@ namespace Tests
     public class ContactTests
     {
         [Fact]
-        public void Answer_refuses_a_malformed_sender_then_mails_the_visitor_and_marks_the_message_answered()
+        public void Answer_refuses_a_malformed_sender_then_mails_the_visitor_and_marks_the_message_answered_while_another_admin_answers_another()
         {
             var mail = "v" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
             var site = OpenAnswerForm(mail);
             Assert.Equal(mail, Value(site.Html, "txtmailto"));
+            OpenAnswerForm("w" + mail);
 
             Send(site, "khong-phai-mail", "Cảm ơn bạn đã liên hệ");
             Assert.Contains("mail không đúng định dạng.", WebUtility.HtmlDecode(site.Html));

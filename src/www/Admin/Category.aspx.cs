@@ -15,17 +15,17 @@ namespace www.Admin
     public partial class Category : Page
     {
         /// <summary>
-        /// These fields are static, so their values stay in place across postbacks for the whole
-        /// application domain, not for each page instance.
+        /// These fields are kept in the session, so their values stay in place across postbacks
+        /// for each user, not for each page instance.
         /// </summary>
-        static bool _insert = false;
-        static int _id = 0;
-        static bool _insertNew = false;
+        bool _insert { get { return Convert.ToBoolean(Session["Category._insert"]); } set { Session["Category._insert"] = value; } }
+        int _id { get { return Convert.ToInt32(Session["Category._id"]); } set { Session["Category._id"] = value; } }
+        bool _insertNew { get { return Convert.ToBoolean(Session["Category._insertNew"]); } set { Session["Category._insertNew"] = value; } }
         /// <summary>
         /// This is the working set of translation rows for the category being edited or created. It
         /// holds every row except the main language, and Save sends it along with the main row.
         /// </summary>
-        private static List<RelaxCategoryDataContract> _lAdvertiseValue;
+        private List<RelaxCategoryDataContract> _lAdvertiseValue { get { return (List<RelaxCategoryDataContract>)Session["Category._lAdvertiseValue"]; } set { Session["Category._lAdvertiseValue"] = value; } }
         readonly ObjectCache _cache = MemoryCache.Default;
         readonly LanguageController _languageController = new LanguageController();
         readonly CategoryController _categoryController = new CategoryController();
@@ -212,7 +212,7 @@ namespace www.Admin
                     // while the line after it removes only the main-language row from the cache.
                     DeleteLanguage(Convert.ToInt32(Session["LanguageCode"]));
                     data.Remove(value);
-                    _cache["Category"] = data;
+                    _cache.Set("Category", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -225,7 +225,7 @@ namespace www.Admin
                     value.Active = value.Active == 1 ? 0 : 1;
                     if (_categoryController.Update(new List<RelaxCategoryDataContract> { value }))
                     {
-                        _cache["Category"] = data;
+                        _cache.Set("Category", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         LoadData();
                         Message("Cập nhật Thành Công");
                         _id = 0;
@@ -544,7 +544,7 @@ namespace www.Admin
                                 data.Add(item);
                             }
                         }
-                        _cache["Category"] = data;
+                        _cache.Set("Category", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         _id = 0;
                         _lAdvertiseValue = null;
@@ -596,7 +596,7 @@ namespace www.Admin
                     // The new rows are appended to the cache even when no list was cached, so the
                     // grid shows them without reading the store again.
                     data.AddRange(listValue);
-                    _cache["Category"] = data;
+                    _cache.Set("Category", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Thêm Thành Công !");
                     _lAdvertiseValue = null;
                     grvNgonngu.DataSource = null;
@@ -614,7 +614,7 @@ namespace www.Admin
         {
             pnviews.Visible = true;
             pncontrols.Visible = false;
-            // Back resets all the static edit state, so the next grid command starts with no
+            // Back resets all the edit state, so the next grid command starts with no
             // leftover Id or translation list.
             _insert = false;
             _id = 0;

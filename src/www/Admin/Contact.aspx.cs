@@ -16,13 +16,13 @@ namespace www.Admin
         private readonly Utility _utility = new Utility();
         private readonly ObjectCache _cache = MemoryCache.Default;
         /// <summary>
-        /// These three fields are static, so they outlive the page instance that is rebuilt on
-        /// every postback. That is how the chosen row id and the insert/edit mode reach later
-        /// clicks. They are also shared by every session using this page at the same time.
+        /// These three fields are kept in the session, so they outlive the page instance that is
+        /// rebuilt on every postback. That is how the chosen row id and the insert/edit mode reach
+        /// later clicks of the same user.
         /// </summary>
-        private static bool _inserted = false;
-        private static long _id=0;
-        private static long _isanswer = 0;
+        private bool _inserted { get { return Convert.ToBoolean(Session["Contact._inserted"]); } set { Session["Contact._inserted"] = value; } }
+        private long _id { get { return Convert.ToInt64(Session["Contact._id"]); } set { Session["Contact._id"] = value; } }
+        private long _isanswer { get { return Convert.ToInt64(Session["Contact._isanswer"]); } set { Session["Contact._isanswer"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -64,7 +64,7 @@ namespace www.Admin
                 var lst = (List<RelaxContactDataContract>)_cache["Contact"];
                 if (e.CommandName == "cmd_answer")
                 {
-                    // The message id is kept in the static field so that Send, on a later
+                    // The message id is kept in the session so that Send, on a later
                     // postback, can mark this record answered.
                     _isanswer = Convert.ToInt32(e.CommandArgument);
                     // Insert clears the reply fields through Donew, so it must run before the
@@ -90,7 +90,7 @@ namespace www.Admin
                         if (lstDetail != null)
                         {
                             lst.Remove(lstDetail);
-                            _cache["Contact"] = lst;
+                            _cache.Set("Contact", lst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                         }
                         Loaddata();
@@ -117,7 +117,7 @@ namespace www.Admin
                         // The record was changed in place, so the list in the cache already holds
                         // it. The entry is stored again because the list may be the only reference
                         // left.
-                        _cache["Contact"] = lst;
+                        _cache.Set("Contact", lst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Loaddata();
                     }
 
@@ -225,7 +225,7 @@ namespace www.Admin
                 var lst = (List<RelaxContactDataContract>)_cache["Contact"];
                 if (e.CommandName == "cmd_edit")
                 {
-                    // The edited id is kept in the static field for Save, which sends it back as
+                    // The edited id is kept in the session for Save, which sends it back as
                     // the record Id when updating.
                     _id = Convert.ToInt32(e.CommandArgument);
                     var lstDetail = lst.FirstOrDefault(p => p.Id == _id);
@@ -262,7 +262,7 @@ namespace www.Admin
                         if (lstDetail != null)
                         {
                             lst.Remove(lstDetail);
-                            _cache["Contact"] = lst;
+                            _cache.Set("Contact", lst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                         }
                         Loaddatainfo();
@@ -283,7 +283,7 @@ namespace www.Admin
                     {
                         lstDetail.Active = lstDetail.Active == 1 ? 0 : 1;
                         _contactControllers.Update(lstDetail);
-                        _cache["Contact"] = lst;
+                        _cache.Set("Contact", lst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Loaddatainfo();
                     }
 
@@ -481,7 +481,7 @@ namespace www.Admin
                                     lstRelaxContact.Remove(lst);
                                 }
                             }
-                            _cache["Contact"] = lstRelaxContact;
+                            _cache.Set("Contact", lstRelaxContact, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             // The count shows how many ids were requested, not how many cached
                             // rows were actually found and removed.
                             Message("Có " + IdList.Count + " bản ghi đã được xóa thành công !");
@@ -557,7 +557,7 @@ namespace www.Admin
             {
                 lstpartner.IsAnswer = 1;
                 _contactControllers.Update(lstpartner);
-                _cache["Contact"] = lstContact;
+                _cache.Set("Contact", lstContact, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
             }
 
            
@@ -626,7 +626,7 @@ namespace www.Admin
                                     lstRelaxContact.Remove(lst);
                                 }
                             }
-                            _cache["Contact"] = lstRelaxContact;
+                            _cache.Set("Contact", lstRelaxContact, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             pnMesageInfo.Visible = true;
                             lblMessageInfo.InnerText = "Có " + IdList.Count + " bản ghi đã được xóa thành công !";
                             Loaddatainfo();
@@ -700,7 +700,7 @@ namespace www.Admin
                                 lstcontact.Active = _c.Active;
                                 lstcontact.Type = _c.Type;
                             }
-                            _cache["Contact"] = lstContactname;
+                            _cache.Set("Contact", lstContactname, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             lblMessageInfo.InnerText = "Có 1 bản ghi vừa được cập nhập thành công!";
                             pnMesageInfo.Visible = true;
                         }
@@ -730,7 +730,7 @@ namespace www.Admin
                             lstContactname = new List<RelaxContactDataContract>();
                         }
                         lstContactname.Add(_c);
-                        _cache["Contact"] = lstContactname;
+                        _cache.Set("Contact", lstContactname, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         lblMessageInfo.InnerText = "Có 1 bản ghi vừa được Thêm thành công !";
                         pnMesageInfo.Visible = true;
                     }

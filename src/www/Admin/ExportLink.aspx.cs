@@ -55,8 +55,8 @@ namespace www.Admin
 
             if (!IsPostBack)
             {
-                // This is null when no languages were found, and then the language dropdown stays
-                // unfilled.
+                // This is null when no languages were found, and then the language dropdown holds
+                // only its placeholder.
                 var list = (List<RelaxLanguageDataContract>)Cache["Language"];
                 if (list != null)
                 {
@@ -65,6 +65,8 @@ namespace www.Admin
 
                     Addlist(lls);
                 }
+                else
+                    Addlist(Enumerable.Empty<RelaxLanguageDataContract>());
                 // Categories must be filled before LoadData, because LoadData reads
                 // ddlCategory1.SelectedValue.
                 LoadCategory();
@@ -181,8 +183,9 @@ namespace www.Admin
             var lstDm = (List<RelaxMenuMemberDataContract>)_cache["StaffMenu"];
             var lstMenu = (List<RelaxMenuDataContract>)_cache["Menu"];
             var lstMaster = (List<RelaxCategoryDataContract>)_cache["Category"];
-            // If any of the three lists is missing, the dropdown is left without even its
-            // placeholder.
+            // The placeholder has the value "0", which matches none of the category ids that
+            // LoadData handles. If any of the three lists is missing, the dropdown holds only it.
+            ddlCategory1.Items.Add(new ListItem("---Chọn---", "0"));
             if (lstMenu == null)
                 return;
             if (lstDm == null)
@@ -224,9 +227,6 @@ namespace www.Admin
                     lstCateMenu.Add(item0);
                 }
             }
-            // The placeholder has the value "0", which matches none of the category ids that
-            // LoadData handles.
-            ddlCategory1.Items.Add(new ListItem("---Chọn---", "0"));
             // When Type-0 (top-level) categories exist, each is followed by its children, prefixed
             // with "--". A child is any language-1 category whose Type equals the parent's Id,
             // taken from the full list, not only the staff's categories. Otherwise the staff's

@@ -10,7 +10,7 @@ namespace www.Admin
 {
     public class GrandRole : System.Web.UI.Page
     {
-        private static long StaffId;
+        private long StaffId;
         protected GridView grvnotmap;
         protected GridView grvExists;
         private readonly ObjectCache _cache = MemoryCache.Default;
@@ -78,7 +78,7 @@ namespace www.Admin
                             }
                             List<RelaxMenuMemberDataContract> lstStaffMenu = (List<RelaxMenuMemberDataContract>)_cache["StaffMenu"] ?? new List<RelaxMenuMemberDataContract>();
                             lstStaffMenu.AddRange(list);
-                            _cache["StaffMenu"] = lstStaffMenu;
+                            _cache.Set("StaffMenu", lstStaffMenu, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             LoadGrandRole(StaffId);
                         } break;
                 }
@@ -107,7 +107,7 @@ namespace www.Admin
                         {
                             _menuMemberController.Delete(new List<long> { item.Id });
                             lstStaffMenu.Remove(item);
-                            _cache["StaffMenu"] = lstStaffMenu;
+                            _cache.Set("StaffMenu", lstStaffMenu, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             LoadGrandRole(StaffId);
                         } break;
                     case "cmd_Active":
@@ -119,7 +119,7 @@ namespace www.Admin
                             items.Active = items.Active == 1 ? 0 : 1;
                             if (_menuMemberController.Update(items))
                             {
-                                _cache["StaffMenu"] = lstStaffMenus;
+                                _cache.Set("StaffMenu", lstStaffMenus, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 LoadGrandRole(StaffId);
                             }
 
@@ -148,7 +148,7 @@ namespace www.Admin
                             if (_menuMemberController.Delete(new List<long> { item.Id }))
                             {
                                 lstStaffMenu.Remove(item);
-                                _cache["StaffMenu"] = lstStaffMenu;
+                                _cache.Set("StaffMenu", lstStaffMenu, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 LoadGrandRole(StaffId);
                             }
                         } break;
