@@ -66,8 +66,8 @@ namespace Tests
             name += " sửa";
             Assert.Contains("alert('Sửa Thành Công !')", Save(site, Fields(name)));
 
-            // A visit to the public side sets the session's language; the delete still takes the language shown.
-            site.Get("/");
+            // Choosing Vietnamese on the public side sets the session's language; the delete still takes the language shown.
+            site.Get("/Home/vi_VN");
             site.Get("/Admin/Advertise.aspx");
             site.Post(new Dictionary<string, string> { { "ddlgroups", "4" }, { "ddlLanguage1", "2" } }, "ddlgroups");
             var row = FindRow(site, name);
@@ -92,8 +92,8 @@ namespace Tests
             fields["txtname"] = "";
             Assert.Contains("alert('Bạn phải nhập đầy đủ thông tin gợi ý trên')", Save(site, fields));
             Assert.Contains("alert('Bạn phải chọn ảnh !')", Save(site, Fields(name), false));
-            Assert.Contains("alert('Bạn phải chọn ảnh !')", site.Post(Fields(name), "lbtsave", "", Tuple.Create("fuadvertise", "ghichu.txt", new byte[] { 0x61 })));
-            Assert.False(File.Exists(Path.Combine(Site.WwwDir, "Images/Advertise/ghichu.txt")));
+            Assert.Contains("alert('Bạn phải chọn ảnh !')", site.Post(Fields(name), "lbtsave", "", Tuple.Create("fuadvertise", name + ".txt", new byte[] { 0x61 })));
+            Assert.False(File.Exists(Path.Combine(Site.WwwDir, "Images/Advertise/" + name + ".txt")));
         }
     }
 }
