@@ -57,7 +57,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Category_add_with_translation_lists_main_row_and_translation()
+        public void Category_add_with_translation_lists_main_row_and_translation_then_row_delete_removes_the_main_row()
         {
             var name = Uid("Cat");
             var site = Add("/Admin/Category.aspx", "grid_Category", name, name + "-en");
@@ -65,6 +65,16 @@ namespace Tests
             site.Post(new Dictionary<string, string>(), id + "lbtedit");
             Assert.Contains("value=\"" + name + "\"", site.Html);
             Assert.NotNull(Row(site.Html, name + "-en"));
+
+            BackToList(site, "grid_Category");
+            site.Post(new Dictionary<string, string>(), RowId(site.Html, "grid_Category", name) + "lbtdelete");
+            Assert.Contains("alert('Xóa Thành Công')", site.Html);
+            Assert.False(InStore(name));
+        }
+
+        static bool InStore(string name)
+        {
+            using (var db = Site.Db()) return db.CATEGORY_VALUEs.Any(c => c.name == name);
         }
 
         [Fact]
@@ -87,13 +97,14 @@ namespace Tests
         }
 
         [Fact]
-        public void Category_delete_selected_removes_row()
+        public void Category_delete_selected_removes_the_main_row_of_a_translated_category()
         {
             var name = Uid("Cat");
-            var site = Add("/Admin/Category.aspx", "grid_Category", name);
+            var site = Add("/Admin/Category.aspx", "grid_Category", name, name + "-en");
             site.Post(new Dictionary<string, string> { { RowId(site.Html, "grid_Category", name) + "chkselect", "on" } }, "lbtdel1");
-            Assert.Contains("bản ghi được Xóa Thành Công", site.Html);
+            Assert.Contains("alert('Có 1bản ghi được Xóa Thành Công')", site.Html);
             Assert.Null(Row(site.Html, name));
+            Assert.False(InStore(name));
         }
 
         [Fact]

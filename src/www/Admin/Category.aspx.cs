@@ -208,9 +208,9 @@ namespace www.Admin
                 }
                 if (e.CommandName == "cmd_delete")
                 {
-                    // The controller delete here uses the session's language code rather than 1,
-                    // while the line after it removes only the main-language row from the cache.
-                    DeleteLanguage(Convert.ToInt32(Session["LanguageCode"]));
+                    // The controller delete takes the main language (1), the row the grid shows and
+                    // the line after it removes from the cache.
+                    DeleteLanguage(1);
                     data.Remove(value);
                     _cache.Set("Category", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
@@ -640,7 +640,7 @@ namespace www.Admin
                         lIds.Add(Convert.ToInt32(strId));
                     }
                 }
-                _categoryController.Delete(lIds, Convert.ToInt32(Session["LanguageCode"]));
+                _categoryController.Delete(lIds, 1);
 
                 var valueCache = (List<RelaxCategoryDataContract>)_cache["Category"];
                 // The cache is read without a null check. When it has expired, the exception here
@@ -649,15 +649,14 @@ namespace www.Admin
                 {
                     foreach (var id in lIds)
                     {
-                        // Only the first cached row with each Id is removed, so any other language
-                        // rows for that Id stay in the cache. check counts the selected Ids, not
-                        // the rows actually removed.
-                        var value = valueCache.FirstOrDefault(p => p.Id == id);
+                        // Only the main-language row, the one deleted above, is removed, so any
+                        // other language rows for that Id stay. check counts the rows removed.
+                        var value = valueCache.FirstOrDefault(p => p.Id == id && p.Languagecode == 1);
                         if (value != null)
                         {
                             valueCache.Remove(value);
+                            check++;
                         }
-                        check++;
                     }
                 }
                 if (check != 0)
