@@ -111,6 +111,7 @@ namespace www.Admin
             try
             {    
                 _id = Convert.ToInt32(e.CommandArgument);
+                if (_cache["Employee"] == null) LoadData();
                 var list = (List<RelaxStaffDataContract>)_cache["Employee"];
                 if (list == null) return;
 
@@ -225,6 +226,7 @@ namespace www.Admin
                     Message("Bạn phải nhập đầy đủ thông tin gợi ý trên");
                     return;
                 }
+                if (_cache["Employee"] == null) LoadData();
                 var loadlist = (List<RelaxStaffDataContract>)_cache["Employee"];
                 var directory = "Images/Staff/";
                 var active = chkactive.Checked ? 1 : 0;
