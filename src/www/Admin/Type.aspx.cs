@@ -17,12 +17,12 @@ namespace www.Admin
     /// </summary>
     public partial class Type : Page
     {
-        // The static fields keep their values between postbacks for the whole application, as in Category.
-        static bool _insert = false;
-        static int _id = 0;
-        static bool _insertNew = false;
+        // These fields are kept in the session, so their values stay between postbacks for each user, as in Category.
+        bool _insert { get { return Convert.ToBoolean(Session["Type._insert"]); } set { Session["Type._insert"] = value; } }
+        int _id { get { return Convert.ToInt32(Session["Type._id"]); } set { Session["Type._id"] = value; } }
+        bool _insertNew { get { return Convert.ToBoolean(Session["Type._insertNew"]); } set { Session["Type._insertNew"] = value; } }
         // The translations (every language but the main one) of the type being edited or added.
-        private static List<RelaxTypeDataContract> _lAdvertiseValue;
+        private List<RelaxTypeDataContract> _lAdvertiseValue { get { return (List<RelaxTypeDataContract>)Session["Type._lAdvertiseValue"]; } set { Session["Type._lAdvertiseValue"] = value; } }
         readonly ObjectCache _cache = MemoryCache.Default;
         readonly LanguageController _languageController = new LanguageController();
         readonly TypeController _typeController = new TypeController();
@@ -184,7 +184,7 @@ namespace www.Admin
                     // Language code 0: delete the type in every language, in the cache too.
                     _typeController.Delete(new List<long> { _id }, 0);
                     data.RemoveAll(p => p.Id == _id);
-                    _cache["Type"] = data;
+                    _cache.Set("Type", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -195,7 +195,7 @@ namespace www.Admin
                     value.Active = value.Active == 1 ? 0 : 1;
                     if (_typeController.Update(new List<RelaxTypeDataContract> { value }))
                     {
-                        _cache["Type"] = data;
+                        _cache.Set("Type", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         LoadData();
                         Message("Cập nhật Thành Công");
                         _id = 0;
@@ -381,7 +381,7 @@ namespace www.Admin
                                 data.Add(item);
                             }
                         }
-                        _cache["Type"] = data;
+                        _cache.Set("Type", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         _id = 0;
                         _lAdvertiseValue = null;
@@ -422,7 +422,7 @@ namespace www.Admin
                         data = new List<RelaxTypeDataContract>();
                     }
                     data.AddRange(listValue);
-                    _cache["Type"] = data;
+                    _cache.Set("Type", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Thêm Thành Công !");
                     _lAdvertiseValue = null;
                     grvNgonngu.DataSource = null;
