@@ -81,7 +81,39 @@ namespace Tests
             }
         }
 
-        /// <summary>Opens the page, then "Sắp xếp" → "Quay lại": Back() clears the static state (_id) left by an earlier edit.</summary>
+        [Fact]
+        public void Main_menu_under_a_parent_is_added_once_saved_again_in_place_and_reopened()
+        {
+            var site = Open();
+            var name = "mp-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var form = Form(name);
+            form["ddlType"] = "1";
+            form["ddlCategory"] = "1";
+            form["ddlParent"] = "22";
+            form.Remove("chkActive");
+            site.Post(new Dictionary<string, string>(), "lbtinsert1");
+            site.Post(new Dictionary<string, string> { { "ddlType", "1" } }, "ddlType");
+            // "Nhập lại" keeps the chosen type, with its parent menus to choose from.
+            site.Post(new Dictionary<string, string> { { "ddlType", "1" } }, "lbtdonew1");
+            site.Post(form, "lbtSave5");
+            Assert.Contains("alert('Thêm thành công !')", site.Html);
+            // Another admin starting a new menu meanwhile: saving again still updates the menu just added.
+            var other = new Site().Login();
+            other.Get("/Admin/Menu.aspx");
+            other.Post(new Dictionary<string, string>(), "lbtinsert1");
+            site.Post(form, "lbtSave5");
+            Assert.Contains("alert('Sửa thành công !')", site.Html);
+            using (var db = Site.Db()) Assert.Equal(1, db.MENU_VALUEs.Count(v => v.name == name));
+
+            // Its edit form opens from a session whose form is still on the other type.
+            other.Get("/Admin/Menu.aspx");
+            other.Post(new Dictionary<string, string> { { "ddlTypeMenu", "1" } }, "ddlTypeMenu");
+            other.Post(new Dictionary<string, string> { { "ddlTypeMenu", "1" } }, FindRow(other, name).Groups[2].Value + "$lbtedit");
+            Assert.Contains("value=\"" + name + "\"", other.Html);
+            Assert.Matches("<option selected=\"selected\" value=\"22\">", other.Html);
+        }
+
+        /// <summary>Opens the page, then "Sắp xếp" → "Quay lại": Back() clears the page state (_id) left by an earlier edit.</summary>
         static Site Open()
         {
             var site = new Site().Login();

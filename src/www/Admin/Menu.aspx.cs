@@ -30,10 +30,10 @@ namespace www.Admin
 
         #region private
 
-        private static List<RelaxMenuDataContract> _lmMenuDataContracts;
-        private static long _id;
-        private static bool _insertNew = false;
-        private static bool insertNew = false;
+        private List<RelaxMenuDataContract> _lmMenuDataContracts { get { return (List<RelaxMenuDataContract>)Session["Menu._lmMenuDataContracts"]; } set { Session["Menu._lmMenuDataContracts"] = value; } }
+        private long _id { get { return Convert.ToInt64(Session["Menu._id"]); } set { Session["Menu._id"] = value; } }
+        private bool _insertNew { get { return Convert.ToBoolean(Session["Menu._insertNew"]); } set { Session["Menu._insertNew"] = value; } }
+        private bool insertNew { get { return Convert.ToBoolean(Session["Menu.insertNew"]); } set { Session["Menu.insertNew"] = value; } }
 
         #endregion
 
@@ -140,8 +140,9 @@ namespace www.Admin
             {
                 Save();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Message(ex.Message);
             }
         }
 
@@ -151,8 +152,9 @@ namespace www.Admin
             {
                 SaveMenu();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Message(ex.Message);
             }
         }
 
@@ -205,6 +207,7 @@ namespace www.Admin
                         txtOrd.Value = m.Ord.ToString();
                         ddlCategory.SelectedValue = m.CategoryId.ToString();
                         ddlType.SelectedValue = m.Type.ToString();
+                        AddListMenu(lData);
                         ddlParent.SelectedValue = m.Parent;
                          ddlParent.Enabled = !(m.Type == 2);
                         ddlTarget.SelectedValue = m.Target;
@@ -502,6 +505,9 @@ namespace www.Admin
 
                 Message("Thêm thành công !");
 
+                // The form now edits the menu just added: saving again updates it.
+                _insertNew = false;
+                _id = id;
                 _lmMenuDataContracts = null;
                 grvNgonngu.DataSource = null;
                 grvNgonngu.DataBind();
@@ -893,7 +899,7 @@ namespace www.Admin
         }
         private void Message(string str)
         {
-            Response.Write("<script>alert('" + str + "');</script>");
+            Response.Write("<script>alert('" + HttpUtility.JavaScriptStringEncode(str) + "');</script>");
         }
 
         private void Donew()
@@ -904,7 +910,7 @@ namespace www.Admin
                                                                                              txtOrd.Value = string.Empty;
             ddlLanguage.SelectedIndex = 0;
             ddlCategory.SelectedIndex = 0;
-            ddlParent.Items.Clear();
+            AddListMenu((List<RelaxMenuDataContract>)_cache["Menu"]);
             grvNgonngu.DataSource = null;
             grvNgonngu.DataBind();
         }
