@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Rage comics / memes on RageComic.aspx: upload images by type, show/hide, edit the image, delete the selected rows.
+    /// Rage comics / memes on RageComic.aspx: upload images by type (pictures only), show/hide, edit the image, delete the selected rows.
     /// </summary>
     public class RageComicTests
     {
@@ -47,6 +47,8 @@ namespace Tests
             site.Get("/Admin/RageComic.aspx");
             site.Post(new Dictionary<string, string> { { "ddlTypes", "1" } }, "ddlTypes");
             site.Post(new Dictionary<string, string>(), "lbtinsert1");
+            Assert.Contains("alert('Ảnh không hợp lệ.')", Save(site, "1", name + ".txt"));
+            Assert.False(File.Exists(Path.Combine(Site.WwwDir, "Images", "RagComic", name + ".txt")));
             Assert.Contains("alert('1 bản ghi đã được thêm thành công.')", Save(site, "1", name));
             site.Post(new Dictionary<string, string>(), "lbtback1");
 
@@ -66,6 +68,10 @@ namespace Tests
 
             // Edit: the new image is saved under a new name; the old file stays on disk.
             site.Post(new Dictionary<string, string>(), Ctl(row) + "$lbtedit");
+            // Another admin starting a new meme meanwhile does not turn this edit into an insert.
+            var other = new Site().Login();
+            other.Get("/Admin/RageComic.aspx");
+            other.Post(new Dictionary<string, string>(), "lbtinsert1");
             Save(site, "1", "new.png");
             site.Post(new Dictionary<string, string>(), "lbtrefresh1");
             row = Row(site, "\">" + id + "</span>");

@@ -58,9 +58,9 @@ namespace www.Admin
 
         private readonly ObjectCache _cache = MemoryCache.Default;
 
-        private static bool _insert;
+        private bool _insert { get { return Convert.ToBoolean(Session["RageComic._insert"]); } set { Session["RageComic._insert"] = value; } }
 
-        private static int _id;
+        private int _id { get { return Convert.ToInt32(Session["RageComic._id"]); } set { Session["RageComic._id"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -168,8 +168,9 @@ namespace www.Admin
             {
                 SaveData();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Message(ex.Message);
             }
         }
 
@@ -296,6 +297,12 @@ namespace www.Admin
             }
 
             var image = "Images/RagComic/";
+            // Only pictures are stored under the site's folder.
+            if (fufile.PostedFile != null && !string.IsNullOrEmpty(fufile.PostedFile.FileName) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(System.IO.Path.GetExtension(fufile.PostedFile.FileName).ToLowerInvariant()))
+            {
+                Message("Ảnh không hợp lệ.");
+                return;
+            }
 
             if (!_insert)
             {
@@ -405,7 +412,7 @@ namespace www.Admin
 
         private void Message(string str)
         {
-            Response.Write("<script>alert('" + str + "');</script>");
+            Response.Write("<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(str) + "');</script>");
         }
     }
 }
