@@ -23,10 +23,10 @@ namespace www.Admin
         private readonly MenuController _menuController = new MenuController();
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly Controllers.XMLClass _xmlClass = new Controllers.XMLClass();
-        private static List<RelaxStoryDataContract> _lAdvertiseValue;
-        private static bool _insert = false;
-        private static int _id = 0;
-        private static bool _insertNew = false;
+        private List<RelaxStoryDataContract> _lAdvertiseValue { get { return (List<RelaxStoryDataContract>)Session["PostConfide._lAdvertiseValue"]; } set { Session["PostConfide._lAdvertiseValue"] = value; } }
+        private bool _insert { get { return Convert.ToBoolean(Session["PostConfide._insert"]); } set { Session["PostConfide._insert"] = value; } }
+        private int _id { get { return Convert.ToInt32(Session["PostConfide._id"]); } set { Session["PostConfide._id"] = value; } }
+        private bool _insertNew { get { return Convert.ToBoolean(Session["PostConfide._insertNew"]); } set { Session["PostConfide._insertNew"] = value; } }
         #endregion
 
         #region Page_load
@@ -203,7 +203,8 @@ namespace www.Admin
                     chkactive.Checked = newsDataContract.Active == 1;
                     ddlCategory.Value = newsDataContract.CategoryId.ToString();
                     txtDetail.Value = HttpUtility.HtmlDecode(newsDataContract.Detail);
-                    var lAdvertiseValue = l.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
+                    // Copies, so that edits not yet saved stay out of the cached list.
+                    var lAdvertiseValue = l.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxStoryDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Detail = p.Detail, Keyword = p.Keyword, Decription = p.Decription, Image = p.Image, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report }).ToList();
                     _lAdvertiseValue = lAdvertiseValue;
                     var lData = lAdvertiseValue.Select(c => new { c.Active, c.Decription, c.Id, c.Keyword, c.Languagecode, c.Name, c.Priority, c.Tag });
                     grvNgonngu.DataSource = lData.ToList();
@@ -495,7 +496,8 @@ namespace www.Admin
                     {
                         if (lData != null)
                         {
-                            var l = lData.Where(p => p.Id == iD && p.Languagecode != 1).ToList();
+                            // Copies, so that edits not yet saved stay out of the cached list.
+                            var l = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxStoryDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Detail = p.Detail, Keyword = p.Keyword, Decription = p.Decription, Image = p.Image, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report }).ToList();
                             if (!l.Any())
                             {
                                 l = new List<RelaxStoryDataContract>();
@@ -925,6 +927,10 @@ namespace www.Admin
                             grvNgonngu.DataSource = null;
                             grvNgonngu.DataBind();
                             Message(@"Thêm Thành Công !");
+                            // The form now edits the story just added: saving again updates it.
+                            _insert = false;
+                            _id = Convert.ToInt32(id);
+                            _lAdvertiseValue = null;
                         }
                     }
                 }

@@ -18,8 +18,8 @@ namespace www.Admin
 {
     public partial class PostPhoto : System.Web.UI.Page
     {
-        private static bool _insert = false;
-        private static int _id = 0;
+        private bool _insert { get { return Convert.ToBoolean(Session["PostPhoto._insert"]); } set { Session["PostPhoto._insert"] = value; } }
+        private int _id { get { return Convert.ToInt32(Session["PostPhoto._id"]); } set { Session["PostPhoto._id"] = value; } }
         private readonly ObjectCache _cache = MemoryCache.Default;
         private readonly LanguageController _languageController = new LanguageController();
         private readonly StaffController _staffController = new StaffController();
@@ -28,8 +28,8 @@ namespace www.Admin
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly PhotoController _photoController = new PhotoController();
         private XMLClass _xmlClass = new XMLClass();
-        private static List<RelaxPhotoDataContract> _lAdvertiseValue;
-        private static bool _insertNew = false;
+        private List<RelaxPhotoDataContract> _lAdvertiseValue { get { return (List<RelaxPhotoDataContract>)Session["PostPhoto._lAdvertiseValue"]; } set { Session["PostPhoto._lAdvertiseValue"] = value; } }
+        private bool _insertNew { get { return Convert.ToBoolean(Session["PostPhoto._insertNew"]); } set { Session["PostPhoto._insertNew"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -505,6 +505,12 @@ namespace www.Admin
             if (!string.IsNullOrEmpty(ddlLanguage.Value))
             {
                 var postedFile = fuUploadValue.PostedFile;
+                // Only pictures are stored under the site's folder.
+                if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(postedFile.FileName).ToLowerInvariant()))
+                {
+                    Message("Ảnh không hợp lệ.");
+                    return;
+                }
 
                 var physicalPath = @"Images/ImgComic/";
 
@@ -757,6 +763,12 @@ namespace www.Admin
                 int status = chkactive.Checked ? 1 : 0;
                 var physicalPath = @"Images/ImgComic/";
                 var postedFile = fuUpload.PostedFile;
+                // Only pictures are stored under the site's folder.
+                if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(postedFile.FileName).ToLowerInvariant()))
+                {
+                    Message("Ảnh không hợp lệ.");
+                    return;
+                }
                 #region Edit
                 if (!_insert)
                 {
@@ -983,6 +995,10 @@ namespace www.Admin
                     grvNgonngu.DataBind();
 
                     Message("Thêm Thành Công !");
+                    // The form now edits the photo just added: saving again updates it.
+                    _insert = false;
+                    _id = Convert.ToInt32(id);
+                    _lAdvertiseValue = null;
 
                 }
                 #endregion

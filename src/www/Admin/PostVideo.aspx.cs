@@ -23,10 +23,10 @@ namespace www.Admin
         private readonly global::Controllerss.CategoryController _categoryController = new global::Controllerss.CategoryController();
         private readonly VideoController _videoController = new VideoController();
         private readonly XMLClass _xmlClass = new XMLClass();
-        private static List<RelaxVideoDataContract> _lAdvertiseValue;
-        private static bool _insert = false;
-        private static int _id = 0;
-        private static bool _insertNew = false; 
+        private List<RelaxVideoDataContract> _lAdvertiseValue { get { return (List<RelaxVideoDataContract>)Session["PostVideo._lAdvertiseValue"]; } set { Session["PostVideo._lAdvertiseValue"] = value; } }
+        private bool _insert { get { return Convert.ToBoolean(Session["PostVideo._insert"]); } set { Session["PostVideo._insert"] = value; } }
+        private int _id { get { return Convert.ToInt32(Session["PostVideo._id"]); } set { Session["PostVideo._id"] = value; } }
+        private bool _insertNew { get { return Convert.ToBoolean(Session["PostVideo._insertNew"]); } set { Session["PostVideo._insertNew"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Cache["Language"] == null)
@@ -732,6 +732,10 @@ namespace www.Admin
                         grvNgonngu.DataSource = null;
                         grvNgonngu.DataBind();
                         Message("Thêm Thành Công !");
+                        // The form now edits the video just added: saving again updates it.
+                        _insert = false;
+                        _id = Convert.ToInt32(iId);
+                        _lAdvertiseValue = null;
                     }
                 }
             }
