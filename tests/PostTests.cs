@@ -217,6 +217,109 @@ namespace Tests
             Assert.Null(Posts.InRow(site, "grid_PostConfide", name, "lbtdetail", keep));
         }
 
+        static int Values(string page, string name)
+        {
+            using (var db = Site.Db())
+                return page.Contains("Photo") ? db.PHOTO_VALUEs.Count(v => v.name == name)
+                    : page.Contains("Video") ? db.VIDEO_VALUEs.Count(v => v.name == name) : db.NEWS_VALUEs.Count(v => v.name == name);
+        }
+
+        [Theory]
+        [InlineData("/Admin/PostPhoto.aspx", "6")]
+        [InlineData("/Admin/PostVideo.aspx", "8")]
+        [InlineData("/Admin/PostConfide.aspx", "11")]
+        public void Saving_again_after_adding_updates_the_new_item_even_when_another_admin_starts_adding(string page, string category)
+        {
+            var name = Posts.Uid("Lai");
+            var site = Posts.Add(page, category, name, 2);
+            var other = new Site().Login();
+            other.Get(page);
+            other.Post(Posts.F("ddlCategory1", category), "lbtinsert1");
+
+            site.Post(Posts.Form(category, name), "lbtsave1", "", Posts.Image());
+            Assert.Contains("alert('Sửa Thành Công !')", site.Html);
+            Assert.Equal(1, Values(page, name));
+            Assert.Equal(1, Values(page, name + " 2"));
+        }
+
+        [Theory]
+        [InlineData("/Admin/PostPhoto.aspx", "/Admin/PostPhotoAdmin.aspx", "6")]
+        [InlineData("/Admin/PostVideo.aspx", "/Admin/PostVideoAdmin.aspx", "8")]
+        [InlineData("/Admin/PostConfide.aspx", "/Admin/PostConfideAdmin.aspx", "11")]
+        public void Admin_deletes_from_the_detail_panel_while_another_admin_goes_back(string page, string review, string category)
+        {
+            var name = Posts.Uid("Ct");
+            var site = Posts.Add(page, category, name);
+            var keep = Posts.F("ddlStaff", "1", "ddlCategory1", category, "ddlLanguage", "1");
+            Action<Site> detail = s =>
+            {
+                s.Get(review);
+                s.Post(keep, "ddlStaff");
+                s.Post(keep, "ddlLanguage");
+                s.Post(keep, Posts.InRow(s, "grid_PostConfide", name, "lbtdetail", keep));
+            };
+            detail(site);
+            var other = new Site().Login();
+            detail(other);
+            other.Post(keep, "lbtback1");
+
+            site.Post(keep, "lbtdel3");
+            Assert.Contains("alert('Xóa Thành Công')", site.Html);
+            Assert.Null(Posts.InRow(site, "grid_PostConfide", name, "lbtdetail", keep));
+            Assert.Equal(0, Values(page, name));
+        }
+
+        [Fact]
+        public void Admin_gives_two_stories_pictures_of_one_name_then_deletes_both_in_the_chosen_language()
+        {
+            var names = new[] { Posts.Uid("Tr"), Posts.Uid("Tr") };
+            var site = new Site().Login();
+            foreach (var name in names) Posts.Add(site, "/Admin/PostConfide.aspx", "11", name, Posts.Image());
+            var keep = Posts.F("ddlStaff", "1", "ddlCategory1", "11", "ddlLanguage", "1");
+            site.Get("/Admin/PostConfideAdmin.aspx");
+            site.Post(keep, "ddlStaff");
+            site.Post(keep, "ddlLanguage");
+            foreach (var name in names)
+            {
+                site.Post(keep, Posts.InRow(site, "grid_PostConfide", name, "lbtdetail", keep));
+                var form = Posts.Form("11", name);
+                foreach (var k in keep) form[k.Key] = k.Value;
+                site.Post(form, "lbtsave1", "", Tuple.Create("fuUpload", "anh.png", new byte[] { 0x89, 0x50, 0x4E, 0x47 }));
+                Assert.Contains("alert('Sửa Thành Công !')", site.Html);
+            }
+            using (var db = Site.Db())
+            {
+                var images = names.Select(n => db.NEWS_REFs.Single(r => r.id == db.NEWS_VALUEs.FirstOrDefault(v => v.name == n).newid).image).ToList();
+                Assert.NotEqual(images[0], images[1]);
+                Assert.All(images, i => Assert.True(File.Exists(Path.Combine(Site.WwwDir, i))));
+            }
+
+            // Back from a detail, then the checked rows are deleted in the language chosen above the grid.
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", names[0], "lbtdetail", keep));
+            site.Post(keep, "lbtback1");
+            var form2 = new Dictionary<string, string>(keep);
+            foreach (var name in names) form2[Posts.InRow(site, "grid_PostConfide", name, "chkselect", keep)] = "on";
+            site.Post(form2, "lbtdel1");
+            Assert.Contains("alert('Có 2bản ghi được Xóa Thành Công')", site.Html);
+            Assert.All(names, n => Assert.Null(Posts.InRow(site, "grid_PostConfide", n, "lbtdetail", keep)));
+        }
+
+        [Fact]
+        public void Photo_files_other_than_pictures_are_refused()
+        {
+            var name = Posts.Uid("Tep");
+            var site = new Site().Login();
+            site.Get("/Admin/PostPhoto.aspx");
+            site.Post(Posts.F("ddlCategory1", "6"), "lbtinsert1");
+            var file = Posts.Uid("ghichu") + ".txt";
+            site.Post(Posts.F("ddlLanguage", "2", "txtName_Value", name + " 2"), "btnThemValue", "", Tuple.Create("fuUploadValue", file, new byte[] { 0x41 }));
+            Assert.Contains("alert('Ảnh không hợp lệ.')", site.Html);
+            site.Post(Posts.Form("6", name), "lbtsave1", "", Tuple.Create("fuUpload", file, new byte[] { 0x41 }));
+            Assert.Contains("alert('Ảnh không hợp lệ.')", site.Html);
+            Assert.False(File.Exists(Path.Combine(Site.WwwDir, "Images", "ImgComic", file)));
+            Assert.Equal(0, Values("Photo", name));
+        }
+
         [Fact]
         public void Export_lists_category_links_in_a_language_and_downloads_them()
         {

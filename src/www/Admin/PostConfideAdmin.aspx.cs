@@ -22,8 +22,8 @@ namespace www.Admin
         readonly MenuController _menuController = new MenuController();
         readonly CategoryController _categoryController = new CategoryController();
         readonly StoryController _storyController = new StoryController();
-		private static long _id = 0;
-        private static int iLanguageCode;
+		private long _id { get { return Convert.ToInt64(Session["PostConfideAdmin._id"]); } set { Session["PostConfideAdmin._id"] = value; } }
+        private int iLanguageCode { get { return Convert.ToInt32(Session["PostConfideAdmin.iLanguageCode"]); } set { Session["PostConfideAdmin.iLanguageCode"] = value; } }
 		#region UI events
 
 		protected void Page_Load(object sender, EventArgs e)
@@ -121,7 +121,16 @@ namespace www.Admin
         {
             try
             {
+                // As the row's delete: database row, then image file and cached list, then the list view.
+                var lList = (List<global::Core.Contract.DataContract.RelaxStoryDataContract>)_cache["News"];
+                var item = lList == null ? null : lList.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
+                if (item == null)
+                    return;
                 DeleteLanguage(iLanguageCode);
+                www.Controllers.Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
+                lList.Remove(item);
+                Back();
+                Message("Xóa Thành Công");
             }
             catch (Exception)
             {
@@ -362,7 +371,8 @@ namespace www.Admin
                             Message("Bạn phải chọn ảnh !");
                             return;
                         }
-                        srcImages += fileName;
+                        // Stored under a name of its own (as PostConfide does), so no other story's image is overwritten.
+                        srcImages += Convert.ToString(Session["StaffId"]) + "_" + DateTime.Now.Year + "_" + DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second + "_" + DateTime.Now.Ticks + Path.GetExtension(fileName);
                     }
 					var story = new global::Core.Contract.DataContract.RelaxStoryDataContract
 					{
@@ -487,7 +497,7 @@ namespace www.Admin
 			        {
 			            foreach (var id in ids)
 			            {
-			                var code = iLanguageCode;
+			                var code = Convert.ToInt32(ddlLanguage.SelectedValue);
 			                global::Core.Contract.DataContract.RelaxStoryDataContract item = lList.FirstOrDefault(p => p.Id == id && p.Languagecode == code);
 			                if (item != null)
 			                {

@@ -21,16 +21,15 @@ namespace www.Admin
         private readonly global::Controllerss.CategoryController _categoryController = new global::Controllerss.CategoryController();
         private readonly Controllerss.PhotoController _photoController = new Controllerss.PhotoController();
         /// <summary>
-        /// Static, so the value outlives the request and survives postbacks, and it is shared by
-        /// every request to this page class. It holds the photo id picked from the grid until Save,
-        /// Back or a delete resets it to 0.
+        /// Kept in the user's session, so the value survives postbacks and belongs to that user
+        /// alone. It holds the photo id picked from the grid until Save, Back or a delete resets it to 0.
         /// </summary>
-        private static long _id = 0;
+        private long _id { get { return Convert.ToInt64(Session["PostPhotoAdmin._id"]); } set { Session["PostPhotoAdmin._id"] = value; } }
         /// <summary>
-        /// Static in the same way as _id. It holds the language of the picked photo, and 0 means
+        /// Kept in the session in the same way as _id. It holds the language of the picked photo, and 0 means
         /// none is picked.
         /// </summary>
-        private static int iLanguageCode = 0;
+        private int iLanguageCode { get { return Convert.ToInt32(Session["PostPhotoAdmin.iLanguageCode"]); } set { Session["PostPhotoAdmin.iLanguageCode"] = value; } }
         #endregion
         #region Event
         protected void Page_Load(object sender, EventArgs e)
@@ -139,7 +138,16 @@ namespace www.Admin
         {
             try
             {
+                // As the row's delete: database row, then image file and cached list, then the list view.
+                var advertise = (List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
+                var item = advertise == null ? null : advertise.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
+                if (item == null)
+                    return;
                 DeleteLanguage(iLanguageCode);
+                www.Controllers.Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
+                advertise.Remove(item);
+                Back();
+                Message("Xóa Thành Công");
             }
             catch (Exception) { }
         }
@@ -210,7 +218,7 @@ namespace www.Admin
                 // can still read it.
                 if (e.CommandName == "cmd_delete")
                 {
-                    // DeleteLanguage reads the static _id that was set from this row's argument
+                    // DeleteLanguage reads the _id that was set from this row's argument
                     // above.
                     DeleteLanguage(iLanguageCode);
                     www.Controllers.Utilities.DeleteFile(Server.MapPath("~/" + item.Image));

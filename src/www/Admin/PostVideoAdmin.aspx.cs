@@ -114,7 +114,15 @@ namespace www.Admin
         {
             try
             {
+                // As the row's delete: database row, then cached list, then the list view.
+                var listAdvertisecachedatas = (List<RelaxVideoDataContract>)_cache["Video"];
+                var item = listAdvertisecachedatas == null ? null : listAdvertisecachedatas.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
+                if (item == null)
+                    return;
                 DeleteLanguage(iLanguageCode);
+                listAdvertisecachedatas.Remove(item);
+                Back();
+                Message("Xóa Thành Công");
             }
             catch (Exception)
             {
@@ -446,8 +454,8 @@ namespace www.Admin
         private readonly MenuController _menuController = new MenuController();
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly VideoController _videoController = new VideoController();
-        private static long _id = 0;
-        private static int iLanguageCode = 0;
+        private long _id { get { return Convert.ToInt64(Session["PostVideoAdmin._id"]); } set { Session["PostVideoAdmin._id"] = value; } }
+        private int iLanguageCode { get { return Convert.ToInt32(Session["PostVideoAdmin.iLanguageCode"]); } set { Session["PostVideoAdmin.iLanguageCode"] = value; } }
         #endregion
     }
 }
