@@ -186,7 +186,7 @@ namespace www.Admin
                         relaxMenuDataContract.Active = relaxMenuDataContract.Active == 1 ? 0 : 1;
                         if (_menuController.Update(new List<RelaxMenuDataContract> { relaxMenuDataContract }))
                         {
-                            _cache["Menu"] = lMenuDataContracts;
+                            _cache.Set("Menu", lMenuDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             Message("Cập nhật Thành Công");
                         }
                         break;
@@ -422,7 +422,7 @@ namespace www.Admin
                 menudata.Ord = line;
                 if (_menuController.Update(new List<RelaxMenuDataContract> { menudata }))
                 {
-                    _cache["Menu"] = lMenuDataContraDataContracts;
+                    _cache.Set("Menu", lMenuDataContraDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sắp xếp thành công.");
                 }
             }
@@ -501,7 +501,7 @@ namespace www.Admin
                 if (lData == null) lData = new List<RelaxMenuDataContract>();
                 lData.AddRange(lMenuDataContracts);
 
-                _cache["Menu"] = lData;
+                _cache.Set("Menu", lData, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                 Message("Thêm thành công !");
 
@@ -576,7 +576,7 @@ namespace www.Admin
                         }
                     }
                     Message("Sửa thành công !");
-                    _cache["Menu"] = lData;
+                    _cache.Set("Menu", lData, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                     LoadData();
 

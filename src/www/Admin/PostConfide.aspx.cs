@@ -224,7 +224,7 @@ namespace www.Admin
                     Controllers.Utilities.DeleteFile(Server.MapPath(@"~/" + newsDataContract.Image));
 
                     l.Remove(newsDataContract);
-                    _cache["News"] = l;
+                    _cache.Set("News", l, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     //Thiet lap lai grid
                     LoadData();
                     Message("Xóa Thành Công");
@@ -236,7 +236,7 @@ namespace www.Admin
                     newsDataContract.Active = newsDataContract.Active == 1 ? 0 : 1;
                     if (_storyController.Update(new[] { newsDataContract }.ToList()))
                     {
-                        _cache["News"] = l;
+                        _cache.Set("News", l, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         //Thiet lap lai grid
                         LoadData();
                         Message("Cập nhật Thành Công");
@@ -834,7 +834,7 @@ namespace www.Admin
                                 #endregion
                             }
 
-                            _cache["News"] = l;
+                            _cache.Set("News", l, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             Message(@"Sửa Thành Công !");
                             grvNgonngu.DataSource = null;
                             grvNgonngu.DataBind();
@@ -921,7 +921,7 @@ namespace www.Admin
                                 l = new List<RelaxStoryDataContract>();
                             }
                             l.AddRange(lAdvertiseDataContracs);
-                            _cache["News"] = l;
+                            _cache.Set("News", l, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             file.SaveAs(Server.MapPath(@"~/" + sLink));
 
                             grvNgonngu.DataSource = null;
@@ -1009,7 +1009,7 @@ namespace www.Admin
                     {
                         Message(@"Không có bản ghi nào được xóa !");
                     }
-                    _cache["News"] = l;
+                    _cache.Set("News", l, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
 

@@ -179,7 +179,7 @@ namespace www.Admin
                     DeleteLanguage(iLanguageCode);
                     www.Controllers.Utilities.DeleteFile(Server.MapPath("~/"+item.Image));
                     lList.Remove(item);
-                    _cache["News"] = lList;
+                    _cache.Set("News", lList, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -438,7 +438,7 @@ namespace www.Admin
                                 lList.Add(newItem);
 							}
 						}
-						_cache["News"] = lList;
+						_cache.Set("News", lList, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 						Message("Sửa Thành Công !");
 						LoadData();
 						_id = 0;
@@ -515,7 +515,7 @@ namespace www.Admin
 			        {
 			            Message("Không có bản ghi nào được xóa !");
 			        }
-			        _cache["News"] = lList;
+			        _cache.Set("News", lList, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 			        LoadData();
 			    }
 			}

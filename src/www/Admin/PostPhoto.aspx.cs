@@ -200,7 +200,7 @@ namespace www.Admin
                         #region
                         DeleteLanguage(1);
                         lAdvertises.Remove(photo);
-                        _cache["Photo"] = lAdvertises;
+                        _cache.Set("Photo", lAdvertises, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                         LoadData();
                         Message("Xóa Thành Công");
                         _id = 0;
@@ -211,7 +211,7 @@ namespace www.Admin
                         {
                             photo.Active = (photo.Active == 1) ? 0 : 1;
                             _photoController.Update(new List<RelaxPhotoDataContract>() { photo });
-                            _cache["Photo"] = lAdvertises;
+                            _cache.Set("Photo", lAdvertises, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                             LoadData();
                             Message("Cập nhật Thành Công");
 
@@ -895,7 +895,7 @@ namespace www.Admin
                         }
                         #endregion
 
-                        _cache["Photo"] = lData;
+                        _cache.Set("Photo", lData, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                         Message("Sửa Thành Công !");
 
                         grvNgonngu.DataSource = null;
@@ -982,7 +982,7 @@ namespace www.Admin
                         lData = new List<RelaxPhotoDataContract>();
                     }
                     lData.AddRange(lAdvertises);
-                    _cache["Photo"] = lData;
+                    _cache.Set("Photo", lData, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
 
                     #region upload file
                     if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName))
@@ -1067,7 +1067,7 @@ namespace www.Admin
                         Message("Không có bản ghi nào được xóa !");
                     }
 
-                    _cache["Photo"] = lPhotos;
+                    _cache.Set("Photo", lPhotos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                     LoadData();
                 }
             }

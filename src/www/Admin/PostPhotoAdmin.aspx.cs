@@ -223,7 +223,7 @@ namespace www.Admin
                     DeleteLanguage(iLanguageCode);
                     www.Controllers.Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
                     advertise.Remove(item);
-                    _cache["Photo"] = advertise;
+                    _cache.Set("Photo", advertise, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -427,7 +427,7 @@ namespace www.Admin
                 {
                     // The list is reassigned to the cache only after the update succeeds. On
                     // failure, the in-place change made above stays in the cached list.
-                    _cache["Photo"] = photoDataContracts;
+                    _cache.Set("Photo", photoDataContracts, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sửa Thành Công !");
                     _id = 0;
                     iLanguageCode = 0;
@@ -513,7 +513,7 @@ namespace www.Admin
                     {
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache["Photo"] = lBanner;
+                    _cache.Set("Photo", lBanner, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
 

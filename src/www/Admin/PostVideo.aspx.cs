@@ -167,7 +167,7 @@ namespace www.Admin
                 {
                     DeleteLanguage(1);
                     query.Remove(item);
-                    _cache["Video"] = query;
+                    _cache.Set("Video", query, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -177,7 +177,7 @@ namespace www.Admin
                 {
                     item.Active = item.Active == 1 ? 0 : 1;
                     _videoController.Update(new List<RelaxVideoDataContract>{item});
-                    _cache["Video"] = query;
+                    _cache.Set("Video", query, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Cập nhật Thành Công");
                     _id = 0;
@@ -670,7 +670,7 @@ namespace www.Admin
                                 _xmlClass.WriteUrl(url, DateTime.Now.ToShortDateString(), "hourly", "1");
                             }
                         }
-                        _cache["Video"] = lLanguageContracts2;
+                        _cache.Set("Video", lLanguageContracts2, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         grvNgonngu.DataSource = null;
                         grvNgonngu.DataBind();
@@ -728,7 +728,7 @@ namespace www.Admin
                             lLanguageContracts2=new List<RelaxVideoDataContract>();
                         }
                         lLanguageContracts2.AddRange(items);
-                        _cache["Video"] = lLanguageContracts2;
+                        _cache.Set("Video", lLanguageContracts2, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         grvNgonngu.DataSource = null;
                         grvNgonngu.DataBind();
                         Message("Thêm Thành Công !");
@@ -794,7 +794,7 @@ namespace www.Admin
                     {
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache["Video"] = lLanguageContract;
+                    _cache.Set("Video", lLanguageContract, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }

@@ -166,7 +166,7 @@ namespace www.Admin
                 {
                     DeleteLanguage(iLanguageCode);
                     listAdvertisecachedatas.Remove(item);
-                    _cache["Video"] = listAdvertisecachedatas;
+                    _cache.Set("Video", listAdvertisecachedatas, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -326,7 +326,7 @@ namespace www.Admin
                 lData.Add(lAdvertise);
                 if (_videoController.Update(lData))
                 {
-                    _cache["Video"] = advertisecachedatas;
+                    _cache.Set("Video", advertisecachedatas, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sửa Thành Công !");
                     _id = 0;
                     iLanguageCode = 0;
@@ -399,7 +399,7 @@ namespace www.Admin
                         Message("Có " + delCount + "bản ghi được Xóa Thành Công");
                     else
                         Message("Không có bản ghi nào được xóa !");
-                    _cache["Video"] = email;
+                    _cache.Set("Video", email, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }

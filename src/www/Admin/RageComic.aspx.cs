@@ -141,7 +141,7 @@ namespace www.Admin
                             }
                         }
 
-                        _cache["Meme"] = cache;
+                        _cache.Set("Meme", cache, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Có " + lid.Count + " bản ghi xóa thành công.");
                     }
                 }
@@ -351,7 +351,7 @@ namespace www.Admin
                     caheItem.Image = updateitem.Image;
                     caheItem.Active = updateitem.Active;
                     caheItem.Type = updateitem.Type;
-                    _cache["Meme"] = cachedata;
+                    _cache.Set("Meme", cachedata, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     _id = 0;
                     pncontrols.Visible = false;
                     pnviews.Visible = true;
@@ -378,7 +378,7 @@ namespace www.Admin
                     newItem.Id = addId;
                     fufile.PostedFile.SaveAs(Server.MapPath("~/" + newItem.Image));
                     cachedata.Add(newItem);
-                    _cache["Meme"] = cachedata;
+                    _cache.Set("Meme", cachedata, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("1 bản ghi đã được thêm thành công.");
                 }
             }
