@@ -82,6 +82,26 @@ namespace Tests
         }
 
         [Fact]
+        public void Translation_changed_but_not_saved_keeps_its_saved_name()
+        {
+            var site = Open();
+            var name = "mt-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            AddMenu(site, name, 2);
+            var edit = FindRow(site, name).Groups[2].Value + "$lbtedit";
+            site.Post(new Dictionary<string, string>(), edit);
+            var fields = Form(name);
+            fields["ddlLanguage"] = "2";
+            fields["txtNameValue"] = name + "-sua";
+            site.Post(fields, Regex.Match(site.Html, "<td>" + name + "-2</td>.*?(grvNgonngu\\$ctl\\d+\\$lbtedit)", RegexOptions.Singleline).Groups[1].Value);
+            site.Post(fields, "btnThem");
+            Assert.Contains("<td>" + name + "-sua</td>", site.Html);
+
+            site.Post(new Dictionary<string, string>(), "lbtback5");
+            site.Post(new Dictionary<string, string>(), edit);
+            Assert.Contains("<td>" + name + "-2</td>", site.Html);
+        }
+
+        [Fact]
         public void Main_menu_under_a_parent_is_added_once_saved_again_in_place_and_reopened()
         {
             var site = Open();

@@ -304,6 +304,27 @@ namespace Tests
             Assert.All(names, n => Assert.Null(Posts.InRow(site, "grid_PostConfide", n, "lbtdetail", keep)));
         }
 
+        [Theory]
+        [InlineData("/Admin/PostVideo.aspx", "8")]
+        [InlineData("/Admin/PostConfide.aspx", "11")]
+        public void Translation_changed_but_not_saved_keeps_its_saved_text(string page, string category)
+        {
+            var name = Posts.Uid("Bo");
+            var keep = Posts.F("ddlCategory1", category);
+            var site = Posts.Add(page, category, name, 2);
+            Posts.Back(site, category);
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", name, "lbtedit", keep));
+            site.Post(keep, Posts.InRow(site, "grvNgonngu", name + " 2", "lbtedit", keep));
+            site.Post(Posts.F("ddlLanguage", "2", "txtName_Value", name + " sua", "txtUrlValue", "https://www.youtube.com/watch?v=sua",
+                "txtDecription_Value", "desc", "txtKeywordValue", "kw", "txtDetailValue", "<p>x</p>"), "btnThemValue");
+            Assert.Contains(name + " sua", site.Html);
+
+            Posts.Back(site, category);
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", name, "lbtedit", keep));
+            Assert.Contains(name + " 2", site.Html);
+            Assert.DoesNotContain(name + " sua", site.Html);
+        }
+
         [Fact]
         public void Photo_files_other_than_pictures_are_refused()
         {

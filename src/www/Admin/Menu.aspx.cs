@@ -213,7 +213,8 @@ namespace www.Admin
                         ddlTarget.SelectedValue = m.Target;
                         chkActive.Checked = m.Active == 1;
 
-                        var lsMenu = lData.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
+                        // Copies, so that edits not yet saved stay out of the cached list.
+                        var lsMenu = lData.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxMenuDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Keyword = p.Keyword, Decription = p.Decription, Parent = p.Parent, CategoryId = p.CategoryId, Type = p.Type, Link = p.Link, Target = p.Target, Ord = p.Ord, Active = p.Active, Languagecode = p.Languagecode }).ToList();
                         _lmMenuDataContracts = lsMenu;
                         grvNgonngu.DataSource = _lmMenuDataContracts;
                         grvNgonngu.DataBind();
@@ -600,7 +601,8 @@ namespace www.Admin
                     {
                         if (lData != null)
                         {
-                            var l = lData.Where(p => p.Id == iD && p.Languagecode != 1).ToList();
+                            // Copies, so that edits not yet saved stay out of the cached list.
+                            var l = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxMenuDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Keyword = p.Keyword, Decription = p.Decription, Parent = p.Parent, CategoryId = p.CategoryId, Type = p.Type, Link = p.Link, Target = p.Target, Ord = p.Ord, Active = p.Active, Languagecode = p.Languagecode }).ToList();
                             if (!l.Any()) l = new List<RelaxMenuDataContract>();
                             _lmMenuDataContracts = l;
                         }

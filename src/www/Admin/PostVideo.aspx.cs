@@ -145,7 +145,8 @@ namespace www.Admin
                     txtord.Value = item.Priority.ToString();
                     chkactive.Checked = item.Active == 1;
                     ddlCategory.Value = item.CategoryId.ToString();
-                    var query2 = query.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
+                    // Copies, so that edits not yet saved stay out of the cached list.
+                    var query2 = query.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxVideoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Code = p.Code, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report }).ToList();
                     _lAdvertiseValue = query2;
                     var q = query2.Select(c => new
                     {
@@ -411,7 +412,8 @@ namespace www.Admin
                     {
                         if (lData != null)
                         {
-                            var query = lData.Where(p => p.Id == iD && p.Languagecode != 1).ToList();
+                            // Copies, so that edits not yet saved stay out of the cached list.
+                            var query = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxVideoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Code = p.Code, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report }).ToList();
                             if (!query.Any())
                             {
                                 query = new List<RelaxVideoDataContract>();
