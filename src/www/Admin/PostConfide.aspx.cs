@@ -991,7 +991,7 @@ namespace www.Admin
                     {
                         foreach (var id in lID)
                         {
-                            var item = l.FirstOrDefault(p => p.Id == id);
+                            var item = l.FirstOrDefault(p => p.Id == id && p.Languagecode == 1);
                             if (item != null)
                             {
                                 //Xóa ảnh trong thư mục
