@@ -305,6 +305,7 @@ namespace Tests
         }
 
         [Theory]
+        [InlineData("/Admin/PostPhoto.aspx", "7")]
         [InlineData("/Admin/PostVideo.aspx", "8")]
         [InlineData("/Admin/PostConfide.aspx", "11")]
         public void Translation_changed_but_not_saved_keeps_its_saved_text(string page, string category)

@@ -172,7 +172,8 @@ namespace www.Admin
                         selectSingle.Visible = (radSingleSelect.Checked);
                         selectMulti.Visible = (radMultiSelect.Checked);
 
-                        var adwithLanguage = lAdvertises.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
+                        // Copies, so that edits not yet saved stay out of the cached list.
+                        var adwithLanguage = lAdvertises.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxPhotoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Detail = p.Detail, Image = p.Image, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report, Type = p.Type }).ToList();
                         _lAdvertiseValue = adwithLanguage;
 
                         var query = (from c in adwithLanguage
@@ -523,7 +524,8 @@ namespace www.Admin
                     {
                         if (lData != null)
                         {
-                            var lTemp = lData.Where(p => p.Id == iD && p.Languagecode != 1).ToList();
+                            // Copies, so that edits not yet saved stay out of the cached list.
+                            var lTemp = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxPhotoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Detail = p.Detail, Image = p.Image, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report, Type = p.Type }).ToList();
                             if (!lTemp.Any())
                             {
                                 lTemp = new List<RelaxPhotoDataContract>();
