@@ -30,10 +30,10 @@ namespace www.Admin
 
         #region private
 
-        private static List<RelaxMenuDataContract> _lmMenuDataContracts;
-        private static long _id;
-        private static bool _insertNew = false;
-        private static bool insertNew = false;
+        private List<RelaxMenuDataContract> _lmMenuDataContracts { get { return (List<RelaxMenuDataContract>)Session["Menu._lmMenuDataContracts"]; } set { Session["Menu._lmMenuDataContracts"] = value; } }
+        private long _id { get { return Convert.ToInt64(Session["Menu._id"]); } set { Session["Menu._id"] = value; } }
+        private bool _insertNew { get { return Convert.ToBoolean(Session["Menu._insertNew"]); } set { Session["Menu._insertNew"] = value; } }
+        private bool insertNew { get { return Convert.ToBoolean(Session["Menu.insertNew"]); } set { Session["Menu.insertNew"] = value; } }
 
         #endregion
 
@@ -140,8 +140,9 @@ namespace www.Admin
             {
                 Save();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Message(ex.Message);
             }
         }
 
@@ -151,8 +152,9 @@ namespace www.Admin
             {
                 SaveMenu();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Message(ex.Message);
             }
         }
 
@@ -184,7 +186,7 @@ namespace www.Admin
                         relaxMenuDataContract.Active = relaxMenuDataContract.Active == 1 ? 0 : 1;
                         if (_menuController.Update(new List<RelaxMenuDataContract> { relaxMenuDataContract }))
                         {
-                            _cache["Menu"] = lMenuDataContracts;
+                            _cache.Set("Menu", lMenuDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             Message("Cập nhật Thành Công");
                         }
                         break;
@@ -205,12 +207,14 @@ namespace www.Admin
                         txtOrd.Value = m.Ord.ToString();
                         ddlCategory.SelectedValue = m.CategoryId.ToString();
                         ddlType.SelectedValue = m.Type.ToString();
+                        AddListMenu(lData);
                         ddlParent.SelectedValue = m.Parent;
                          ddlParent.Enabled = !(m.Type == 2);
                         ddlTarget.SelectedValue = m.Target;
                         chkActive.Checked = m.Active == 1;
 
-                        var lsMenu = lData.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
+                        // Copies, so that edits not yet saved stay out of the cached list.
+                        var lsMenu = lData.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxMenuDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Keyword = p.Keyword, Decription = p.Decription, Parent = p.Parent, CategoryId = p.CategoryId, Type = p.Type, Link = p.Link, Target = p.Target, Ord = p.Ord, Active = p.Active, Languagecode = p.Languagecode }).ToList();
                         _lmMenuDataContracts = lsMenu;
                         grvNgonngu.DataSource = _lmMenuDataContracts;
                         grvNgonngu.DataBind();
@@ -419,7 +423,7 @@ namespace www.Admin
                 menudata.Ord = line;
                 if (_menuController.Update(new List<RelaxMenuDataContract> { menudata }))
                 {
-                    _cache["Menu"] = lMenuDataContraDataContracts;
+                    _cache.Set("Menu", lMenuDataContraDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sắp xếp thành công.");
                 }
             }
@@ -498,10 +502,13 @@ namespace www.Admin
                 if (lData == null) lData = new List<RelaxMenuDataContract>();
                 lData.AddRange(lMenuDataContracts);
 
-                _cache["Menu"] = lData;
+                _cache.Set("Menu", lData, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                 Message("Thêm thành công !");
 
+                // The form now edits the menu just added: saving again updates it.
+                _insertNew = false;
+                _id = id;
                 _lmMenuDataContracts = null;
                 grvNgonngu.DataSource = null;
                 grvNgonngu.DataBind();
@@ -570,7 +577,7 @@ namespace www.Admin
                         }
                     }
                     Message("Sửa thành công !");
-                    _cache["Menu"] = lData;
+                    _cache.Set("Menu", lData, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                     LoadData();
 
@@ -594,7 +601,8 @@ namespace www.Admin
                     {
                         if (lData != null)
                         {
-                            var l = lData.Where(p => p.Id == iD && p.Languagecode != 1).ToList();
+                            // Copies, so that edits not yet saved stay out of the cached list.
+                            var l = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxMenuDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Keyword = p.Keyword, Decription = p.Decription, Parent = p.Parent, CategoryId = p.CategoryId, Type = p.Type, Link = p.Link, Target = p.Target, Ord = p.Ord, Active = p.Active, Languagecode = p.Languagecode }).ToList();
                             if (!l.Any()) l = new List<RelaxMenuDataContract>();
                             _lmMenuDataContracts = l;
                         }
@@ -893,7 +901,7 @@ namespace www.Admin
         }
         private void Message(string str)
         {
-            Response.Write("<script>alert('" + str + "');</script>");
+            Response.Write("<script>alert('" + HttpUtility.JavaScriptStringEncode(str) + "');</script>");
         }
 
         private void Donew()
@@ -904,7 +912,7 @@ namespace www.Admin
                                                                                              txtOrd.Value = string.Empty;
             ddlLanguage.SelectedIndex = 0;
             ddlCategory.SelectedIndex = 0;
-            ddlParent.Items.Clear();
+            AddListMenu((List<RelaxMenuDataContract>)_cache["Menu"]);
             grvNgonngu.DataSource = null;
             grvNgonngu.DataBind();
         }

@@ -18,8 +18,8 @@ namespace www.Admin
 {
     public partial class PostPhoto : System.Web.UI.Page
     {
-        private static bool _insert = false;
-        private static int _id = 0;
+        private bool _insert { get { return Convert.ToBoolean(Session["PostPhoto._insert"]); } set { Session["PostPhoto._insert"] = value; } }
+        private int _id { get { return Convert.ToInt32(Session["PostPhoto._id"]); } set { Session["PostPhoto._id"] = value; } }
         private readonly ObjectCache _cache = MemoryCache.Default;
         private readonly LanguageController _languageController = new LanguageController();
         private readonly StaffController _staffController = new StaffController();
@@ -28,8 +28,8 @@ namespace www.Admin
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly PhotoController _photoController = new PhotoController();
         private XMLClass _xmlClass = new XMLClass();
-        private static List<RelaxPhotoDataContract> _lAdvertiseValue;
-        private static bool _insertNew = false;
+        private List<RelaxPhotoDataContract> _lAdvertiseValue { get { return (List<RelaxPhotoDataContract>)Session["PostPhoto._lAdvertiseValue"]; } set { Session["PostPhoto._lAdvertiseValue"] = value; } }
+        private bool _insertNew { get { return Convert.ToBoolean(Session["PostPhoto._insertNew"]); } set { Session["PostPhoto._insertNew"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -172,7 +172,8 @@ namespace www.Admin
                         selectSingle.Visible = (radSingleSelect.Checked);
                         selectMulti.Visible = (radMultiSelect.Checked);
 
-                        var adwithLanguage = lAdvertises.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
+                        // Copies, so that edits not yet saved stay out of the cached list.
+                        var adwithLanguage = lAdvertises.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxPhotoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Detail = p.Detail, Image = p.Image, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report, Type = p.Type }).ToList();
                         _lAdvertiseValue = adwithLanguage;
 
                         var query = (from c in adwithLanguage
@@ -200,7 +201,7 @@ namespace www.Admin
                         #region
                         DeleteLanguage(1);
                         lAdvertises.Remove(photo);
-                        _cache["Photo"] = lAdvertises;
+                        _cache.Set("Photo", lAdvertises, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                         LoadData();
                         Message("Xóa Thành Công");
                         _id = 0;
@@ -211,7 +212,7 @@ namespace www.Admin
                         {
                             photo.Active = (photo.Active == 1) ? 0 : 1;
                             _photoController.Update(new List<RelaxPhotoDataContract>() { photo });
-                            _cache["Photo"] = lAdvertises;
+                            _cache.Set("Photo", lAdvertises, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                             LoadData();
                             Message("Cập nhật Thành Công");
 
@@ -505,6 +506,12 @@ namespace www.Admin
             if (!string.IsNullOrEmpty(ddlLanguage.Value))
             {
                 var postedFile = fuUploadValue.PostedFile;
+                // Only pictures are stored under the site's folder.
+                if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(postedFile.FileName).ToLowerInvariant()))
+                {
+                    Message("Ảnh không hợp lệ.");
+                    return;
+                }
 
                 var physicalPath = @"Images/ImgComic/";
 
@@ -517,7 +524,8 @@ namespace www.Admin
                     {
                         if (lData != null)
                         {
-                            var lTemp = lData.Where(p => p.Id == iD && p.Languagecode != 1).ToList();
+                            // Copies, so that edits not yet saved stay out of the cached list.
+                            var lTemp = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxPhotoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Detail = p.Detail, Image = p.Image, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report, Type = p.Type }).ToList();
                             if (!lTemp.Any())
                             {
                                 lTemp = new List<RelaxPhotoDataContract>();
@@ -757,6 +765,12 @@ namespace www.Admin
                 int status = chkactive.Checked ? 1 : 0;
                 var physicalPath = @"Images/ImgComic/";
                 var postedFile = fuUpload.PostedFile;
+                // Only pictures are stored under the site's folder.
+                if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(postedFile.FileName).ToLowerInvariant()))
+                {
+                    Message("Ảnh không hợp lệ.");
+                    return;
+                }
                 #region Edit
                 if (!_insert)
                 {
@@ -883,7 +897,7 @@ namespace www.Admin
                         }
                         #endregion
 
-                        _cache["Photo"] = lData;
+                        _cache.Set("Photo", lData, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                         Message("Sửa Thành Công !");
 
                         grvNgonngu.DataSource = null;
@@ -970,7 +984,7 @@ namespace www.Admin
                         lData = new List<RelaxPhotoDataContract>();
                     }
                     lData.AddRange(lAdvertises);
-                    _cache["Photo"] = lData;
+                    _cache.Set("Photo", lData, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
 
                     #region upload file
                     if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName))
@@ -983,6 +997,10 @@ namespace www.Admin
                     grvNgonngu.DataBind();
 
                     Message("Thêm Thành Công !");
+                    // The form now edits the photo just added: saving again updates it.
+                    _insert = false;
+                    _id = Convert.ToInt32(id);
+                    _lAdvertiseValue = null;
 
                 }
                 #endregion
@@ -1051,7 +1069,7 @@ namespace www.Admin
                         Message("Không có bản ghi nào được xóa !");
                     }
 
-                    _cache["Photo"] = lPhotos;
+                    _cache.Set("Photo", lPhotos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                     LoadData();
                 }
             }

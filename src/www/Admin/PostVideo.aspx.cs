@@ -23,10 +23,10 @@ namespace www.Admin
         private readonly global::Controllerss.CategoryController _categoryController = new global::Controllerss.CategoryController();
         private readonly VideoController _videoController = new VideoController();
         private readonly XMLClass _xmlClass = new XMLClass();
-        private static List<RelaxVideoDataContract> _lAdvertiseValue;
-        private static bool _insert = false;
-        private static int _id = 0;
-        private static bool _insertNew = false; 
+        private List<RelaxVideoDataContract> _lAdvertiseValue { get { return (List<RelaxVideoDataContract>)Session["PostVideo._lAdvertiseValue"]; } set { Session["PostVideo._lAdvertiseValue"] = value; } }
+        private bool _insert { get { return Convert.ToBoolean(Session["PostVideo._insert"]); } set { Session["PostVideo._insert"] = value; } }
+        private int _id { get { return Convert.ToInt32(Session["PostVideo._id"]); } set { Session["PostVideo._id"] = value; } }
+        private bool _insertNew { get { return Convert.ToBoolean(Session["PostVideo._insertNew"]); } set { Session["PostVideo._insertNew"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Cache["Language"] == null)
@@ -145,7 +145,8 @@ namespace www.Admin
                     txtord.Value = item.Priority.ToString();
                     chkactive.Checked = item.Active == 1;
                     ddlCategory.Value = item.CategoryId.ToString();
-                    var query2 = query.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
+                    // Copies, so that edits not yet saved stay out of the cached list.
+                    var query2 = query.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxVideoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Code = p.Code, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report }).ToList();
                     _lAdvertiseValue = query2;
                     var q = query2.Select(c => new
                     {
@@ -167,7 +168,7 @@ namespace www.Admin
                 {
                     DeleteLanguage(1);
                     query.Remove(item);
-                    _cache["Video"] = query;
+                    _cache.Set("Video", query, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -177,7 +178,7 @@ namespace www.Admin
                 {
                     item.Active = item.Active == 1 ? 0 : 1;
                     _videoController.Update(new List<RelaxVideoDataContract>{item});
-                    _cache["Video"] = query;
+                    _cache.Set("Video", query, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Cập nhật Thành Công");
                     _id = 0;
@@ -411,7 +412,8 @@ namespace www.Admin
                     {
                         if (lData != null)
                         {
-                            var query = lData.Where(p => p.Id == iD && p.Languagecode != 1).ToList();
+                            // Copies, so that edits not yet saved stay out of the cached list.
+                            var query = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxVideoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Code = p.Code, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report }).ToList();
                             if (!query.Any())
                             {
                                 query = new List<RelaxVideoDataContract>();
@@ -670,7 +672,7 @@ namespace www.Admin
                                 _xmlClass.WriteUrl(url, DateTime.Now.ToShortDateString(), "hourly", "1");
                             }
                         }
-                        _cache["Video"] = lLanguageContracts2;
+                        _cache.Set("Video", lLanguageContracts2, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         grvNgonngu.DataSource = null;
                         grvNgonngu.DataBind();
@@ -728,10 +730,14 @@ namespace www.Admin
                             lLanguageContracts2=new List<RelaxVideoDataContract>();
                         }
                         lLanguageContracts2.AddRange(items);
-                        _cache["Video"] = lLanguageContracts2;
+                        _cache.Set("Video", lLanguageContracts2, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         grvNgonngu.DataSource = null;
                         grvNgonngu.DataBind();
                         Message("Thêm Thành Công !");
+                        // The form now edits the video just added: saving again updates it.
+                        _insert = false;
+                        _id = Convert.ToInt32(iId);
+                        _lAdvertiseValue = null;
                     }
                 }
             }
@@ -790,7 +796,7 @@ namespace www.Admin
                     {
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache["Video"] = lLanguageContract;
+                    _cache.Set("Video", lLanguageContract, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }

@@ -114,7 +114,15 @@ namespace www.Admin
         {
             try
             {
+                // As the row's delete: database row, then cached list, then the list view.
+                var listAdvertisecachedatas = (List<RelaxVideoDataContract>)_cache["Video"];
+                var item = listAdvertisecachedatas == null ? null : listAdvertisecachedatas.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
+                if (item == null)
+                    return;
                 DeleteLanguage(iLanguageCode);
+                listAdvertisecachedatas.Remove(item);
+                Back();
+                Message("Xóa Thành Công");
             }
             catch (Exception)
             {
@@ -158,7 +166,7 @@ namespace www.Admin
                 {
                     DeleteLanguage(iLanguageCode);
                     listAdvertisecachedatas.Remove(item);
-                    _cache["Video"] = listAdvertisecachedatas;
+                    _cache.Set("Video", listAdvertisecachedatas, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -318,7 +326,7 @@ namespace www.Admin
                 lData.Add(lAdvertise);
                 if (_videoController.Update(lData))
                 {
-                    _cache["Video"] = advertisecachedatas;
+                    _cache.Set("Video", advertisecachedatas, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sửa Thành Công !");
                     _id = 0;
                     iLanguageCode = 0;
@@ -391,7 +399,7 @@ namespace www.Admin
                         Message("Có " + delCount + "bản ghi được Xóa Thành Công");
                     else
                         Message("Không có bản ghi nào được xóa !");
-                    _cache["Video"] = email;
+                    _cache.Set("Video", email, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }
@@ -446,8 +454,8 @@ namespace www.Admin
         private readonly MenuController _menuController = new MenuController();
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly VideoController _videoController = new VideoController();
-        private static long _id = 0;
-        private static int iLanguageCode = 0;
+        private long _id { get { return Convert.ToInt64(Session["PostVideoAdmin._id"]); } set { Session["PostVideoAdmin._id"] = value; } }
+        private int iLanguageCode { get { return Convert.ToInt32(Session["PostVideoAdmin.iLanguageCode"]); } set { Session["PostVideoAdmin.iLanguageCode"] = value; } }
         #endregion
     }
 }

@@ -58,9 +58,9 @@ namespace www.Admin
 
         private readonly ObjectCache _cache = MemoryCache.Default;
 
-        private static bool _insert;
+        private bool _insert { get { return Convert.ToBoolean(Session["RageComic._insert"]); } set { Session["RageComic._insert"] = value; } }
 
-        private static int _id;
+        private int _id { get { return Convert.ToInt32(Session["RageComic._id"]); } set { Session["RageComic._id"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -141,7 +141,7 @@ namespace www.Admin
                             }
                         }
 
-                        _cache["Meme"] = cache;
+                        _cache.Set("Meme", cache, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Có " + lid.Count + " bản ghi xóa thành công.");
                     }
                 }
@@ -168,8 +168,9 @@ namespace www.Admin
             {
                 SaveData();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Message(ex.Message);
             }
         }
 
@@ -296,6 +297,12 @@ namespace www.Admin
             }
 
             var image = "Images/RagComic/";
+            // Only pictures are stored under the site's folder.
+            if (fufile.PostedFile != null && !string.IsNullOrEmpty(fufile.PostedFile.FileName) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(System.IO.Path.GetExtension(fufile.PostedFile.FileName).ToLowerInvariant()))
+            {
+                Message("Ảnh không hợp lệ.");
+                return;
+            }
 
             if (!_insert)
             {
@@ -344,7 +351,7 @@ namespace www.Admin
                     caheItem.Image = updateitem.Image;
                     caheItem.Active = updateitem.Active;
                     caheItem.Type = updateitem.Type;
-                    _cache["Meme"] = cachedata;
+                    _cache.Set("Meme", cachedata, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     _id = 0;
                     pncontrols.Visible = false;
                     pnviews.Visible = true;
@@ -371,7 +378,7 @@ namespace www.Admin
                     newItem.Id = addId;
                     fufile.PostedFile.SaveAs(Server.MapPath("~/" + newItem.Image));
                     cachedata.Add(newItem);
-                    _cache["Meme"] = cachedata;
+                    _cache.Set("Meme", cachedata, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("1 bản ghi đã được thêm thành công.");
                 }
             }
@@ -405,7 +412,7 @@ namespace www.Admin
 
         private void Message(string str)
         {
-            Response.Write("<script>alert('" + str + "');</script>");
+            Response.Write("<script>alert('" + System.Web.HttpUtility.JavaScriptStringEncode(str) + "');</script>");
         }
     }
 }
