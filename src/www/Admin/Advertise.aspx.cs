@@ -246,7 +246,7 @@ namespace www.Admin
                 if (myfile != null)
                 {
                     String filename = Path.GetFileName(myfile.FileName);
-                    if (!string.IsNullOrEmpty(filename) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(filename).ToLowerInvariant()))
+                    if (!string.IsNullOrEmpty(filename) && !Utilities.IsImageExtension(Path.GetExtension(filename)))
                     {
                         Message("Bạn phải chọn ảnh !");
                         return;

@@ -290,7 +290,7 @@ namespace www.Admin
                 var strFileurlimg = "Images/News/";
                 var fufileimages = fuUpload.PostedFile;
                 // A new file must be a picture; any other file is refused like a missing one.
-                if (fufileimages != null && (string.IsNullOrEmpty(fufileimages.FileName) || new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(fufileimages.FileName), StringComparer.OrdinalIgnoreCase)))
+                if (fufileimages != null && (string.IsNullOrEmpty(fufileimages.FileName) || Controllers.Utilities.IsImageExtension(Path.GetExtension(fufileimages.FileName))))
                 {
 
                     var filename = Path.GetFileName(fufileimages.FileName);

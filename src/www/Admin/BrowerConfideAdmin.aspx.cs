@@ -428,7 +428,7 @@ namespace www.Admin
                 const string imgPath = "Images/News/";
                 var fileimg = fuUpload.PostedFile;
                 // A new file must be a picture; any other file is refused like a missing one.
-                if (fileimg != null && (string.IsNullOrEmpty(fileimg.FileName) || new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(fileimg.FileName), StringComparer.OrdinalIgnoreCase)))
+                if (fileimg != null && (string.IsNullOrEmpty(fileimg.FileName) || Utilities.IsImageExtension(Path.GetExtension(fileimg.FileName))))
                 {
                     var str = Path.GetFileName(fileimg.FileName);
                     var lStoryDataContracts = new List<RelaxStoryDataContract>();

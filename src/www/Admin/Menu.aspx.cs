@@ -214,7 +214,7 @@ namespace www.Admin
                         chkActive.Checked = m.Active == 1;
 
                         // Copies, so that edits not yet saved stay out of the cached list.
-                        var lsMenu = lData.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxMenuDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Keyword = p.Keyword, Decription = p.Decription, Parent = p.Parent, CategoryId = p.CategoryId, Type = p.Type, Link = p.Link, Target = p.Target, Ord = p.Ord, Active = p.Active, Languagecode = p.Languagecode }).ToList();
+                        var lsMenu = lData.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
                         _lmMenuDataContracts = lsMenu;
                         grvNgonngu.DataSource = _lmMenuDataContracts;
                         grvNgonngu.DataBind();
@@ -602,7 +602,7 @@ namespace www.Admin
                         if (lData != null)
                         {
                             // Copies, so that edits not yet saved stay out of the cached list.
-                            var l = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxMenuDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Keyword = p.Keyword, Decription = p.Decription, Parent = p.Parent, CategoryId = p.CategoryId, Type = p.Type, Link = p.Link, Target = p.Target, Ord = p.Ord, Active = p.Active, Languagecode = p.Languagecode }).ToList();
+                            var l = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
                             if (!l.Any()) l = new List<RelaxMenuDataContract>();
                             _lmMenuDataContracts = l;
                         }

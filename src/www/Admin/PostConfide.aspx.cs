@@ -204,7 +204,7 @@ namespace www.Admin
                     ddlCategory.Value = newsDataContract.CategoryId.ToString();
                     txtDetail.Value = HttpUtility.HtmlDecode(newsDataContract.Detail);
                     // Copies, so that edits not yet saved stay out of the cached list.
-                    var lAdvertiseValue = l.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxStoryDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Detail = p.Detail, Keyword = p.Keyword, Decription = p.Decription, Image = p.Image, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report }).ToList();
+                    var lAdvertiseValue = l.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
                     _lAdvertiseValue = lAdvertiseValue;
                     var lData = lAdvertiseValue.Select(c => new { c.Active, c.Decription, c.Id, c.Keyword, c.Languagecode, c.Name, c.Priority, c.Tag });
                     grvNgonngu.DataSource = lData.ToList();
@@ -497,7 +497,7 @@ namespace www.Admin
                         if (lData != null)
                         {
                             // Copies, so that edits not yet saved stay out of the cached list.
-                            var l = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxStoryDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Detail = p.Detail, Keyword = p.Keyword, Decription = p.Decription, Image = p.Image, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report }).ToList();
+                            var l = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
                             if (!l.Any())
                             {
                                 l = new List<RelaxStoryDataContract>();

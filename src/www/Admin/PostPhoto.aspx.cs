@@ -173,7 +173,7 @@ namespace www.Admin
                         selectMulti.Visible = (radMultiSelect.Checked);
 
                         // Copies, so that edits not yet saved stay out of the cached list.
-                        var adwithLanguage = lAdvertises.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxPhotoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Detail = p.Detail, Image = p.Image, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report, Type = p.Type }).ToList();
+                        var adwithLanguage = lAdvertises.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
                         _lAdvertiseValue = adwithLanguage;
 
                         var query = (from c in adwithLanguage
@@ -507,7 +507,7 @@ namespace www.Admin
             {
                 var postedFile = fuUploadValue.PostedFile;
                 // Only pictures are stored under the site's folder.
-                if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(postedFile.FileName).ToLowerInvariant()))
+                if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName) && !Utilities.IsImageExtension(Path.GetExtension(postedFile.FileName)))
                 {
                     Message("Ảnh không hợp lệ.");
                     return;
@@ -525,7 +525,7 @@ namespace www.Admin
                         if (lData != null)
                         {
                             // Copies, so that edits not yet saved stay out of the cached list.
-                            var lTemp = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxPhotoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Detail = p.Detail, Image = p.Image, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report, Type = p.Type }).ToList();
+                            var lTemp = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
                             if (!lTemp.Any())
                             {
                                 lTemp = new List<RelaxPhotoDataContract>();
@@ -766,7 +766,7 @@ namespace www.Admin
                 var physicalPath = @"Images/ImgComic/";
                 var postedFile = fuUpload.PostedFile;
                 // Only pictures are stored under the site's folder.
-                if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(postedFile.FileName).ToLowerInvariant()))
+                if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName) && !Utilities.IsImageExtension(Path.GetExtension(postedFile.FileName)))
                 {
                     Message("Ảnh không hợp lệ.");
                     return;

@@ -146,7 +146,7 @@ namespace www.Admin
                     chkactive.Checked = item.Active == 1;
                     ddlCategory.Value = item.CategoryId.ToString();
                     // Copies, so that edits not yet saved stay out of the cached list.
-                    var query2 = query.Where(p => p.Id == _id && p.Languagecode != 1).Select(p => new RelaxVideoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Code = p.Code, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report }).ToList();
+                    var query2 = query.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
                     _lAdvertiseValue = query2;
                     var q = query2.Select(c => new
                     {
@@ -413,7 +413,7 @@ namespace www.Admin
                         if (lData != null)
                         {
                             // Copies, so that edits not yet saved stay out of the cached list.
-                            var query = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(p => new RelaxVideoDataContract { Id = p.Id, Name = p.Name, Tag = p.Tag, Code = p.Code, Date = p.Date, Priority = p.Priority, CategoryId = p.CategoryId, CategoryName = p.CategoryName, IsDefault = p.IsDefault, Active = p.Active, View = p.View, UserName = p.UserName, Userid = p.Userid, Languagecode = p.Languagecode, UserBrower = p.UserBrower, Report = p.Report }).ToList();
+                            var query = lData.Where(p => p.Id == iD && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
                             if (!query.Any())
                             {
                                 query = new List<RelaxVideoDataContract>();

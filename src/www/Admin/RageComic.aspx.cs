@@ -298,7 +298,7 @@ namespace www.Admin
 
             var image = "Images/RagComic/";
             // Only pictures are stored under the site's folder.
-            if (fufile.PostedFile != null && !string.IsNullOrEmpty(fufile.PostedFile.FileName) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(System.IO.Path.GetExtension(fufile.PostedFile.FileName).ToLowerInvariant()))
+            if (fufile.PostedFile != null && !string.IsNullOrEmpty(fufile.PostedFile.FileName) && !Controllers.Utilities.IsImageExtension(System.IO.Path.GetExtension(fufile.PostedFile.FileName)))
             {
                 Message("Ảnh không hợp lệ.");
                 return;

@@ -234,7 +234,7 @@ namespace www.Admin
                 if (file != null)
                 {
                     var filename = Path.GetFileName(file.FileName);
-                    if (!string.IsNullOrEmpty(filename) && !new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(filename).ToLowerInvariant()))
+                    if (!string.IsNullOrEmpty(filename) && !Utilities.IsImageExtension(Path.GetExtension(filename)))
                     {
                         Message("Bạn phải chọn ảnh !");
                         return;

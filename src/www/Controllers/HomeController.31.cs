@@ -12,12 +12,6 @@ namespace www.Controllers
 {
     public partial class HomeController : Controller
     {
-        private static bool IsImageExtension(string extension)
-        {
-            // Only picture types that a browser cannot run as a page or script (no .svg)
-            return !string.IsNullOrEmpty(extension) &&
-                   Array.IndexOf(new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }, extension.ToLowerInvariant()) >= 0;
-        }
         [HttpPost]
         public async Task<ActionResult> PostImage([Bind(Include =
                     "txtName, txtCode, PostEvent, txtPostSource, txtPhotoCopy, picData, Typeimage, ReturnUrl")]
@@ -99,7 +93,7 @@ namespace www.Controllers
                         }
                         
                         var extension = new FileInfo(postedFile.FileName).Extension;
-                        if (!IsImageExtension(extension))
+                        if (!Utilities.IsImageExtension(extension))
                         {
                             ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"],
                                 "lblMessagePostImage");
@@ -129,7 +123,7 @@ namespace www.Controllers
                         if (postedFile != null)
                         {
                             intLength = intLength + postedFile.ContentLength;
-                            if (!IsImageExtension(new FileInfo(postedFile.FileName).Extension))
+                            if (!Utilities.IsImageExtension(new FileInfo(postedFile.FileName).Extension))
                             {
                                 ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"],
                                     "lblMessagePostImage");

@@ -264,8 +264,8 @@ namespace www.Controllers
 
         private static bool IsImageFileName(string fileName)
         {
-            // The same picture types as IsImageExtension
-            return IsImageExtension(Path.GetExtension(fileName));
+            // The same picture types as the other uploads
+            return Utilities.IsImageExtension(Path.GetExtension(fileName));
         }
     }
 }

@@ -51,6 +51,23 @@ namespace www.Controllers
         }
 
         /// <summary>
+        /// A field-by-field copy of a cached row, so that edits not yet saved stay out of the cached list.
+        /// </summary>
+        public static T Copy<T>(T item) where T : class
+        {
+            return (T)typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(item, null);
+        }
+
+        /// <summary>
+        /// Uploaded pictures: only picture types that a browser cannot run as a page or script (no .svg).
+        /// </summary>
+        public static bool IsImageExtension(string extension)
+        {
+            return !string.IsNullOrEmpty(extension) &&
+                   Array.IndexOf(new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }, extension.ToLowerInvariant()) >= 0;
+        }
+
+        /// <summary>
         /// Uses only the first browser language, without its quality suffix such as ";q=0.8". An
         /// unknown tag makes CreateSpecificCulture throw.
         /// </summary>
