@@ -121,16 +121,9 @@ namespace www.Admin
         {
             try
             {
-                // As the row's delete: database row, then image file and cached list, then the list view.
-                var lList = (List<global::Core.Contract.DataContract.RelaxStoryDataContract>)_cache["News"];
-                var item = lList == null ? null : lList.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
-                if (item == null)
-                    return;
-                DeleteLanguage(iLanguageCode);
-                www.Controllers.Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
-                lList.Remove(item);
+                // The detail panel's delete takes the grid row's delete path, then shows the grid.
+                grid_advertise_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
                 Back();
-                Message("Xóa Thành Công");
             }
             catch (Exception)
             {

@@ -138,16 +138,9 @@ namespace www.Admin
         {
             try
             {
-                // As the row's delete: database row, then image file and cached list, then the list view.
-                var advertise = (List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
-                var item = advertise == null ? null : advertise.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
-                if (item == null)
-                    return;
-                DeleteLanguage(iLanguageCode);
-                www.Controllers.Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
-                advertise.Remove(item);
+                // The detail panel's delete takes the grid row's delete path, then shows the grid.
+                grid_advertise_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
                 Back();
-                Message("Xóa Thành Công");
             }
             catch (Exception) { }
         }

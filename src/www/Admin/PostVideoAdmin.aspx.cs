@@ -114,15 +114,9 @@ namespace www.Admin
         {
             try
             {
-                // As the row's delete: database row, then cached list, then the list view.
-                var listAdvertisecachedatas = (List<RelaxVideoDataContract>)_cache["Video"];
-                var item = listAdvertisecachedatas == null ? null : listAdvertisecachedatas.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
-                if (item == null)
-                    return;
-                DeleteLanguage(iLanguageCode);
-                listAdvertisecachedatas.Remove(item);
+                // The detail panel's delete takes the grid row's delete path, then shows the grid.
+                grid_advertise_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
                 Back();
-                Message("Xóa Thành Công");
             }
             catch (Exception)
             {
