@@ -5,13 +5,7 @@ using System.Runtime.Caching;
 using System.Web.UI.WebControls;
 using www.Controllerss;
 using www.Core.Contract.DataContract;
-using Controller = Controllerss.LoginController;
-
-using Controller1 = Controllerss.CategoryController;
-
-using Controller2 = Controllerss.MenuController;
-
-using Controller3 = Controllerss.MenuMemberController;
+using Controllerss;
 using Core.Contract.DataContract;
 
 namespace www.Admin
@@ -20,11 +14,11 @@ namespace www.Admin
     {
         private readonly ObjectCache _cache = MemoryCache.Default;
         readonly StoryController _storyControllers = new StoryController();
-        readonly Controller3 _menuMemberController = new Controller3();
-        readonly Controller2 _menuController = new Controller2();
-        readonly Controller1 _categoryController = new Controller1();
+        readonly MenuMemberController _menuMemberController = new MenuMemberController();
+        readonly MenuController _menuController = new MenuController();
+        readonly CategoryController _categoryController = new CategoryController();
         readonly LanguageController _languageController = new LanguageController();
-        readonly Controller _loginController = new Controller();
+        readonly LoginController _loginController = new LoginController();
 
         readonly VideoController _videoController = new VideoController();
         readonly PhotoController _photoController = new PhotoController();
@@ -61,9 +55,9 @@ namespace www.Admin
                 if (list != null)
                 {
                     // Only languages with Type 1 are offered.
-                    var lls = list.Where(l => l.Type == 1);
+                    var languages = list.Where(l => l.Type == 1);
 
-                    Addlist(lls);
+                    Addlist(languages);
                 }
                 else
                     Addlist(Enumerable.Empty<RelaxLanguageDataContract>());
@@ -180,7 +174,7 @@ namespace www.Admin
         void LoadCategory()
         {
             LoadStaffMenu();
-            var lstDm = (List<RelaxMenuMemberDataContract>)_cache["StaffMenu"];
+            var lstStaffMenu = (List<RelaxMenuMemberDataContract>)_cache["StaffMenu"];
             var lstMenu = (List<RelaxMenuDataContract>)_cache["Menu"];
             var lstMaster = (List<RelaxCategoryDataContract>)_cache["Category"];
             // The placeholder has the value "0", which matches none of the category ids that
@@ -188,7 +182,7 @@ namespace www.Admin
             ddlCategory1.Items.Add(new ListItem("---Chọn---", "0"));
             if (lstMenu == null)
                 return;
-            if (lstDm == null)
+            if (lstStaffMenu == null)
                 return;
 
             if (lstMaster == null)
@@ -199,9 +193,9 @@ namespace www.Admin
                               join m in lstMenu
                                    on c.Id equals m.CategoryId
                               select new { c, m })
-                               .Where(p => p.c.Languagecode == (long)1 && p.c.Active == 1)
-                               .Where(p => p.m.Languagecode == (long)1 && p.m.Active == 1)
-                               .Join(lstDm.Where(p => p.MemberId == Convert.ToInt32(Session["StaffId"]) && p.Active == 1),
+                               .Where(p => p.c.Languagecode == 1 && p.c.Active == 1)
+                               .Where(p => p.m.Languagecode == 1 && p.m.Active == 1)
+                               .Join(lstStaffMenu.Where(p => p.MemberId == Convert.ToInt32(Session["StaffId"]) && p.Active == 1),
                                    a => a.m.Id,
                                    s => s.MenuId,
                                    (a, s) => new { a.c.Id, a.c.Name, a.c.Type, })
@@ -217,7 +211,7 @@ namespace www.Admin
             foreach (var item in lstCateMenus)
             {
                 var lstType0 = lstCateMenu.Where(w => w.Id == item.Id).ToList();
-                if (lstType0.Count > (int)1)
+                if (lstType0.Count > 1)
                 {
                     var item0 = lstType0.FirstOrDefault();
                     foreach (var item1 in lstType0)
