@@ -93,7 +93,7 @@ namespace www.Admin
             }
             catch (Exception) { }
         }
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_PostConfide_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             try
             {
@@ -103,7 +103,7 @@ namespace www.Admin
             catch (Exception) { }
         }
 
-        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        protected void grid_PostConfide_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             try
             {

@@ -130,7 +130,7 @@ namespace www.Admin
             catch (Exception)
             { }
         }
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_PostConfide_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             try
             {
@@ -139,7 +139,7 @@ namespace www.Admin
             }
             catch (Exception) { }
         }
-        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        protected void grid_PostConfide_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             try
             {

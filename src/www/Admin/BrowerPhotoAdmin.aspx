@@ -31,7 +31,7 @@
                 <asp:LinkButton ID="lbtrefresh1" runat="server" Text="Làm mới" OnClick="lbtrefresh_Click" />
             </p>
             <asp:GridView ID="grid_PostConfide" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="20"
-                OnPageIndexChanging="grid_advertise_PageIndexChanging" OnRowCommand="grid_advertise_RowCommand" OnRowDataBound="grid_PostConfide_RowDataBound" EmptyDataText="Không có ảnh nào.">
+                OnPageIndexChanging="grid_PostConfide_PageIndexChanging" OnRowCommand="grid_PostConfide_RowCommand" OnRowDataBound="grid_PostConfide_RowDataBound" EmptyDataText="Không có ảnh nào.">
                 <Columns>
                     <asp:TemplateField HeaderText="Chọn">
                         <ItemTemplate>

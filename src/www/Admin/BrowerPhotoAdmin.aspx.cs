@@ -132,7 +132,7 @@ namespace www.Admin
             try
             {
                 // The detail panel's delete takes the grid row's delete path, then shows the grid.
-                grid_advertise_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
+                grid_PostConfide_RowCommand(sender, new GridViewCommandEventArgs(sender, new CommandEventArgs("cmd_delete", _id + "_" + iLanguageCode)));
                 Back();
             }
             catch (Exception ex)
@@ -140,7 +140,7 @@ namespace www.Admin
             }
         }
 
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_PostConfide_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             try
             {
@@ -152,7 +152,7 @@ namespace www.Admin
             }
         }
 
-        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        protected void grid_PostConfide_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             try
             {

@@ -96,7 +96,7 @@ namespace www.Admin
             try { Delete(); }
             catch (Exception ex) { }
         }
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_PostConfide_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             try
             {
@@ -106,7 +106,7 @@ namespace www.Admin
             }
             catch (Exception ex) { }
         }
-        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        protected void grid_PostConfide_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             try
             {

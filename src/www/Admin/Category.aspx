@@ -34,7 +34,7 @@
                 <asp:LinkButton ID="lbtrefresh1" runat="server" Text="Làm mới" OnClick="lbtrefresh_Click" />
             </p>
             <asp:GridView ID="grid_Category" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="20"
-                OnPageIndexChanging="grid_advertise_PageIndexChanging" OnRowCommand="grid_advertise_RowCommand" EmptyDataText="Không có danh mục nào.">
+                OnPageIndexChanging="grid_Category_PageIndexChanging" OnRowCommand="grid_Category_RowCommand" EmptyDataText="Không có danh mục nào.">
                 <Columns>
                     <asp:TemplateField HeaderText="Chọn">
                         <ItemTemplate>

@@ -144,7 +144,7 @@ namespace www.Admin
         #endregion
 
         #region GridView Event
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_Category_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             try
             {
@@ -164,7 +164,7 @@ namespace www.Admin
             LoadData();
         }
 
-        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        protected void grid_Category_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             try
             {

@@ -21,7 +21,7 @@
             </p>
             <p><asp:LinkButton ID="lblPrint" runat="server" Text="Xuất Excel" OnClick="lbtPrint_Click" /></p>
             <asp:GridView ID="grid_PostConfide" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="50"
-                OnPageIndexChanging="grid_advertise_PageIndexChanging" EmptyDataText="Không có link nào.">
+                OnPageIndexChanging="grid_PostConfide_PageIndexChanging" EmptyDataText="Không có link nào.">
                 <Columns>
                     <asp:BoundField DataField="Link" HeaderText="Link" />
                 </Columns>

@@ -130,7 +130,7 @@ namespace www.Admin
         /// With paging, the grid must be rebound after PageIndex changes, or the new page shows no
         /// rows.
         /// </summary>
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_PostConfide_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             grid_PostConfide.PageIndex = e.NewPageIndex;
             LoadData();

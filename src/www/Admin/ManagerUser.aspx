@@ -14,7 +14,7 @@
     <div class="content">
         <h2>Phân quyền nhân viên</h2>
         <asp:GridView ID="grid_ManagerUser" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="20"
-            OnPageIndexChanging="grid_advertise_PageIndexChanging" OnRowCommand="grid_advertise_RowCommand" EmptyDataText="Chưa có nhân viên nào.">
+            OnPageIndexChanging="grid_ManagerUser_PageIndexChanging" OnRowCommand="grid_ManagerUser_RowCommand" EmptyDataText="Chưa có nhân viên nào.">
             <Columns>
                 <asp:BoundField DataField="Id" HeaderText="Mã" />
                 <asp:BoundField DataField="Name" HeaderText="Họ tên" />

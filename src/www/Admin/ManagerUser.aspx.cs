@@ -30,7 +30,7 @@ namespace www.Admin
             }
         }
 
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_ManagerUser_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             try
             {
@@ -42,7 +42,7 @@ namespace www.Admin
             }
         }
 
-        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        protected void grid_ManagerUser_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             try
             {

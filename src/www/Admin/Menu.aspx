@@ -32,7 +32,7 @@
                     <asp:LinkButton ID="lbtrefresh1" runat="server" Text="Làm mới" OnClick="lbtrefresh_Click" />
                 </p>
                 <asp:GridView ID="grid_menu" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="20"
-                    OnPageIndexChanging="grid_advertise_PageIndexChanging" OnRowCommand="grid_advertise_RowCommand" OnRowDataBound="grid_menu_RowDataBound">
+                    OnPageIndexChanging="grid_menu_PageIndexChanging" OnRowCommand="grid_menu_RowCommand" OnRowDataBound="grid_menu_RowDataBound">
                     <Columns>
                         <asp:BoundField DataField="Id" HeaderText="Mã" />
                         <asp:BoundField DataField="Name" HeaderText="Tên" />

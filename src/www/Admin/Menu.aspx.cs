@@ -158,7 +158,7 @@ namespace www.Admin
             }
         }
 
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_menu_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             try
             {
@@ -170,7 +170,7 @@ namespace www.Admin
             }
         }
 
-        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        protected void grid_menu_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             try
             {

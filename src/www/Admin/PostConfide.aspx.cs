@@ -159,7 +159,7 @@ namespace www.Admin
 
         #region grid_story_PageIndexChanging
 
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_PostConfide_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             try
             {
@@ -175,7 +175,7 @@ namespace www.Admin
 
         #region grid_story_RowCommand
 
-        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        protected void grid_PostConfide_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             try
             {

@@ -27,7 +27,7 @@
                 <asp:LinkButton ID="lbtrefresh1" runat="server" Text="Làm mới" OnClick="lbtrefresh_Click" />
             </p>
             <asp:GridView ID="grid_PostConfide" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="20"
-                OnPageIndexChanging="grid_advertise_PageIndexChanging" OnRowCommand="grid_advertise_RowCommand" EmptyDataText="Không có ảnh nào.">
+                OnPageIndexChanging="grid_PostConfide_PageIndexChanging" OnRowCommand="grid_PostConfide_RowCommand" EmptyDataText="Không có ảnh nào.">
                 <Columns>
                     <asp:TemplateField HeaderText="Chọn">
                         <ItemTemplate>

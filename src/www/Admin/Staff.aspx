@@ -23,7 +23,7 @@
                 <asp:LinkButton ID="lbtrefresh1" runat="server" Text="Làm mới" OnClick="lbtrefresh_Click" />
             </p>
             <asp:GridView ID="grid_staff" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="20"
-                OnPageIndexChanging="grid_advertise_PageIndexChanging" OnRowCommand="grid_advertise_RowCommand" EmptyDataText="Chưa có nhân viên nào.">
+                OnPageIndexChanging="grid_staff_PageIndexChanging" OnRowCommand="grid_staff_RowCommand" EmptyDataText="Chưa có nhân viên nào.">
                 <Columns>
                     <asp:TemplateField HeaderText="Chọn">
                         <ItemTemplate>

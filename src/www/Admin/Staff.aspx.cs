@@ -94,7 +94,7 @@ namespace www.Admin
             }
         }
 
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_staff_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             try
             {
@@ -106,7 +106,7 @@ namespace www.Admin
             }
         }
 
-        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        protected void grid_staff_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             try
             {    

@@ -31,7 +31,7 @@
                 <asp:LinkButton ID="lbtrefresh1" runat="server" Text="Làm mới" OnClick="lbtrefresh_Click" />
             </p>
             <asp:GridView ID="grid_Type" runat="server" AutoGenerateColumns="false" AllowPaging="true" PageSize="20"
-                OnPageIndexChanging="grid_advertise_PageIndexChanging" OnRowCommand="grid_advertise_RowCommand" EmptyDataText="Không có kiểu nào.">
+                OnPageIndexChanging="grid_Type_PageIndexChanging" OnRowCommand="grid_Type_RowCommand" EmptyDataText="Không có kiểu nào.">
                 <Columns>
                     <asp:TemplateField HeaderText="Chọn">
                         <ItemTemplate>

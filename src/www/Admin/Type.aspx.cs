@@ -132,7 +132,7 @@ namespace www.Admin
         #endregion
 
         #region GridView Event
-        protected void grid_advertise_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        protected void grid_Type_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
             try
             {
@@ -145,7 +145,7 @@ namespace www.Admin
             }
         }
 
-        protected void grid_advertise_RowCommand(object sender, GridViewCommandEventArgs e)
+        protected void grid_Type_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             try
             {
