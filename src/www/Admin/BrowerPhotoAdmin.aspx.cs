@@ -77,8 +77,8 @@ namespace www.Admin
                 if (itemCache != null)
                 {
                     // Only languages of the image type are offered in the language filter.
-                    var travellers = itemCache.Where(l => l.Type == (int)LanguageTypeContract.Image);
-                    Addlist(travellers);
+                    var languages = itemCache.Where(l => l.Type == (int)LanguageTypeContract.Image);
+                    Addlist(languages);
                 }
                 LoadStaff();
                 LoadData();
@@ -158,17 +158,17 @@ namespace www.Admin
             {
                 // The command argument is expected as "id_languagecode", e.g. "42_2" gives id 42
                 // and language 2. Arguments without an underscore are ignored.
-                String[] id = e.CommandArgument.ToString().Split('_');
-                if (id.Length <= 1) return;
-                _id = Convert.ToInt32(id[0]);
-                iLanguageCode = Convert.ToInt32(id[1]);
+                String[] param = e.CommandArgument.ToString().Split('_');
+                if (param.Length <= 1) return;
+                _id = Convert.ToInt32(param[0]);
+                iLanguageCode = Convert.ToInt32(param[1]);
                 List<RelaxPhotoDataContract> itemCache = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (itemCache == null) return;
-                var news = itemCache.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
-                if (news == null) return;
+                var photo = itemCache.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
+                if (photo == null) return;
                 if (e.CommandName == "cmd_Detail")
                 {
-                    frmDetail.DataSource = new List<RelaxPhotoDataContract>() { news }.Select(c => new { c.Active, c.CategoryId, c.CategoryName, c.Date, c.Detail, c.Id, c.Image, c.IsDefault, c.Languagecode, c.Name, c.Priority, c.Report, c.Tag, c.Type, c.UserBrower, c.UserName, c.Userid }).ToList();
+                    frmDetail.DataSource = new List<RelaxPhotoDataContract>() { photo }.Select(c => new { c.Active, c.CategoryId, c.CategoryName, c.Date, c.Detail, c.Id, c.Image, c.IsDefault, c.Languagecode, c.Name, c.Priority, c.Report, c.Tag, c.Type, c.UserBrower, c.UserName, c.Userid }).ToList();
                     frmDetail.DataBind();
                     pncontrols.Visible = true;
                     pnviews.Visible = false;
@@ -184,8 +184,8 @@ namespace www.Admin
                     }
                     // Image holds a path relative to the site root, so it is mapped from "~/" to a
                     // physical file path.
-                    Utilities.DeleteFile(Server.MapPath("~/" + news.Image));
-                    itemCache.Remove(news);
+                    Utilities.DeleteFile(Server.MapPath("~/" + photo.Image));
+                    itemCache.Remove(photo);
                     // Writing the list back keeps the cache entry in place; the list was already
                     // changed in place by Remove.
                     _cache.Set("Photo", itemCache, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
@@ -361,14 +361,14 @@ namespace www.Admin
         /// </summary>
         private void LoadStaff()
         {
-            var front1Items = (List<RelaxStaffDataContract>)_cache["Employee"];
+            var staffs = (List<RelaxStaffDataContract>)_cache["Employee"];
             ddlStaff.Items.Clear();
             ddlStaff.Items.Add(new ListItem("---Chọn---", "0"));
-            if (front1Items != null)
+            if (staffs != null)
             {
-                foreach (var front1 in front1Items)
+                foreach (var staff in staffs)
                 {
-                    ddlStaff.Items.Add(new ListItem(front1.Name, front1.Id.ToString()));
+                    ddlStaff.Items.Add(new ListItem(staff.Name, staff.Id.ToString()));
                 }
             }
         }
@@ -509,9 +509,9 @@ namespace www.Admin
                 // All three filters must match exactly. An empty category selection counts as 0,
                 // so photos show only when the language, the staff login and the category are all
                 // chosen.
-                var traveller = itemCache.Where(p => p.Languagecode == Convert.ToInt32(ddlLanguage.SelectedValue) && p.UserBrower == userId && p.CategoryId == Convert.ToInt32(string.IsNullOrEmpty(ddlCategory1.SelectedValue) ? "0" : ddlCategory1.SelectedValue))
+                var photos = itemCache.Where(p => p.Languagecode == Convert.ToInt32(ddlLanguage.SelectedValue) && p.UserBrower == userId && p.CategoryId == Convert.ToInt32(string.IsNullOrEmpty(ddlCategory1.SelectedValue) ? "0" : ddlCategory1.SelectedValue))
                     .Select(c => new { c.Active, c.Id, c.Languagecode, c.Name, c.Priority, c.Tag, c.Image, c.Date, c.UserBrower }).Distinct();
-                grid_PostConfide.DataSource = traveller.ToList();
+                grid_PostConfide.DataSource = photos.ToList();
             }
             grid_PostConfide.DataBind();
         }

@@ -242,36 +242,36 @@ namespace www.Admin
         {
             if (_cache["StaffMenu"] == null)
             {
-                IQueryable<RelaxMenuMemberDataContract> xStaffs = _menuMemberController.GetMenuMemberDataContracts();
-                if (xStaffs.Any())
+                IQueryable<RelaxMenuMemberDataContract> xMenuMemberDataContracts = _menuMemberController.GetMenuMemberDataContracts();
+                if (xMenuMemberDataContracts.Any())
                 {
                     CacheItemPolicy policy = new CacheItemPolicy()
                     {
                         AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                     };
-                    _cache.Set("StaffMenu", xStaffs.ToList(), policy);
+                    _cache.Set("StaffMenu", xMenuMemberDataContracts.ToList(), policy);
                 }
             }
             if (_cache["Menu"] == null)
             {
-                IQueryable<RelaxMenuDataContract> xStaffs = _menuController.GetMenuDataContracts();
-                if (xStaffs.Any())
+                IQueryable<RelaxMenuDataContract> xMenuDataContracts = _menuController.GetMenuDataContracts();
+                if (xMenuDataContracts.Any())
                 {
                     CacheItemPolicy policy = new CacheItemPolicy()
                     {
                         AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                     };
-                    _cache.Set("Menu", xStaffs.ToList(), policy);
+                    _cache.Set("Menu", xMenuDataContracts.ToList(), policy);
                 }
             }
             if (_cache["Category"] == null)
             {
-                IQueryable<RelaxCategoryDataContract> xStaffs = _categoryController.GetCategoryDataContracts();
+                IQueryable<RelaxCategoryDataContract> xCategoryDataContracts = _categoryController.GetCategoryDataContracts();
                 CacheItemPolicy policy = new CacheItemPolicy()
                 {
                     AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                 };
-                _cache.Set("Category", xStaffs.ToList(), policy);
+                _cache.Set("Category", xCategoryDataContracts.ToList(), policy);
             }
         }
 
@@ -451,9 +451,8 @@ namespace www.Admin
                         var xList = (List<RelaxVideoDataContract>)_cache["Video"];
                         if (xList.Any())
                         {
-                            foreach (long tmp in xListLong)
+                            foreach (long id in xListLong)
                             {
-                                long id = tmp;
                                 var data = xList.FirstOrDefault(p => p.Id == id && p.Languagecode == Convert.ToInt32(ddlLanguage.SelectedValue));
                                 if (data != null)
                                 {
@@ -487,14 +486,14 @@ namespace www.Admin
             grid_PostConfide.DataSourceID = null;
             if (_cache["Video"] == null)
             {
-                IQueryable<RelaxVideoDataContract> xAutomotiveDataContract = _videoController.GeVideoDataContracts();
-                if (xAutomotiveDataContract.Any())
+                IQueryable<RelaxVideoDataContract> xVideoDataContracts = _videoController.GeVideoDataContracts();
+                if (xVideoDataContracts.Any())
                 {
                     CacheItemPolicy policy = new CacheItemPolicy()
                     {
                         AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                     };
-                    _cache.Set("Video", xAutomotiveDataContract.ToList(), policy);
+                    _cache.Set("Video", xVideoDataContracts.ToList(), policy);
                 }
             }
             long userId = ChosenStaffLoginId();

@@ -166,13 +166,13 @@ namespace www.Admin
                 _id = Convert.ToInt32(commandArgs[0]);
                 iLanguageCode = Convert.ToInt32(commandArgs[1]);
 
-                var advertise = (List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
-                if (advertise == null)
+                var photos = (List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
+                if (photos == null)
                     return;
 
                 // A photo is keyed by id and language code together, because the same id can
                 // appear once per language.
-                var item = advertise.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
+                var item = photos.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
                 if (item == null)
                     return;
 
@@ -215,8 +215,8 @@ namespace www.Admin
                     // above.
                     DeleteLanguage(iLanguageCode);
                     www.Controllers.Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
-                    advertise.Remove(item);
-                    _cache.Set("Photo", advertise, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                    photos.Remove(item);
+                    _cache.Set("Photo", photos, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -321,9 +321,9 @@ namespace www.Admin
                 {
 
                     var m = lItem.FirstOrDefault();
-                    foreach (var VARIABLE in lItem)
+                    foreach (var duplicate in lItem)
                     {
-                        menu.Remove(VARIABLE);
+                        menu.Remove(duplicate);
                     }
                     menu.Add(m);
 
@@ -349,9 +349,9 @@ namespace www.Admin
                     var lChild = lCategory.Where(p => p.Type == item.Id && p.Languagecode == 1).ToList();
                     if (lChild.Any())
                     {
-                        foreach (var VARIABLE in lChild)
+                        foreach (var child in lChild)
                         {
-                            ddlCategory1.Items.Add(new ListItem("--" + VARIABLE.Name, VARIABLE.Id.ToString()));
+                            ddlCategory1.Items.Add(new ListItem("--" + child.Name, child.Id.ToString()));
                         }
                     }
                 }
@@ -369,16 +369,16 @@ namespace www.Admin
         }
         private void LoadStaff()
         {
-            var lCategory = (List<global::Core.Contract.DataContract.RelaxStaffDataContract>)_cache["Employee"];
+            var lStaff = (List<global::Core.Contract.DataContract.RelaxStaffDataContract>)_cache["Employee"];
             ddlStaff.Items.Clear();
             // Value "0" is the placeholder that matches no employee, so the category and photo
             // lists stay empty until a real choice is made.
             ddlStaff.Items.Add(new ListItem("---Chọn---", "0"));
-            if (lCategory != null)
+            if (lStaff != null)
             {
-                foreach (var VARIABLE in lCategory)
+                foreach (var staff in lStaff)
                 {
-                    ddlStaff.Items.Add(new ListItem(VARIABLE.Name, VARIABLE.Id.ToString()));
+                    ddlStaff.Items.Add(new ListItem(staff.Name, staff.Id.ToString()));
                 }
             }
         }
@@ -481,18 +481,18 @@ namespace www.Admin
                 // deleted for that one language.
                 if (_photoController.Delete(lid, Convert.ToInt32(ddlLanguage.SelectedValue)))
                 {
-                    var lBanner = (List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
-                    if (lBanner.Any())
+                    var lPhotos = (List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
+                    if (lPhotos.Any())
                     {
                         foreach (var id in lid)
                         {
-                            var banner =
-                                lBanner.FirstOrDefault(
+                            var photo =
+                                lPhotos.FirstOrDefault(
                                     p => p.Id == id && p.Languagecode == Convert.ToInt32(ddlLanguage.SelectedValue));
-                            if (banner != null)
+                            if (photo != null)
                             {
-                                www.Controllers.Utilities.DeleteFile(Server.MapPath("~/" + banner.Image));
-                                lBanner.Remove(banner);
+                                www.Controllers.Utilities.DeleteFile(Server.MapPath("~/" + photo.Image));
+                                lPhotos.Remove(photo);
                             }
                             deleted += 1;
 
@@ -506,7 +506,7 @@ namespace www.Admin
                     {
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache.Set("Photo", lBanner, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                    _cache.Set("Photo", lPhotos, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
 
@@ -545,13 +545,13 @@ namespace www.Admin
             }
 
 
-            var advertise = (List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
-            if (advertise != null)
+            var photos = (List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
+            if (photos != null)
             {
                 // The grid shows photos of the chosen user, language and category. An empty
                 // category selection is treated as "0", the placeholder value. Distinct removes
                 // rows whose projected fields are all equal.
-                grid_PostConfide.DataSource = advertise.Where(
+                grid_PostConfide.DataSource = photos.Where(
                     p => p.Userid == userId && p.Languagecode == Convert.ToInt32(ddlLanguage.SelectedValue) && p.CategoryId == Convert.ToInt32(string.IsNullOrEmpty(ddlCategory1.SelectedValue) ? "0" : ddlCategory1.SelectedValue))
                     .Select(c => new
                     {

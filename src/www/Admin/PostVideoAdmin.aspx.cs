@@ -143,10 +143,10 @@ namespace www.Admin
                     return;
                 _id = Convert.ToInt32(args[0]);
                 iLanguageCode = Convert.ToInt32(args[1]);
-                var listAdvertisecachedatas = (List<RelaxVideoDataContract>)_cache["Video"];
-                if (listAdvertisecachedatas == null)
+                var listVideos = (List<RelaxVideoDataContract>)_cache["Video"];
+                if (listVideos == null)
                     return;
-                var item = listAdvertisecachedatas.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
+                var item = listVideos.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
                 if (item == null)
                     return;
                 if (e.CommandName == "cmd_Detail")
@@ -159,8 +159,8 @@ namespace www.Admin
                 else if (e.CommandName == "cmd_delete")
                 {
                     DeleteLanguage(iLanguageCode);
-                    listAdvertisecachedatas.Remove(item);
-                    _cache.Set("Video", listAdvertisecachedatas, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                    listVideos.Remove(item);
+                    _cache.Set("Video", listVideos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
@@ -187,36 +187,36 @@ namespace www.Admin
         {
             if (_cache["StaffMenu"] == null)
             {
-                var staffDataContracts = _menuMemberController.GetMenuMemberDataContracts();
-                if (staffDataContracts.Any())
+                var menuMemberDataContracts = _menuMemberController.GetMenuMemberDataContracts();
+                if (menuMemberDataContracts.Any())
                 {
                     var cip = new CacheItemPolicy
                     {
                         AbsoluteExpiration = DateTimeOffset.Now.AddHours(27),
                     };
-                    _cache.Set("StaffMenu", staffDataContracts.ToList(), cip);
+                    _cache.Set("StaffMenu", menuMemberDataContracts.ToList(), cip);
                 }
             }
             if (_cache["Menu"] == null)
             {
-                var loginsDataContracts = _menuController.GetMenuDataContracts();
-                if (loginsDataContracts.Any())
+                var menuDataContracts = _menuController.GetMenuDataContracts();
+                if (menuDataContracts.Any())
                 {
                     var cip = new CacheItemPolicy
                     {
                         AbsoluteExpiration = DateTimeOffset.Now.AddHours(27),
                     };
-                    _cache.Set("Menu", loginsDataContracts.ToList(), cip);
+                    _cache.Set("Menu", menuDataContracts.ToList(), cip);
                 }
             }
             if (_cache["Category"] == null)
             {
-                var loginsDataContracts = _categoryController.GetCategoryDataContracts();
+                var categoryDataContracts = _categoryController.GetCategoryDataContracts();
                 var cip = new CacheItemPolicy
                 {
                     AbsoluteExpiration = DateTimeOffset.Now.AddHours(27),
                 };
-                _cache.Set("Category", loginsDataContracts.ToList(), cip);
+                _cache.Set("Category", categoryDataContracts.ToList(), cip);
             }
         }
         private void LoadCategory()
@@ -308,19 +308,19 @@ namespace www.Admin
         {
             try
             {
-                var advertisecachedatas = (List<RelaxVideoDataContract>)_cache["Video"];
+                var videos = (List<RelaxVideoDataContract>)_cache["Video"];
                 var lData = new List<RelaxVideoDataContract>();
-                if (advertisecachedatas == null)
+                if (videos == null)
                     return;
-                var lAdvertise = advertisecachedatas.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
-                if (lAdvertise == null)
+                var video = videos.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
+                if (video == null)
                     return;
 
-                lAdvertise.Active = lAdvertise.Active == 1 ? 0 : 1;
-                lData.Add(lAdvertise);
+                video.Active = video.Active == 1 ? 0 : 1;
+                lData.Add(video);
                 if (_videoController.Update(lData))
                 {
-                    _cache.Set("Video", advertisecachedatas, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                    _cache.Set("Video", videos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sửa Thành Công !");
                     _id = 0;
                     iLanguageCode = 0;
@@ -365,27 +365,27 @@ namespace www.Admin
                 if (grid_PostConfide.Rows.Count <= 0)
                     return;
                 var delCount = 0;
-                var userIdList = new List<long>();
+                var idList = new List<long>();
                 for (var i = 0; i < grid_PostConfide.Rows.Count; i++)
                 {
                     bool check = ((CheckBox)grid_PostConfide.Rows[i].FindControl("chkselect")).Checked;
                     if (check)
                     {
-                        string userId = ((Label)grid_PostConfide.Rows[i].FindControl("lblId")).Text;
-                        userIdList.Add(Convert.ToInt32(userId));
+                        string id = ((Label)grid_PostConfide.Rows[i].FindControl("lblId")).Text;
+                        idList.Add(Convert.ToInt32(id));
                     }
                 }
                 var languageCode = Convert.ToInt32(ddlLanguage.SelectedValue);
-                if (_videoController.Delete(userIdList, languageCode))
+                if (_videoController.Delete(idList, languageCode))
                 {
-                    var email = (List<RelaxVideoDataContract>)_cache["Video"];
-                    if (email.Any())
-                        foreach (var id in userIdList)
+                    var videos = (List<RelaxVideoDataContract>)_cache["Video"];
+                    if (videos.Any())
+                        foreach (var id in idList)
                         {
-                            var data = email.FirstOrDefault(p => p.Id == id&&p.Languagecode==languageCode);
+                            var data = videos.FirstOrDefault(p => p.Id == id&&p.Languagecode==languageCode);
                             if (data != null)
                             {
-                                email.Remove(data);
+                                videos.Remove(data);
                             }
                             delCount += 1;
                         }
@@ -393,7 +393,7 @@ namespace www.Admin
                         Message("Có " + delCount + "bản ghi được Xóa Thành Công");
                     else
                         Message("Không có bản ghi nào được xóa !");
-                    _cache.Set("Video", email, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                    _cache.Set("Video", videos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
             }
@@ -407,31 +407,31 @@ namespace www.Admin
             grid_PostConfide.DataSourceID = null;
             if (_cache["Video"] == null)
             {
-                var rAdvertiseDataContracts = _videoController.GeVideoDataContracts();
-                if (rAdvertiseDataContracts.Any())
+                var rVideoDataContracts = _videoController.GeVideoDataContracts();
+                if (rVideoDataContracts.Any())
                 {
                     var cip = new CacheItemPolicy
                     {
                         AbsoluteExpiration = DateTimeOffset.Now.AddHours(27),
                     };
-                    _cache.Set("Video", rAdvertiseDataContracts.ToList(), cip);
+                    _cache.Set("Video", rVideoDataContracts.ToList(), cip);
                 }
             }
            
             var userId = 0l;
-            var rAdvertiseContracts = (List<RelaxLoginsDataContract>)_cache["Staff"];
-            if (rAdvertiseContracts != null)
+            var rLoginsDataContracts = (List<RelaxLoginsDataContract>)_cache["Staff"];
+            if (rLoginsDataContracts != null)
             {
-                var x = rAdvertiseContracts.FirstOrDefault(p=>p.StaffId==Convert.ToInt32(ddlStaff.SelectedValue));
+                var x = rLoginsDataContracts.FirstOrDefault(p=>p.StaffId==Convert.ToInt32(ddlStaff.SelectedValue));
                 if (x != null)
                 {
                     userId = x.Id;
                 }
             }
-            var listAdvertisecachedatas = (List<RelaxVideoDataContract>)_cache["Video"];
-            if (listAdvertisecachedatas != null)
+            var listVideos = (List<RelaxVideoDataContract>)_cache["Video"];
+            if (listVideos != null)
             {
-                var o = listAdvertisecachedatas.Where(p => p.Userid == userId && p.Languagecode == Convert.ToInt32(ddlLanguage.SelectedValue) && p.CategoryId == Convert.ToInt32(string.IsNullOrEmpty(ddlCategory1.SelectedValue) ? "0" : ddlCategory1.SelectedValue)).Select(c => new {c.Active, c.Id, c.Languagecode, c.Name, c.Priority, c.Tag, c.Date, c.Userid, c.Code}).Distinct();
+                var o = listVideos.Where(p => p.Userid == userId && p.Languagecode == Convert.ToInt32(ddlLanguage.SelectedValue) && p.CategoryId == Convert.ToInt32(string.IsNullOrEmpty(ddlCategory1.SelectedValue) ? "0" : ddlCategory1.SelectedValue)).Select(c => new {c.Active, c.Id, c.Languagecode, c.Name, c.Priority, c.Tag, c.Date, c.Userid, c.Code}).Distinct();
                 grid_PostConfide.DataSource = o.ToList();
             }
             grid_PostConfide.DataBind();
