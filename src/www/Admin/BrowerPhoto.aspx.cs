@@ -314,14 +314,11 @@ namespace www.Admin
                        select new { c.Id, c.Name, c.Type }).ToList();
 
             //Trùng bỏ bớt
-            var lstr = lst;
-            // The loop runs over a copy because lst is changed inside it. lstr is the same list
-            // object, not a copy. For each Id that occurs more than once, every occurrence is
-            // removed and the first is added back at the end.
-            foreach (var item in lstr.ToList())
+            // The loop runs over a copy because lst is changed inside it. For each Id that occurs
+            // more than once, every occurrence is removed and the first is added back at the end.
+            foreach (var item in lst.ToList())
             {
-                var itemTemp = item;
-                var lst2 = lst.Where(p => p.Id == itemTemp.Id).ToList();
+                var lst2 = lst.Where(p => p.Id == item.Id).ToList();
                 if (lst2.Count > 1)
                 {
                     var itemfirst = lst2.FirstOrDefault();
@@ -475,10 +472,9 @@ namespace www.Admin
                     {
                         foreach (var item in lstId)
                         {
-                            var item1 = item;
                             var item2 =
                                 pLst.FirstOrDefault(
-                                    p => p.Id == item1 &&
+                                    p => p.Id == item &&
                                          p.Languagecode == Convert.ToInt32(ddlLanguage.SelectedValue));
                             if (item2 != null)
                             {

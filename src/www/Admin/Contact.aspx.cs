@@ -22,7 +22,7 @@ namespace www.Admin
         /// </summary>
         private bool _inserted { get { return Convert.ToBoolean(Session["Contact._inserted"]); } set { Session["Contact._inserted"] = value; } }
         private long _id { get { return Convert.ToInt64(Session["Contact._id"]); } set { Session["Contact._id"] = value; } }
-        private long _isanswer { get { return Convert.ToInt64(Session["Contact._isanswer"]); } set { Session["Contact._isanswer"] = value; } }
+        private long _answerId { get { return Convert.ToInt64(Session["Contact._isanswer"]); } set { Session["Contact._isanswer"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -66,11 +66,11 @@ namespace www.Admin
                 {
                     // The message id is kept in the session so that Send, on a later
                     // postback, can mark this record answered.
-                    _isanswer = Convert.ToInt32(e.CommandArgument);
+                    _answerId = Convert.ToInt32(e.CommandArgument);
                     // Insert clears the reply fields through Donew, so it must run before the
                     // recipient and subject are filled in below.
                     Insert();
-                    var lstDetail = lst.FirstOrDefault(p => p.Id == _isanswer);
+                    var lstDetail = lst.FirstOrDefault(p => p.Id == _answerId);
                     if (lstDetail != null)
                     {
                         txtmailto.Value = lstDetail.Email;
@@ -79,10 +79,9 @@ namespace www.Admin
                 }
                 else if (e.CommandName == "cmd_delete")
                 {
-                    var controller = _contactControllers;
                     var IdList = new List<long>();
                     IdList.Add(Convert.ToInt32(e.CommandArgument));
-                    if (controller.Delete(IdList))
+                    if (_contactControllers.Delete(IdList))
                     {
                         // This removes the row from the cached list only after the controller
                         // reports the delete succeeded. The cache and the store then stay in step.
@@ -251,10 +250,9 @@ namespace www.Admin
                 }
                 else if (e.CommandName == "cmd_delete")
                 {
-                    var controller = _contactControllers;
                     var IdList = new List<long>();
                     IdList.Add(Convert.ToInt32(e.CommandArgument));
-                    if (controller.Delete(IdList))
+                    if (_contactControllers.Delete(IdList))
                     {
                         // This runs only after a successful delete, so the cached list never loses
                         // a row the store still has.
@@ -512,12 +510,11 @@ namespace www.Admin
             pnMessage.Visible = false;
             // This resets the remembered message id. A later Send without choosing a row looks up
             // id 0 and marks nothing answered.
-            _isanswer = 0;
+            _answerId = 0;
             Loaddata();
         }
         private void Send()
         {
-            var idContact = _isanswer;
             var title = txtname.Value;
             var name = txtmailto.Value;
             var decription = txtdetail1.Value;
@@ -552,7 +549,7 @@ namespace www.Admin
             var lstContact = (List<RelaxContactDataContract>)_cache["Contact"];
             // If no matching row is found, for example after Back reset the id to 0, the send
             // still counts as done and no record is updated.
-            var lstpartner = lstContact.FirstOrDefault(p => p.Id == Convert.ToInt32(idContact));
+            var lstpartner = lstContact.FirstOrDefault(p => p.Id == Convert.ToInt32(_answerId));
             if (lstpartner != null)
             {
                 lstpartner.IsAnswer = 1;
@@ -683,8 +680,7 @@ namespace www.Admin
                             Type = 1
                         };
 
-                        var control = _contactControllers;
-                        var flagupdate = control.Update(_c);
+                        var flagupdate = _contactControllers.Update(_c);
 
                         // If the update reports failure, no message is shown and the cache is left
                         // unchanged.
@@ -717,11 +713,9 @@ namespace www.Admin
                             Type = 1
                         };
 
-                        var control = _contactControllers;
                         // The Id returned by Add is copied onto the record before caching. Later
                         // edit, toggle and delete commands look records up by that Id.
-                        var Id = control.Add(_c);
-                        _c.Id = Id;
+                        _c.Id = _contactControllers.Add(_c);
 
                         // The cache may have expired, so a new list is started. It then holds only
                         // this record until the entry is reloaded from the store.

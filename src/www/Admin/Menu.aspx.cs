@@ -415,15 +415,15 @@ namespace www.Admin
             }
             int line;
             if (!int.TryParse(txtord2.Value, out line)) { Message("bạn phải nhập vào là số nguyên."); return; }
-            var lMenuDataContraDataContracts =
+            var lMenuDataContracts =
                 (List<RelaxMenuDataContract>)_cache["Menu"];
-            var menudata = lMenuDataContraDataContracts.FirstOrDefault(p => p.Id == Convert.ToInt32(String.IsNullOrEmpty(ddlmenu.Value) ? "0" : ddlmenu.Value));
+            var menudata = lMenuDataContracts.FirstOrDefault(p => p.Id == Convert.ToInt32(String.IsNullOrEmpty(ddlmenu.Value) ? "0" : ddlmenu.Value));
             if (menudata != null)
             {
                 menudata.Ord = line;
                 if (_menuController.Update(new List<RelaxMenuDataContract> { menudata }))
                 {
-                    _cache.Set("Menu", lMenuDataContraDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                    _cache.Set("Menu", lMenuDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Sắp xếp thành công.");
                 }
             }
@@ -547,8 +547,7 @@ namespace www.Admin
                 {
                     foreach (var item in lMenuDetailDataContracts)
                     {
-                        var m1 = item;
-                        var relaxMenuDataContract = lData.FirstOrDefault(p => p.Id == m1.Id && p.Languagecode == m1.Languagecode);
+                        var relaxMenuDataContract = lData.FirstOrDefault(p => p.Id == item.Id && p.Languagecode == item.Languagecode);
                         if (relaxMenuDataContract != null)
                         {
                             relaxMenuDataContract.Keyword = item.Keyword;

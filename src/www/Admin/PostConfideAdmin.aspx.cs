@@ -395,9 +395,8 @@ namespace www.Admin
                             Controllers.Utilities.DeleteFile(Server.MapPath("~/" + old));   
                             fileInput.SaveAs(Server.MapPath("~/" + srcImages));
 						}
-						foreach (var data in storys)
+						foreach (var newItem in storys)
 						{
-							var newItem = data;
 							var lStoryDataContract = lList.FirstOrDefault(p => p.Id == newItem.Id && p.Languagecode == newItem.Languagecode);
 							if (lStoryDataContract != null)
 							{
