@@ -51,8 +51,8 @@ namespace www.Admin
                     (List<www.Core.Contract.DataContract.RelaxLanguageDataContract>) Cache["Language"];
                 if (rLanguageDataContracts != null)
                 {
-                    var vietnameses = rLanguageDataContracts.Where(l => l.Type == 1);
-                    Addlist(vietnameses);
+                    var languages = rLanguageDataContracts.Where(l => l.Type == 1);
+                    Addlist(languages);
                 }
 
                 LoadCategory();
@@ -443,8 +443,7 @@ namespace www.Admin
             if (iLanguagecode <= 0) return false;
             if (_id > 0)
             {
-                var ketqua = _storyControllers.Delete(new List<long>() { _id }, iLanguagecode);
-                return ketqua;
+                return _storyControllers.Delete(new List<long>() { _id }, iLanguagecode);
             }
             return false;
         }
@@ -455,7 +454,7 @@ namespace www.Admin
                 if (grid_PostConfide.Rows.Count <= 0)
                     return;
                 var j = 0;
-                var listImageLogos = new List<long>();
+                var listIds = new List<long>();
 
                 for (var i = 0; i < grid_PostConfide.Rows.Count; i++)
                 {
@@ -464,22 +463,22 @@ namespace www.Admin
                         continue;
 
                     var id = ((Label)grid_PostConfide.Rows[i].FindControl("lblId")).Text;
-                    listImageLogos.Add(Convert.ToInt32(id));
+                    listIds.Add(Convert.ToInt32(id));
                 }
-                if (_storyControllers.Delete(listImageLogos, Convert.ToInt32(ddlLanguage.SelectedValue)))
+                if (_storyControllers.Delete(listIds, Convert.ToInt32(ddlLanguage.SelectedValue)))
                 {
-                    var lstImagegLogos = (List<RelaxStoryDataContract>)_cache["News"];
-                    if (lstImagegLogos.Any())
+                    var lstStories = (List<RelaxStoryDataContract>)_cache["News"];
+                    if (lstStories.Any())
                     {
-                        foreach (var item in listImageLogos)
+                        foreach (var item in listIds)
                         {
                             var del =
-                             lstImagegLogos.FirstOrDefault(
+                             lstStories.FirstOrDefault(
                                  p => p.Id == item && p.Languagecode == Convert.ToInt32(ddlLanguage.SelectedValue));
                             if (del != null)
                             {
                                 Controllers.Utilities.DeleteFile(Server.MapPath("~/" + del.Image));
-                                lstImagegLogos.Remove(del);
+                                lstStories.Remove(del);
                             }
                             j++;
                         }
@@ -492,7 +491,7 @@ namespace www.Admin
                     {
                         Message("Không có bản ghi nào được xóa !");
                     }
-                    _cache.Set("News", lstImagegLogos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                    _cache.Set("News", lstStories, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     LoadData();
                 }
 

@@ -291,10 +291,10 @@ namespace www.Admin
                     if (lStaffs != null)
                     {
 
-                        var xem = lStaffs.FirstOrDefault(p => p.LoginId == Convert.ToInt32(sUser));
-                        if (xem != null)
+                        var staff = lStaffs.FirstOrDefault(p => p.LoginId == Convert.ToInt32(sUser));
+                        if (staff != null)
                         {
-                            lblMemberName.Text = xem.Name;
+                            lblMemberName.Text = staff.Name;
                         }
                     }
                 }
@@ -713,8 +713,8 @@ namespace www.Admin
             }
             if (_id > 0)
             {
-                var b = _photoController.Delete(new List<long>() { _id }, iLanguageCode);
-                if (b)
+                var deleted = _photoController.Delete(new List<long>() { _id }, iLanguageCode);
+                if (deleted)
                 {
                     if (_lAdvertiseValue != null)
                     {

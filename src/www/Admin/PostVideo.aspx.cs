@@ -44,11 +44,11 @@ namespace www.Admin
                 var query = _staffController.GetStaffDataContracts();
                 if (query.Any())
                 {
-                    var policyItem6 = new CacheItemPolicy
+                    var policyItem = new CacheItemPolicy
                     {
                         AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                     };
-                    _cache.Set("Employee", query.ToList(), policyItem6);
+                    _cache.Set("Employee", query.ToList(), policyItem);
                 }
             }
             #endregion
@@ -301,21 +301,21 @@ namespace www.Admin
                 var query = _menuController.GetMenuDataContracts();
                 if (query.Any())
                 {
-                    var policyItem2 = new CacheItemPolicy
+                    var policyItem = new CacheItemPolicy
                     {
                         AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                     };
-                    _cache.Set("Menu", query.ToList(), policyItem2);
+                    _cache.Set("Menu", query.ToList(), policyItem);
                 }
             }
             if (_cache["Category"] == null)
             {
                 var query = _categoryController.GetCategoryDataContracts();
-                var policyItem3 = new CacheItemPolicy
+                var policyItem = new CacheItemPolicy
                 {
                     AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                 };
-                _cache.Set("Category", query.ToList(), policyItem3);
+                _cache.Set("Category", query.ToList(), policyItem);
             }
         }
         private void LoadCategory()
@@ -431,13 +431,13 @@ namespace www.Admin
                     {
                         if (_insertNew)
                         {
-                            var oDivision = lLanguageContracts.FirstOrDefault();
-                            if (oDivision != null)
+                            var languageFirst = lLanguageContracts.FirstOrDefault();
+                            if (languageFirst != null)
                             {
-                                oDivision.Languagecode = iLanguageCode;
-                                oDivision.Name = txtName_Value.Value.Replace("'", ""); ;
-                                oDivision.Tag = Utility.ConvertToUnSign(txtName_Value.Value).Replace("'", "").Replace(".", "").Replace(' ', '-');
-                                oDivision.Code = sCode2;
+                                languageFirst.Languagecode = iLanguageCode;
+                                languageFirst.Name = txtName_Value.Value.Replace("'", ""); ;
+                                languageFirst.Tag = Utility.ConvertToUnSign(txtName_Value.Value).Replace("'", "").Replace(".", "").Replace(' ', '-');
+                                languageFirst.Code = sCode2;
                             }
                         }
                         else
@@ -472,13 +472,13 @@ namespace www.Admin
                     {
                         if (_insertNew)
                         {
-                            var oDivision = lLanguageContracts.FirstOrDefault();
-                            if (oDivision != null)
+                            var languageFirst = lLanguageContracts.FirstOrDefault();
+                            if (languageFirst != null)
                             {
-                                oDivision.Languagecode = iLanguageCode;
-                                oDivision.Name = txtName_Value.Value.Replace("'", ""); ;
-                                oDivision.Tag = Utility.ConvertToUnSign(txtName_Value.Value).Replace("'", "").Replace(".", "").Replace(' ', '-');
-                                oDivision.Code = sCode2;
+                                languageFirst.Languagecode = iLanguageCode;
+                                languageFirst.Name = txtName_Value.Value.Replace("'", ""); ;
+                                languageFirst.Tag = Utility.ConvertToUnSign(txtName_Value.Value).Replace("'", "").Replace(".", "").Replace(' ', '-');
+                                languageFirst.Code = sCode2;
                             }
                         }
                         else
