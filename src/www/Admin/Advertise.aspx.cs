@@ -47,7 +47,7 @@ namespace www.Admin
             var lLanguageDataContracts1 = (List<RelaxLanguageDataContract>)Cache["Language"];
             if (lLanguageDataContracts1 != null)
             {
-                var lLanguages = lLanguageDataContracts1.Where(l => l.Type == Convert.ToInt32(1));
+                var lLanguages = lLanguageDataContracts1.Where(l => l.Type == 1);
                 Addlist(lLanguages);
             }
         }

@@ -35,8 +35,8 @@ namespace www.Admin
                         IQueryable<RelaxLoginsDataContract> data = _loginController.GetAllUser();
                         if (data.Any()) _cache.Set("Staff", data.ToList(), new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     }
-                    List<RelaxLoginsDataContract> lstsType = (List<RelaxLoginsDataContract>)_cache["Staff"] ?? new List<RelaxLoginsDataContract>();
-                    RelaxLoginsDataContract item = lstsType.FirstOrDefault(p => p.StaffId == stafId);
+                    List<RelaxLoginsDataContract> lstLogin = (List<RelaxLoginsDataContract>)_cache["Staff"] ?? new List<RelaxLoginsDataContract>();
+                    RelaxLoginsDataContract item = lstLogin.FirstOrDefault(p => p.StaffId == stafId);
                     if (item != null) StaffId = item.Id;
                     else StaffId = 0;
                 }

@@ -57,9 +57,9 @@ namespace www.Admin
                 Message("Bạn phải nhập vào tên mật khẩu.");
                 return false;
             }
-            List<RelaxLoginsDataContract> lstsType = (List<RelaxLoginsDataContract>)_cache["Staff"];
-            if (lstsType == null) return false;
-            RelaxLoginsDataContract item = lstsType.FirstOrDefault(p => p.UserName == txtUsername.Value && p.Active==1);
+            List<RelaxLoginsDataContract> lstLogin = (List<RelaxLoginsDataContract>)_cache["Staff"];
+            if (lstLogin == null) return false;
+            RelaxLoginsDataContract item = lstLogin.FirstOrDefault(p => p.UserName == txtUsername.Value && p.Active==1);
             if (item == null)
             {
                 Message("Tài khoản không tồn tại.");

@@ -1,2 +1,2 @@
 <%@ Control Language="C#" AutoEventWireup="true" CodeBehind="Menus.ascx.cs" Inherits="www.Admin.ucControl.Menus" %>
-<div class="menus"><%= Logout() %></div>
+<div class="menus"><%= LoadMenu() %></div>

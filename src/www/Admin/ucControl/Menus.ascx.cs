@@ -14,7 +14,7 @@ namespace www.Admin.ucControl
         /// Builds the top navigation bar as raw HTML. The session user name is HTML-encoded because
         /// it is inserted into markup.
         /// </summary>
-        protected string Logout()
+        protected string LoadMenu()
         {
             string text = "<ul class=\"nav\">";
             text += " <li><a href='../Admin/Default.aspx' > Trang chủ </a></li>";
