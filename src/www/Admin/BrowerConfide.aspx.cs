@@ -294,7 +294,7 @@ namespace www.Admin
                 {
 
                     var filename = Path.GetFileName(fufileimages.FileName);
-                    var imageLogos = new List<RelaxStoryDataContract>();
+                    var stories = new List<RelaxStoryDataContract>();
                     if (news == null) return;
                     var itemnew = news.FirstOrDefault(p => p.Id == _id && p.Languagecode == iLanguageCode);
                     if (itemnew == null)
@@ -308,7 +308,7 @@ namespace www.Admin
                     {
                         strFileurlimg += filename;
                     }
-                    var logoView = new RelaxStoryDataContract
+                    var story = new RelaxStoryDataContract
                                    {
                                        Id = _id,
                                        Active = isActive,
@@ -330,9 +330,9 @@ namespace www.Admin
                                        Report =itemnew.Report
 
                                    };
-                    imageLogos.Add(logoView);
+                    stories.Add(story);
 
-                    if (_storyControllers.Update(imageLogos))
+                    if (_storyControllers.Update(stories))
                     {
                         if (!string.IsNullOrEmpty(filename))
                         {
@@ -340,7 +340,7 @@ namespace www.Admin
                             fufileimages.SaveAs(Server.MapPath("~/" + strFileurlimg));
                         }
                         var ketdentin = "";
-                        foreach (var item in imageLogos)
+                        foreach (var item in stories)
                         {
                             var existsItem =
                                 news.FirstOrDefault(
@@ -349,32 +349,32 @@ namespace www.Admin
                             {
                                 existsItem.Name = item.Name;
                                 existsItem.Tag = item.Tag;
-                                existsItem.Priority = imageLogos[0].Priority;
+                                existsItem.Priority = stories[0].Priority;
                                 existsItem.Keyword = item.Keyword;
                                 existsItem.Decription = item.Decription;
-                                existsItem.Active = imageLogos[0].Active;
-                                existsItem.Image = imageLogos[0].Image;
+                                existsItem.Active = stories[0].Active;
+                                existsItem.Image = stories[0].Image;
                                 existsItem.Detail = item.Detail;
-                                existsItem.Userid = imageLogos[0].Userid;
-                                existsItem.IsDefault = imageLogos[0].IsDefault;
-                                existsItem.CategoryId = imageLogos[0].CategoryId;
-                                existsItem.UserBrower = imageLogos[0].UserBrower;
+                                existsItem.Userid = stories[0].Userid;
+                                existsItem.IsDefault = stories[0].IsDefault;
+                                existsItem.CategoryId = stories[0].CategoryId;
+                                existsItem.UserBrower = stories[0].UserBrower;
                             }
                             else
                             {
-                                item.Priority = imageLogos[0].Priority;
-                                item.Active = imageLogos[0].Active;
-                                item.Image = imageLogos[0].Image;
-                                item.Userid = imageLogos[0].Userid;
-                                item.IsDefault = imageLogos[0].IsDefault;
-                                item.CategoryId = imageLogos[0].CategoryId;
-                                item.UserBrower = imageLogos[0].UserBrower;
-                                item.View = imageLogos[0].View;
-                                item.Report = imageLogos[0].Report;
+                                item.Priority = stories[0].Priority;
+                                item.Active = stories[0].Active;
+                                item.Image = stories[0].Image;
+                                item.Userid = stories[0].Userid;
+                                item.IsDefault = stories[0].IsDefault;
+                                item.CategoryId = stories[0].CategoryId;
+                                item.UserBrower = stories[0].UserBrower;
+                                item.View = stories[0].View;
+                                item.Report = stories[0].Report;
                                 news.Add(item);
                             }
-                            if (imageLogos[0].CategoryId == (int) Commons.ECategory.Knowledge ||
-                                imageLogos[0].CategoryId == (int) Commons.ECategory.HeathyFood)
+                            if (stories[0].CategoryId == (int) Commons.ECategory.Knowledge ||
+                                stories[0].CategoryId == (int) Commons.ECategory.HeathyFood)
                             {
                                 ketdentin = "http://site.example/Home/NewsDetail/" +
                                             (item.Languagecode == (int) Commons.ELanguage.VietNam
@@ -382,11 +382,11 @@ namespace www.Admin
                                                 : (item.Languagecode == (int) Commons.ELanguage.English ? "en-US" : "zh-CN")) + "/" + item.CategoryId + "/" +
                                             item.Id + "/" + item.Tag;
                             }
-                            if (imageLogos[0].CategoryId == (int)Commons.ECategory.HistoryWomen ||
-                                imageLogos[0].CategoryId == (int)Commons.ECategory.ElegantWoman ||
-                                imageLogos[0].CategoryId == (int) Commons.ECategory.Women ||
-                                imageLogos[0].CategoryId == (int)Commons.ECategory.Lifestyle ||
-                                imageLogos[0].CategoryId == (int)Commons.ECategory.Affair)
+                            if (stories[0].CategoryId == (int)Commons.ECategory.HistoryWomen ||
+                                stories[0].CategoryId == (int)Commons.ECategory.ElegantWoman ||
+                                stories[0].CategoryId == (int) Commons.ECategory.Women ||
+                                stories[0].CategoryId == (int)Commons.ECategory.Lifestyle ||
+                                stories[0].CategoryId == (int)Commons.ECategory.Affair)
                             {
                                 ketdentin = "http://site.example/Home/StoryDetail/" +
                                             (item.Languagecode == (int)Commons.ELanguage.VietNam
@@ -394,10 +394,10 @@ namespace www.Admin
                                                 : (item.Languagecode == (int)Commons.ELanguage.English ? "en-US" : "zh-CN")) + "/" + item.CategoryId + "/" +
                                             item.Id + "/" + item.Tag;
                             }
-                            if (imageLogos[0].CategoryId == (int) Commons.ECategory.BondageFashion ||
-                                imageLogos[0].CategoryId == (int) Commons.ECategory.SexyStory ||
-                                imageLogos[0].CategoryId == (int) Commons.ECategory.LoveSpareTime ||
-                                imageLogos[0].CategoryId ==
+                            if (stories[0].CategoryId == (int) Commons.ECategory.BondageFashion ||
+                                stories[0].CategoryId == (int) Commons.ECategory.SexyStory ||
+                                stories[0].CategoryId == (int) Commons.ECategory.LoveSpareTime ||
+                                stories[0].CategoryId ==
                                 (int) Commons.ECategory.HowSpiceLoveLifeItUp)
                             {
                                 ketdentin = "http://site.example/Home/AngleSaidDetail/" +

@@ -619,11 +619,11 @@ namespace www.Admin
                     userId = lUserClient.Id;
                 }
             }
-            var lStoryDataContractsf = (List<RelaxStoryDataContract>)_cache["News"];
+            var lStories = (List<RelaxStoryDataContract>)_cache["News"];
 
-            if (lStoryDataContractsf != null)
+            if (lStories != null)
             {
-                var lstory = from c in lStoryDataContractsf
+                var lstory = from c in lStories
                              where c.Languagecode == Convert.ToInt32(ddlLanguage.SelectedValue) && c.UserBrower == userId && c.CategoryId == Convert.ToInt32(string.IsNullOrEmpty(ddlCategory1.SelectedValue) ? "0" : ddlCategory1.SelectedValue)
                              select new
                              {

@@ -366,11 +366,11 @@ namespace www.Admin
 
             if (_cache["StaffMenu"] == null)
             {
-                var lMenu = _menuMemberController.GetMenuMemberDataContracts();
-                if (lMenu.Any())
+                var lMenuMember = _menuMemberController.GetMenuMemberDataContracts();
+                if (lMenuMember.Any())
                 {
                     var policy = new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };
-                    _cache.Set("StaffMenu", lMenu.ToList(), policy);
+                    _cache.Set("StaffMenu", lMenuMember.ToList(), policy);
                 }
             }
 
