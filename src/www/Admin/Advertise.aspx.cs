@@ -378,7 +378,7 @@ namespace www.Admin
             try
             {
                 if (grid_advertise.Rows.Count <= 0) return;
-                int flag = 0;
+                int count = 0;
                 List<long> lDeleteIds = new List<long>();
                 for (int i = 0; i < grid_advertise.Rows.Count; i++)
                 {
@@ -387,8 +387,8 @@ namespace www.Admin
                     if (select == true)
                     {
                         //id
-                        string ID = ((Label)grid_advertise.Rows[i].FindControl("lblid")).Text;
-                        lDeleteIds.Add(Convert.ToInt32(ID));
+                        string id = ((Label)grid_advertise.Rows[i].FindControl("lblid")).Text;
+                        lDeleteIds.Add(Convert.ToInt32(id));
                     }
                 }
                 _advertiseControllers.Delete(lDeleteIds, Convert.ToInt32(ddlLanguage1.SelectedValue));
@@ -400,12 +400,12 @@ namespace www.Admin
                         var p = lAdvertiseDataContracts.FirstOrDefault(p1 => p1.Id == id && p1.Languagecode == Convert.ToInt32(ddlLanguage1.SelectedValue));
                         if (p == null) continue;
                         lAdvertiseDataContracts.Remove(p);
-                        flag++;
+                        count++;
                     }
                 }
-                if (flag != 0)
+                if (count != 0)
                 {
-                    Message("Có " + flag + "bản ghi được Xóa Thành Công");
+                    Message("Có " + count + "bản ghi được Xóa Thành Công");
                 }
                 else
                 {

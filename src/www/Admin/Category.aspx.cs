@@ -628,7 +628,7 @@ namespace www.Admin
             try
             {
                 if (grid_Category.Rows.Count <= 0) return;
-                int check = 0;
+                int count = 0;
                 var lIds = new List<long>();
                 for (int i = 0; i < grid_Category.Rows.Count; i++)
                 {
@@ -650,17 +650,17 @@ namespace www.Admin
                     foreach (var id in lIds)
                     {
                         // Only the main-language row, the one deleted above, is removed, so any
-                        // other language rows for that Id stay. check counts the rows removed.
+                        // other language rows for that Id stay. count is the number of rows removed.
                         var value = valueCache.FirstOrDefault(p => p.Id == id && p.Languagecode == 1);
                         if (value != null)
                         {
                             valueCache.Remove(value);
-                            check++;
+                            count++;
                         }
                     }
                 }
-                if (check != 0)
-                    Message("Có " + check + "bản ghi được Xóa Thành Công");
+                if (count != 0)
+                    Message("Có " + count + "bản ghi được Xóa Thành Công");
                 else
                     Message("Không có bản ghi nào được xóa !");
                 LoadData();

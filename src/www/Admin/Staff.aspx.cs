@@ -360,7 +360,6 @@ namespace www.Admin
                     }
                     else
                     {
-                        // START SAVE
                         var logins = (List<RelaxLoginsDataContract>)_cache["Staff"];
                         if (logins == null)
                         {
@@ -509,23 +508,23 @@ namespace www.Admin
             {
                 var login = (List<RelaxLoginsDataContract>)_cache["Staff"];
                 if (grid_staff.Rows.Count <= 0) return;
-                int cout = 0;
-                var id = new List<long>();
+                int count = 0;
+                var ids = new List<long>();
                 for (int i = 0; i < grid_staff.Rows.Count; i++)
                 {
-                    bool b = ((CheckBox)grid_staff.Rows[i].FindControl("chkselect")).Checked;
-                    if (b)
+                    bool isChecked = ((CheckBox)grid_staff.Rows[i].FindControl("chkselect")).Checked;
+                    if (isChecked)
                     {
                         var labelid = ((Label)grid_staff.Rows[i].FindControl("lblid")).Text;
-                        id.Add(Convert.ToInt32(labelid));
+                        ids.Add(Convert.ToInt32(labelid));
                     }
                 }
 
                 // The logins go only once the staff records are gone.
-                var deleted = _staffController.Delete(id);
+                var deleted = _staffController.Delete(ids);
                 if (deleted && login != null)
                 {
-                    foreach (long staffId in id)
+                    foreach (long staffId in ids)
                     {
                         var user = login.FirstOrDefault(p => p.StaffId == staffId);
                         if (user != null)
@@ -543,20 +542,20 @@ namespace www.Admin
                     var load = (List<RelaxStaffDataContract>)_cache["Employee"];
                     if (load.Any())
                     {
-                        foreach (long item in id)
+                        foreach (long item in ids)
                         {   
                             var useritem = load.FirstOrDefault(p => p.Id == item);
                             if (useritem != null)
                             {
                                 load.Remove(useritem);
-                                cout += 1;
+                                count += 1;
                             }
                         }
                     }
                     LoadData();
-                    if (cout != 0)
+                    if (count != 0)
                     {
-                        Message("Có " + cout + "bản ghi được Xóa Thành Công");
+                        Message("Có " + count + "bản ghi được Xóa Thành Công");
                     }
                     else
                     {
