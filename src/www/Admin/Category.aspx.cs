@@ -25,7 +25,7 @@ namespace www.Admin
         /// This is the working set of translation rows for the category being edited or created. It
         /// holds every row except the main language, and Save sends it along with the main row.
         /// </summary>
-        private List<RelaxCategoryDataContract> _lAdvertiseValue { get { return (List<RelaxCategoryDataContract>)Session["Category._lAdvertiseValue"]; } set { Session["Category._lAdvertiseValue"] = value; } }
+        private List<RelaxCategoryDataContract> _lTranslations { get { return (List<RelaxCategoryDataContract>)Session["Category._lAdvertiseValue"]; } set { Session["Category._lAdvertiseValue"] = value; } }
         readonly ObjectCache _cache = MemoryCache.Default;
         readonly LanguageController _languageController = new LanguageController();
         readonly CategoryController _categoryController = new CategoryController();
@@ -77,7 +77,7 @@ namespace www.Admin
             // Update, and keeps translation adds from seeding rows from an existing category.
             _insert = true;
             _id = 0;
-            _lAdvertiseValue = null;
+            _lTranslations = null;
             grvNgonngu.DataSource = null;
             grvNgonngu.DataBind();
         }
@@ -185,10 +185,10 @@ namespace www.Admin
                     ddlType.Value = value.Type.ToString();
                     // Translations are all the rows with the same Id and a language code other
                     // than 1. The grid binds an anonymous projection of them, while
-                    // _lAdvertiseValue keeps the actual cached objects, so later edits change
+                    // _lTranslations keeps the actual cached objects, so later edits change
                     // cache entries directly.
                     var valueTemp = data.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
-                    _lAdvertiseValue = valueTemp;
+                    _lTranslations = valueTemp;
                     var valueChangeLanguage = valueTemp.Select(c => new
                     {
                         c.Active,
@@ -216,7 +216,7 @@ namespace www.Admin
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
-                    _lAdvertiseValue = null;
+                    _lTranslations = null;
                 }
                 if (e.CommandName == "cmd_active")
                 {
@@ -229,7 +229,7 @@ namespace www.Admin
                         LoadData();
                         Message("Cập nhật Thành Công");
                         _id = 0;
-                        _lAdvertiseValue = null;
+                        _lTranslations = null;
                     }
                 }
             }
@@ -312,7 +312,7 @@ namespace www.Admin
             {
                 if (iD > 0)
                 {
-                    if (_lAdvertiseValue == null)
+                    if (_lTranslations == null)
                     {
                         if (lData != null)
                         {
@@ -325,18 +325,18 @@ namespace www.Admin
                             {
                                 listValue = new List<RelaxCategoryDataContract>();
                             }
-                            _lAdvertiseValue = listValue;
+                            _lTranslations = listValue;
                         }
                         else
                         {
-                            _lAdvertiseValue = new List<RelaxCategoryDataContract>();
+                            _lTranslations = new List<RelaxCategoryDataContract>();
                         }
                     }
                     int languageCode = Convert.ToInt32(ddlLanguage.Value);
                     // A category can hold only one row per language code. A second add for the
                     // same code is refused unless _insertNew is set, and then it overwrites that
                     // row in place.
-                    var searchValue = _lAdvertiseValue.Where(p => p.Languagecode == languageCode).ToList();
+                    var searchValue = _lTranslations.Where(p => p.Languagecode == languageCode).ToList();
                     if (searchValue.Any())
                     {
                         if (_insertNew)
@@ -368,17 +368,17 @@ namespace www.Admin
                             Decription = txtDecription_Value.Value,
                             Keyword = txtKeywordValue.Value
                         };
-                        _lAdvertiseValue.Add(lHtmlDataContract);
+                        _lTranslations.Add(lHtmlDataContract);
                     }
                 }
                 else
                 {
-                    if (_lAdvertiseValue == null)
+                    if (_lTranslations == null)
                     {
-                        _lAdvertiseValue = new List<RelaxCategoryDataContract>();
+                        _lTranslations = new List<RelaxCategoryDataContract>();
                     }
                     int languageCode = Convert.ToInt32(ddlLanguage.Value);
-                    var searchValue = _lAdvertiseValue.Where(p => p.Languagecode == languageCode).ToList();
+                    var searchValue = _lTranslations.Where(p => p.Languagecode == languageCode).ToList();
                     if (searchValue.Any())
                     {
                         if (_insertNew)
@@ -410,10 +410,10 @@ namespace www.Admin
                             Decription = txtDecription_Value.Value,
                             Keyword = txtKeywordValue.Value
                         };
-                        _lAdvertiseValue.Add(lHtmlDataContract);
+                        _lTranslations.Add(lHtmlDataContract);
                     }
                 }
-                grvNgonngu.DataSource = _lAdvertiseValue;
+                grvNgonngu.DataSource = _lTranslations;
                 grvNgonngu.DataBind();
             }
             else
@@ -427,7 +427,7 @@ namespace www.Admin
             if (iLanguageCode <= 0) return;
             // Lookup is by language code inside the working list, since every row in it shares the
             // same category Id.
-            var value = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+            var value = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
             if (value == null) return;
             txtName_Value.Value = value.Name;
             txtDecription_Value.Value = value.Decription;
@@ -444,19 +444,19 @@ namespace www.Admin
             if (_id > 0)
             {
                 _categoryController.Delete(new List<long> { _id }, iLanguageCode);
-                if (_lAdvertiseValue != null)
+                if (_lTranslations != null)
                 {
-                    var value = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                    var value = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
                     // If no row matches, value is null, and List.Remove(null) just returns false.
-                    _lAdvertiseValue.Remove(value);
+                    _lTranslations.Remove(value);
                 }
             }
-            else if (_lAdvertiseValue != null)
+            else if (_lTranslations != null)
             {
-                var value = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
-                _lAdvertiseValue.Remove(value);
+                var value = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                _lTranslations.Remove(value);
             }
-            grvNgonngu.DataSource = _lAdvertiseValue;
+            grvNgonngu.DataSource = _lTranslations;
             grvNgonngu.DataBind();
         }
 
@@ -502,12 +502,12 @@ namespace www.Admin
                         categoryForMain.Type = Convert.ToInt32(ddlType.Value);
                     }
                     listValue.Add(categoryForMain);
-                    // Only the edit path reaches this point, and it relies on _lAdvertiseValue
+                    // Only the edit path reaches this point, and it relies on _lTranslations
                     // being non-null; it is set when the row's edit command loads the translation
                     // rows for this category.
-                    if (_lAdvertiseValue.Count > 0)
+                    if (_lTranslations.Count > 0)
                     {
-                        listValue.AddRange(_lAdvertiseValue);
+                        listValue.AddRange(_lTranslations);
                     }
 
                     if (_categoryController.Update(listValue))
@@ -547,7 +547,7 @@ namespace www.Admin
                         _cache.Set("Category", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         _id = 0;
-                        _lAdvertiseValue = null;
+                        _lTranslations = null;
                         pncontrols.Visible = false;
                         pnviews.Visible = true;
                         LoadCategoryType();
@@ -572,9 +572,9 @@ namespace www.Admin
                     }
                     listValue.Add(categoryForMain);
 
-                    if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
+                    if (_lTranslations != null && _lTranslations.Count > 0)
                     {
-                        listValue.AddRange(_lAdvertiseValue);
+                        listValue.AddRange(_lTranslations);
                     }
 
                     // Add returns the new category Id. The loop below stamps that Id onto the main
@@ -598,7 +598,7 @@ namespace www.Admin
                     data.AddRange(listValue);
                     _cache.Set("Category", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Thêm Thành Công !");
-                    _lAdvertiseValue = null;
+                    _lTranslations = null;
                     grvNgonngu.DataSource = null;
                     grvNgonngu.DataBind();
                     LoadCategoryType();
@@ -618,7 +618,7 @@ namespace www.Admin
             // leftover Id or translation list.
             _insert = false;
             _id = 0;
-            _lAdvertiseValue = null;
+            _lTranslations = null;
             _insertNew = false;
             LoadData();
         }

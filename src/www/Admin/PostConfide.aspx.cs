@@ -23,7 +23,7 @@ namespace www.Admin
         private readonly MenuController _menuController = new MenuController();
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly Controllers.XMLClass _xmlClass = new Controllers.XMLClass();
-        private List<RelaxStoryDataContract> _lAdvertiseValue { get { return (List<RelaxStoryDataContract>)Session["PostConfide._lAdvertiseValue"]; } set { Session["PostConfide._lAdvertiseValue"] = value; } }
+        private List<RelaxStoryDataContract> _lTranslations { get { return (List<RelaxStoryDataContract>)Session["PostConfide._lAdvertiseValue"]; } set { Session["PostConfide._lAdvertiseValue"] = value; } }
         private bool _insert { get { return Convert.ToBoolean(Session["PostConfide._insert"]); } set { Session["PostConfide._insert"] = value; } }
         private int _id { get { return Convert.ToInt32(Session["PostConfide._id"]); } set { Session["PostConfide._id"] = value; } }
         private bool _insertNew { get { return Convert.ToBoolean(Session["PostConfide._insertNew"]); } set { Session["PostConfide._insertNew"] = value; } }
@@ -106,7 +106,7 @@ namespace www.Admin
             Donew();
             _insert = true;
             _id = 0;
-            _lAdvertiseValue = null;
+            _lTranslations = null;
         }
 
         #endregion
@@ -204,9 +204,9 @@ namespace www.Admin
                     ddlCategory.Value = newsDataContract.CategoryId.ToString();
                     txtDetail.Value = HttpUtility.HtmlDecode(newsDataContract.Detail);
                     // Copies, so that edits not yet saved stay out of the cached list.
-                    var lAdvertiseValue = l.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
-                    _lAdvertiseValue = lAdvertiseValue;
-                    var lData = lAdvertiseValue.Select(c => new { c.Active, c.Decription, c.Id, c.Keyword, c.Languagecode, c.Name, c.Priority, c.Tag });
+                    var lTranslations = l.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
+                    _lTranslations = lTranslations;
+                    var lData = lTranslations.Select(c => new { c.Active, c.Decription, c.Id, c.Keyword, c.Languagecode, c.Name, c.Priority, c.Tag });
                     grvNgonngu.DataSource = lData.ToList();
                     grvNgonngu.DataBind();
                     pncontrols.Visible = true;
@@ -229,7 +229,7 @@ namespace www.Admin
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
-                    _lAdvertiseValue = null;
+                    _lTranslations = null;
                 }
                 else if (e.CommandName == "cmd_active")
                 {
@@ -241,7 +241,7 @@ namespace www.Admin
                         LoadData();
                         Message("Cập nhật Thành Công");
                         _id = 0;
-                        _lAdvertiseValue = null;
+                        _lTranslations = null;
                     }
                 }
                 else if (e.CommandName == "cmd_Detail")
@@ -492,7 +492,7 @@ namespace www.Admin
                 if (iD > 0)
                 {
 
-                    if (_lAdvertiseValue == null)
+                    if (_lTranslations == null)
                     {
                         if (lData != null)
                         {
@@ -502,16 +502,16 @@ namespace www.Admin
                             {
                                 l = new List<RelaxStoryDataContract>();
                             }
-                            _lAdvertiseValue = l;
+                            _lTranslations = l;
                         }
                         else
                         {
-                            _lAdvertiseValue = new List<RelaxStoryDataContract>();
+                            _lTranslations = new List<RelaxStoryDataContract>();
                         }
                     }
 
                     int languageCode = Convert.ToInt32(ddlLanguage.Value);
-                    var l2 = _lAdvertiseValue.Where(p => p.Languagecode == languageCode).ToList();
+                    var l2 = _lTranslations.Where(p => p.Languagecode == languageCode).ToList();
                     if (l2.Any())
                     {
                         if (_insertNew)
@@ -545,18 +545,18 @@ namespace www.Admin
                             Keyword = txtKeywordValue.Value,
                             Detail = HttpUtility.HtmlEncode(txtDetailValue.Value)
                         };
-                        _lAdvertiseValue.Add(newsDataContract);
+                        _lTranslations.Add(newsDataContract);
                     }
 
                 }
                 else
                 {
-                    if (_lAdvertiseValue == null)
+                    if (_lTranslations == null)
                     {
-                        _lAdvertiseValue = new List<RelaxStoryDataContract>();
+                        _lTranslations = new List<RelaxStoryDataContract>();
                     }
                     int languageCode = Convert.ToInt32(ddlLanguage.Value);
-                    var l = _lAdvertiseValue.Where(p => p.Languagecode == languageCode).ToList();
+                    var l = _lTranslations.Where(p => p.Languagecode == languageCode).ToList();
                     if (l.Any())
                     {
                         if (_insertNew)
@@ -590,13 +590,13 @@ namespace www.Admin
                             Detail = HttpUtility.HtmlEncode(txtDetailValue.Value)
 
                         };
-                        _lAdvertiseValue.Add(newsDataContract);
+                        _lTranslations.Add(newsDataContract);
                     }
                 }
 
                 #endregion
 
-                grvNgonngu.DataSource = _lAdvertiseValue.Select(c => new { c.Active, c.Decription, c.Id, c.Keyword, c.Languagecode, c.Name, c.Priority, c.Tag }).ToList();
+                grvNgonngu.DataSource = _lTranslations.Select(c => new { c.Active, c.Decription, c.Id, c.Keyword, c.Languagecode, c.Name, c.Priority, c.Tag }).ToList();
                 grvNgonngu.DataBind();
             }
             else
@@ -615,7 +615,7 @@ namespace www.Admin
             {
                 return;
             }
-            var item = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+            var item = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
             if (item != null)
             {
                 txtName_Value.Value = item.Name;
@@ -640,32 +640,32 @@ namespace www.Admin
             if (_id > 0)
             {
                 _storyController.Delete(new List<long> { _id }, iLanguageCode);
-                if (_lAdvertiseValue != null)
+                if (_lTranslations != null)
                 {
-                    var item = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                    var item = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
                     if (item != null)
                     {
                         //Xóa ảnh trong thư mục
                         Controllers.Utilities.DeleteFile(Server.MapPath(@"~/" + item.Image));
-                        _lAdvertiseValue.Remove(item);
+                        _lTranslations.Remove(item);
                     }
                 }
 
             }
             else
             {
-                if (_lAdvertiseValue != null)
+                if (_lTranslations != null)
                 {
-                    var item = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                    var item = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
                     if (item != null)
                     {
                         //Xóa ảnh trong thư mục
                         Controllers.Utilities.DeleteFile(Server.MapPath(@"~/" + item.Image));
-                        _lAdvertiseValue.Remove(item);
+                        _lTranslations.Remove(item);
                     }
                 }
             }
-            grvNgonngu.DataSource = _lAdvertiseValue;
+            grvNgonngu.DataSource = _lTranslations;
             grvNgonngu.DataBind();
         }
 
@@ -757,9 +757,9 @@ namespace www.Admin
                         };
                         lAdvertiseDataContracs.Add(newsDataContract);
 
-                        if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
+                        if (_lTranslations != null && _lTranslations.Count > 0)
                         {
-                            lAdvertiseDataContracs.AddRange(_lAdvertiseValue);
+                            lAdvertiseDataContracs.AddRange(_lTranslations);
                         }
                         if (_storyController.Update(lAdvertiseDataContracs))
                         {
@@ -840,7 +840,7 @@ namespace www.Admin
                             grvNgonngu.DataBind();
                             LoadData();
                             _id = 0;
-                            _lAdvertiseValue = null;
+                            _lTranslations = null;
                             pncontrols.Visible = false;
                             pnviews.Visible = true;
                         }
@@ -876,9 +876,9 @@ namespace www.Admin
 
                         };
                         lAdvertiseDataContracs.Add(newsDataContract);
-                        if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
+                        if (_lTranslations != null && _lTranslations.Count > 0)
                         {
-                            lAdvertiseDataContracs.AddRange(_lAdvertiseValue);
+                            lAdvertiseDataContracs.AddRange(_lTranslations);
                         }
                         long id = _storyController.Add(lAdvertiseDataContracs);
                         if (id > 0)
@@ -930,7 +930,7 @@ namespace www.Admin
                             // The form now edits the story just added: saving again updates it.
                             _insert = false;
                             _id = Convert.ToInt32(id);
-                            _lAdvertiseValue = null;
+                            _lTranslations = null;
                         }
                     }
                 }
@@ -956,7 +956,7 @@ namespace www.Admin
             pnDetail.Visible = false;
             _insert = false;
             _id = 0;
-            _lAdvertiseValue = null;
+            _lTranslations = null;
             _insertNew = false;
             LoadData();
         }

@@ -28,7 +28,7 @@ namespace www.Admin
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly PhotoController _photoController = new PhotoController();
         private XMLClass _xmlClass = new XMLClass();
-        private List<RelaxPhotoDataContract> _lAdvertiseValue { get { return (List<RelaxPhotoDataContract>)Session["PostPhoto._lAdvertiseValue"]; } set { Session["PostPhoto._lAdvertiseValue"] = value; } }
+        private List<RelaxPhotoDataContract> _lTranslations { get { return (List<RelaxPhotoDataContract>)Session["PostPhoto._lAdvertiseValue"]; } set { Session["PostPhoto._lAdvertiseValue"] = value; } }
         private bool _insertNew { get { return Convert.ToBoolean(Session["PostPhoto._insertNew"]); } set { Session["PostPhoto._insertNew"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
@@ -85,7 +85,7 @@ namespace www.Admin
 
             _insert = true;
             _id = 0;
-            _lAdvertiseValue = null;
+            _lTranslations = null;
 
             grvNgonngu.DataSource = null;
             grvNgonngu.DataBind();
@@ -174,7 +174,7 @@ namespace www.Admin
 
                         // Copies, so that edits not yet saved stay out of the cached list.
                         var adwithLanguage = lAdvertises.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
-                        _lAdvertiseValue = adwithLanguage;
+                        _lTranslations = adwithLanguage;
 
                         var query = (from c in adwithLanguage
                                      select new
@@ -205,7 +205,7 @@ namespace www.Admin
                         LoadData();
                         Message("Xóa Thành Công");
                         _id = 0;
-                        _lAdvertiseValue = null;
+                        _lTranslations = null;
                         #endregion
                     break;
                     case "cmd_active":
@@ -217,7 +217,7 @@ namespace www.Admin
                             Message("Cập nhật Thành Công");
 
                             _id = 0;
-                            _lAdvertiseValue = null;
+                            _lTranslations = null;
                         }
                         break;
                     case "cmd_Detail":
@@ -520,7 +520,7 @@ namespace www.Admin
 
                 if (iD > 0)
                 {
-                    if (_lAdvertiseValue == null)
+                    if (_lTranslations == null)
                     {
                         if (lData != null)
                         {
@@ -530,18 +530,18 @@ namespace www.Admin
                             {
                                 lTemp = new List<RelaxPhotoDataContract>();
                             }
-                            _lAdvertiseValue = lTemp;
+                            _lTranslations = lTemp;
                         }
                         else
                         {
-                            _lAdvertiseValue = new List<RelaxPhotoDataContract>();
+                            _lTranslations = new List<RelaxPhotoDataContract>();
                         }
 
                     }
 
                     int languageCode = Convert.ToInt32(ddlLanguage.Value);
                     var languageWithId =
-                        _lAdvertiseValue.Where(p => p.Languagecode == languageCode).ToList();
+                        _lTranslations.Where(p => p.Languagecode == languageCode).ToList();
                     if (languageWithId.Any())
                     {
                         #region insert lAvertiseValue
@@ -592,19 +592,19 @@ namespace www.Admin
                             dataContract.Image = physicalPath;
                             postedFile.SaveAs(Server.MapPath("~/" + physicalPath));
                         }
-                        _lAdvertiseValue.Add(dataContract);
+                        _lTranslations.Add(dataContract);
                     }
 
                 }
                 else
                 {
-                    if (_lAdvertiseValue == null)
+                    if (_lTranslations == null)
                     {
-                        _lAdvertiseValue = new List<RelaxPhotoDataContract>();
+                        _lTranslations = new List<RelaxPhotoDataContract>();
                     }
                     int languageCode = Convert.ToInt32(ddlLanguage.Value);
                     var languageWithId =
-                        _lAdvertiseValue.Where(p => p.Languagecode == languageCode).ToList();
+                        _lTranslations.Where(p => p.Languagecode == languageCode).ToList();
                     if (languageWithId.Any())
                     {
                         #region insert lAvertiseValue
@@ -653,12 +653,12 @@ namespace www.Admin
                             dataContract.Image = physicalPath;
                             postedFile.SaveAs(Server.MapPath("~/" + physicalPath));
                         }
-                        _lAdvertiseValue.Add(dataContract);
+                        _lTranslations.Add(dataContract);
                     }
                 }
                 #endregion
 
-                var query = (from c in _lAdvertiseValue
+                var query = (from c in _lTranslations
                              select new
                              {
                                  Active = c.Active,
@@ -689,7 +689,7 @@ namespace www.Admin
             }
 
             var dataContractResult =
-                _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
             if (dataContractResult != null)
             {
                 txtName_Value.Value = dataContractResult.Name;
@@ -716,13 +716,13 @@ namespace www.Admin
                 var deleted = _photoController.Delete(new List<long>() { _id }, iLanguageCode);
                 if (deleted)
                 {
-                    if (_lAdvertiseValue != null)
+                    if (_lTranslations != null)
                     {
-                        var item = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                        var item = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
                         if (item != null)
                         {
                             Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
-                            _lAdvertiseValue.Remove(item);
+                            _lTranslations.Remove(item);
                         }
 
                     }
@@ -730,17 +730,17 @@ namespace www.Admin
             }
             else
             {
-                if (_lAdvertiseValue != null)
+                if (_lTranslations != null)
                 {
-                    var item = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                    var item = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
                     if (item != null)
                     {
                         Utilities.DeleteFile(Server.MapPath("~/" + item.Image));
-                        _lAdvertiseValue.Remove(item);
+                        _lTranslations.Remove(item);
                     }
                 }
             }
-            grvNgonngu.DataSource = _lAdvertiseValue;
+            grvNgonngu.DataSource = _lTranslations;
             grvNgonngu.DataBind();
         }
 
@@ -828,9 +828,9 @@ namespace www.Admin
                         UserBrower = dContract.UserBrower
                     };
                     lAdvertises.Add(dataContract);
-                    if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
+                    if (_lTranslations != null && _lTranslations.Count > 0)
                     {
-                        lAdvertises.AddRange(_lAdvertiseValue);
+                        lAdvertises.AddRange(_lTranslations);
                     }
 
                     if (_photoController.Update(lAdvertises))
@@ -906,7 +906,7 @@ namespace www.Admin
                         LoadData();
 
                         _id = 0;
-                        _lAdvertiseValue = null;
+                        _lTranslations = null;
 
                         pncontrols.Visible = false;
                         pnDetail.Visible = false;
@@ -947,9 +947,9 @@ namespace www.Admin
                         dataContract.Image = physicalPath;
                     }
                     lAdvertises.Add(dataContract);
-                    if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
+                    if (_lTranslations != null && _lTranslations.Count > 0)
                     {
-                        lAdvertises.AddRange(_lAdvertiseValue);
+                        lAdvertises.AddRange(_lTranslations);
                     }
 
                     long id = _photoController.Add(lAdvertises);
@@ -1000,7 +1000,7 @@ namespace www.Admin
                     // The form now edits the photo just added: saving again updates it.
                     _insert = false;
                     _id = Convert.ToInt32(id);
-                    _lAdvertiseValue = null;
+                    _lTranslations = null;
 
                 }
                 #endregion
@@ -1018,7 +1018,7 @@ namespace www.Admin
             pnDetail.Visible = false;
             _insert = false;
             _id = 0;
-            _lAdvertiseValue = null;
+            _lTranslations = null;
             _insertNew = false;
             LoadData();
         }

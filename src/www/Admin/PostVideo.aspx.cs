@@ -23,7 +23,7 @@ namespace www.Admin
         private readonly global::Controllerss.CategoryController _categoryController = new global::Controllerss.CategoryController();
         private readonly VideoController _videoController = new VideoController();
         private readonly XMLClass _xmlClass = new XMLClass();
-        private List<RelaxVideoDataContract> _lAdvertiseValue { get { return (List<RelaxVideoDataContract>)Session["PostVideo._lAdvertiseValue"]; } set { Session["PostVideo._lAdvertiseValue"] = value; } }
+        private List<RelaxVideoDataContract> _lTranslations { get { return (List<RelaxVideoDataContract>)Session["PostVideo._lAdvertiseValue"]; } set { Session["PostVideo._lAdvertiseValue"] = value; } }
         private bool _insert { get { return Convert.ToBoolean(Session["PostVideo._insert"]); } set { Session["PostVideo._insert"] = value; } }
         private int _id { get { return Convert.ToInt32(Session["PostVideo._id"]); } set { Session["PostVideo._id"] = value; } }
         private bool _insertNew { get { return Convert.ToBoolean(Session["PostVideo._insertNew"]); } set { Session["PostVideo._insertNew"] = value; } }
@@ -76,7 +76,7 @@ namespace www.Admin
             Donew();
             _insert = true;
             _id = 0;
-            _lAdvertiseValue = null;
+            _lTranslations = null;
         }
         protected void lbtback_Click(object sender, EventArgs e)
         {
@@ -147,7 +147,7 @@ namespace www.Admin
                     ddlCategory.Value = item.CategoryId.ToString();
                     // Copies, so that edits not yet saved stay out of the cached list.
                     var query2 = query.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
-                    _lAdvertiseValue = query2;
+                    _lTranslations = query2;
                     var q = query2.Select(c => new
                     {
                         c.Active,
@@ -172,7 +172,7 @@ namespace www.Admin
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
-                    _lAdvertiseValue = null; 
+                    _lTranslations = null; 
                 }
                 else if (e.CommandName == "cmd_active")
                 {
@@ -182,7 +182,7 @@ namespace www.Admin
                     LoadData();
                     Message("Cập nhật Thành Công");
                     _id = 0;
-                    _lAdvertiseValue = null; 
+                    _lTranslations = null; 
                 }
                 else if (e.CommandName == "cmd_Detail")
                 {
@@ -408,7 +408,7 @@ namespace www.Admin
                 var sCode2 = sCode.IndexOf('&') > 0 ? sCode.Substring(0, sCode.IndexOf('&')) : sCode;
                 if (iD > 0)
                 {
-                    if (_lAdvertiseValue == null)
+                    if (_lTranslations == null)
                     {
                         if (lData != null)
                         {
@@ -418,15 +418,15 @@ namespace www.Admin
                             {
                                 query = new List<RelaxVideoDataContract>();
                             }
-                            _lAdvertiseValue = query;
+                            _lTranslations = query;
                         }
                         else
                         {
-                            _lAdvertiseValue = new List<RelaxVideoDataContract>();
+                            _lTranslations = new List<RelaxVideoDataContract>();
                         }
                     }
                     var iLanguageCode = Convert.ToInt32(ddlLanguage.Value);
-                    var lLanguageContracts = _lAdvertiseValue.Where(p => p.Languagecode == iLanguageCode).ToList();
+                    var lLanguageContracts = _lTranslations.Where(p => p.Languagecode == iLanguageCode).ToList();
                     if (lLanguageContracts.Any())
                     {
                         if (_insertNew)
@@ -457,17 +457,17 @@ namespace www.Admin
                             Code = sCode2,
                             Report = 0
                         };
-                        _lAdvertiseValue.Add(newContract);
+                        _lTranslations.Add(newContract);
                     }
                 }
                 else
                 {
-                    if (_lAdvertiseValue == null)
+                    if (_lTranslations == null)
                     {
-                        _lAdvertiseValue = new List<RelaxVideoDataContract>();
+                        _lTranslations = new List<RelaxVideoDataContract>();
                     }
                     var iLanguageCode = Convert.ToInt32(ddlLanguage.Value);
-                    var lLanguageContracts = _lAdvertiseValue.Where(p => p.Languagecode == iLanguageCode).ToList();
+                    var lLanguageContracts = _lTranslations.Where(p => p.Languagecode == iLanguageCode).ToList();
                     if (lLanguageContracts.Any())
                     {
                         if (_insertNew)
@@ -497,11 +497,11 @@ namespace www.Admin
                             Code = sCode2,
                             Report=0
                         };
-                        _lAdvertiseValue.Add(newContract);
+                        _lTranslations.Add(newContract);
                     }
                 }
                 grvNgonngu.DataSource =
-                    _lAdvertiseValue.Select(c => new
+                    _lTranslations.Select(c => new
                     {
                         c.Active,
                         c.CategoryId,
@@ -534,7 +534,7 @@ namespace www.Admin
             {
                 return;
             }
-            var item = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+            var item = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
             if (item != null)
             {
                 txtName_Value.Value = item.Name;
@@ -551,19 +551,19 @@ namespace www.Admin
             if (_id > 0)
             {
                 _videoController.Delete(new List<long> { _id }, iLanguageCode);
-                if (_lAdvertiseValue != null)
+                if (_lTranslations != null)
                 {
-                    var item = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
-                    _lAdvertiseValue.Remove(item);
+                    var item = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                    _lTranslations.Remove(item);
                 }
             }
-            else if (_lAdvertiseValue != null)
+            else if (_lTranslations != null)
             {
-                var item = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
-                _lAdvertiseValue.Remove(item);
+                var item = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                _lTranslations.Remove(item);
             }
 
-            grvNgonngu.DataSource = _lAdvertiseValue;
+            grvNgonngu.DataSource = _lTranslations;
             grvNgonngu.DataBind();
         }
         private void Save()
@@ -626,8 +626,8 @@ namespace www.Admin
                         View = v.View
                     };
                     items.Add(item);
-                    if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
-                        items.AddRange(_lAdvertiseValue);
+                    if (_lTranslations != null && _lTranslations.Count > 0)
+                        items.AddRange(_lTranslations);
                     if (_videoController.Update(items))
                     {
                         var url = string.Empty;
@@ -678,7 +678,7 @@ namespace www.Admin
                         grvNgonngu.DataBind();
                         LoadData();
                         _id = 0;
-                        _lAdvertiseValue = null;
+                        _lTranslations = null;
                         pncontrols.Visible = false;
                         pnviews.Visible = true;
                     }
@@ -703,8 +703,8 @@ namespace www.Admin
                         UserBrower =0
                     };
                     items.Add(item);
-                    if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
-                        items.AddRange(_lAdvertiseValue);
+                    if (_lTranslations != null && _lTranslations.Count > 0)
+                        items.AddRange(_lTranslations);
                     var iId = _videoController.Add(items);
                     if (iId > 0)
                     {
@@ -737,7 +737,7 @@ namespace www.Admin
                         // The form now edits the video just added: saving again updates it.
                         _insert = false;
                         _id = Convert.ToInt32(iId);
-                        _lAdvertiseValue = null;
+                        _lTranslations = null;
                     }
                 }
             }
@@ -753,7 +753,7 @@ namespace www.Admin
             pnDetail.Visible = false;
             _insert = false;
             _id = 0;
-            _lAdvertiseValue = null;
+            _lTranslations = null;
             _insertNew = false;
             LoadData();
         }

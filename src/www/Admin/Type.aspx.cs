@@ -22,7 +22,7 @@ namespace www.Admin
         int _id { get { return Convert.ToInt32(Session["Type._id"]); } set { Session["Type._id"] = value; } }
         bool _insertNew { get { return Convert.ToBoolean(Session["Type._insertNew"]); } set { Session["Type._insertNew"] = value; } }
         // The translations (every language but the main one) of the type being edited or added.
-        private List<RelaxTypeDataContract> _lAdvertiseValue { get { return (List<RelaxTypeDataContract>)Session["Type._lAdvertiseValue"]; } set { Session["Type._lAdvertiseValue"] = value; } }
+        private List<RelaxTypeDataContract> _lTranslations { get { return (List<RelaxTypeDataContract>)Session["Type._lAdvertiseValue"]; } set { Session["Type._lAdvertiseValue"] = value; } }
         readonly ObjectCache _cache = MemoryCache.Default;
         readonly LanguageController _languageController = new LanguageController();
         readonly TypeController _typeController = new TypeController();
@@ -65,7 +65,7 @@ namespace www.Admin
             Donew();
             _insert = true;
             _id = 0;
-            _lAdvertiseValue = null;
+            _lTranslations = null;
             grvNgonngu.DataSource = null;
             grvNgonngu.DataBind();
         }
@@ -162,7 +162,7 @@ namespace www.Admin
                     chkactive.Checked = (value.Active == 1);
                     // Translations: the rows with the same Id and a language other than 1.
                     var valueTemp = data.Where(p => p.Id == _id && p.Languagecode != 1).ToList();
-                    _lAdvertiseValue = valueTemp;
+                    _lTranslations = valueTemp;
                     var valueChangeLanguage = valueTemp.Select(c => new
                     {
                         c.Active,
@@ -188,7 +188,7 @@ namespace www.Admin
                     LoadData();
                     Message("Xóa Thành Công");
                     _id = 0;
-                    _lAdvertiseValue = null;
+                    _lTranslations = null;
                 }
                 if (e.CommandName == "cmd_active")
                 {
@@ -199,7 +199,7 @@ namespace www.Admin
                         LoadData();
                         Message("Cập nhật Thành Công");
                         _id = 0;
-                        _lAdvertiseValue = null;
+                        _lTranslations = null;
                     }
                 }
             }
@@ -246,16 +246,16 @@ namespace www.Admin
         {
             if (!String.IsNullOrEmpty(ddlLanguage.Value))
             {
-                if (_lAdvertiseValue == null)
+                if (_lTranslations == null)
                 {
                     // Existing type: take its translations saved in the cache; new type: an empty list.
-                    _lAdvertiseValue = iD > 0 && lData != null
+                    _lTranslations = iD > 0 && lData != null
                         ? lData.Where(p => p.Id == iD && p.Languagecode != 1).ToList()
                         : new List<RelaxTypeDataContract>();
                 }
                 int languageCode = Convert.ToInt32(ddlLanguage.Value);
                 // One row per language; a duplicate add is refused unless that row's edit was just clicked.
-                var searchValue = _lAdvertiseValue.Where(p => p.Languagecode == languageCode).ToList();
+                var searchValue = _lTranslations.Where(p => p.Languagecode == languageCode).ToList();
                 if (searchValue.Any())
                 {
                     if (_insertNew)
@@ -285,9 +285,9 @@ namespace www.Admin
                         Tag = txtName_Value.Value.Replace(' ', '-'),
                         Decription = txtDecription_Value.Value
                     };
-                    _lAdvertiseValue.Add(lHtmlDataContract);
+                    _lTranslations.Add(lHtmlDataContract);
                 }
-                grvNgonngu.DataSource = _lAdvertiseValue;
+                grvNgonngu.DataSource = _lTranslations;
                 grvNgonngu.DataBind();
             }
             else
@@ -299,7 +299,7 @@ namespace www.Admin
         private void EditLanguage(int iLanguageCode)
         {
             if (iLanguageCode <= 0) return;
-            var value = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+            var value = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
             if (value == null) return;
             txtName_Value.Value = value.Name;
             txtDecription_Value.Value = value.Decription;
@@ -314,12 +314,12 @@ namespace www.Admin
             {
                 _typeController.Delete(new List<long> { _id }, iLanguageCode);
             }
-            if (_lAdvertiseValue != null)
+            if (_lTranslations != null)
             {
-                var value = _lAdvertiseValue.FirstOrDefault(p => p.Languagecode == iLanguageCode);
-                _lAdvertiseValue.Remove(value);
+                var value = _lTranslations.FirstOrDefault(p => p.Languagecode == iLanguageCode);
+                _lTranslations.Remove(value);
             }
-            grvNgonngu.DataSource = _lAdvertiseValue;
+            grvNgonngu.DataSource = _lTranslations;
             grvNgonngu.DataBind();
         }
 
@@ -353,9 +353,9 @@ namespace www.Admin
                         Languagecode = 1
                     };
                     listValue.Add(typeForMain);
-                    if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
+                    if (_lTranslations != null && _lTranslations.Count > 0)
                     {
-                        listValue.AddRange(_lAdvertiseValue);
+                        listValue.AddRange(_lTranslations);
                     }
 
                     if (_typeController.Update(listValue))
@@ -384,7 +384,7 @@ namespace www.Admin
                         _cache.Set("Type", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         _id = 0;
-                        _lAdvertiseValue = null;
+                        _lTranslations = null;
                         pncontrols.Visible = false;
                         pnviews.Visible = true;
                     }
@@ -403,9 +403,9 @@ namespace www.Admin
                     };
                     listValue.Add(typeForMain);
 
-                    if (_lAdvertiseValue != null && _lAdvertiseValue.Count > 0)
+                    if (_lTranslations != null && _lTranslations.Count > 0)
                     {
-                        listValue.AddRange(_lAdvertiseValue);
+                        listValue.AddRange(_lTranslations);
                     }
 
                     // Add returns the new Id; assign it to the main row and every translation in the cache.
@@ -424,7 +424,7 @@ namespace www.Admin
                     data.AddRange(listValue);
                     _cache.Set("Type", data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                     Message("Thêm Thành Công !");
-                    _lAdvertiseValue = null;
+                    _lTranslations = null;
                     grvNgonngu.DataSource = null;
                     grvNgonngu.DataBind();
                 }
@@ -441,7 +441,7 @@ namespace www.Admin
             pncontrols.Visible = false;
             _insert = false;
             _id = 0;
-            _lAdvertiseValue = null;
+            _lTranslations = null;
             _insertNew = false;
             LoadData();
         }
