@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="RageComic.aspx.cs" Inherits="www.Admin.RageComic1" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="RageComic.aspx.cs" Inherits="www.Admin.RageComic" %>
 <%@ Register Src="~/Admin/ucControl/Banners.ascx" TagPrefix="uc" TagName="Banners" %>
 <%@ Register Src="~/Admin/ucControl/Menus.ascx" TagPrefix="uc" TagName="Menus" %>
 <%@ Register Src="~/Admin/ucControl/Sidebars.ascx" TagPrefix="uc" TagName="Sidebars" %>

@@ -14,7 +14,7 @@ namespace www.Admin
 
     using www.Controllers;
 
-    public class RageComic1 : Page
+    public class RageComic : Page
     {
         protected DropDownList ddlTypes;
 

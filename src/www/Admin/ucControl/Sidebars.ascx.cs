@@ -76,7 +76,7 @@ namespace www.Admin.ucControl
             // Only active menus with Languagecode 1 are shown, joined to this staff member's
             // active grants. A missing StaffId converts to 0 and matches only grants with MemberId
             // 0. A menu granted twice appears twice.
-            List<RelaxMenuDataContract> Menus = (from m in lMenu.Where(p => p.Active == 1 && p.Languagecode == 1) 
+            List<RelaxMenuDataContract> menus = (from m in lMenu.Where(p => p.Active == 1 && p.Languagecode == 1) 
                                                 join s in lMenuMember.Where(p => p.MemberId == Convert.ToInt32(Session["StaffId"]) && p.Active == 1) on m.Id equals s.MenuId
                                                  select new RelaxMenuDataContract
                                                      {
@@ -93,10 +93,10 @@ namespace www.Admin.ucControl
                                                          Ord = m.Ord,
                                                          Active = m.Active 
                                                      }).ToList();
-            if (Menus.Any())
+            if (menus.Any())
             {
                 str = "<ul class=\"modul\">";
-                foreach (RelaxMenuDataContract dataContract in Menus)
+                foreach (RelaxMenuDataContract dataContract in menus)
                 {
                     // Each link is made relative to the parent folder, and every value is
                     // HTML-encoded because it goes into an attribute or text.
