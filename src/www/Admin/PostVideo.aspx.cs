@@ -146,9 +146,9 @@ namespace www.Admin
                     chkactive.Checked = item.Active == 1;
                     ddlCategory.Value = item.CategoryId.ToString();
                     // Copies, so that edits not yet saved stay out of the cached list.
-                    var query2 = query.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
-                    _lTranslations = query2;
-                    var q = query2.Select(c => new
+                    var lTranslations = query.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
+                    _lTranslations = lTranslations;
+                    var q = lTranslations.Select(c => new
                     {
                         c.Active,
                         c.Id,
@@ -599,14 +599,14 @@ namespace www.Admin
                     return;
                 }
                 var sCode2 = sCode.IndexOf('&') > 0 ? sCode.Substring(0, sCode.IndexOf('&')) : sCode;
-                var lLanguageContracts2 = (List<RelaxVideoDataContract>)_cache["Video"];
+                var lVideos = (List<RelaxVideoDataContract>)_cache["Video"];
 
                 var iactive = chkactive.Checked ? 1 : 0;
                 if (!_insert)
                 {
                     var items = new List<RelaxVideoDataContract>();
-                    if (lLanguageContracts2 == null) { return; }
-                    var v = lLanguageContracts2.FirstOrDefault(p => p.Id == _id && p.Languagecode == 1);
+                    if (lVideos == null) { return; }
+                    var v = lVideos.FirstOrDefault(p => p.Id == _id && p.Languagecode == 1);
                     if (v == null) { return; }
                     var item = new RelaxVideoDataContract
                     {
@@ -635,7 +635,7 @@ namespace www.Admin
                         foreach(var item2 in items)
                         {
                             loadSitemap = false;
-                            var oldItem=lLanguageContracts2.FirstOrDefault(p => p.Id == item2.Id && p.Languagecode == item2.Languagecode);
+                            var oldItem=lVideos.FirstOrDefault(p => p.Id == item2.Id && p.Languagecode == item2.Languagecode);
                             if (oldItem != null)
                             {
                                 oldItem.Name = item2.Name;
@@ -661,7 +661,7 @@ namespace www.Admin
                                 item2.View = items[0].View;
                                 item2.Date = items[0].Date;
                                 item2.UserBrower = items[0].UserBrower;
-                                lLanguageContracts2.Add(item2);
+                                lVideos.Add(item2);
                                 loadSitemap = true;
                             }
                             url = "http://video-site.example/Home/VideoDetail/" + (item2.Languagecode == 1 ? "vi-VN" : (item2.Languagecode == 2 ? "en-US" : "zh-CN")) + "/" + item2.Id + "/" + item2.Tag;
@@ -672,7 +672,7 @@ namespace www.Admin
                                 _xmlClass.WriteUrl(url, DateTime.Now.ToShortDateString(), "hourly", "1");
                             }
                         }
-                        _cache.Set("Video", lLanguageContracts2, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                        _cache.Set("Video", lVideos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Message("Sửa Thành Công !");
                         grvNgonngu.DataSource = null;
                         grvNgonngu.DataBind();
@@ -725,12 +725,12 @@ namespace www.Admin
                             _xmlClass.WriteUrl(url, DateTime.Now.ToShortDateString(), "hourly", "1");
                             pnLink.Visible = true;
                         }
-                        if(lLanguageContracts2==null)
+                        if(lVideos==null)
                         {
-                            lLanguageContracts2=new List<RelaxVideoDataContract>();
+                            lVideos=new List<RelaxVideoDataContract>();
                         }
-                        lLanguageContracts2.AddRange(items);
-                        _cache.Set("Video", lLanguageContracts2, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                        lVideos.AddRange(items);
+                        _cache.Set("Video", lVideos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         grvNgonngu.DataSource = null;
                         grvNgonngu.DataBind();
                         Message("Thêm Thành Công !");
@@ -821,10 +821,10 @@ namespace www.Admin
                     _cache.Set("Video", query.ToList(), policyItem);
                 }
             }
-            var lCType = (List<RelaxVideoDataContract>)_cache["Video"];
-            if (lCType != null)
+            var lVideos = (List<RelaxVideoDataContract>)_cache["Video"];
+            if (lVideos != null)
             {
-                var q = lCType.Where(p => p.Languagecode == 1 && p.Userid == Convert.ToInt32(Session["StaffId"]) && p.CategoryId == Convert.ToInt32(string.IsNullOrEmpty(ddlCategory1.SelectedValue) ? "0" : ddlCategory1.SelectedValue)).ToList();
+                var q = lVideos.Where(p => p.Languagecode == 1 && p.Userid == Convert.ToInt32(Session["StaffId"]) && p.CategoryId == Convert.ToInt32(string.IsNullOrEmpty(ddlCategory1.SelectedValue) ? "0" : ddlCategory1.SelectedValue)).ToList();
                 var l = q.Select(c => new
                 {
                     c.Active,
