@@ -226,39 +226,39 @@ namespace www.Admin
             var staffMenu = (List<RelaxMenuMemberDataContract>)_cache["StaffMenu"];
             var menu = (List<RelaxMenuDataContract>)_cache["Menu"];
             var category = (List<RelaxCategoryDataContract>)_cache["Category"];
-            var rStaffDataContracts = (List<RelaxLoginsDataContract>)_cache["Staff"];
+            var rLoginsDataContracts = (List<RelaxLoginsDataContract>)_cache["Staff"];
             if (menu == null)
                 return;
             if (staffMenu == null)
                 return;
             if (category == null)
                 return;
-            var userId = rStaffDataContracts.FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
-            if (userId == null)
+            var login = rLoginsDataContracts.FirstOrDefault(p => p.StaffId == Convert.ToInt32(ddlStaff.SelectedValue));
+            if (login == null)
                 return;
-            var b = (from c in category
+            var categories = (from c in category
                      join m in menu on c.Id equals m.CategoryId
                      where c.Active == 1 && c.Languagecode == 1 && m.Active == 1 && m.Languagecode == 1
                      join s in staffMenu on m.Id equals s.MenuId
-                     where s.MemberId == userId.Id && s.Active == 1
+                     where s.MemberId == login.Id && s.Active == 1
                      select new { c.Id, c.Name, c.Type }).ToList();
-            var result = b.ToList();
+            var result = categories.ToList();
             foreach (var item in result)
             {
-                var a = b.Where(p => p.Id == item.Id).ToList();
+                var a = categories.Where(p => p.Id == item.Id).ToList();
                 if (a.Count > 1)
                 {
                     var data = a.FirstOrDefault();
                     foreach (var it in a)
                     {
-                        b.Remove(it);
+                        categories.Remove(it);
                     }
-                    b.Add(data);
+                    categories.Add(data);
                 }
             }
             ddlCategory1.Items.Clear();
             ddlCategory1.Items.Add(new ListItem("---Chọn---", "0"));
-            var l = (from c in b where c.Type==0 select c).ToList();
+            var l = (from c in categories where c.Type==0 select c).ToList();
             if (l.Any())
             {
                 foreach (var item in l)
@@ -276,7 +276,7 @@ namespace www.Admin
             }
             else
             {
-                foreach (var item in b)
+                foreach (var item in categories)
                 {
                     ddlCategory1.Items.Add(new ListItem(item.Name, item.Id.ToString()));
                 }
