@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Photo gallery, overview and detail pages of HomeController1/2: data added through the business classes into the database
+    /// Photo gallery, overview and detail pages of HomeController.Relax/Galleries: data added through the business classes into the database
     /// of the running site, then pages read over HTTP (Vietnamese session).
     /// </summary>
     public class RelaxPagesTests

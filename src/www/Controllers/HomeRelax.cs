@@ -9,7 +9,7 @@ using www.Core.Contract.DataContract;
 namespace www.Controllers
 {
     /// <summary>
-    /// Data of the gallery and overview pages (HomeController1.cs, HomeController2.cs):
+    /// Data of the gallery and overview pages (HomeController.Relax.cs, HomeController.Galleries.cs):
     /// each list is the active photos or stories of a category set in appSettings, newest first.
     /// page 0: the whole category, every language (for the cache; callers filter by language);
     /// page 1 and on: that page (page size "PageSize") in the session's language.

@@ -66,7 +66,7 @@ namespace www.Controllers
         #region Video
         #endregion
         #region Story
-        // The story pages are in HomeController.17-.24; the scrolling actions below return the next page of each kind.
+        // The story pages are in HomeController.Story*.cs; the scrolling actions below return the next page of each kind.
         public async Task<ActionResult> GetStoryComicDataContract(int page)
         {
             return await StoryComicPartial(page);
@@ -89,7 +89,7 @@ namespace www.Controllers
         #endregion
         
 
-        // The "angle said" pages are in HomeController.25-.30; the scrolling actions below return the next page of each kind.
+        // The "angle said" pages are in HomeController.AngleSaid*.cs; the scrolling actions below return the next page of each kind.
         public async Task<ActionResult> GetAngleSaidLoveDataContract(int page)
         {
             return await AngleSaidLovePartial(page);
