@@ -20,7 +20,6 @@ namespace www.Controllers
         // MeldaLia - dòng đời : a day in the life
         public async Task<ActionResult> MeldaLia(string cul)
         {
-            ObjectCache _cache = MemoryCache.Default;
             GetCulture(cul);
             GetInfoBasic();
 
@@ -64,7 +63,6 @@ namespace www.Controllers
 
         public async Task<ActionResult> ToanCanh()
         {
-            ObjectCache _cache = MemoryCache.Default;
             GetCulture();
             GetInfoBasic();
             List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Panor"];
@@ -99,7 +97,6 @@ namespace www.Controllers
         {
             // _cache is never used here, and the Viet Nam gallery is loaded from the source on
             // every request.
-            ObjectCache _cache = MemoryCache.Default;
             GetCulture();
             GetInfoBasic();
             ViewBag.Decription = "thu thập và phân loại hình ảnh bồi dưỡng khả năng tư duy phán đoán, sức anh hùng và tài năng thẩm mỹ";
@@ -121,7 +118,6 @@ namespace www.Controllers
         //all time favorite: fashion, beauty, travel
         public async Task<ActionResult> FatTime()
         {
-            ObjectCache _cache = MemoryCache.Default;
             GetCulture();
             GetInfoBasic();
             // "Area" is cached for 168 hours, every language; the filter below picks one.
@@ -180,7 +176,6 @@ namespace www.Controllers
         /// </summary>
         public async Task<ActionResult> IndexCore(string cul)
         {
-            ObjectCache _cache = MemoryCache.Default;
             try
             {
                 GetCulture(cul);

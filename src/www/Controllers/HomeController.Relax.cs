@@ -22,7 +22,6 @@ namespace www.Controllers
         {
             // Lists below are shared across all users through MemoryCache.Default, so each cached
             // list holds every language and is filtered per request by Session["LanguageCode"].
-            ObjectCache _cache = MemoryCache.Default;
             try
             {
                 // GetCulture must run before any Session["Culture"] or Session["LanguageCode"]
@@ -210,7 +209,6 @@ namespace www.Controllers
         }
         public async Task<ActionResult> RelaxHighlight()
         {
-            ObjectCache _cache = MemoryCache.Default;
             GetCulture();
             GetInfoBasic();
             List<RelaxPhotoDataContract> lDataGoogle = (List<RelaxPhotoDataContract>)_cache["PhotoGoogle"];
@@ -325,7 +323,6 @@ namespace www.Controllers
         }
         public async Task<ActionResult> DetailRelax(string cul, long catId, long id)
         {
-            ObjectCache _cache = MemoryCache.Default;
             GetCulture(cul);
             GetInfoBasic();
             // The "News" entry is shared with TechnologyNews and is changed in place by the
@@ -446,7 +443,6 @@ namespace www.Controllers
         }       
         public async Task<ActionResult> TechnologyNews(string cul = null)
         {
-            ObjectCache _cache = MemoryCache.Default;
             try
             {
                 GetCulture(cul);
