@@ -37,13 +37,13 @@ namespace www.Controllers
                 var lang = _utilities.GetLanguageCode();
                 Session["LanguageCode"] = lang;
 
-                Session["Culture"] = lang == 1 ? "vi-VN" : lang == 3 ? "zh-CN" : "en-US";
+                Session["Culture"] = lang == (int)LanguageCode.Vietnamese ? "vi-VN" : lang == (int)LanguageCode.Chinese ? "zh-CN" : "en-US";
             }
             else
             {
-                var ok = Convert.ToString(cul ?? Session["Culture"]);
-                Session["LanguageCode"] = ok == "vi-VN" ? 1 : ok == "zh-CN" ? 3 : 2;
-                Session["Culture"] = ok;
+                var culture = Convert.ToString(cul ?? Session["Culture"]);
+                Session["LanguageCode"] = culture == "vi-VN" ? (int)LanguageCode.Vietnamese : culture == "zh-CN" ? (int)LanguageCode.Chinese : (int)LanguageCode.English;
+                Session["Culture"] = culture;
             }
         }
         private void GetInfoBasic()
@@ -74,8 +74,7 @@ namespace www.Controllers
                     _cache.Set("Advertise", adv, policy);
                 }
             }
-            var releaxMenuDataContracts = adv.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).ToList();
-            ViewBag.RelaxAdvertiseDataContracts = releaxMenuDataContracts;
+            ViewBag.RelaxAdvertiseDataContracts = adv.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).ToList();
 
             if (videos == null)
             {
@@ -195,14 +194,14 @@ namespace www.Controllers
                     if (_cache["UserClient"] != null)
                     {
                         var listRelaxLoginsDataContracts = (List<RelaxLoginsDataContract>) _cache["UserClient"];
-                        var releaxLoginsDataContracts =
+                        var knownLogin =
                             listRelaxLoginsDataContracts.FirstOrDefault(p => p.UserName == result.UserName);
-                        if (releaxLoginsDataContracts != null)
+                        if (knownLogin != null)
                         {
                             Session["Success"] = true;
-                            Session["Username"] = releaxLoginsDataContracts.Image;
-                            Session["Alt"] = releaxLoginsDataContracts.MemberName;
-                            Session["UserId"] = releaxLoginsDataContracts.Id;
+                            Session["Username"] = knownLogin.Image;
+                            Session["Alt"] = knownLogin.MemberName;
+                            Session["UserId"] = knownLogin.Id;
                             check = true;
                             return;
                         }
@@ -217,16 +216,16 @@ namespace www.Controllers
                                 Birthday = DateTime.Now,
                                 Role = 0
                             };
-                            var add = _loginController.Add(loginsDataContract);
-                            if (Convert.ToInt32(add) > 0)
+                            var newId = _loginController.Add(loginsDataContract);
+                            if (Convert.ToInt32(newId) > 0)
                             {
 
-                                loginsDataContract.Id = add;
+                                loginsDataContract.Id = newId;
                                 listRelaxLoginsDataContracts.Add(loginsDataContract);
                                 _cache.Set("UserClient", listRelaxLoginsDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 Session["Success"] = true;
                                 Session["Username"] = null;
-                                Session["UserId"] = add;
+                                Session["UserId"] = newId;
                                 Session["Alt"] = result.UserName;
                                 check = true;
                                 return;
@@ -236,10 +235,10 @@ namespace www.Controllers
                         }
                         else if (result.Provider.ToLower() == "facebook")
                         {
-                            var picCode = GetPictureUrl(result.ExtraData["id"]);
+                            var pictureUrl = GetPictureUrl(result.ExtraData["id"]);
                             var fileName = string.Concat("Images/u/", result.ExtraData["id"], ".jpg");
                             using (var wc = new WebClient())
-                                wc.DownloadFile(picCode, Server.MapPath("~/" + fileName));
+                                wc.DownloadFile(pictureUrl, Server.MapPath("~/" + fileName));
 
                             var loginsDataContract = new RelaxLoginsDataContract
                             {
@@ -253,17 +252,17 @@ namespace www.Controllers
                                 Image = fileName,
                                 Role = 0
                             };
-                            var add = _loginController.Add(loginsDataContract);
-                            if (Convert.ToInt32(add) > 0)
+                            var newId = _loginController.Add(loginsDataContract);
+                            if (Convert.ToInt32(newId) > 0)
                             {
-                                loginsDataContract.Id = add;
+                                loginsDataContract.Id = newId;
                                 listRelaxLoginsDataContracts.Add(loginsDataContract);
 
                                 _cache.Set("UserClient", listRelaxLoginsDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 Session["Success"] = true;
                                 Session["Username"] = fileName;
                                 Session["Alt"] = result.ExtraData["name"];
-                                Session["UserId"] = add;
+                                Session["UserId"] = newId;
                                 check = true;
                                 return;
                             }
@@ -281,16 +280,16 @@ namespace www.Controllers
                                 Birthday = DateTime.Now,
                                 Role = 0,
                             };
-                            var result1 = _loginController.Add(loginsDataContract);
-                            if (Convert.ToInt32(result1) > 0)
+                            var newId = _loginController.Add(loginsDataContract);
+                            if (Convert.ToInt32(newId) > 0)
                             {
-                                loginsDataContract.Id = result1;
+                                loginsDataContract.Id = newId;
                                 listRelaxLoginsDataContracts.Add(loginsDataContract);
                                 _cache.Set("UserClient", listRelaxLoginsDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                                 Session["Success"] = true;
                                 Session["Username"] = null;
                                 Session["Alt"] = result.UserName;
-                                Session["UserId"] = result1;
+                                Session["UserId"] = newId;
                                 check = true;
                                 return;
                             }
@@ -312,11 +311,11 @@ namespace www.Controllers
                                 Birthday = DateTime.Now,
                                 Role = 0
                             };
-                            var result1 = _loginController.Add(loginsDataContract);
-                            if (Convert.ToInt32(result1) > 0)
+                            var newId = _loginController.Add(loginsDataContract);
+                            if (Convert.ToInt32(newId) > 0)
                             {
                                 var listRelaxLoginsDataContracts = (List<RelaxLoginsDataContract>)_cache["UserClient"];
-                                loginsDataContract.Id = result1;
+                                loginsDataContract.Id = newId;
                                 if (listRelaxLoginsDataContracts == null)
                                 {
                                     listRelaxLoginsDataContracts = new List<RelaxLoginsDataContract>();
@@ -326,7 +325,7 @@ namespace www.Controllers
                                 Session["Success"] = true;
                                 Session["Username"] = null;
                                 Session["Alt"] = result.UserName;
-                                Session["UserId"] = result1;
+                                Session["UserId"] = newId;
                                 check = true;
                                 return;
                             }
@@ -336,10 +335,10 @@ namespace www.Controllers
 
                         else if (result.Provider.ToLower() == "facebook")
                         {
-                            var picCode = GetPictureUrl(result.ExtraData["id"]);
+                            var pictureUrl = GetPictureUrl(result.ExtraData["id"]);
                             var fileName = string.Concat("Images/u/", result.ExtraData["id"], ".jpg");
                             using (var wc = new WebClient())
-                                wc.DownloadFile(picCode, Server.MapPath("~/" + fileName));
+                                wc.DownloadFile(pictureUrl, Server.MapPath("~/" + fileName));
 
                             var loginsDataContract = new RelaxLoginsDataContract
                             {
@@ -353,11 +352,11 @@ namespace www.Controllers
                                 Image = fileName,
                                 Role = 0
                             };
-                            var result1 = _loginController.Add(loginsDataContract);
-                            if (Convert.ToInt32(result1) > 0)
+                            var newId = _loginController.Add(loginsDataContract);
+                            if (Convert.ToInt32(newId) > 0)
                             {
                                 var listRelaxLoginsDataContracts = (List<RelaxLoginsDataContract>)_cache["UserClient"];
-                                loginsDataContract.Id = result1;
+                                loginsDataContract.Id = newId;
                                 if (listRelaxLoginsDataContracts == null)
                                 {
                                     listRelaxLoginsDataContracts = new List<RelaxLoginsDataContract>();
@@ -367,7 +366,7 @@ namespace www.Controllers
                                 Session["Success"] = true;
                                 Session["Username"] = fileName;
                                 Session["Alt"] = result.ExtraData["name"];
-                                Session["UserId"] = result1;
+                                Session["UserId"] = newId;
                                 check = true;
                                 return;
                             }
@@ -385,11 +384,11 @@ namespace www.Controllers
                                 Birthday = DateTime.Now,
                                 Role = 0,
                             };
-                            var result1 = _loginController.Add(loginsDataContract);
-                            if (Convert.ToInt32(result1) > 0)
+                            var newId = _loginController.Add(loginsDataContract);
+                            if (Convert.ToInt32(newId) > 0)
                             {
                                 var listRelaxLoginsDataContracts = (List<RelaxLoginsDataContract>)_cache["UserClient"];
-                                loginsDataContract.Id = result1;
+                                loginsDataContract.Id = newId;
                                 if (listRelaxLoginsDataContracts == null)
                                 {
                                     listRelaxLoginsDataContracts = new List<RelaxLoginsDataContract>();
@@ -399,7 +398,7 @@ namespace www.Controllers
                                 Session["Success"] = true;
                                 Session["Username"] = null;
                                 Session["Alt"] = result.UserName;
-                                Session["UserId"] = result1;
+                                Session["UserId"] = newId;
                                 check = true;
                                 return;
                             }

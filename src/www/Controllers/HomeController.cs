@@ -23,7 +23,7 @@ namespace www.Controllers
         {
             // The codes 1, 2 and 3 match the Vietnamese, English and Chinese codes that GetCulture
             // writes, and the menu and list filters compare Languagecode against them.
-            Session["LanguageCode"] = 1;
+            Session["LanguageCode"] = (int)LanguageCode.Vietnamese;
             Session["Culture"] = "vi-VN";
             var url = Request.UrlReferrer;
             string redirect = string.Empty;
@@ -48,7 +48,7 @@ namespace www.Controllers
         }
         public ActionResult en_US(string cul = null)
         {
-            Session["LanguageCode"] = 2;
+            Session["LanguageCode"] = (int)LanguageCode.English;
             Session["Culture"] = "en-US";
             var url = Request.UrlReferrer;
             string redirect = string.Empty;
@@ -68,7 +68,7 @@ namespace www.Controllers
         }
         public ActionResult zh_CN(string cul = null)
         {
-            Session["LanguageCode"] = 3;
+            Session["LanguageCode"] = (int)LanguageCode.Chinese;
             Session["Culture"] = "zh-CN";
             var url = Request.UrlReferrer;
             string redirect = string.Empty;
@@ -107,9 +107,9 @@ namespace www.Controllers
             }
             // Any string other than "vi-VN" or "zh-CN" maps to English, but it is still stored as
             // given. For example, "fr-FR" gives LanguageCode English and Culture "fr-FR".
-            string ss = Convert.ToString(cul ?? Session["Culture"]);
-            Session["LanguageCode"] = ss == "vi-VN" ? (int)LanguageCode.Vietnamese: ss == "zh-CN" ? (int)LanguageCode.Chinese : (int)LanguageCode.English;
-            Session["Culture"] = ss;
+            string culture = Convert.ToString(cul ?? Session["Culture"]);
+            Session["LanguageCode"] = culture == "vi-VN" ? (int)LanguageCode.Vietnamese: culture == "zh-CN" ? (int)LanguageCode.Chinese : (int)LanguageCode.English;
+            Session["Culture"] = culture;
         }
 
         /// <summary>
@@ -229,10 +229,10 @@ namespace www.Controllers
 
                 // Nguoi noi ve ngay hom nay
                 var listNgNoiVe = new List<RelaxStoryDataContract>();
-                var listInkActive = ViewBag.LatestFlow as IEnumerable<RelaxStoryDataContract>;
-                if (listInkActive != null)
+                var latestFlow = ViewBag.LatestFlow as IEnumerable<RelaxStoryDataContract>;
+                if (latestFlow != null)
                 {
-                    foreach (var item in listInkActive)
+                    foreach (var item in latestFlow)
                     {
                         // Keeps only the first story seen for each CategoryId, so there is one
                         // entry per category.
