@@ -35,12 +35,11 @@ namespace www.Controllers
             List<RelaxStoryDataContract> Data = (List<RelaxStoryDataContract>)_cache["News"];
             if (Data == null)
             {
-                var arr = await Task.Run(() =>
+                Data = await Task.Run(() =>
                         {
                             return _storyController.GetStoryDataContracts().ToList();
                         });
 
-                Data = arr;
                 // An empty result is not cached, so the next request queries again instead of
                 // keeping an empty list for 27 hours.
                 if (Data.Any())
@@ -54,26 +53,26 @@ namespace www.Controllers
             // DefaultPageSize; with catId matching nothing the list is empty, not null.
             this.ViewBag.AngleSaidCategory = Data.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.CategoryId == catId).OrderByDescending(p => p.Id).Skip(0).Take(DefaultPageSize).ToList();
             //count view
-            RelaxStoryDataContract firsordefault = Data.FirstOrDefault(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.Id == id);
-            if (firsordefault != null)
+            RelaxStoryDataContract story = Data.FirstOrDefault(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) && p.Id == id);
+            if (story != null)
             {
                 await Task.Run(() =>
                         {
                             // Count the view in the database
-                            _storyController.UpdateView(firsordefault.Id);
+                            _storyController.UpdateView(story.Id);
                             // The increment changes the object held in the cached list itself, so
                             // the new count is seen by every later request served from the cache
                             // until the entry expires.
-                            firsordefault.View += 1;
+                            story.View += 1;
                         });
 
                 _cache.Set("News", Data, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
-                this.ViewBag.url = "http://www.site.example/Home/AngleSaidDetail/" + cul + "/" + firsordefault.CategoryId + "/" + firsordefault.Id + "/" + firsordefault.Tag;
-                this.ViewBag.Image = "http://www.site.example/" + firsordefault.Image;
-                this.ViewBag.Title = firsordefault.Name;
-                this.ViewBag.Decription = firsordefault.Decription;
-                this.ViewBag.Keyword = firsordefault.Keyword;
+                this.ViewBag.url = "http://www.site.example/Home/AngleSaidDetail/" + cul + "/" + story.CategoryId + "/" + story.Id + "/" + story.Tag;
+                this.ViewBag.Image = "http://www.site.example/" + story.Image;
+                this.ViewBag.Title = story.Name;
+                this.ViewBag.Decription = story.Decription;
+                this.ViewBag.Keyword = story.Keyword;
             }
             else
             {
@@ -81,12 +80,12 @@ namespace www.Controllers
             }
 
 
-            var luGu = await Task.Run(() =>
+            var model = await Task.Run(() =>
                 {
-                    return firsordefault;
+                    return story;
                 });
 
-            return View(luGu);
+            return View(model);
         }
         public async Task<ActionResult> Contact(string cul)
         {
@@ -118,19 +117,19 @@ namespace www.Controllers
             {
 
             }
-            List<RelaxContactDataContract> lData1 = (List<RelaxContactDataContract>)_cache["Contact"];
-            if (lData1 == null)
+            List<RelaxContactDataContract> contacts = (List<RelaxContactDataContract>)_cache["Contact"];
+            if (contacts == null)
             {
-                lData1 = new List<RelaxContactDataContract>();
+                contacts = new List<RelaxContactDataContract>();
             }
-            var luGu = await Task.Run(() =>
+            var model = await Task.Run(() =>
               {
                   // Only an active entry of the Info type becomes the page model; visitor
                   // questions share the same list but have a different type.
-                  return lData1.FirstOrDefault(p => p.Type == (int)Core.Contract.Enum.EnumRelaxContactType.Info && p.Active == (int)Core.Contract.Enum.EnumRelaxMenu.Active);
+                  return contacts.FirstOrDefault(p => p.Type == (int)Core.Contract.Enum.EnumRelaxContactType.Info && p.Active == (int)Core.Contract.Enum.EnumRelaxMenu.Active);
 
               });
-            return View(luGu);
+            return View(model);
         }
 
         [HttpPost]

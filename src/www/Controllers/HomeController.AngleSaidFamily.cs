@@ -61,13 +61,13 @@ namespace www.Controllers
                 ViewBag.Title =  Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidTitle");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidDecription");
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidKeyword");
-                var lData1 = await Task.Run(() => lData
+                var model = await Task.Run(() => lData
                                 .Where(p => p.Active == 1 &&
                                             p.Languagecode == Convert.ToInt32(Session["LanguageCode"]) &&
                                             p.CategoryId == 17)
                                 .OrderByDescending(o => o.Id).Skip(0)
                                 .Take(HomeController.DefaultPageSize).ToList());
-                return View(lData1);
+                return View(model);
             }
             catch (Exception ex)
             {

@@ -49,8 +49,8 @@ namespace www.Controllers
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidDecription");
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblAngleSaidKeyword");
                 // Page 1 of category 19 as the model (the same list as ViewBag.AngleSaidFamily).
-                var maxLow = await Task.Run(() => GetPaginatedAngleSaid(1, 19));
-                return View(maxLow);
+                var model = await Task.Run(() => GetPaginatedAngleSaid(1, 19));
+                return View(model);
             }
             catch (Exception)
             {
@@ -88,15 +88,15 @@ namespace www.Controllers
                 {
                     // No story of the category in the cache: reload every story (the whole shared "News"
                     // list, not only this category)
-                    var a = _storyController.GetStoryDataContracts().ToList();
-                    if (a.Any())
+                    var stories = _storyController.GetStoryDataContracts().ToList();
+                    if (stories.Any())
                     {
                         //insert list vào cache, thiết lập cache hết hạn sau 27 tiếng
                         var cacheItemPolicy = new CacheItemPolicy
                         {
                             AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                         };
-                        _cache.Set("News", a, cacheItemPolicy);
+                        _cache.Set("News", stories, cacheItemPolicy);
                         _storyController.UpdateView(id);
                         lDataDetail = _cache["News"] as List<RelaxStoryDataContract>;
                     }

@@ -103,11 +103,11 @@ namespace www.Controllers
                 ViewBag.Keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblKeywordDefault");
                 ViewBag.Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblDecriptionDefault");
                 // View model: the 30 newest active photos in the session's language.
-                var objPostImage = await Task.Run(() =>
+                var model = await Task.Run(() =>
                 {
                     return lPhotoDataContract;
                 });
-                return View(objPostImage);
+                return View(model);
             }
             catch (Exception)
             {

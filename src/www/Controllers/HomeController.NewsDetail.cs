@@ -27,8 +27,7 @@ namespace www.Controllers
                     List<RelaxStoryDataContract> newsList = (List<RelaxStoryDataContract>)_cache["News"];
                     if (newsList == null)
                     {
-                        List<RelaxStoryDataContract> dac = await Task.Run<List<RelaxStoryDataContract>>(new Func<List<RelaxStoryDataContract>>(() => _storyController.GetStoryDataContracts().ToList()));
-                        newsList = dac;
+                        newsList = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                         // An empty result is not cached, so the next request loads again instead
                         // of holding an empty list for 27 hours.
                         if (newsList.Any())
@@ -50,21 +49,21 @@ namespace www.Controllers
                         .Skip(0)
                         .Take(DefaultPageSize)
                         .ToList();
-                    var firsordefault = newsList.FirstOrDefault(p => p.Id == id && p.Languagecode == languageCode);
-                    if (firsordefault != null)
+                    var news = newsList.FirstOrDefault(p => p.Id == id && p.Languagecode == languageCode);
+                    if (news != null)
                     {
                         await Task.Run(() => _storyController.UpdateView(id));
                         // Bumps the cached copy so later requests show the new count without
                         // reloading; increments from concurrent requests on the same item can
                         // overlap.
-                        firsordefault.View = firsordefault.View + 1;
+                        news.View = news.View + 1;
                         // Stored again with the 27-hour expiry the list gets on load.
                         _cache.Set("News", newsList, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27.0) }, null);
-                        this.ViewBag.url = (("http://news-site.example/Home/NewsDetail/" + cul) + "/" + firsordefault.CategoryId) + "/" + firsordefault.Id + "/" + firsordefault.Tag;
-                        this.ViewBag.Image = "http://news-site.example/" + firsordefault.Image;
-                        this.ViewBag.Title = firsordefault.Name;
-                        this.ViewBag.Decription = firsordefault.Decription;
-                        this.ViewBag.Keyword = firsordefault.Keyword;
+                        this.ViewBag.url = (("http://news-site.example/Home/NewsDetail/" + cul) + "/" + news.CategoryId) + "/" + news.Id + "/" + news.Tag;
+                        this.ViewBag.Image = "http://news-site.example/" + news.Image;
+                        this.ViewBag.Title = news.Name;
+                        this.ViewBag.Decription = news.Decription;
+                        this.ViewBag.Keyword = news.Keyword;
                     }
                     else
                     {
@@ -72,8 +71,8 @@ namespace www.Controllers
                     }
                     // The full article (in the session's language) is loaded by id even when it is
                     // absent from the cached list, in which case only the generic title is set.
-                    RelaxStoryDataContract dbl = await Task.Run<RelaxStoryDataContract>(() => _storyController.GetStoryDataContracts().FirstOrDefault(p => p.Id == id && p.Languagecode == languageCode));
-                    return View(dbl);
+                    RelaxStoryDataContract newsDetail = await Task.Run<RelaxStoryDataContract>(() => _storyController.GetStoryDataContracts().FirstOrDefault(p => p.Id == id && p.Languagecode == languageCode));
+                    return View(newsDetail);
                 }
                 // A non-positive id goes back to the home page in the session's culture.
                 return RedirectToAction("Index", "Home", new { cul = Session["Culture"] });
@@ -93,19 +92,19 @@ namespace www.Controllers
                 GetInfoBasic();
                 // "Photo" holds every photo (as GetInfoBasic); this page takes the first page of category 6
                 // in the session's language.
-                List<RelaxPhotoDataContract> dac = _cache["Photo"] as List<RelaxPhotoDataContract>;
-                if (dac == null)
+                List<RelaxPhotoDataContract> photos = _cache["Photo"] as List<RelaxPhotoDataContract>;
+                if (photos == null)
                 {
-                    dac = await Task.Run<List<RelaxPhotoDataContract>>(() => _photoController.GePhotoDataContracts().ToList());
-                    if (dac.Any())
+                    photos = await Task.Run<List<RelaxPhotoDataContract>>(() => _photoController.GePhotoDataContracts().ToList());
+                    if (photos.Any())
                     {
                         CacheItemPolicy absExpiration = new CacheItemPolicy();
                         DateTimeOffset offset = DateTimeOffset.Now;
                         absExpiration.AbsoluteExpiration = offset.AddHours(27.0);
-                        _cache.Set("Photo", dac, absExpiration, null);
+                        _cache.Set("Photo", photos, absExpiration, null);
                     }
                 }
-                IOrderedEnumerable<RelaxPhotoDataContract> lphotos = dac.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id);
+                IOrderedEnumerable<RelaxPhotoDataContract> lphotos = photos.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id);
                 this.ViewBag.RelaxPhotoDataContracts = lphotos.Where(p => p.CategoryId == 6).Take(DefaultPageSize).ToList();
                 return View(ViewBag.RelaxPhotoDataContracts);
             }

@@ -19,25 +19,25 @@ namespace www.Controllers {
                 string cul = Session["Culture"] as string;
                 GetCulture(cul);
                 GetInfoBasic();
-                var pagedList1 = await Task.Run(() => GetPaginatedAngleSaid(page, 19));
+                var pagedList = await Task.Run(() => GetPaginatedAngleSaid(page, 19));
 
-                return PartialView("AngleSaidPregnancyPartial", pagedList1);
+                return PartialView("AngleSaidPregnancyPartial", pagedList);
         }
         public async Task<ActionResult> Send(FormCollection collection)
         {
-            RelaxContactDataContract objentity = new RelaxContactDataContract();
-            objentity.Name = collection["txtName"];
-            objentity.Email = collection["txtEmail"];
-            objentity.Tel = collection["txtMobile"];
-            objentity.Title = collection["txtTitle"];
-            objentity.Detail = collection["txtContents"];
-            objentity.Date = DateTime.Now;
-            objentity.Type = (int)www.Core.Contract.Enum.EnumRelaxContactType.Question;
+            RelaxContactDataContract contact = new RelaxContactDataContract();
+            contact.Name = collection["txtName"];
+            contact.Email = collection["txtEmail"];
+            contact.Tel = collection["txtMobile"];
+            contact.Title = collection["txtTitle"];
+            contact.Detail = collection["txtContents"];
+            contact.Date = DateTime.Now;
+            contact.Type = (int)www.Core.Contract.Enum.EnumRelaxContactType.Question;
             // Save the question for the back office to answer; not saved if a required field is missing
-            if (!string.IsNullOrEmpty(objentity.Name) && !string.IsNullOrEmpty(objentity.Email) && !string.IsNullOrEmpty(objentity.Detail))
+            if (!string.IsNullOrEmpty(contact.Name) && !string.IsNullOrEmpty(contact.Email) && !string.IsNullOrEmpty(contact.Detail))
             {
-                objentity.Detail = HttpUtility.HtmlEncode(objentity.Detail);
-                _contactController.Add(objentity);
+                contact.Detail = HttpUtility.HtmlEncode(contact.Detail);
+                _contactController.Add(contact);
             }
 
             return RedirectToAction("Contact", "Home");
@@ -217,31 +217,31 @@ namespace www.Controllers {
             GetCulture(cul);
             GetInfoBasic();
             
-            var pagedList1 = await Task.Run(() => GetPaginatedRagcomic(page, 0));
+            var pagedList = await Task.Run(() => GetPaginatedRagcomic(page, 0));
 
-            return PartialView("RagcomicScroll", pagedList1);
+            return PartialView("RagcomicScroll", pagedList);
         }
         [HttpPost]
         public async Task<ActionResult> DownLoadFile(long id)
         {
-            RelaxRagcomicMemeDataContract mymodel = await Task.Run(() => _rageComicMemeController.GetRagcomicMemeDataContracts().FirstOrDefault(m => m.Id == id));
+            RelaxRagcomicMemeDataContract ragcomic = await Task.Run(() => _rageComicMemeController.GetRagcomicMemeDataContracts().FirstOrDefault(m => m.Id == id));
              
             string systemPath = Server.MapPath("/Content");
             try
             {
                 // The thumbnail (PNG) is kept in Content/DownFile; the original lies under the site root (Images/RagComic/...)
                 Directory.CreateDirectory(systemPath + "/DownFile");
-                string path = systemPath + "/DownFile/" + mymodel.Id + "new.png";
+                string path = systemPath + "/DownFile/" + ragcomic.Id + "new.png";
                 if (System.IO.File.Exists(path) == false)
                 {
-                    using (var originalImage = new Bitmap(Image.FromFile(Server.MapPath("~/" + mymodel.Image.TrimStart('/')))))
+                    using (var originalImage = new Bitmap(Image.FromFile(Server.MapPath("~/" + ragcomic.Image.TrimStart('/')))))
                     using (var newImage = PhoUtil.Scale(originalImage, 390, String.Empty, "png"))
                     {
                         newImage.Save(path, System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }
                 byte[] fileBytes = System.IO.File.ReadAllBytes(path);
-                return File(fileBytes,"image/png", mymodel.Id + ".png");
+                return File(fileBytes,"image/png", ragcomic.Id + ".png");
             }
             catch (Exception ex)
             {
@@ -256,9 +256,9 @@ namespace www.Controllers {
             string cul = Session["Culture"] as string;
             GetCulture(cul);
             GetInfoBasic();
-            var pagedList1 = await Task.Run(() => GetPaginatedRagcomic(page, 1));
+            var pagedList = await Task.Run(() => GetPaginatedRagcomic(page, 1));
 
-            return PartialView("RagcomicScroll", pagedList1);
+            return PartialView("RagcomicScroll", pagedList);
         }
         [HttpGet]
         public ActionResult Search(String cul = null) {

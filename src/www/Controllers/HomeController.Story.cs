@@ -37,8 +37,8 @@ namespace www.Controllers
                     // showing empty sections for 27 hours.
                     if (newStory.Any())
                     {
-                        var caheItemPolicy = new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };
-                        _cache.Set("News", newStory, caheItemPolicy);
+                        var cacheItemPolicy = new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };
+                        _cache.Set("News", newStory, cacheItemPolicy);
                     }
                 }
 
@@ -73,11 +73,11 @@ namespace www.Controllers
                 // Text is read for the culture held in Session["Culture"], so GetCulture must run
                 // before this.
                 string title = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryTitle");
-                string Decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryDecription");
-                string Key = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryKeyword");
+                string decription = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryDecription");
+                string keyword = Utility.GetResource.GetResouceValue(Session["Culture"], "lblStoryKeyword");
                 ViewBag.Title = title;
-                ViewBag.Decription = Decription;
-                ViewBag.Keyword = Key;
+                ViewBag.Decription = decription;
+                ViewBag.Keyword = keyword;
 
             }
             catch { }

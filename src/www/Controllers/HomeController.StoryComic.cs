@@ -67,10 +67,9 @@ namespace www.Controllers
 
         public async Task<ActionResult> StoryComicPartial(int page)
         {
-            string _name = "StoryComicPartial";
             // Next page of comic stories (category 13), DefaultPageSize stories a page.
             var lData = await Task.Run(() => GetPaginatedStory(page, 13));
-            return PartialView(_name, lData);
+            return PartialView("StoryComicPartial", lData);
         }
         #endregion
     }

@@ -26,16 +26,15 @@ namespace www.Controllers
                 var lst = (List<RelaxStoryDataContract>) _cache["News"];
                 if (lst == null)
                 {
-                    var arr = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
-                    lst = arr;
+                    lst = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                     // An empty result is not cached, so the next request queries the database
                     // again instead of holding an empty list for 27 hours.
                     if (lst.Any())
                     {
-                        CacheItemPolicy rpi;
-                        rpi = new CacheItemPolicy();
-                        rpi.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
-                        _cache.Set("News", lst, rpi);
+                        CacheItemPolicy policy;
+                        policy = new CacheItemPolicy();
+                        policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
+                        _cache.Set("News", lst, policy);
                     }
                 }
                 // Related stories come from the same category and language as the session,
@@ -50,20 +49,20 @@ namespace www.Controllers
                     .ToList();
                 // A story missing from the cache still renders from the database below; only the
                 // view count and page metadata are skipped.
-                var firsordefault = lst.FirstOrDefault(p => p.Id == id);
-                if (firsordefault != null)
+                var cachedStory = lst.FirstOrDefault(p => p.Id == id);
+                if (cachedStory != null)
                 {
-                    await Task.Run(() => _storyController.UpdateView(firsordefault.Id));
+                    await Task.Run(() => _storyController.UpdateView(cachedStory.Id));
                     // The database increment is mirrored onto the cached object so the shown count
                     // stays current until the cache entry expires, without reloading every story.
-                    firsordefault.View += 1;
+                    cachedStory.View += 1;
                     _cache.Set("News", lst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
-                    ViewBag.url = "http://stories.example/Home/StoryDetail/" + cul + "/" + firsordefault.CategoryId + "/" +
-                                  firsordefault.Id + "/" + "" + firsordefault.Tag;
-                    ViewBag.Image = "http://stories.example/" + firsordefault.Image;
-                    ViewBag.Title = firsordefault.Name;
-                    ViewBag.Decription = firsordefault.Decription;
-                    ViewBag.Keyword = firsordefault.Keyword;
+                    ViewBag.url = "http://stories.example/Home/StoryDetail/" + cul + "/" + cachedStory.CategoryId + "/" +
+                                  cachedStory.Id + "/" + "" + cachedStory.Tag;
+                    ViewBag.Image = "http://stories.example/" + cachedStory.Image;
+                    ViewBag.Title = cachedStory.Name;
+                    ViewBag.Decription = cachedStory.Decription;
+                    ViewBag.Keyword = cachedStory.Keyword;
                 }
                 else
                 {
@@ -71,9 +70,9 @@ namespace www.Controllers
                 }
                 // The story read from the database, in the visitor's language (with the view just counted)
                 var languageCode = Convert.ToInt64(Session["LanguageCode"]);
-                var obj = await Task.Run(() => _storyController.GetStoryDataContract().FirstOrDefault(p => p.Id == id && p.Languagecode == languageCode));
+                var story = await Task.Run(() => _storyController.GetStoryDataContract().FirstOrDefault(p => p.Id == id && p.Languagecode == languageCode));
 
-                return View(obj);
+                return View(story);
             }
             return RedirectToAction(@"Index", "Home", new {cul = Session["Culture"]});
         }
@@ -92,14 +91,13 @@ namespace www.Controllers
             var lst = (List<RelaxStoryDataContract>) _cache["News"];
             if (lst == null)
             {
-                var arr = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
-                lst = arr;
+                lst = await Task.Run(() => _storyController.GetStoryDataContracts().ToList());
                 if (lst.Any())
                 {
-                    CacheItemPolicy rpi;
-                    rpi = new CacheItemPolicy();
-                    rpi.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
-                    _cache.Set("News", lst, rpi);
+                    CacheItemPolicy policy;
+                    policy = new CacheItemPolicy();
+                    policy.AbsoluteExpiration = DateTimeOffset.Now.AddHours(27);
+                    _cache.Set("News", lst, policy);
                 }
             }
             // Matching folds both the name and the phrase through ConvertToUnSign and lower case,
@@ -124,13 +122,13 @@ namespace www.Controllers
                     .OrderByDescending(p => p.Id)
                     .ToList();
             // Stories (categories 11-15) whose name holds the phrase, in the visitor's language
-            var obj = await Task.Run(() => ((List<RelaxStoryDataContract>)ViewBag.HotStory).Where(p => Utility.ConvertToUnSign(p.Name ?? string.Empty).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).ToList());
+            var stories = await Task.Run(() => ((List<RelaxStoryDataContract>)ViewBag.HotStory).Where(p => Utility.ConvertToUnSign(p.Name ?? string.Empty).ToLower().Contains(Utility.ConvertToUnSign(keySearch).ToLower())).ToList());
             // Tags are de-duplicated with the default string comparison, so tags that differ only
             // in case stay separate.
-            ViewBag.TaglLstStory = (from b in obj
+            ViewBag.TaglLstStory = (from b in stories
                 select b.Tag).ToList().Distinct().ToList();
 
-            return View(obj);
+            return View(stories);
         }
     }
 }

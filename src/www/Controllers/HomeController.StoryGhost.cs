@@ -84,13 +84,13 @@ namespace www.Controllers
                 {
                     // With no url, the view is counted when the story is active in the session
                     // language for this category.
-                    RelaxStoryDataContract firsordefault = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])
+                    RelaxStoryDataContract viewedStory = lData.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])
                     && p.CategoryId == catId && p.Id == id).FirstOrDefault();
 
-                    if (firsordefault != null)
+                    if (viewedStory != null)
                     {
-                        _storyController.UpdateView(firsordefault.Id);
-                        firsordefault.View += 1;
+                        _storyController.UpdateView(viewedStory.Id);
+                        viewedStory.View += 1;
                     }
                 }
                 else
@@ -100,19 +100,19 @@ namespace www.Controllers
 
                 // A missing LanguageCode converts to 0, so only stories with language code 0
                 // match.
-                var obj = await Task.Run(() => lData.FirstOrDefault(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])
+                var story = await Task.Run(() => lData.FirstOrDefault(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])
                   && p.Id == id));
                 ViewBag.BreadCount = "<a href='" + Session["DomainPath"] + "'>" + Utility.GetResource.GetResouceValue(Session["Culture"], "HomeName") + "</a>";
                 ViewBag.BreadCount += " » <a href='" + Session["DomainPath"] + "/" + Utility.GetResource.GetResouceValue(Session["Culture"], "TxtRuleStory") + ".html'>" + Utility.GetResource.GetResouceValue(Session["Culture"], "DetauilStory") + "</a>";
 
-                if (obj != null)
+                if (story != null)
                 {
-                    ViewBag.BreadCount += " » <a href='" + Session["DomainPath"] + "/" + obj.Tag.Trim() + ".html'>" + obj.Name + "</a>";
+                    ViewBag.BreadCount += " » <a href='" + Session["DomainPath"] + "/" + story.Tag.Trim() + ".html'>" + story.Name + "</a>";
                 }
 
-                ViewBag._Title = obj?.Name.Trim();
-                ViewBag._UrlImage = obj?.Image;
-                ViewBag._Decription = obj?.Decription;
+                ViewBag._Title = story?.Name.Trim();
+                ViewBag._UrlImage = story?.Image;
+                ViewBag._Decription = story?.Decription;
 
 
                 // The story's keywords in every language (the rows with the same Id in the category)
@@ -127,10 +127,10 @@ namespace www.Controllers
                 }
                 else
                 {
-                    ViewBag._Keywords = obj?.Name.Trim();
+                    ViewBag._Keywords = story?.Name.Trim();
                 }
 
-                return View(obj);
+                return View(story);
 
             }
             catch (Exception ex)

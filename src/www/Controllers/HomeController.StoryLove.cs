@@ -45,15 +45,15 @@ namespace www.Controllers
                 this.ViewBag.AngleSaid = (
                     from p in lData
                     where p.Active == 1 && p.Languagecode == Convert.ToInt32(this.Session["LanguageCode"]) && p.CategoryId == 11L
-                    select p).OrderByDescending<RelaxStoryDataContract, long>((RelaxStoryDataContract o) => o.Id).Skip<RelaxStoryDataContract>(0).Take<RelaxStoryDataContract>(DefaultPageSize).ToList<RelaxStoryDataContract>();
+                    select p).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
                 this.ViewBag.url = "http://stories.example/Home/StoryLove/" + cul;
                 this.ViewBag.Title = Utility.GetResource.GetResouceValue(this.Session["Culture"], "lblStoryTitle");
                 this.ViewBag.Decription = Utility.GetResource.GetResouceValue(this.Session["Culture"], "lblStoryDecription");
                 this.ViewBag.Keyword = Utility.GetResource.GetResouceValue(this.Session["Culture"], "lblStoryKeyword");
-                List<RelaxStoryDataContract> lStory = await Task.Run<List<RelaxStoryDataContract>>(() => (
+                List<RelaxStoryDataContract> lStory = await Task.Run(() => (
                     from p in lData
                     where p.Active == 1 && p.Languagecode == Convert.ToInt32(this.Session["LanguageCode"]) && p.CategoryId == 11L
-                    select p).OrderByDescending<RelaxStoryDataContract, long>((RelaxStoryDataContract o) => o.Id).Skip<RelaxStoryDataContract>(0).Take<RelaxStoryDataContract>(DefaultPageSize).ToList<RelaxStoryDataContract>());
+                    select p).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList());
                 return this.View(lStory);
             }
             catch (Exception)
@@ -69,8 +69,8 @@ namespace www.Controllers
         /// </summary>
         public async Task<ActionResult> StoryLovePartial(int page = 1)
         {
-            List<RelaxStoryDataContract> lSt = await Task.Run<List<RelaxStoryDataContract>>(() => this.GetPaginatedStory(page, 11L));
-            return this.PartialView("StoryLovePartial", lSt);
+            List<RelaxStoryDataContract> stories = await Task.Run(() => this.GetPaginatedStory(page, 11L));
+            return this.PartialView("StoryLovePartial", stories);
         }
     }
 }
