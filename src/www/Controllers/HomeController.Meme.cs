@@ -51,15 +51,15 @@ namespace www.Controllers
 
                 // The cast assumes only this action writes the "Meme" entry; a value of another
                 // type stored under that key would throw here and fall through to the empty view.
-                List<RelaxRagcomicMemeDataContract> lData1 = (List<RelaxRagcomicMemeDataContract>)_cache["Meme"];
-                if (lData1 == null)
+                List<RelaxRagcomicMemeDataContract> memes = (List<RelaxRagcomicMemeDataContract>)_cache["Meme"];
+                if (memes == null)
                 {
-                    lData1 = new List<RelaxRagcomicMemeDataContract>();
+                    memes = new List<RelaxRagcomicMemeDataContract>();
                 }
                 var data = await Task.Run(() => {
                     // Only active entries of type 1 (meme, as on the back-office page) are shown, newest first by Id, capped at
                     // DefaultPageSize (page 1; later pages through MemePartial).
-                    return lData1.Where(p => p.Active == 1 && (p.Type == 1)).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
+                    return memes.Where(p => p.Active == 1 && (p.Type == 1)).OrderByDescending(o => o.Id).Skip(0).Take(DefaultPageSize).ToList();
                 });
 
                 return View(data);

@@ -84,14 +84,14 @@ namespace www.Controllers
                 name = name.Replace("'", "");
                 FileInfo fi = new FileInfo(file.FileName);
                 string extension = fi.Extension;
-                string name1 = file.FileName.Substring(0, file.FileName.IndexOf(extension, StringComparison.Ordinal));
+                string savedName = file.FileName.Substring(0, file.FileName.IndexOf(extension, StringComparison.Ordinal));
                 string newname = Convert.ToString(Session["UserId"]) + "_" + DateTime.Now.Year + "_" + DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second + "_" +DateTime.Now.Ticks;
                 if (!IsImageFileName(fi.Name))
                 {
                     ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage");
                     return;
                 }
-                name1 = newname + extension;
+                savedName = newname + extension;
                 var rel = new RelaxStoryDataContract
                 {
                     Active = 2,
@@ -104,26 +104,26 @@ namespace www.Controllers
                     Detail = HttpUtility.HtmlEncode(detail),
                     IsDefault = 0,
                     View = 0,
-                    Image = path + name1,
+                    Image = path + savedName,
                     Date = DateTime.Now,
                     CategoryId = Convert.ToInt32(categoryId),
                     Userid = Convert.ToInt32(Session["UserId"]),
                     Report = 0,
                     UserBrower = 0,
                 };
-                var star = new List<RelaxStoryDataContract> { rel };
-                var addresult = _storyController.Add(star);
+                var newStories = new List<RelaxStoryDataContract> { rel };
+                var addresult = _storyController.Add(newStories);
                 if (addresult > 0)
                 {
-                    var basics = (List<RelaxStoryDataContract>)_cache["News"];
-                    if (basics == null)
+                    var cachedNews = (List<RelaxStoryDataContract>)_cache["News"];
+                    if (cachedNews == null)
                     {
-                        basics = new List<RelaxStoryDataContract>();
+                        cachedNews = new List<RelaxStoryDataContract>();
                     }
                     rel.Id = addresult;
-                    basics.Add(rel);
-                    _cache.Set("News", basics, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
-                    file.SaveAs(Server.MapPath("~/" + path + name1));
+                    cachedNews.Add(rel);
+                    _cache.Set("News", cachedNews, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                    file.SaveAs(Server.MapPath("~/" + path + savedName));
                     ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblPostSuccess");
                     var newCookie = new HttpCookie("timepostAngleSaid");
                     newCookie["times"] = (Convert.ToInt32(reqCookies != null ? reqCookies["times"] ?? "0" : "0") + 1).ToString();
@@ -204,14 +204,14 @@ namespace www.Controllers
                 name = name.Replace("'", "");
                 FileInfo fi = new FileInfo(file.FileName);
                 string extension = fi.Extension;
-                string name1 = file.FileName.Substring(0, file.FileName.IndexOf(extension, StringComparison.Ordinal));
+                string savedName = file.FileName.Substring(0, file.FileName.IndexOf(extension, StringComparison.Ordinal));
                 string newname = Convert.ToString(Session["UserId"]) + "_" + DateTime.Now.Year + "_" + DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Hour + "_" + DateTime.Now.Minute + "_" + DateTime.Now.Second + "_" + DateTime.Now.Ticks;
                 if (!IsImageFileName(fi.Name))
                 {
                     ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblMessagePostImage");
                     return;
                 }
-                name1 = newname + extension;
+                savedName = newname + extension;
                 var rel = new RelaxStoryDataContract
                 {
                     Active = 2,
@@ -224,26 +224,26 @@ namespace www.Controllers
                     Detail = HttpUtility.HtmlEncode(detail),
                     IsDefault = 0,
                     View = 0,
-                    Image = path + name1,
+                    Image = path + savedName,
                     Date = DateTime.Now,
                     CategoryId = Convert.ToInt32(categoryId),
                     Userid = Convert.ToInt32(Session["UserId"]),
                     Report = 0,
                     UserBrower = 0,
                 };
-                var star = new List<RelaxStoryDataContract> { rel };
-                var addresult = _storyController.Add(star);
+                var newStories = new List<RelaxStoryDataContract> { rel };
+                var addresult = _storyController.Add(newStories);
                 if (addresult > 0)
                 {
-                    var basics = (List<RelaxStoryDataContract>)_cache["News"];
-                    if (basics == null)
+                    var cachedNews = (List<RelaxStoryDataContract>)_cache["News"];
+                    if (cachedNews == null)
                     {
-                        basics = new List<RelaxStoryDataContract>();
+                        cachedNews = new List<RelaxStoryDataContract>();
                     }
                     rel.Id = addresult;
-                    basics.Add(rel);
-                    _cache.Set("News", basics, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
-                    file.SaveAs(Server.MapPath("~/" + path + name1));
+                    cachedNews.Add(rel);
+                    _cache.Set("News", cachedNews, new System.Runtime.Caching.CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                    file.SaveAs(Server.MapPath("~/" + path + savedName));
                     ViewBag.Message = Utility.GetResource.GetResouceMessage(Session["Culture"], "lblPostSuccess");
                     var newCookie = new HttpCookie("timepostNews");
                     newCookie["times"] = (Convert.ToInt32(reqCookies != null ? reqCookies["times"] ?? "0" : "0") + 1).ToString();

@@ -42,8 +42,7 @@ namespace www.Controllers
                             Value = "7"
                           }
                         };
-                List<SelectListItem> photo1 = photoTypes;
-                ViewBag.Typeimage = photo1;
+                ViewBag.Typeimage = photoTypes;
                 // Post count and time of the last post, kept in the session where the visitor cannot change them
                 var reqCookies = (HttpCookie)Session["timepost"];
                 if (reqCookies != null)
@@ -240,8 +239,8 @@ namespace www.Controllers
             var code = collection["txtVideo"];
             if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(code))
             {
-                var index1 = code.IndexOf('&');
-                var strCode = index1 > 0 ? code.Substring(0, index1) : code;
+                var ampersand = code.IndexOf('&');
+                var strCode = ampersand > 0 ? code.Substring(0, ampersand) : code;
                 name = name.Replace("'", "");
                 await Task.Run(() =>
                 {

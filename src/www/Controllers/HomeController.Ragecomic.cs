@@ -50,13 +50,13 @@ namespace www.Controllers
 
                 if (_cache["Meme"] == null)
                 {
-                    var LData = await Task.Run(
+                    var lData = await Task.Run(
                         () =>
                             _rageComicMemeController.GetRagcomicMemeDataContracts().ToList()
                     );
                     // An empty result is never cached, so every request queries again until an
                     // item exists.
-                    if (LData.Any())
+                    if (lData.Any())
                     {
                         var policy = new CacheItemPolicy
                         {
@@ -64,18 +64,18 @@ namespace www.Controllers
                         };
                         // The list is cached under one key for all visitors. It lasts 27
                         // hours from when it was set.
-                        _cache.Set("Meme", LData.ToList(), policy);
+                        _cache.Set("Meme", lData.ToList(), policy);
                     }
                 }
 
                 // The cache entry can expire between the check above and this read, so null falls
                 // back to an empty list.
-                var lData1 = (List<RelaxRagcomicMemeDataContract>)_cache["Meme"] ??
+                var memes = (List<RelaxRagcomicMemeDataContract>)_cache["Meme"] ??
                              new List<RelaxRagcomicMemeDataContract>();
 
                 var result = await Task.Run(
                     () =>
-                        lData1.Where(p=>p.Active == 1 && p.Type== 0)
+                        memes.Where(p=>p.Active == 1 && p.Type== 0)
                             .OrderByDescending(o => o.Id)
                             .Skip(0)
                             .Take(DefaultPageSize)

@@ -36,11 +36,11 @@ namespace www.Controllers
                     {
                         // The video list expires 27 hours after it is loaded, whatever the
                         // traffic.
-                        var _cache_policy = new CacheItemPolicy()
+                        var policy = new CacheItemPolicy()
                         {
                             AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                         };
-                        _cache.Set("Video", cacheVideo, _cache_policy);
+                        _cache.Set("Video", cacheVideo, policy);
                     }
                 }
                 // Convert.ToInt32 turns a missing session value into 0, so a visitor with no
@@ -83,11 +83,11 @@ namespace www.Controllers
                 lvideo = await Task.Run(() => _videoController.GeVideoDataContracts().OrderByDescending(p => p.Id).ToList());
                 if (lvideo.Any())
                 {
-                    var _cache_policy = new CacheItemPolicy()
+                    var policy = new CacheItemPolicy()
                     {
                         AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                     };
-                    _cache.Set("Video", lvideo, _cache_policy);
+                    _cache.Set("Video", lvideo, policy);
                 }
 
             }

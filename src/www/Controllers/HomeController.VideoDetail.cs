@@ -27,26 +27,26 @@ namespace www.Controllers
                 }
                 GetCulture(cul);
                 GetInfoBasic();
-                var PhotoComic = (List<RelaxPhotoDataContract>)_cache["Photo"];
-                if (PhotoComic == null)
+                var photos = (List<RelaxPhotoDataContract>)_cache["Photo"];
+                if (photos == null)
                 {
-                    PhotoComic = new List<RelaxPhotoDataContract>();
+                    photos = new List<RelaxPhotoDataContract>();
                 }
 
                 // Shows the five newest active photos, or none when the photo cache is empty.
-                ViewBag.PhotoComic = PhotoComic.Where(p => p.Active == 1).Distinct().OrderByDescending(p => p.Id).Skip(0).Take(5).ToList();
-                var Video = (List<RelaxVideoDataContract>)_cache["Video"];
-                if (Video == null)
+                ViewBag.PhotoComic = photos.Where(p => p.Active == 1).Distinct().OrderByDescending(p => p.Id).Skip(0).Take(5).ToList();
+                var videos = (List<RelaxVideoDataContract>)_cache["Video"];
+                if (videos == null)
                 {
-                    Video = await Task.Run(() => _videoController.GeVideoDataContracts().ToList());
+                    videos = await Task.Run(() => _videoController.GeVideoDataContracts().ToList());
                     // An empty result is not cached, so the next request fetches again.
-                    if (Video.Any())
+                    if (videos.Any())
                     {
                         var policy = new CacheItemPolicy
                         {
                             AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                         };
-                        _cache.Set("Video", Video, policy);
+                        _cache.Set("Video", videos, policy);
                     }
                 }
 
@@ -55,7 +55,7 @@ namespace www.Controllers
 
                 // Positions are counted in this newest-first list of active videos of the session's
                 // language, the same order the redirect actions use.
-                var videoOrder = Video.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id).ToList();
+                var videoOrder = videos.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id).ToList();
                 // Only a positive index selects by position; 0 or negative selects by id.
                 if (index > 0)
                 {
@@ -72,7 +72,7 @@ namespace www.Controllers
                             // itself, and the list is stored again under the same key.
                             _videoController.UpdateView(dataVideo.Id);
                             dataVideo.View = dataVideo.View + 1;
-                            _cache.Set("Video", Video, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                            _cache.Set("Video", videos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         });
                     }
                 }
@@ -86,7 +86,7 @@ namespace www.Controllers
                         {
                             _videoController.UpdateView(id);
                             dataVideo.View = dataVideo.View + 1;
-                            _cache.Set("Video", Video, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                            _cache.Set("Video", videos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         });
 
                         videoDetail = dataVideo;
@@ -128,20 +128,20 @@ namespace www.Controllers
         {
             try
             {
-                var Video = (List<RelaxVideoDataContract>)_cache["Video"];
-                if (Video == null)
+                var videos = (List<RelaxVideoDataContract>)_cache["Video"];
+                if (videos == null)
                 {
-                    Video = await Task.Run(() => _videoController.GeVideoDataContracts().ToList());
-                    if (Video.Any())
+                    videos = await Task.Run(() => _videoController.GeVideoDataContracts().ToList());
+                    if (videos.Any())
                     {
                         var policy = new CacheItemPolicy
                         {
                             AbsoluteExpiration = DateTimeOffset.Now.AddHours(27)
                         };
-                        _cache.Set("Video", Video, policy);
+                        _cache.Set("Video", videos, policy);
                     }
                 }
-                var data = Video.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id).ToList();
+                var data = videos.Where(p => p.Active == 1 && p.Languagecode == Convert.ToInt32(Session["LanguageCode"])).OrderByDescending(p => p.Id).ToList();
                 // IndexOf gives -1 when the id is not in the list, so index becomes -2; a video at
                 // position 0 gives -1. Both fall back to lookup by id in the other action.
                 // Example: id at position 3 redirects with index 2 and that video's id, the next
