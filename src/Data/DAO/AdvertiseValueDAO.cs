@@ -51,20 +51,20 @@ namespace Data.DAO
             var items = _context.ADVERTISE_VALUEs.Where(a => a.advertiseid == iId);
             // Decided before narrowing, so deleting the single remaining language, or passing 0
             // for all, also removes the shared record.
-            var itemsToDelete = 1 == items.Count() && items.Any(p => p.languagecode == iLanguageCode) || 0 == iLanguageCode;
+            var deleteRef = 1 == items.Count() && items.Any(p => p.languagecode == iLanguageCode) || 0 == iLanguageCode;
             if (0 != iLanguageCode)
             {
                 items = items.Where(p => p.languagecode == iLanguageCode);
             }
 
-            foreach (var ADVERTISE in items)
+            foreach (var value in items)
             {
-                _context.ADVERTISE_VALUEs.DeleteOnSubmit(ADVERTISE);
+                _context.ADVERTISE_VALUEs.DeleteOnSubmit(value);
             }
             // Language rows are saved first, then the shared record is deleted through its own
             // context.
             _context.SubmitChanges();
-            if (itemsToDelete)
+            if (deleteRef)
             {
                 _advertiseRefDao.Delete(iId);
             }

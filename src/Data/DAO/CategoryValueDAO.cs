@@ -45,19 +45,19 @@ namespace Data.DAO
             var items = _context.CATEGORY_VALUEs.Where(c=>c.categoryid== iId);
             // Decided before filtering: the shared record goes when the whole category is targeted
             // (language 0) or the only language row left is the one being deleted.
-            var itemsToDelete = 1 == items.Count() && items.Any(p => p.languagecode == iLanguageCode) || 0 == iLanguageCode;
+            var deleteRef = 1 == items.Count() && items.Any(p => p.languagecode == iLanguageCode) || 0 == iLanguageCode;
             // Zero means every language of the category.
             if (0 != iLanguageCode)
             {
                 items = items.Where(p => p.languagecode == iLanguageCode);
             } 
              
-            foreach (var CATEGORY in items)
+            foreach (var value in items)
             {
-                _context.CATEGORY_VALUEs.DeleteOnSubmit(CATEGORY);
+                _context.CATEGORY_VALUEs.DeleteOnSubmit(value);
             }
             _context.SubmitChanges();
-            if (itemsToDelete)
+            if (deleteRef)
             {
                _categoryRefDao.Delete(iId);
             }

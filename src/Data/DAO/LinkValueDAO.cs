@@ -35,19 +35,19 @@ namespace Data.DAO
 
         public void Delete(long iId, long iLanguageCode)
         {
-            var listFood = _context.LINK_VALUEs.Where(p => p.linkid == iId);
+            var values = _context.LINK_VALUEs.Where(p => p.linkid == iId);
 
 
             // The shared link is removed when every language is being deleted (code 0) or when
             // its only text is the one in the language being deleted.
-            bool flag = listFood.Count() == 1 && listFood.Any(p => p.languagecode == iLanguageCode) || iLanguageCode == 0;
+            bool deleteRef = values.Count() == 1 && values.Any(p => p.languagecode == iLanguageCode) || iLanguageCode == 0;
             // A language code of 0 means all languages, so the query is left unfiltered.
             if (iLanguageCode != 0)
             {
-                listFood = listFood.Where(p => p.languagecode == iLanguageCode);
+                values = values.Where(p => p.languagecode == iLanguageCode);
             }
 
-            foreach (var m in listFood)
+            foreach (var m in values)
             {
                 _context.LINK_VALUEs.DeleteOnSubmit(m);
             }
@@ -55,7 +55,7 @@ namespace Data.DAO
             // Texts are submitted before the shared link is deleted, so the link has no remaining
             // texts when it goes.
             _context.SubmitChanges();
-            if (flag)
+            if (deleteRef)
             {
                 _linkRefDao.Delete(iId);
             }

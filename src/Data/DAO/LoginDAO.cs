@@ -66,13 +66,13 @@ namespace Data.DAO
 
         public void Delete(long sId)
         {
-            var member = from l in _context.RelaxLogins
+            var logins = from l in _context.RelaxLogins
                          where l.id == sId
                          select l;
 
-            if(member.Any())
+            if(logins.Any())
             {
-                _context.RelaxLogins.DeleteOnSubmit(member.FirstOrDefault());
+                _context.RelaxLogins.DeleteOnSubmit(logins.FirstOrDefault());
                 _context.SubmitChanges();
             }          
         }

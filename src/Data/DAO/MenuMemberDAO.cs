@@ -45,10 +45,10 @@ namespace Data.DAO
         /// </summary>
         public void Update(RelaxMenu_ManagerMember menuManagerMember)
         {
-            IQueryable<RelaxMenu_ManagerMember> objinfoSale = from m in _context.RelaxMenu_ManagerMembers.Where(m => m.id == menuManagerMember.id) select m;
-            if (objinfoSale.Any())
+            IQueryable<RelaxMenu_ManagerMember> items = from m in _context.RelaxMenu_ManagerMembers.Where(m => m.id == menuManagerMember.id) select m;
+            if (items.Any())
             {
-                RelaxMenu_ManagerMember member = objinfoSale.FirstOrDefault();
+                RelaxMenu_ManagerMember member = items.FirstOrDefault();
                 if (member != null)
                 {
                     member.active = menuManagerMember.active;
@@ -64,10 +64,10 @@ namespace Data.DAO
         /// </summary>
         public void Delete(long iId)
         {
-            IQueryable<RelaxMenu_ManagerMember> objinfoSale = from m in _context.RelaxMenu_ManagerMembers.Where(m => m.id == iId) select m;
-            if (objinfoSale.Any())
+            IQueryable<RelaxMenu_ManagerMember> items = from m in _context.RelaxMenu_ManagerMembers.Where(m => m.id == iId) select m;
+            if (items.Any())
             {
-                _context.RelaxMenu_ManagerMembers.DeleteOnSubmit(objinfoSale.FirstOrDefault());
+                _context.RelaxMenu_ManagerMembers.DeleteOnSubmit(items.FirstOrDefault());
                 _context.SubmitChanges();
             }
         }

@@ -83,19 +83,19 @@ namespace Data.DAO
         /// </summary>
         public void Update(MENU_REF menuRef)
         {
-            IQueryable<MENU_REF> objinfoSale = from m in _context.MENU_REFs.Where(m => m.id == menuRef.id) select m;
-            if (objinfoSale.Any())
+            IQueryable<MENU_REF> items = from m in _context.MENU_REFs.Where(m => m.id == menuRef.id) select m;
+            if (items.Any())
             {
-                MENU_REF member = objinfoSale.FirstOrDefault();
-                if (member != null)
+                MENU_REF menu = items.FirstOrDefault();
+                if (menu != null)
                 {
-                    member.active = menuRef.active;
-                    member.link = menuRef.link;
-                    member.target = menuRef.target;
-                    member.categoryid = menuRef.categoryid;
-                    member.ord = menuRef.ord;
-                    member.parent = menuRef.parent;
-                    member.type = menuRef.type;
+                    menu.active = menuRef.active;
+                    menu.link = menuRef.link;
+                    menu.target = menuRef.target;
+                    menu.categoryid = menuRef.categoryid;
+                    menu.ord = menuRef.ord;
+                    menu.parent = menuRef.parent;
+                    menu.type = menuRef.type;
                     _context.SubmitChanges();
                 }
             }
@@ -106,10 +106,10 @@ namespace Data.DAO
         /// </summary>
         public void Delete(long iId)
         {
-            IQueryable<MENU_REF> objinfoSale = from m in _context.MENU_REFs.Where(m => m.id == iId) select m;
-            if (objinfoSale.Any())
+            IQueryable<MENU_REF> items = from m in _context.MENU_REFs.Where(m => m.id == iId) select m;
+            if (items.Any())
             {
-                _context.MENU_REFs.DeleteOnSubmit(objinfoSale.FirstOrDefault());
+                _context.MENU_REFs.DeleteOnSubmit(items.FirstOrDefault());
                 _context.SubmitChanges();
             }
         }

@@ -41,18 +41,18 @@ namespace Data.DAO
 
         public void Delete(long iId, long iLanguageCode)
         {
-            var listFood = _context.MENU_VALUEs.Where(p => p.menuid == iId);
+            var values = _context.MENU_VALUEs.Where(p => p.menuid == iId);
 
             //Kiểm tra xem có phải xóa hết cả hay không
-            bool flag = listFood.Count() == 1 && listFood.Any(p => p.languagecode == iLanguageCode) || iLanguageCode == 0;
+            bool deleteRef = values.Count() == 1 && values.Any(p => p.languagecode == iLanguageCode) || iLanguageCode == 0;
 
             // Code 0 deletes every language of the entry.
             if (iLanguageCode != 0)
             {
-                listFood = listFood.Where(p => p.languagecode == iLanguageCode);
+                values = values.Where(p => p.languagecode == iLanguageCode);
             }
 
-            foreach (var m in listFood)
+            foreach (var m in values)
             {
                 _context.MENU_VALUEs.DeleteOnSubmit(m);
             }
@@ -60,7 +60,7 @@ namespace Data.DAO
             // Value rows are submitted first so the shared menu entry is deleted only after its
             // texts are gone.
             _context.SubmitChanges();
-            if (flag)
+            if (deleteRef)
             {
                 _menuRefDao.Delete(iId);
             }

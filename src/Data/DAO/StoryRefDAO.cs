@@ -156,13 +156,13 @@ namespace Data.DAO
 
         public void Delete(long iId)
         {
-            var deleteCategory = this._context.NEWS_REFs.FirstOrDefault(c => c.id == iId);
+            var story = this._context.NEWS_REFs.FirstOrDefault(c => c.id == iId);
 
-            if (deleteCategory != null)
+            if (story != null)
             {
                 // Dependent NEWS_VALUE rows are not removed here. Any foreign key between the
                 // tables decides whether SubmitChanges fails.
-                this._context.NEWS_REFs.DeleteOnSubmit(deleteCategory);
+                this._context.NEWS_REFs.DeleteOnSubmit(story);
                 this._context.SubmitChanges();
             }
         }

@@ -116,10 +116,10 @@ namespace www.Data.DAO
         public void Delete(long iId)
         {
             // Deleting an unknown id does nothing.
-            var objCate = _context.PHOTO_REFs.FirstOrDefault(p => p.id == iId);
-            if (objCate != null)
+            var photo = _context.PHOTO_REFs.FirstOrDefault(p => p.id == iId);
+            if (photo != null)
             {
-                _context.PHOTO_REFs.DeleteOnSubmit(objCate);
+                _context.PHOTO_REFs.DeleteOnSubmit(photo);
                 _context.SubmitChanges();
             }
         }
