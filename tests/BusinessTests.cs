@@ -85,7 +85,7 @@ namespace Tests
         {
             var c = new TypeController();
             LanguageRules((id, lang, name) => new RelaxTypeDataContract { Id = id, Languagecode = lang, Name = name, Tag = "tag", Decription = "d", Ord = 4, Active = 1 },
-                c.Add, c.Update, c.Delete, id => c.GeTypeDataContracts().Where(r => r.Id == id),
+                c.Add, c.Update, c.Delete, id => c.GetTypeDataContracts().Where(r => r.Id == id),
                 r => $"{r.Languagecode}|{r.Name}|{r.Tag}|{r.Decription}|{r.Ord}|{r.Active}", id => Db(db => db.TYPE_REFs.Any(r => r.id == id)));
         }
 
@@ -232,7 +232,7 @@ namespace Tests
                 [new object[] { new ADVERTISE_REF() }] = () => Name(ad.Add(new List<RelaxAdvertiseDataContract> { Advertise(0, 1, n) }), id => ad.GetAdvertiseDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
                 [new object[] { new LINK_REF() }] = () => Name(li.Add(new List<RelaxLinkDataContract> { Link(0, 1, n) }), id => li.GetLinkDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
                 [new object[] { new MENU_REF() }] = () => Name(me.Add(new List<RelaxMenuDataContract> { Menu(0, 1, n) }), id => me.GetMenuDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
-                [new object[] { new TYPE_REF() }] = () => Name(ty.Add(new List<RelaxTypeDataContract> { new RelaxTypeDataContract { Languagecode = 1, Name = n, Ord = 1, Active = 1 } }), id => ty.GeTypeDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new TYPE_REF() }] = () => Name(ty.Add(new List<RelaxTypeDataContract> { new RelaxTypeDataContract { Languagecode = 1, Name = n, Ord = 1, Active = 1 } }), id => ty.GetTypeDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
                 [new object[] { new NEWS_REF() }] = () => Name(st.Add(new List<RelaxStoryDataContract> { Story(0, 1, n) }), id => st.GetStoryDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
                 [new object[] { new PHOTO_REF() }] = () => Name(ph.Add(new List<RelaxPhotoDataContract> { Photo(0, 1, n) }), id => ph.GePhotoDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
                 [new object[] { new VIDEO_REF() }] = () => Name(vi.Add(new List<RelaxVideoDataContract> { Video(0, 1, n) }), id => vi.GeVideoDataContracts().Where(r => r.Id == id).Select(r => r.Name)),

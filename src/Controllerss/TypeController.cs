@@ -14,11 +14,11 @@ namespace Controllerss
         private readonly TypeRefBO _typeBo = new TypeRefBO();
         private readonly TypeValueBO _typeValueBo = new TypeValueBO();
 
-        public IQueryable<RelaxTypeDataContract> GeTypeDataContracts()
+        public IQueryable<RelaxTypeDataContract> GetTypeDataContracts()
         {
             using (var transactionScope = new DAOScope())
             {
-                IQueryable<RelaxTypeDataContract> getType = _typeBo.GeTypeDataContracts();
+                IQueryable<RelaxTypeDataContract> getType = _typeBo.GetTypeDataContracts();
                 transactionScope.Complete();
                 return getType;
             }

@@ -14,8 +14,7 @@ namespace Data.BO {
         /// </summary>
         /// <returns></returns>
         public System.Linq.IQueryable<Core.Contract.DataContract.RelaxContactDataContract> GetAllContactDataContracts() {
-            // Calls the data-access method under its own spelling, GeContactDataContracts.
-            return _contactDao.GeContactDataContracts();
+            return _contactDao.GetContactDataContracts();
         }
 
         /// <summary>

@@ -13,11 +13,11 @@ namespace Data.BO
         private readonly MenuMemberDAO _memberDao = new MenuMemberDAO();
 
         /// <summary>
-        /// Reads come from the DAO's GetModulDataContracts query.
+        /// Reads come from the DAO's GetMenuMemberDataContracts query.
         /// </summary>
         public IQueryable<RelaxMenuMemberDataContract> GetMenuMemberDataContracts()
         {
-            return _memberDao.GetModulDataContracts();
+            return _memberDao.GetMenuMemberDataContracts();
         }
 
         public void Add(RelaxMenu_ManagerMember menuManagerMember)

@@ -15,7 +15,7 @@ namespace Data.BO
         /// <summary>
         /// Maps to the DAO's GetTypeDataContracts.
         /// </summary>
-        public IQueryable<RelaxTypeDataContract> GeTypeDataContracts()
+        public IQueryable<RelaxTypeDataContract> GetTypeDataContracts()
         {
             return _typeDao.GetTypeDataContracts();
         }

@@ -12,7 +12,7 @@ namespace Data.DAO
         /// <summary>
         /// Method Get Contact Datacontracts
         /// </summary>
-        public IQueryable<RelaxContactDataContract> GeContactDataContracts()
+        public IQueryable<RelaxContactDataContract> GetContactDataContracts()
         {
             return (from c in _context.CONTACTs
                     select new RelaxContactDataContract()

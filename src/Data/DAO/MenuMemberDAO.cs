@@ -18,7 +18,7 @@ namespace Data.DAO
         /// Inner join drops assignments whose member id has no matching login. Distinct removes
         /// identical rows after projection.
         /// </summary>
-        public IQueryable<RelaxMenuMemberDataContract> GetModulDataContracts()
+        public IQueryable<RelaxMenuMemberDataContract> GetMenuMemberDataContracts()
         {
             var mainQuery = (from v in _context.RelaxMenu_ManagerMembers
                              join b in _context.RelaxLogins on v.managermemberId equals b.id

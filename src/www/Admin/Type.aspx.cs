@@ -492,7 +492,7 @@ namespace www.Admin
             grid_Type.DataSourceID = null;
             if (_cache["Type"] == null)
             {
-                var lTypeDataContracts = _typeController.GeTypeDataContracts();
+                var lTypeDataContracts = _typeController.GetTypeDataContracts();
                 if (lTypeDataContracts.Any())
                 {
                     // Cached for 27 hours from the first load; an empty list is not cached.

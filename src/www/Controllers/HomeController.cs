@@ -160,7 +160,7 @@ namespace www.Controllers
                 // Latest flow
                 if (cache["News"] == null)
                 {
-                    cache["News"] = commonService.GetRelaxStorysAync().Result;
+                    cache["News"] = commonService.GetRelaxStorysAsync().Result;
                 }
                 var story = (List<RelaxStoryDataContract>)cache["News"];
                 // Latest stories of the categories in the flow menu (Type 2), in the session's language
@@ -213,7 +213,7 @@ namespace www.Controllers
                 // Top account
                 if (cache["Account"] == null)
                 {
-                    cache["Account"] = commonService.GetRelaxAccountDataContractAync().Result;
+                    cache["Account"] = commonService.GetRelaxAccountDataContractAsync().Result;
                 }
                 var account = (List<RelaxAccountDataContract>)cache["Account"];
                 // Shows the 12 accounts with the highest Totalpoint, or null when the account list
@@ -223,7 +223,7 @@ namespace www.Controllers
                 // Friendly web
                 if (cache["Friendly_Web"] == null)
                 {
-                    cache["Friendly_Web"] = commonService.GetRelaxFriendlyWebDataContractAync().Result;
+                    cache["Friendly_Web"] = commonService.GetRelaxFriendlyWebDataContractAsync().Result;
                 }
                 ViewBag.listTopWeb = ((List<RelaxFriendlyWebDataContract>)cache["Friendly_Web"]).Where(p => p.Languagecode == Convert.ToInt32(sessionLanguageCode)).ToList();
 

@@ -32,7 +32,7 @@ namespace www.Core.Services
             return Task.Run(() => _memeController.GetRagcomicMemeDataContracts().ToList());
         }
 
-        public Task<List<RelaxStoryDataContract>> GetRelaxStorysAync()
+        public Task<List<RelaxStoryDataContract>> GetRelaxStorysAsync()
         {
             return Task.Run(() => _storyController.GetStoryDataContracts().ToList());
         }
@@ -52,7 +52,7 @@ namespace www.Core.Services
         /// </summary>
         public List<RelaxTopTagDataContract> GetTopTag()
         {
-            return _typeController.GeTypeDataContracts().ToList()
+            return _typeController.GetTypeDataContracts().ToList()
                 .Where(t => t.Active == 1 && !string.IsNullOrEmpty(t.Tag))
                 .OrderBy(t => t.Ord)
                 .GroupBy(t => t.Tag).Select(g => g.First())
@@ -63,7 +63,7 @@ namespace www.Core.Services
         /// <summary>
         /// Visitor accounts; the points are the number of active stories, photos and videos the account has posted.
         /// </summary>
-        public Task<List<RelaxAccountDataContract>> GetRelaxAccountDataContractAync()
+        public Task<List<RelaxAccountDataContract>> GetRelaxAccountDataContractAsync()
         {
             return Task.Run(() =>
             {
@@ -78,7 +78,7 @@ namespace www.Core.Services
             });
         }
 
-        public Task<List<RelaxFriendlyWebDataContract>> GetRelaxFriendlyWebDataContractAync()
+        public Task<List<RelaxFriendlyWebDataContract>> GetRelaxFriendlyWebDataContractAsync()
         {
             return Task.Run(() => _linkController.GetLinkDataContracts().ToList()
                 .Where(l => l.Active == 1)

@@ -12,11 +12,11 @@ namespace www.Core.Contract.ServiceContract
     {
         Task<List<RelaxCategoryDataContract>> GetRelaxCategorysAsync();
         Task<List<RelaxRagcomicMemeDataContract>> GetRelaxRagcomicMemeListAsync();
-        Task<List<RelaxStoryDataContract>> GetRelaxStorysAync();
+        Task<List<RelaxStoryDataContract>> GetRelaxStorysAsync();
         Task<List<RelaxPhotoDataContract>> GetRelaxPhotosAsync();
         Task<List<RelaxVideoDataContract>> GetRelaxVideosAsync();
         List<RelaxTopTagDataContract> GetTopTag();
-        Task<List<RelaxAccountDataContract>> GetRelaxAccountDataContractAync();
-        Task<List<RelaxFriendlyWebDataContract>> GetRelaxFriendlyWebDataContractAync();
+        Task<List<RelaxAccountDataContract>> GetRelaxAccountDataContractAsync();
+        Task<List<RelaxFriendlyWebDataContract>> GetRelaxFriendlyWebDataContractAsync();
     }
 }
