@@ -10,29 +10,29 @@ namespace Data.BO
     /// </summary>
     public class MenuMemberBO
     {
-        private readonly MenuMemberDAO _memberDao = new MenuMemberDAO();
+        private readonly MenuMemberDAO _menuMemberDao = new MenuMemberDAO();
 
         /// <summary>
         /// Reads come from the DAO's GetMenuMemberDataContracts query.
         /// </summary>
         public IQueryable<RelaxMenuMemberDataContract> GetMenuMemberDataContracts()
         {
-            return _memberDao.GetMenuMemberDataContracts();
+            return _menuMemberDao.GetMenuMemberDataContracts();
         }
 
         public void Add(RelaxMenu_ManagerMember menuManagerMember)
         {
-            _memberDao.Add(menuManagerMember);
+            _menuMemberDao.Add(menuManagerMember);
         }
 
         public void Update(RelaxMenu_ManagerMember menuManagerMember)
         {
-            _memberDao.Update(menuManagerMember);
+            _menuMemberDao.Update(menuManagerMember);
         }
 
         public void Delete(long iId)
         {
-            _memberDao.Delete(iId);
+            _menuMemberDao.Delete(iId);
         }
     }
 }

@@ -3,10 +3,10 @@ using www.Models;
 
 namespace Data.BO {
     /// <summary>
-    /// The field name says member but holds the meme data-access object.
+    /// Memes go straight to the meme data-access object.
     /// </summary>
     public class RageComic_MemeBO {
-        private readonly RageComic_MemeDAO _memberDao = new RageComic_MemeDAO();
+        private readonly RageComic_MemeDAO _memeDao = new RageComic_MemeDAO();
 
         /// <summary>
         /// Features: Lấy meme
@@ -16,7 +16,7 @@ namespace Data.BO {
         public System.Linq.IQueryable<Core.Contract.DataContract.RelaxRagcomicMemeDataContract> GetRagcomicMemeDataContracts() {
             // This method's name keeps the Ragcomic spelling, which differs from the class name,
             // so look it up by the spelling used here.
-            return _memberDao.GetRelaxRagcomicMemeDataContracts();
+            return _memeDao.GetRelaxRagcomicMemeDataContracts();
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Data.BO {
         /// </summary>
         /// <param name="memeRagcomic"></param>
         public void Add(MEME_RAGCOMIC memeRagcomic) {
-            _memberDao.Add(memeRagcomic);
+            _memeDao.Add(memeRagcomic);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Data.BO {
         /// </summary>
         /// <param name="memeRagcomic"></param>
         public void Update(MEME_RAGCOMIC memeRagcomic) {
-            _memberDao.Update(memeRagcomic);
+            _memeDao.Update(memeRagcomic);
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Data.BO {
         public void Delete(long iId) {
             // Takes a long id and gives no result, so the caller cannot tell whether a row was
             // removed.
-            _memberDao.Delete(iId);
+            _memeDao.Delete(iId);
         }
     }
 }

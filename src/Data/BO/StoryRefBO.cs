@@ -10,29 +10,29 @@ namespace Data.BO
     /// </summary>
     public class StoryRefBO
     {
-        private readonly StoryRefDAO _newRefDao = new StoryRefDAO();
+        private readonly StoryRefDAO _storyRefDao = new StoryRefDAO();
 
         public IQueryable<RelaxStoryDataContract> GetStoryDataContracts()
         {
-            return _newRefDao.GetStoryDataContracts();
+            return _storyRefDao.GetStoryDataContracts();
         }
         public IQueryable<RelaxStoryDataContract> GetStoryDataContract()
         {
-            return _newRefDao.GetStoryDataContract();
+            return _storyRefDao.GetStoryDataContract();
         }
         public IQueryable<RelaxStoryDataContract> GetStoryId()
         {
-            return _newRefDao.GetStoryId();
+            return _storyRefDao.GetStoryId();
         }
 
         public void Add(NEWS_REF story)
         {
-            _newRefDao.Add(story);
+            _storyRefDao.Add(story);
         }
 
         public void Update(NEWS_REF story)
         {
-            _newRefDao.Update(story);
+            _storyRefDao.Update(story);
         }
 
         /// <summary>
@@ -40,12 +40,12 @@ namespace Data.BO
         /// </summary>
         public void UpdateView(long id)
         {
-            _newRefDao.UpdateView(id);
+            _storyRefDao.UpdateView(id);
         }
 
         public void Delete(int iId)
         {
-            _newRefDao.Delete(iId);
+            _storyRefDao.Delete(iId);
         }
     }
 }

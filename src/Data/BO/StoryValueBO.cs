@@ -3,11 +3,10 @@ using www.Models;
 
 namespace Data.BO {
     /// <summary>
-    /// Story values stored as NEWS_VALUE; the field name says news ref but it holds the value
-    /// data-access object.
+    /// Story values stored as NEWS_VALUE, through the value data-access object.
     /// </summary>
     public class StoryValueBO {
-        private readonly StoryValueDAO _newRefDao = new StoryValueDAO();
+        private readonly StoryValueDAO _storyValueDao = new StoryValueDAO();
 
         /// <summary>
         /// Features: Thêm tin
@@ -15,7 +14,7 @@ namespace Data.BO {
         /// </summary>
         /// <param name="story"></param>
         public void Add(NEWS_VALUE story) {
-            _newRefDao.Add(story);
+            _storyValueDao.Add(story);
         }
 
         /// <summary>
@@ -25,7 +24,7 @@ namespace Data.BO {
         /// <param name="story"></param>
         public bool Update(NEWS_VALUE story) {
             // Passes the data layer's success flag through unchanged.
-            return _newRefDao.Update(story);
+            return _storyValueDao.Update(story);
         }
 
         /// <summary>
@@ -36,7 +35,7 @@ namespace Data.BO {
         /// <param name="iLanguageCode"></param>
         public void Delete(long iId, long iLanguageCode) {
             // Language code is part of the key, so one call removes a single translation.
-            _newRefDao.Delete(iId, iLanguageCode);
+            _storyValueDao.Delete(iId, iLanguageCode);
         }
     }
 }

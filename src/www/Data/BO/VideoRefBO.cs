@@ -6,31 +6,31 @@ using www.Models;
 namespace www.Data.BO
 {
     /// <summary>
-    /// All calls go to the VideoRefDAO held in _photoRefDao, created once per instance and never
+    /// All calls go to the VideoRefDAO held in _videoRefDao, created once per instance and never
     /// replaced.
     /// </summary>
     public class VideoRefBO
     {
-        private readonly VideoRefDAO _photoRefDao = new VideoRefDAO();
+        private readonly VideoRefDAO _videoRefDao = new VideoRefDAO();
 
         public IQueryable<RelaxVideoDataContract> GetVideoDataContracts()
         {
-            return _photoRefDao.GetVideoDataContracts();
+            return _videoRefDao.GetVideoDataContracts();
         }
 
         public IQueryable<RelaxVideoDataContract> GetVideoDataContract()
         {
-            return _photoRefDao.GetVideoDataContract();
+            return _videoRefDao.GetVideoDataContract();
         }
 
         public void Add(VIDEO_REF videoRef)
         {
-            _photoRefDao.Add(videoRef);
+            _videoRefDao.Add(videoRef);
         }
 
         public void Update(VIDEO_REF videoRef)
         {
-            _photoRefDao.Update(videoRef);
+            _videoRefDao.Update(videoRef);
         }
 
         /// <summary>
@@ -38,12 +38,12 @@ namespace www.Data.BO
         /// </summary>
         public void UpdateView(long id)
         {
-            _photoRefDao.UpdateView(id);
+            _videoRefDao.UpdateView(id);
         }
 
         public void Delete(int iId)
         {
-            _photoRefDao.Delete(iId);
+            _videoRefDao.Delete(iId);
         }
     }
 }

@@ -8,21 +8,21 @@ namespace www.Data.BO
     /// </summary>
     public class VideoValueBO
     {
-        private readonly VideoValueDAO _photoValueDao = new VideoValueDAO();
+        private readonly VideoValueDAO _videoValueDao = new VideoValueDAO();
 
         public void Add(VIDEO_VALUE videoValue)
         {
-            _photoValueDao.Add(videoValue);
+            _videoValueDao.Add(videoValue);
         }
 
         public bool Update(VIDEO_VALUE videoValue)
         {
-            return _photoValueDao.Update(videoValue);
+            return _videoValueDao.Update(videoValue);
         }
        
         public void Delete(long iId, long iLanguageCode)
         {
-            _photoValueDao.Delete(iId, iLanguageCode);
+            _videoValueDao.Delete(iId, iLanguageCode);
         }
     }
 }
