@@ -90,9 +90,9 @@ namespace Controllerss
                     login.memberid = Convert.ToInt32(relaxMemberDataContract.Id);
                 _loginBo.Add(login);
 
-                RelaxLoginsDataContract lastMember = _loginBo.GetAllUser().FirstOrDefault(o => o.Id == login.id);
-                if (lastMember != null)
-                    id = Convert.ToInt32(lastMember.Id);
+                RelaxLoginsDataContract lastLogin = _loginBo.GetAllUser().FirstOrDefault(o => o.Id == login.id);
+                if (lastLogin != null)
+                    id = Convert.ToInt32(lastLogin.Id);
 
                 transactionScope.Complete();
                 return id;
@@ -115,9 +115,9 @@ namespace Controllerss
 
                 _loginBo.Add(login);
 
-                RelaxLoginsDataContract lastMember = _loginBo.GetAllUser().FirstOrDefault(o => o.Id == login.id);
-                if (lastMember != null)
-                    id = Convert.ToInt32(lastMember.Id);
+                RelaxLoginsDataContract lastLogin = _loginBo.GetAllUser().FirstOrDefault(o => o.Id == login.id);
+                if (lastLogin != null)
+                    id = Convert.ToInt32(lastLogin.Id);
 
                 transactionScope.Complete();
                 return id;

@@ -15,7 +15,7 @@ namespace Controllerss
     /// </summary>
     public class RageComic_MemeController
     {
-        readonly RageComic_MemeBO _menuBo = new RageComic_MemeBO();
+        readonly RageComic_MemeBO _memeBo = new RageComic_MemeBO();
         /// <summary>
         /// The scope completes before the caller enumerates the returned query, so that enumeration
         /// runs outside this transaction.
@@ -24,9 +24,9 @@ namespace Controllerss
         {
             using (TransactionScope scope = new TransactionScope())
             {
-                var lMenuDataContract = _menuBo.GetRagcomicMemeDataContracts();
+                var lMemeDataContract = _memeBo.GetRagcomicMemeDataContracts();
                 scope.Complete();
-                return lMenuDataContract;
+                return lMemeDataContract;
             }
         }
 
@@ -41,14 +41,14 @@ namespace Controllerss
                         type = ragcomicMeme.Type,
                         active = ragcomicMeme.Active
                     };
-                _menuBo.Add(comic);
+                _memeBo.Add(comic);
 
                 // The new id is read back from the inserted row (filled in by the insert). If no row is
                 // found, 0 is returned.
-                RelaxRagcomicMemeDataContract posts = _menuBo.GetRagcomicMemeDataContracts().FirstOrDefault(o => o.Id == comic.id);
-                if (posts != null)
+                RelaxRagcomicMemeDataContract lastMeme = _memeBo.GetRagcomicMemeDataContracts().FirstOrDefault(o => o.Id == comic.id);
+                if (lastMeme != null)
                 {
-                    imemeId = posts.Id;
+                    imemeId = lastMeme.Id;
                 }
 
                 scope.Complete();
@@ -67,7 +67,7 @@ namespace Controllerss
                         type = ragcomicMeme.Type,
                         active = ragcomicMeme.Active
                     };
-                _menuBo.Update(comic);
+                _memeBo.Update(comic);
                 scope.Complete();
                 return true;
             }
@@ -83,7 +83,7 @@ namespace Controllerss
             {
                 foreach (long id in lId)
                 {
-                    _menuBo.Delete(id);
+                    _memeBo.Delete(id);
                 }
                 scope.Complete();
                 return true;

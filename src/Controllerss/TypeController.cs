@@ -18,9 +18,9 @@ namespace Controllerss
         {
             using (var transactionScope = new DAOScope())
             {
-                IQueryable<RelaxTypeDataContract> getType = _typeBo.GetTypeDataContracts();
+                IQueryable<RelaxTypeDataContract> typeDataContracts = _typeBo.GetTypeDataContracts();
                 transactionScope.Complete();
-                return getType;
+                return typeDataContracts;
             }
         }
 
@@ -42,17 +42,17 @@ namespace Controllerss
                 {
                     id = Convert.ToInt32(lastType.Id);
                     //Insert vao TYPE_VALUE
-                    foreach (RelaxTypeDataContract typeValue in typeDataContract)
+                    foreach (RelaxTypeDataContract value in typeDataContract)
                     {
-                        var menuValue = new TYPE_VALUE()
+                        var typeValue = new TYPE_VALUE()
                         {
                             typeid = id,
-                            languagecode = typeValue.Languagecode,
-                            name = typeValue.Name,
-                            tag = typeValue.Tag,
-                            decription = typeValue.Decription
+                            languagecode = value.Languagecode,
+                            name = value.Name,
+                            tag = value.Tag,
+                            decription = value.Decription
                         };
-                        _typeValueBo.Add(menuValue);
+                        _typeValueBo.Add(typeValue);
                     }
                 }
 
@@ -74,20 +74,20 @@ namespace Controllerss
                 };
                 _typeBo.Update(typeRef);
 
-                foreach (RelaxTypeDataContract typeValue in typeDataContract)
+                foreach (RelaxTypeDataContract value in typeDataContract)
                 {
-                    var typevalue = new TYPE_VALUE()
+                    var typeValue = new TYPE_VALUE()
                     {
-                        name = typeValue.Name,
-                        tag = typeValue.Tag,
-                        languagecode = typeValue.Languagecode,
-                        typeid = Convert.ToInt32(typeValue.Id),
-                        decription = typeValue.Decription
+                        name = value.Name,
+                        tag = value.Tag,
+                        languagecode = value.Languagecode,
+                        typeid = Convert.ToInt32(value.Id),
+                        decription = value.Decription
                     };
 
-                    if (_typeValueBo.Update(typevalue) == false)
+                    if (_typeValueBo.Update(typeValue) == false)
                     {
-                        _typeValueBo.Add(typevalue);
+                        _typeValueBo.Add(typeValue);
                     }
                 }
 

@@ -55,17 +55,17 @@ namespace www.Controllerss
                 if (postChild != null)
                 {
                     iPostId = Convert.ToInt32(postChild.Id);
-                    foreach (var post1 in photoDataContracts)
+                    foreach (var value in photoDataContracts)
                     {
                         PHOTO_VALUE photoValue = new PHOTO_VALUE
                                                      {
-                                                         name = post1.Name,
-                                                         tag = post1.Tag,
-                                                         image = post1.Image,
-                                                         detail = post1.Detail,
-                                                         languagecode = post1.Languagecode,
+                                                         name = value.Name,
+                                                         tag = value.Tag,
+                                                         image = value.Image,
+                                                         detail = value.Detail,
+                                                         languagecode = value.Languagecode,
                                                          photoid = iPostId,
-                                                         report = post1.Report
+                                                         report = value.Report
                                                      };
                         _photoValueBo.Add(photoValue);
                     }

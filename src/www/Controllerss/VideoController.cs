@@ -21,9 +21,9 @@ namespace www.Controllerss
         {
             using (TransactionScope scope = new TransactionScope())
             {
-                var lPhotoDataContract = _videoRefBo.GetVideoDataContracts();
+                var lVideoDataContract = _videoRefBo.GetVideoDataContracts();
                 scope.Complete();
-                return lPhotoDataContract;
+                return lVideoDataContract;
             }
         }
 
@@ -53,16 +53,16 @@ namespace www.Controllerss
                 if (videoChild != null)
                 {
                     iPostId = Convert.ToInt32(videoChild.Id);
-                    foreach (var post1 in videoDataContracts)
+                    foreach (var value in videoDataContracts)
                     {
                         VIDEO_VALUE videoValue = new VIDEO_VALUE
                                                      {
-                                                         name = post1.Name,
-                                                         tag = post1.Tag,
-                                                         link = post1.Code,
-                                                         languagecode = post1.Languagecode,
+                                                         name = value.Name,
+                                                         tag = value.Tag,
+                                                         link = value.Code,
+                                                         languagecode = value.Languagecode,
                                                          videoid = iPostId,
-                                                         report = post1.Report
+                                                         report = value.Report
                                                      };
                         _videoValueBo.Add(videoValue);
                     }
