@@ -64,8 +64,7 @@ namespace Core.DAO
 
         public IQueryable<TEntity> Search(string query)
         {
-            ObjectQuery<TEntity> results = new ObjectQuery<TEntity>(query, ObjectContext, MergeOption.NoTracking);
-            return results;
+            return new ObjectQuery<TEntity>(query, ObjectContext, MergeOption.NoTracking);
         }
 
         public void SaveChanges()

@@ -44,12 +44,11 @@ namespace Data.DAO
         /// </summary>
         public IQueryable<RelaxAdvertiseDataContract> GetDataItem()
         {
-            var results = _context.ADVERTISE_REFs.Select(a => new RelaxAdvertiseDataContract
+            return _context.ADVERTISE_REFs.Select(a => new RelaxAdvertiseDataContract
             {
                 Id = Convert.ToInt32(a.id),
                 Ord = Convert.ToInt32(a.ord)
             });
-            return results;
         }
         /// <summary>
         /// Add new Advertise

@@ -12,8 +12,7 @@ namespace Data.DAO
         public IQueryable<RelaxLoginsDataContract> GetAllUser()
         {
             var loginInfos = _context.RelaxLogins;
-            IQueryable<RelaxLoginsDataContract> queryablelogin = loginInfos.Select(l => new RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, StaffId = Convert.ToInt32(l.Staffid ?? 0), Role = Convert.ToInt32(l.role ?? 0), Email = _context.RelaxManagerMembers.Where(s => s.id == l.Staffid).Select(s => s.email).FirstOrDefault() });
-            return queryablelogin;
+            return loginInfos.Select(l => new RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, StaffId = Convert.ToInt32(l.Staffid ?? 0), Role = Convert.ToInt32(l.role ?? 0), Email = _context.RelaxManagerMembers.Where(s => s.id == l.Staffid).Select(s => s.email).FirstOrDefault() });
             
         }
 
@@ -21,18 +20,16 @@ namespace Data.DAO
         {
             Table<RelaxLogin> LoginInfos = _context.RelaxLogins;
             Table<RelaxMember> MemberInfos = _context.RelaxMembers;
-            IQueryable<RelaxLoginsDataContract> queryablelogin = LoginInfos.Join(MemberInfos, 
+            return LoginInfos.Join(MemberInfos, 
                 l => l.memberid, 
                 m => m.id,(l, m) => new 
                     RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, Image = m.image, MemberName = m.name, Role = Convert.ToInt32(l.role ?? 0) });
-            return queryablelogin;
         }
 
         public IQueryable<RelaxLoginsDataContract> GetLoginsDataContracts(int iActive)
         {
             var loginInfos = _context.RelaxLogins.Where(n => n.active == iActive);
-            IQueryable<RelaxLoginsDataContract> queryablelogin = loginInfos.Select(l => new RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, Role = Convert.ToInt32(l.role ?? 0)});
-            return queryablelogin;
+            return loginInfos.Select(l => new RelaxLoginsDataContract { Id = Convert.ToInt32(l.id), Active = Convert.ToInt32(l.active), MemberId = Convert.ToInt32(l.memberid ?? 0), UserName = l.username, Password = l.password, Role = Convert.ToInt32(l.role ?? 0)});
 
         }
 

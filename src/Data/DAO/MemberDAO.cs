@@ -15,7 +15,7 @@ namespace Data.DAO
         /// </summary>
         public IQueryable<Core.Contract.DataContract.RelaxMemberDataContract> GetMbDataContracts()
         {
-                var members = from c in _context.RelaxMembers
+                return from c in _context.RelaxMembers
                               select new Core.Contract.DataContract.RelaxMemberDataContract
                               {
                                   // These conversions are translated into SQL, so a value that
@@ -31,8 +31,6 @@ namespace Data.DAO
                                   Image = c.image,
                                   Active = Convert.ToInt32(c.active),
                               };
-
-                return members;
         }
 
 
@@ -40,7 +38,7 @@ namespace Data.DAO
         {
                 // Inner join: members with no login row are left out, and a member with several
                 // login rows appears once per login.
-                var members = from c in _context.RelaxMembers
+                return from c in _context.RelaxMembers
                               join u in _context.RelaxLogins
                                    on c.id equals u.memberid
                               select new Core.Contract.DataContract.RelaxLoginsDataContract
@@ -59,15 +57,13 @@ namespace Data.DAO
                                   Image = c.image,
                                   Active = Convert.ToInt32(c.active),
                               };
-
-                return members;
         }
 
         public IQueryable<Core.Contract.DataContract.RelaxLoginsDataContract> GetMemberDataContracts(string sUsername)
         {
             // The user name filter runs in SQL, so the database collation decides case
             // sensitivity; an unknown name yields an empty result, not null.
-            var members = from c in _context.RelaxMembers
+            return from c in _context.RelaxMembers
                           join u in _context.RelaxLogins.Where(l => l.username == sUsername)
                                on c.id equals u.memberid
                           select new Core.Contract.DataContract.RelaxLoginsDataContract
@@ -86,8 +82,6 @@ namespace Data.DAO
                               Image = c.image,
                               Active = Convert.ToInt32(c.active),
                           };
-
-            return members;
         }
 
 

@@ -20,7 +20,7 @@ namespace Data.DAO
         /// </summary>
         public IQueryable<RelaxMenuMemberDataContract> GetMenuMemberDataContracts()
         {
-            var mainQuery = (from v in _context.RelaxMenu_ManagerMembers
+            return (from v in _context.RelaxMenu_ManagerMembers
                              join b in _context.RelaxLogins on v.managermemberId equals b.id
                              select new RelaxMenuMemberDataContract
                                         {
@@ -30,7 +30,6 @@ namespace Data.DAO
                                             MenuId = Convert.ToInt32(v.menuId),
                                             MemberName = b.username
                                         }).Distinct();
-            return mainQuery;
         }
 
         public void Add(RelaxMenu_ManagerMember menuManagerMember)

@@ -53,7 +53,7 @@ namespace Data.DAO
         /// </summary>
         public IQueryable<RelaxMenuDataContract> GetMenuId()
         {
-            var query =
+            return 
                 from m in _context.MENU_REFs
                 select new RelaxMenuDataContract
                     {
@@ -65,7 +65,6 @@ namespace Data.DAO
                         Target = m.target,
                         Type = Convert.ToInt32(m.type),
                     };
-            return query;
         }
 
         /// <summary>

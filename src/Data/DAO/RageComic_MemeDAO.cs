@@ -17,7 +17,7 @@ namespace Data.DAO
                        Id = Convert.ToInt32(c.id),
                        Image = c.image,
                        Type = Convert.ToInt32(c.type ?? 0),
-                       Active = Convert.ToInt32((object)c.active)
+                       Active = Convert.ToInt32(c.active)
                    };
         }
 

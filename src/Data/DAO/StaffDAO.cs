@@ -44,7 +44,7 @@ namespace Data.DAO
 
 		public IQueryable<RelaxStaffDataContract> GetStaffDataContract()
 		{
-            var query = from p in _context.RelaxManagerMembers
+            return from p in _context.RelaxManagerMembers
                         select new RelaxStaffDataContract()
                         {
                             Id = Convert.ToInt32(p.id),
@@ -65,7 +65,6 @@ namespace Data.DAO
                             Active = Convert.ToInt32(p.active),
                             Name = p.name
                         };
-            return query;
 		}
 
         public void Add(RelaxManagerMember managerMember)

@@ -57,7 +57,7 @@ namespace Data.DAO
         /// </summary>
         public IQueryable<RelaxStoryDataContract> GetStoryDataContract()
         {
-            IQueryable<RelaxStoryDataContract> datacontracts = from c in _context.NEWS_REFs
+            return from c in _context.NEWS_REFs
                                                                join v in _context.NEWS_VALUEs on c.id equals v.newid
                                                                select new RelaxStoryDataContract()
                                                                {
@@ -79,14 +79,13 @@ namespace Data.DAO
                                                                    Report = Convert.ToInt32(c.report ?? 0),
                                                                    UserBrower = Convert.ToInt32(c.userbrower ?? 0)
                                                                };
-            return datacontracts;
         }
         public IQueryable<RelaxStoryDataContract> GetStoryId()
         {
 
             // This reads NEWS_REF alone, with no joins. Stories without text or a user row still
             // appear here, and text fields stay unset.
-            IQueryable<RelaxStoryDataContract> datacontracts = from c in _context.NEWS_REFs
+            return from c in _context.NEWS_REFs
 
                                                                select new RelaxStoryDataContract()
                                                                {
@@ -101,8 +100,6 @@ namespace Data.DAO
                                                                    Userid = Convert.ToInt32(c.userId ?? 0)
 
                                                                };
-
-            return datacontracts;
         }
 
         public void Add(NEWS_REF story)

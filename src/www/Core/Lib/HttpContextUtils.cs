@@ -17,7 +17,7 @@ namespace www.Core.Lib
             {
                 var context = HttpContext.Current;
                 var code = context != null && context.Session != null ? context.Session["LanguageCode"] : null;
-                return code == null ? 1 : Convert.ToInt32(code);
+                return code == null ? (int)LanguageTypeEnum.Vietnamese : Convert.ToInt32(code);
             }
         }
     }

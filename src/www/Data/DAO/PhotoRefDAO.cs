@@ -59,7 +59,7 @@ namespace www.Data.DAO
         /// </summary>
         public IQueryable<RelaxPhotoDataContract> GetPhotoDataContract()
         {
-            var rs = _context.PHOTO_REFs.Select(t => new RelaxPhotoDataContract()
+            return _context.PHOTO_REFs.Select(t => new RelaxPhotoDataContract()
             {
                 Id = Convert.ToInt32(t.id),
                 Active = Convert.ToInt32(t.active),
@@ -70,7 +70,6 @@ namespace www.Data.DAO
                 Userid = Convert.ToInt32(t.userId??0),
                 IsDefault = Convert.ToInt32(t.isdefault??0)
             });
-            return rs;
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace www.Data.DAO
             // Inner joins drop videos that lack a VIDEO_VALUE row or a matching RelaxLogins row. A
             // video gives one row per VIDEO_VALUE row, so one row per language. Distinct only
             // removes rows where every projected field is equal.
-            var result = (from t in _context.VIDEO_REFs
+            return (from t in _context.VIDEO_REFs
                           join
                               v in _context.VIDEO_VALUEs on t.id equals v.videoid
                           join l in _context.RelaxLogins on t.userId equals l.id
@@ -45,8 +45,6 @@ namespace www.Data.DAO
                               Report = Convert.ToInt32(v.report ?? 0),
                               UserBrower = Convert.ToInt32(t.userbrower ?? 0)
                           }).Distinct();
-
-            return result;
         }
         /// <summary>
         /// Reads only VIDEO_REF, so Name, Tag, Code, UserName and Languagecode keep their default
@@ -54,7 +52,7 @@ namespace www.Data.DAO
         /// </summary>
         public IQueryable<RelaxVideoDataContract> GetVideoDataContract()
         {
-            var result = (from t in _context.VIDEO_REFs
+            return (from t in _context.VIDEO_REFs
                           select new RelaxVideoDataContract()
                           {
                               Id = Convert.ToInt32(t.id),
@@ -66,7 +64,6 @@ namespace www.Data.DAO
                               Userid = Convert.ToInt32(t.userId ?? 0),
                               IsDefault = Convert.ToInt32(t.isdefault ?? 0),
                           });
-            return result;
         }
         public void Add(VIDEO_REF videoRef)
         {
