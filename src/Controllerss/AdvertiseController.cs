@@ -43,25 +43,25 @@ namespace Controllerss
                 };
                 _advertiseBo.Add(advertiseRef);
 
-                var advertiseDataContractMax = _advertiseBo.GetDataItem().FirstOrDefault(o => o.Id == advertiseRef.id);
-                if (advertiseDataContractMax != null)
+                var lastAdvertise = _advertiseBo.GetDataItem().FirstOrDefault(o => o.Id == advertiseRef.id);
+                if (lastAdvertise != null)
                 {
-                    result = Convert.ToInt32(advertiseDataContractMax.Id);
-                    foreach (var vieAdvertiseDataContract in advertiseDataContract)
+                    result = Convert.ToInt32(lastAdvertise.Id);
+                    foreach (var value in advertiseDataContract)
                     {
                         var advertiseValue = new ADVERTISE_VALUE
                         {
                             advertiseid = result,
-                            languagecode = vieAdvertiseDataContract.Languagecode,
-                            name = vieAdvertiseDataContract.Name,
-                            image = vieAdvertiseDataContract.Image,
-                            link = vieAdvertiseDataContract.Link,
-                            target = vieAdvertiseDataContract.Target,
-                            decription = vieAdvertiseDataContract.Decription,
-                            Price = vieAdvertiseDataContract.Price,
-                            FromDate = vieAdvertiseDataContract.FromDate,
-                            ToDate = vieAdvertiseDataContract.ToDate,
-                            active = vieAdvertiseDataContract.Active
+                            languagecode = value.Languagecode,
+                            name = value.Name,
+                            image = value.Image,
+                            link = value.Link,
+                            target = value.Target,
+                            decription = value.Decription,
+                            Price = value.Price,
+                            FromDate = value.FromDate,
+                            ToDate = value.ToDate,
+                            active = value.Active
                         };
                         _advertiseValueBo.Add(advertiseValue);
                     }
@@ -90,21 +90,21 @@ namespace Controllerss
                     type = advertiseDataContract[0].Type
                 };
                 _advertiseBo.Update(advertiseRef);
-                foreach (var vieAdvertiseDataContract in advertiseDataContract)
+                foreach (var value in advertiseDataContract)
                 {
                     var advertiseValue = new ADVERTISE_VALUE
                     {
-                        advertiseid = Convert.ToInt32(vieAdvertiseDataContract.Id),
-                        languagecode = vieAdvertiseDataContract.Languagecode,
-                        name = vieAdvertiseDataContract.Name,
-                        image = vieAdvertiseDataContract.Image,
-                        link = vieAdvertiseDataContract.Link,
-                        target = vieAdvertiseDataContract.Target,
-                        decription = vieAdvertiseDataContract.Decription,
-                        Price = vieAdvertiseDataContract.Price,
-                        FromDate = vieAdvertiseDataContract.FromDate,
-                        ToDate = vieAdvertiseDataContract.ToDate,
-                        active = vieAdvertiseDataContract.Active
+                        advertiseid = Convert.ToInt32(value.Id),
+                        languagecode = value.Languagecode,
+                        name = value.Name,
+                        image = value.Image,
+                        link = value.Link,
+                        target = value.Target,
+                        decription = value.Decription,
+                        Price = value.Price,
+                        FromDate = value.FromDate,
+                        ToDate = value.ToDate,
+                        active = value.Active
 
                     };
                     if (!_advertiseValueBo.Update(advertiseValue))

@@ -44,20 +44,20 @@ namespace Controllerss
                 };
                 _categoryBo.Add(categoryRef);
 
-                var categoryDataContractMax = _categoryBo.GetCategoryDataContract().FirstOrDefault(o => o.Id == categoryRef.id);
-                if (categoryDataContractMax != null)
+                var lastCategory = _categoryBo.GetCategoryDataContract().FirstOrDefault(o => o.Id == categoryRef.id);
+                if (lastCategory != null)
                 {
-                    result = Convert.ToInt32(categoryDataContractMax.Id);
-                    foreach (var vieCategoryDataContract in categoryDataContract)
+                    result = Convert.ToInt32(lastCategory.Id);
+                    foreach (var value in categoryDataContract)
                     {
                         var categoryValue = new CATEGORY_VALUE
                         {
                             categoryid = result,
-                            languagecode = vieCategoryDataContract.Languagecode,
-                            name = vieCategoryDataContract.Name,
-                            tag = vieCategoryDataContract.Tag,
-                            keyword = vieCategoryDataContract.Keyword,
-                            decription = vieCategoryDataContract.Decription,
+                            languagecode = value.Languagecode,
+                            name = value.Name,
+                            tag = value.Tag,
+                            keyword = value.Keyword,
+                            decription = value.Decription,
                         };
                         _categoryValueBo.Add(categoryValue);
                     }
@@ -87,16 +87,16 @@ namespace Controllerss
                     active = Convert.ToInt32(categoryDataContract[0].Active)
                 };
                 _categoryBo.Update(categoryRef);
-                foreach (var vieCategoryDataContract in categoryDataContract)
+                foreach (var value in categoryDataContract)
                 {
                     var categoryValue = new CATEGORY_VALUE
                     {
-                        categoryid = Convert.ToInt32(vieCategoryDataContract.Id),
-                        languagecode = vieCategoryDataContract.Languagecode,
-                        name = vieCategoryDataContract.Name,
-                        tag = vieCategoryDataContract.Tag,
-                        keyword = vieCategoryDataContract.Keyword,
-                        decription = vieCategoryDataContract.Decription,
+                        categoryid = Convert.ToInt32(value.Id),
+                        languagecode = value.Languagecode,
+                        name = value.Name,
+                        tag = value.Tag,
+                        keyword = value.Keyword,
+                        decription = value.Decription,
                     };
                     if (!_categoryValueBo.Update(categoryValue))
                     {

@@ -52,10 +52,10 @@ namespace Controllerss
                 };
                 _contactBo.Add(contactRef);
 
-                var contactDataContractMax = _contactBo.GetAllContactDataContracts().FirstOrDefault(o => o.Id == contactRef.id);
-                if (contactDataContractMax != null)
+                var lastContact = _contactBo.GetAllContactDataContracts().FirstOrDefault(o => o.Id == contactRef.id);
+                if (lastContact != null)
                 {
-                    result = Convert.ToInt32(contactDataContractMax.Id);
+                    result = Convert.ToInt32(lastContact.Id);
                 }
 
                 scope.Complete();

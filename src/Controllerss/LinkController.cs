@@ -45,19 +45,19 @@ namespace Controllerss
                 };
                 _linkBo.Add(linkRef);
 
-                var linkDataContractMax = _linkBo.GetLinkId().FirstOrDefault(o => o.Id == linkRef.id);
-                if (linkDataContractMax != null)
+                var lastLink = _linkBo.GetLinkId().FirstOrDefault(o => o.Id == linkRef.id);
+                if (lastLink != null)
                 {
-                    result = Convert.ToInt32(linkDataContractMax.Id);
-                    foreach (var vieLinkDataContract in linkDataContract)
+                    result = Convert.ToInt32(lastLink.Id);
+                    foreach (var value in linkDataContract)
                     {
                         var linkValue = new LINK_VALUE
                         {
                             linkid = result,
-                            languagecode = vieLinkDataContract.Languagecode,
-                            name = vieLinkDataContract.Name,
-                            keyword = vieLinkDataContract.Keyword,
-                            decription = vieLinkDataContract.Decription,
+                            languagecode = value.Languagecode,
+                            name = value.Name,
+                            keyword = value.Keyword,
+                            decription = value.Decription,
                         };
                         _linkValueBo.Add(linkValue);
                     }
@@ -88,15 +88,15 @@ namespace Controllerss
                     active = linkDataContract[0].Active
                 };
                 _linkBo.Update(linkRef);
-                foreach (var vieLinkDataContract in linkDataContract)
+                foreach (var value in linkDataContract)
                 {
                     var linkValue = new LINK_VALUE
                     {
-                        linkid = Convert.ToInt32(vieLinkDataContract.Id),
-                        languagecode = vieLinkDataContract.Languagecode,
-                        name = vieLinkDataContract.Name,
-                        keyword = vieLinkDataContract.Keyword,
-                        decription = vieLinkDataContract.Decription,
+                        linkid = Convert.ToInt32(value.Id),
+                        languagecode = value.Languagecode,
+                        name = value.Name,
+                        keyword = value.Keyword,
+                        decription = value.Decription,
                     };
                     if (!_linkValueBo.Update(linkValue))
                     {

@@ -38,10 +38,10 @@ namespace Controllerss
                     };
                     _menuMemberBo.Add(menuMember);
 
-                    RelaxMenuMemberDataContract menuMemberDataContractR =
+                    RelaxMenuMemberDataContract lastMenuMember =
                         _menuMemberBo.GetMenuMemberDataContracts().FirstOrDefault(o => o.Id == menuMember.id);
-                    if (menuMemberDataContractR != null)
-                        lId.Add(Convert.ToInt32(menuMemberDataContractR.Id));
+                    if (lastMenuMember != null)
+                        lId.Add(Convert.ToInt32(lastMenuMember.Id));
                 }
 
                 transactionScope.Complete();

@@ -25,7 +25,7 @@ namespace Data.DAO
         /// </summary>
         public IQueryable<RelaxLinkDataContract> GetLinkDataContracts(int numrecord = 0)
         {
-            IQueryable<RelaxLinkDataContract> _dataQuery =
+            IQueryable<RelaxLinkDataContract> query =
                 from l in _context.LINK_REFs
                 join v in _context.LINK_VALUEs on l.id equals v.linkid
                 select new RelaxLinkDataContract
@@ -44,10 +44,10 @@ namespace Data.DAO
             {
                 // Take counts joined rows, not links: numrecord 5 over links with two languages
                 // each returns at most three distinct links, highest id first.
-                _dataQuery = _dataQuery.OrderByDescending(p => p.Id).Take(numrecord);
+                query = query.OrderByDescending(p => p.Id).Take(numrecord);
             }
             // Deferred query; it runs only when enumerated, against this DAO's context.
-            return _dataQuery;
+            return query;
         }
 
         /// <summary>
@@ -77,13 +77,13 @@ namespace Data.DAO
         /// </summary>
         public void Update(LINK_REF link)
         {
-            LINK_REF _link = _context.LINK_REFs.FirstOrDefault(p => p.id == link.id);
-            if (_link != null)
+            LINK_REF item = _context.LINK_REFs.FirstOrDefault(p => p.id == link.id);
+            if (item != null)
             {
-                _link.link = link.link;
-                _link.target = link.target;
-                _link.ord = link.ord;                
-                _link.active = link.active;
+                item.link = link.link;
+                item.target = link.target;
+                item.ord = link.ord;                
+                item.active = link.active;
                 _context.SubmitChanges();
             }
         }

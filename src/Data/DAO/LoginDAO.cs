@@ -61,10 +61,10 @@ namespace Data.DAO
             }
         }
 
-        public void Delete(long sId)
+        public void Delete(long iId)
         {
             var logins = from l in _context.RelaxLogins
-                         where l.id == sId
+                         where l.id == iId
                          select l;
 
             if(logins.Any())

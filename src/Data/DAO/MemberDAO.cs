@@ -119,10 +119,10 @@ namespace Data.DAO
             }                
         }
 
-        public void Delete(long sId)
+        public void Delete(long iId)
         {
             // Deleting an id with no row does nothing and raises no error.
-            var items = _context.RelaxMembers.Where(c => c.id == sId);
+            var items = _context.RelaxMembers.Where(c => c.id == iId);
             if (items.Any())
             {            
                 _context.RelaxMembers.DeleteOnSubmit(items.FirstOrDefault());

@@ -16,20 +16,20 @@ namespace Data.DAO
             _context.SubmitChanges();
         }
 
-        public bool Update(MENU_VALUE menuRef)
+        public bool Update(MENU_VALUE menu)
         {
             // Only name, tag, keyword and decription are copied; the menu and language keys
             // identify the row and are not changed.
-            var menuRefOld = _context.MENU_VALUEs.Where(m => m.menuid == menuRef.menuid && m.languagecode == menuRef.languagecode);
-            if (menuRefOld.Any())
+            var items = _context.MENU_VALUEs.Where(m => m.menuid == menu.menuid && m.languagecode == menu.languagecode);
+            if (items.Any())
             {
-                var menuOld = menuRefOld.FirstOrDefault();
+                var menuOld = items.FirstOrDefault();
                 if (menuOld != null)
                 {
-                    menuOld.name = menuRef.name;
-                    menuOld.tag = menuRef.tag;
-                    menuOld.keyword = menuRef.keyword;
-                    menuOld.decription = menuRef.decription;
+                    menuOld.name = menu.name;
+                    menuOld.tag = menu.tag;
+                    menuOld.keyword = menu.keyword;
+                    menuOld.decription = menu.decription;
 
                     _context.SubmitChanges();
 

@@ -43,10 +43,10 @@ namespace Data.DAO
             }
         }
 
-        public void Delete(long sId)
+        public void Delete(long iId)
         {
             var items = _context.MEME_RAGCOMICs.Where(
-                c => c.id == sId);
+                c => c.id == iId);
 
             if (items.Any())
             {

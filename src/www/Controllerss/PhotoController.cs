@@ -51,10 +51,10 @@ namespace www.Controllerss
                 _photoReBo.Add(post);
                 // The parent id is read back from the inserted row (filled in by the insert). If
                 // nothing is found, no language rows are written and 0 is returned.
-                var postChild = _photoReBo.GetPhotoDataContract().FirstOrDefault(o => o.Id == post.id);
-                if (postChild != null)
+                var lastPhoto = _photoReBo.GetPhotoDataContract().FirstOrDefault(o => o.Id == post.id);
+                if (lastPhoto != null)
                 {
-                    iPostId = Convert.ToInt32(postChild.Id);
+                    iPostId = Convert.ToInt32(lastPhoto.Id);
                     foreach (var value in photoDataContracts)
                     {
                         PHOTO_VALUE photoValue = new PHOTO_VALUE
