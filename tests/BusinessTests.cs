@@ -102,7 +102,7 @@ namespace Tests
         public void Photo_Add_Get_Update_Delete_by_language()
         {
             var c = new PhotoController();
-            LanguageRules(Photo, c.Add, c.Update, c.Delete, id => c.GePhotoDataContracts().Where(r => r.Id == id),
+            LanguageRules(Photo, c.Add, c.Update, c.Delete, id => c.GetPhotoDataContracts().Where(r => r.Id == id),
                 r => $"{r.Languagecode}|{r.Name}|{r.Detail}|{r.Image}|{r.Date:d}|{r.Priority}|{r.CategoryId}|{r.Type}|{r.Userid}|{r.Active}",
                 id => Db(db => db.PHOTO_REFs.Any(r => r.id == id)));
         }
@@ -111,7 +111,7 @@ namespace Tests
         public void Video_Add_Get_Update_Delete_by_language()
         {
             var c = new VideoController();
-            LanguageRules(Video, c.Add, c.Update, c.Delete, id => c.GeVideoDataContracts().Where(r => r.Id == id),
+            LanguageRules(Video, c.Add, c.Update, c.Delete, id => c.GetVideoDataContracts().Where(r => r.Id == id),
                 r => $"{r.Languagecode}|{r.Name}|{r.Code}|{r.Date:d}|{r.Priority}|{r.CategoryId}|{r.Userid}|{r.Active}",
                 id => Db(db => db.VIDEO_REFs.Any(r => r.id == id)));
         }
@@ -234,8 +234,8 @@ namespace Tests
                 [new object[] { new MENU_REF() }] = () => Name(me.Add(new List<RelaxMenuDataContract> { Menu(0, 1, n) }), id => me.GetMenuDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
                 [new object[] { new TYPE_REF() }] = () => Name(ty.Add(new List<RelaxTypeDataContract> { new RelaxTypeDataContract { Languagecode = 1, Name = n, Ord = 1, Active = 1 } }), id => ty.GetTypeDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
                 [new object[] { new NEWS_REF() }] = () => Name(st.Add(new List<RelaxStoryDataContract> { Story(0, 1, n) }), id => st.GetStoryDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
-                [new object[] { new PHOTO_REF() }] = () => Name(ph.Add(new List<RelaxPhotoDataContract> { Photo(0, 1, n) }), id => ph.GePhotoDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
-                [new object[] { new VIDEO_REF() }] = () => Name(vi.Add(new List<RelaxVideoDataContract> { Video(0, 1, n) }), id => vi.GeVideoDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new PHOTO_REF() }] = () => Name(ph.Add(new List<RelaxPhotoDataContract> { Photo(0, 1, n) }), id => ph.GetPhotoDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
+                [new object[] { new VIDEO_REF() }] = () => Name(vi.Add(new List<RelaxVideoDataContract> { Video(0, 1, n) }), id => vi.GetVideoDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
                 [new object[] { new CONTACT() }] = () => Name(co.Add(new RelaxContactDataContract { Name = n, Date = DateTime.Today }), id => co.GetContactDataContracts().Where(r => r.Id == id).Select(r => r.Name)),
                 [new object[] { new MEME_RAGCOMIC() }] = () => Name(ra.Add(new RelaxRagcomicMemeDataContract { Image = n }), id => ra.GetRagcomicMemeDataContracts().Where(r => r.Id == id).Select(r => r.Image)),
                 [new object[] { new RelaxManagerMember() }] = () => Name(new StaffController().Add(new RelaxStaffDataContract { Name = n }), id => new StaffBO().GetStaffDataContract().Where(r => r.Id == id).Select(r => r.Name)),

@@ -523,7 +523,7 @@ namespace www.Admin
             // empty and the grid binds with no rows.
             if (_cache["Photo"] == null)
             {
-                var lst = _photoController.GePhotoDataContracts();
+                var lst = _photoController.GetPhotoDataContracts();
                 if (lst.Any())
                 {
                     var policy = new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };

@@ -491,7 +491,7 @@ namespace www.Admin
             grid_PostConfide.DataSourceID = null;
             if (_cache["Photo"] == null)
             {
-                IQueryable<RelaxPhotoDataContract> iPhotoDataContract = _photoController.GePhotoDataContracts();
+                IQueryable<RelaxPhotoDataContract> iPhotoDataContract = _photoController.GetPhotoDataContracts();
                 if (iPhotoDataContract.Any())
                 {
                     var policy = new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };

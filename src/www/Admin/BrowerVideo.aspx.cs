@@ -438,7 +438,7 @@ namespace www.Admin
             // null, the store is queried again on every load, and the grid binds with no source.
             if (_cache["Video"] == null)
             {
-                var allVideo = _videoController.GeVideoDataContracts();
+                var allVideo = _videoController.GetVideoDataContracts();
                 if (allVideo.Any())
                 {
                     var policy = new CacheItemPolicy();

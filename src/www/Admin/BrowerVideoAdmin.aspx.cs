@@ -487,7 +487,7 @@ namespace www.Admin
             grid_PostConfide.DataSourceID = null;
             if (_cache["Video"] == null)
             {
-                IQueryable<RelaxVideoDataContract> xAutomotiveDataContract = _videoController.GeVideoDataContracts();
+                IQueryable<RelaxVideoDataContract> xAutomotiveDataContract = _videoController.GetVideoDataContracts();
                 if (xAutomotiveDataContract.Any())
                 {
                     CacheItemPolicy policy = new CacheItemPolicy()

@@ -292,7 +292,7 @@ namespace www.Admin
                 // after the grid has been shown.
                 if (_cache["Photo"] == null)
                 {
-                    var lPhotoDataContracts = _photoController.GePhotoDataContracts();
+                    var lPhotoDataContracts = _photoController.GetPhotoDataContracts();
                     if (lPhotoDataContracts.Any())
                     {
                         var policy = new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };
@@ -323,7 +323,7 @@ namespace www.Admin
             {
                 if (_cache["Video"] == null)
                 {
-                    var lVideoDataContracts = _videoController.GeVideoDataContracts();
+                    var lVideoDataContracts = _videoController.GetVideoDataContracts();
                     if (lVideoDataContracts.Any())
                     {
                         var policy = new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };

@@ -1084,7 +1084,7 @@ namespace www.Admin
             grid_PostConfide.DataSourceID = null;
             if (_cache["Photo"] == null)
             {
-                var lphoto = _photoController.GePhotoDataContracts();
+                var lphoto = _photoController.GetPhotoDataContracts();
                 if (lphoto.Any())
                 {
                     var policy = new CacheItemPolicy

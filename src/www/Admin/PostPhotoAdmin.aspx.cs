@@ -525,7 +525,7 @@ namespace www.Admin
             {
                 // The photo list is cached only when it is non-empty, so an empty result is
                 // fetched again on each load.
-                var dataContracts = _photoController.GePhotoDataContracts();
+                var dataContracts = _photoController.GetPhotoDataContracts();
                 if (dataContracts.Any())
                 {
                     var policy = new System.Runtime.Caching.CacheItemPolicy();

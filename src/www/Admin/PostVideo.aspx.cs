@@ -811,7 +811,7 @@ namespace www.Admin
             grid_PostConfide.DataSourceID = null;
             if (_cache["Video"] == null)
             {
-                var query = _videoController.GeVideoDataContracts();
+                var query = _videoController.GetVideoDataContracts();
                 if (query.Any())
                 {
                     var policyItem = new CacheItemPolicy

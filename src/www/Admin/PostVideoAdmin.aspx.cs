@@ -407,7 +407,7 @@ namespace www.Admin
             grid_PostConfide.DataSourceID = null;
             if (_cache["Video"] == null)
             {
-                var rAdvertiseDataContracts = _videoController.GeVideoDataContracts();
+                var rAdvertiseDataContracts = _videoController.GetVideoDataContracts();
                 if (rAdvertiseDataContracts.Any())
                 {
                     var cip = new CacheItemPolicy

@@ -79,7 +79,7 @@ namespace www.Controllers
 
             if (videos == null)
             {
-                videos = _videoController.GeVideoDataContracts().ToList();
+                videos = _videoController.GetVideoDataContracts().ToList();
                 if (videos.Any())
                 {
                     CacheItemPolicy policy = new CacheItemPolicy();

@@ -33,7 +33,7 @@ namespace www.Controllers
                 var lphotos = (System.Collections.Generic.List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
                 if (lphotos == null)
                 {
-                    lphotos = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+                    lphotos = await Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
 
                     // An empty result is not cached, so every request queries again until some
                     // photos exist.
@@ -86,7 +86,7 @@ namespace www.Controllers
                 var lphotos = (System.Collections.Generic.List<www.Core.Contract.DataContract.RelaxPhotoDataContract>)_cache["Photo"];
                 if (lphotos == null)
                 {
-                    lphotos = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+                    lphotos = await Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
 
                     if (lphotos.Any())
                     {

@@ -25,7 +25,7 @@ namespace www.Controllers
                 {
                     photos = await Task.Run(() =>
                     {
-                        return  _photoController.GePhotoDataContracts().ToList();
+                        return  _photoController.GetPhotoDataContracts().ToList();
                     });
                     // Only a non-empty list is cached, so an empty result is fetched again on the
                     // next request.

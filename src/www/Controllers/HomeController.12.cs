@@ -35,7 +35,7 @@ namespace www.Controllers
                 var photo = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (photo == null)
                 {
-                    photo = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+                    photo = await Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
                     // An empty result is not cached, so every request reloads it until a photo
                     // exists.
                     if (photo.Any())
@@ -69,7 +69,7 @@ namespace www.Controllers
                 var photo = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (photo == null)
                 {
-                    photo = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+                    photo = await Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
                     if (photo.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -99,7 +99,7 @@ namespace www.Controllers
                 var photo = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (photo == null)
                 {
-                    photo = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+                    photo = await Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
                     if (photo.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();

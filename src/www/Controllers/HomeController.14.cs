@@ -29,7 +29,7 @@ namespace www.Controllers
                 var cacheVideo = (List<RelaxVideoDataContract>)_cache["Video"];
                 if (cacheVideo == null)
                 {
-                    cacheVideo = await Task.Run(() => _videoController.GeVideoDataContracts().OrderByDescending(p => p.Id).ToList());
+                    cacheVideo = await Task.Run(() => _videoController.GetVideoDataContracts().OrderByDescending(p => p.Id).ToList());
                     // An empty result is not cached, so the next request queries the store again
                     // instead of holding an empty list for 27 hours.
                     if (cacheVideo.Any())
@@ -80,7 +80,7 @@ namespace www.Controllers
             var lvideo = (List<RelaxVideoDataContract>)_cache["Video"];
             if (lvideo == null)
             {
-                lvideo = await Task.Run(() => _videoController.GeVideoDataContracts().OrderByDescending(p => p.Id).ToList());
+                lvideo = await Task.Run(() => _videoController.GetVideoDataContracts().OrderByDescending(p => p.Id).ToList());
                 if (lvideo.Any())
                 {
                     var _cache_policy = new CacheItemPolicy()

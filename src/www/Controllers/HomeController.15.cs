@@ -38,7 +38,7 @@ namespace www.Controllers
                 var Video = (List<RelaxVideoDataContract>)_cache["Video"];
                 if (Video == null)
                 {
-                    Video = await Task.Run(() => _videoController.GeVideoDataContracts().ToList());
+                    Video = await Task.Run(() => _videoController.GetVideoDataContracts().ToList());
                     // An empty result is not cached, so the next request fetches again.
                     if (Video.Any())
                     {
@@ -131,7 +131,7 @@ namespace www.Controllers
                 var Video = (List<RelaxVideoDataContract>)_cache["Video"];
                 if (Video == null)
                 {
-                    Video = await Task.Run(() => _videoController.GeVideoDataContracts().ToList());
+                    Video = await Task.Run(() => _videoController.GetVideoDataContracts().ToList());
                     if (Video.Any())
                     {
                         var policy = new CacheItemPolicy

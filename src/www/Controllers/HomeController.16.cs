@@ -22,7 +22,7 @@ namespace www.Controllers
                 {
                     // An empty result is not cached, so the list is fetched again on each request
                     // until a call returns videos.
-                    lVideo = await Task<List<RelaxVideoDataContract>>.Run(() => _videoController.GeVideoDataContracts().ToList());
+                    lVideo = await Task<List<RelaxVideoDataContract>>.Run(() => _videoController.GetVideoDataContracts().ToList());
                     if (lVideo.Any())
                     {
                         CacheItemPolicy _policy = new CacheItemPolicy() { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) };

@@ -53,7 +53,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxPhotoDataContract> GetPhotoList1()
         {
-            return _photoController.GePhotoDataContracts().ToList();
+            return _photoController.GetPhotoDataContracts().ToList();
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxPhotoDataContract> GetPhotoList2()
         {
-            return _photoController.GePhotoDataContracts().ToList();
+            return _photoController.GetPhotoDataContracts().ToList();
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxPhotoDataContract> GetPhotoList3()
         {
-            return _photoController.GePhotoDataContracts().ToList();
+            return _photoController.GetPhotoDataContracts().ToList();
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxPhotoDataContract> GetPhotoList4()
         {
-            return _photoController.GePhotoDataContracts().ToList();
+            return _photoController.GetPhotoDataContracts().ToList();
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxPhotoDataContract> GetPhotoList5()
         {
-            return _photoController.GePhotoDataContracts().ToList();
+            return _photoController.GetPhotoDataContracts().ToList();
         }
 
         bool IsActivePhoto2(RelaxPhotoDataContract p)
@@ -200,7 +200,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxPhotoDataContract> GetPhotoList6()
         {
-            return _photoController.GePhotoDataContracts().ToList();
+            return _photoController.GetPhotoDataContracts().ToList();
         }
 
         bool IsActivePhoto3(RelaxPhotoDataContract p)
@@ -220,7 +220,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxPhotoDataContract> GetPhotoList7()
         {
-            return _photoController.GePhotoDataContracts().ToList();
+            return _photoController.GetPhotoDataContracts().ToList();
         }
 
         bool IsActivePhoto4(RelaxPhotoDataContract p)
@@ -235,7 +235,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxPhotoDataContract> GetPhotoList8()
         {
-            return _photoController.GePhotoDataContracts().ToList();
+            return _photoController.GetPhotoDataContracts().ToList();
         }
 
         bool IsActivePhoto5(RelaxPhotoDataContract p)
@@ -250,7 +250,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxPhotoDataContract> GetPhotoList9()
         {
-            return _photoController.GePhotoDataContracts().ToList();
+            return _photoController.GetPhotoDataContracts().ToList();
         }
 
         bool IsActivePhoto6(RelaxPhotoDataContract p)
@@ -299,7 +299,7 @@ namespace www.Controllers
         /// </summary>
         System.Collections.Generic.List<RelaxVideoDataContract> GetVideoList1()
         {
-            return _videoController.GeVideoDataContracts().ToList();
+            return _videoController.GetVideoDataContracts().ToList();
         }
 
         /// <summary>
@@ -331,7 +331,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxVideoDataContract> GetVideoList2()
         {
-            return _videoController.GeVideoDataContracts().ToList();
+            return _videoController.GetVideoDataContracts().ToList();
         }
 
         bool IsActiveVideo2(RelaxVideoDataContract p)
@@ -346,7 +346,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxVideoDataContract> GetVideoList3()
         {
-            return _videoController.GeVideoDataContracts().ToList();
+            return _videoController.GetVideoDataContracts().ToList();
         }
 
         bool IsActiveVideo3(RelaxVideoDataContract p)
@@ -361,7 +361,7 @@ namespace www.Controllers
 
         System.Collections.Generic.List<RelaxVideoDataContract> GetVideoList4()
         {
-            return _videoController.GeVideoDataContracts().ToList();
+            return _videoController.GetVideoDataContracts().ToList();
         }
 
         bool IsActiveVideo4(RelaxVideoDataContract p)

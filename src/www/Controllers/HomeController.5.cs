@@ -61,7 +61,7 @@ namespace www.Controllers
 
             if (video == null)
             {
-                video = _videoController.GeVideoDataContracts().ToList();
+                video = _videoController.GetVideoDataContracts().ToList();
                 if (video.Any())
                 {
                     var policy = new CacheItemPolicy

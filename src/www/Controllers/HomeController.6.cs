@@ -89,7 +89,7 @@ namespace www.Controllers
                     {
                         RelaxPhotoDataContracts = await Task.Run(() =>
                         {
-                            return _photoController.GePhotoDataContracts().ToList();
+                            return _photoController.GetPhotoDataContracts().ToList();
                         });
                         if (RelaxPhotoDataContracts.Any())
                         {

@@ -33,7 +33,7 @@ namespace www.Controllers
                 var lRelaxPhotoContract = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (lRelaxPhotoContract == null)
                 {
-                    var task = Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+                    var task = Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
                     lRelaxPhotoContract = await task;
                     // An empty result is never cached, so every request refetches until the
                     // service returns rows.

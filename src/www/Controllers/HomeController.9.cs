@@ -96,7 +96,7 @@ namespace www.Controllers
                 List<RelaxPhotoDataContract> dac = _cache["Photo"] as List<RelaxPhotoDataContract>;
                 if (dac == null)
                 {
-                    dac = await Task.Run<List<RelaxPhotoDataContract>>(() => _photoController.GePhotoDataContracts().ToList());
+                    dac = await Task.Run<List<RelaxPhotoDataContract>>(() => _photoController.GetPhotoDataContracts().ToList());
                     if (dac.Any())
                     {
                         CacheItemPolicy absExpiration = new CacheItemPolicy();

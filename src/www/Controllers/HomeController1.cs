@@ -53,7 +53,7 @@ namespace www.Controllers
                 List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Photo"];
                 if (lData == null)
                 {
-                    lData = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+                    lData = await Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
                     if (lData.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();
@@ -231,7 +231,7 @@ namespace www.Controllers
             List<RelaxPhotoDataContract> lData = (List<RelaxPhotoDataContract>)_cache["Photo"];
             if (lData == null)
             {
-                lData = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+                lData = await Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
                 if (lData.Any())
                 {
                     CacheItemPolicy policy = new CacheItemPolicy();
@@ -455,7 +455,7 @@ namespace www.Controllers
                 if (lData == null)
                 {
                     // On a miss this fills the shared "Photo" key with every photo, as GetInfoBasic does.
-                    lData = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+                    lData = await Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
                     if (lData.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();

@@ -191,7 +191,7 @@ namespace www.Controllers
 
                 if (lData == null)
                 {
-                    lData = await Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+                    lData = await Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
                     if (lData.Any())
                     {
                         CacheItemPolicy policy = new CacheItemPolicy();

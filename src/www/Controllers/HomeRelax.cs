@@ -35,7 +35,7 @@ namespace www.Controllers
         // Active photos of category catId
         private List<RelaxPhotoDataContract> PhotosOf(long catId, int page)
         {
-            return PageOf(_photoController.GePhotoDataContracts().Where(p => p.Active == 1 && p.CategoryId == catId).OrderByDescending(p => p.Id).ToList(), p => p.Languagecode, page);
+            return PageOf(_photoController.GetPhotoDataContracts().Where(p => p.Active == 1 && p.CategoryId == catId).OrderByDescending(p => p.Id).ToList(), p => p.Languagecode, page);
         }
 
         // Active stories of category catId (catId 0: every category)

@@ -17,7 +17,7 @@ namespace www.Controllerss
         readonly PhotoReBO _photoReBo = new PhotoReBO();
         readonly PhotoValueBO _photoValueBo = new PhotoValueBO();
 
-        public IQueryable<RelaxPhotoDataContract> GePhotoDataContracts()
+        public IQueryable<RelaxPhotoDataContract> GetPhotoDataContracts()
         {
             using (TransactionScope scope = new TransactionScope())
             {

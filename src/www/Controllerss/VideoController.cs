@@ -17,7 +17,7 @@ namespace www.Controllerss
         private readonly VideoRefBO _videoRefBo = new VideoRefBO();
         private readonly VideoValueBO _videoValueBo = new VideoValueBO();
 
-        public IQueryable<RelaxVideoDataContract> GeVideoDataContracts()
+        public IQueryable<RelaxVideoDataContract> GetVideoDataContracts()
         {
             using (TransactionScope scope = new TransactionScope())
             {

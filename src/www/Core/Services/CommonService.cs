@@ -39,12 +39,12 @@ namespace www.Core.Services
 
         public Task<List<RelaxPhotoDataContract>> GetRelaxPhotosAsync()
         {
-            return Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+            return Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
         }
 
         public Task<List<RelaxVideoDataContract>> GetRelaxVideosAsync()
         {
-            return Task.Run(() => _videoController.GeVideoDataContracts().ToList());
+            return Task.Run(() => _videoController.GetVideoDataContracts().ToList());
         }
 
         /// <summary>
@@ -68,8 +68,8 @@ namespace www.Core.Services
             return Task.Run(() =>
             {
                 var posts = _storyController.GetStoryDataContracts().Where(s => s.Active == 1).Select(s => s.Userid).ToList()
-                    .Concat(_photoController.GePhotoDataContracts().Where(p => p.Active == 1).Select(p => p.Userid).ToList())
-                    .Concat(_videoController.GeVideoDataContracts().Where(v => v.Active == 1).Select(v => v.Userid).ToList())
+                    .Concat(_photoController.GetPhotoDataContracts().Where(p => p.Active == 1).Select(p => p.Userid).ToList())
+                    .Concat(_videoController.GetVideoDataContracts().Where(v => v.Active == 1).Select(v => v.Userid).ToList())
                     .ToList();
                 return _loginController.GetAllClientUser().ToList()
                     .Where(a => a.Active == 1)
