@@ -24,7 +24,7 @@ namespace www.Data.DAO {
             // One row per language, with the display name in the viewer's language.
             var result = from c in _context.LANGUAGE_REFs
                          join v in _context.LANGUAGE_VALUEs on c.id equals v.languageid
-                         where v.languagecode == Convert.ToInt32(HttpContextUtils.Language)
+                         where v.languagecode == HttpContextUtils.Language
                          select new RelaxLanguageDataContract
                          {
                              Id = Convert.ToInt32(c.id),
