@@ -18,9 +18,9 @@ namespace Data.DAO
         /// Inner join drops assignments whose member id has no matching login. Distinct removes
         /// identical rows after projection.
         /// </summary>
-        public IQueryable<RelaxMenuMemberDataContract> GetModulDataContracts()
+        public IQueryable<RelaxMenuMemberDataContract> GetMenuMemberDataContracts()
         {
-            var mainQuery = (from v in _context.RelaxMenu_ManagerMembers
+            return (from v in _context.RelaxMenu_ManagerMembers
                              join b in _context.RelaxLogins on v.managermemberId equals b.id
                              select new RelaxMenuMemberDataContract
                                         {
@@ -30,7 +30,6 @@ namespace Data.DAO
                                             MenuId = Convert.ToInt32(v.menuId),
                                             MemberName = b.username
                                         }).Distinct();
-            return mainQuery;
         }
 
         public void Add(RelaxMenu_ManagerMember menuManagerMember)
@@ -45,10 +44,10 @@ namespace Data.DAO
         /// </summary>
         public void Update(RelaxMenu_ManagerMember menuManagerMember)
         {
-            IQueryable<RelaxMenu_ManagerMember> objinfoSale = from m in _context.RelaxMenu_ManagerMembers.Where(m => m.id == menuManagerMember.id) select m;
-            if (objinfoSale.Any())
+            IQueryable<RelaxMenu_ManagerMember> items = from m in _context.RelaxMenu_ManagerMembers.Where(m => m.id == menuManagerMember.id) select m;
+            if (items.Any())
             {
-                RelaxMenu_ManagerMember member = objinfoSale.FirstOrDefault();
+                RelaxMenu_ManagerMember member = items.FirstOrDefault();
                 if (member != null)
                 {
                     member.active = menuManagerMember.active;
@@ -64,10 +63,10 @@ namespace Data.DAO
         /// </summary>
         public void Delete(long iId)
         {
-            IQueryable<RelaxMenu_ManagerMember> objinfoSale = from m in _context.RelaxMenu_ManagerMembers.Where(m => m.id == iId) select m;
-            if (objinfoSale.Any())
+            IQueryable<RelaxMenu_ManagerMember> items = from m in _context.RelaxMenu_ManagerMembers.Where(m => m.id == iId) select m;
+            if (items.Any())
             {
-                _context.RelaxMenu_ManagerMembers.DeleteOnSubmit(objinfoSale.FirstOrDefault());
+                _context.RelaxMenu_ManagerMembers.DeleteOnSubmit(items.FirstOrDefault());
                 _context.SubmitChanges();
             }
         }

@@ -17,7 +17,7 @@ namespace Data.DAO
                        Id = Convert.ToInt32(c.id),
                        Image = c.image,
                        Type = Convert.ToInt32(c.type ?? 0),
-                       Active = Convert.ToInt32((object)c.active)
+                       Active = Convert.ToInt32(c.active)
                    };
         }
 
@@ -43,10 +43,10 @@ namespace Data.DAO
             }
         }
 
-        public void Delete(long sId)
+        public void Delete(long iId)
         {
             var items = _context.MEME_RAGCOMICs.Where(
-                c => c.id == sId);
+                c => c.id == iId);
 
             if (items.Any())
             {

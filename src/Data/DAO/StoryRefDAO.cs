@@ -57,7 +57,7 @@ namespace Data.DAO
         /// </summary>
         public IQueryable<RelaxStoryDataContract> GetStoryDataContract()
         {
-            IQueryable<RelaxStoryDataContract> datacontracts = from c in _context.NEWS_REFs
+            return from c in _context.NEWS_REFs
                                                                join v in _context.NEWS_VALUEs on c.id equals v.newid
                                                                select new RelaxStoryDataContract()
                                                                {
@@ -79,14 +79,13 @@ namespace Data.DAO
                                                                    Report = Convert.ToInt32(c.report ?? 0),
                                                                    UserBrower = Convert.ToInt32(c.userbrower ?? 0)
                                                                };
-            return datacontracts;
         }
         public IQueryable<RelaxStoryDataContract> GetStoryId()
         {
 
             // This reads NEWS_REF alone, with no joins. Stories without text or a user row still
             // appear here, and text fields stay unset.
-            IQueryable<RelaxStoryDataContract> datacontracts = from c in _context.NEWS_REFs
+            return from c in _context.NEWS_REFs
 
                                                                select new RelaxStoryDataContract()
                                                                {
@@ -101,8 +100,6 @@ namespace Data.DAO
                                                                    Userid = Convert.ToInt32(c.userId ?? 0)
 
                                                                };
-
-            return datacontracts;
         }
 
         public void Add(NEWS_REF story)
@@ -156,13 +153,13 @@ namespace Data.DAO
 
         public void Delete(long iId)
         {
-            var deleteCategory = this._context.NEWS_REFs.FirstOrDefault(c => c.id == iId);
+            var story = this._context.NEWS_REFs.FirstOrDefault(c => c.id == iId);
 
-            if (deleteCategory != null)
+            if (story != null)
             {
                 // Dependent NEWS_VALUE rows are not removed here. Any foreign key between the
                 // tables decides whether SubmitChanges fails.
-                this._context.NEWS_REFs.DeleteOnSubmit(deleteCategory);
+                this._context.NEWS_REFs.DeleteOnSubmit(story);
                 this._context.SubmitChanges();
             }
         }

@@ -486,7 +486,7 @@ namespace www.Admin
             grid_PostConfide.DataSourceID = null;
             if (_cache["Video"] == null)
             {
-                IQueryable<RelaxVideoDataContract> xVideoDataContracts = _videoController.GeVideoDataContracts();
+                IQueryable<RelaxVideoDataContract> xVideoDataContracts = _videoController.GetVideoDataContracts();
                 if (xVideoDataContracts.Any())
                 {
                     CacheItemPolicy policy = new CacheItemPolicy()

@@ -407,7 +407,7 @@ namespace www.Admin
             grid_PostConfide.DataSourceID = null;
             if (_cache["Video"] == null)
             {
-                var rVideoDataContracts = _videoController.GeVideoDataContracts();
+                var rVideoDataContracts = _videoController.GetVideoDataContracts();
                 if (rVideoDataContracts.Any())
                 {
                     var cip = new CacheItemPolicy

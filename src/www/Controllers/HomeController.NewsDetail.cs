@@ -95,7 +95,7 @@ namespace www.Controllers
                 List<RelaxPhotoDataContract> photos = _cache["Photo"] as List<RelaxPhotoDataContract>;
                 if (photos == null)
                 {
-                    photos = await Task.Run<List<RelaxPhotoDataContract>>(() => _photoController.GePhotoDataContracts().ToList());
+                    photos = await Task.Run<List<RelaxPhotoDataContract>>(() => _photoController.GetPhotoDataContracts().ToList());
                     if (photos.Any())
                     {
                         CacheItemPolicy absExpiration = new CacheItemPolicy();

@@ -38,7 +38,7 @@ namespace www.Controllers
                 var videos = (List<RelaxVideoDataContract>)_cache["Video"];
                 if (videos == null)
                 {
-                    videos = await Task.Run(() => _videoController.GeVideoDataContracts().ToList());
+                    videos = await Task.Run(() => _videoController.GetVideoDataContracts().ToList());
                     // An empty result is not cached, so the next request fetches again.
                     if (videos.Any())
                     {
@@ -131,7 +131,7 @@ namespace www.Controllers
                 var videos = (List<RelaxVideoDataContract>)_cache["Video"];
                 if (videos == null)
                 {
-                    videos = await Task.Run(() => _videoController.GeVideoDataContracts().ToList());
+                    videos = await Task.Run(() => _videoController.GetVideoDataContracts().ToList());
                     if (videos.Any())
                     {
                         var policy = new CacheItemPolicy

@@ -17,7 +17,7 @@ namespace www.Controllerss
         readonly PhotoReBO _photoReBo = new PhotoReBO();
         readonly PhotoValueBO _photoValueBo = new PhotoValueBO();
 
-        public IQueryable<RelaxPhotoDataContract> GePhotoDataContracts()
+        public IQueryable<RelaxPhotoDataContract> GetPhotoDataContracts()
         {
             using (TransactionScope scope = new TransactionScope())
             {
@@ -51,21 +51,21 @@ namespace www.Controllerss
                 _photoReBo.Add(post);
                 // The parent id is read back from the inserted row (filled in by the insert). If
                 // nothing is found, no language rows are written and 0 is returned.
-                var postChild = _photoReBo.GetPhotoDataContract().FirstOrDefault(o => o.Id == post.id);
-                if (postChild != null)
+                var lastPhoto = _photoReBo.GetPhotoDataContract().FirstOrDefault(o => o.Id == post.id);
+                if (lastPhoto != null)
                 {
-                    iPostId = Convert.ToInt32(postChild.Id);
-                    foreach (var post1 in photoDataContracts)
+                    iPostId = Convert.ToInt32(lastPhoto.Id);
+                    foreach (var value in photoDataContracts)
                     {
                         PHOTO_VALUE photoValue = new PHOTO_VALUE
                                                      {
-                                                         name = post1.Name,
-                                                         tag = post1.Tag,
-                                                         image = post1.Image,
-                                                         detail = post1.Detail,
-                                                         languagecode = post1.Languagecode,
+                                                         name = value.Name,
+                                                         tag = value.Tag,
+                                                         image = value.Image,
+                                                         detail = value.Detail,
+                                                         languagecode = value.Languagecode,
                                                          photoid = iPostId,
-                                                         report = post1.Report
+                                                         report = value.Report
                                                      };
                         _photoValueBo.Add(photoValue);
                     }

@@ -17,13 +17,13 @@ namespace www.Controllerss
         private readonly VideoRefBO _videoRefBo = new VideoRefBO();
         private readonly VideoValueBO _videoValueBo = new VideoValueBO();
 
-        public IQueryable<RelaxVideoDataContract> GeVideoDataContracts()
+        public IQueryable<RelaxVideoDataContract> GetVideoDataContracts()
         {
             using (TransactionScope scope = new TransactionScope())
             {
-                var lPhotoDataContract = _videoRefBo.GetVideoDataContracts();
+                var lVideoDataContract = _videoRefBo.GetVideoDataContracts();
                 scope.Complete();
-                return lPhotoDataContract;
+                return lVideoDataContract;
             }
         }
 
@@ -49,20 +49,20 @@ namespace www.Controllerss
                 _videoRefBo.Add(video);
                 // The new id is read back from the inserted row (filled in by the insert). If
                 // nothing is found, 0 is returned and no language rows are written.
-                var videoChild = _videoRefBo.GetVideoDataContract().FirstOrDefault(o => o.Id == video.id);
-                if (videoChild != null)
+                var lastVideo = _videoRefBo.GetVideoDataContract().FirstOrDefault(o => o.Id == video.id);
+                if (lastVideo != null)
                 {
-                    iPostId = Convert.ToInt32(videoChild.Id);
-                    foreach (var post1 in videoDataContracts)
+                    iPostId = Convert.ToInt32(lastVideo.Id);
+                    foreach (var value in videoDataContracts)
                     {
                         VIDEO_VALUE videoValue = new VIDEO_VALUE
                                                      {
-                                                         name = post1.Name,
-                                                         tag = post1.Tag,
-                                                         link = post1.Code,
-                                                         languagecode = post1.Languagecode,
+                                                         name = value.Name,
+                                                         tag = value.Tag,
+                                                         link = value.Code,
+                                                         languagecode = value.Languagecode,
                                                          videoid = iPostId,
-                                                         report = post1.Report
+                                                         report = value.Report
                                                      };
                         _videoValueBo.Add(videoValue);
                     }

@@ -32,19 +32,19 @@ namespace www.Core.Services
             return Task.Run(() => _memeController.GetRagcomicMemeDataContracts().ToList());
         }
 
-        public Task<List<RelaxStoryDataContract>> GetRelaxStorysAync()
+        public Task<List<RelaxStoryDataContract>> GetRelaxStorysAsync()
         {
             return Task.Run(() => _storyController.GetStoryDataContracts().ToList());
         }
 
         public Task<List<RelaxPhotoDataContract>> GetRelaxPhotosAsync()
         {
-            return Task.Run(() => _photoController.GePhotoDataContracts().ToList());
+            return Task.Run(() => _photoController.GetPhotoDataContracts().ToList());
         }
 
         public Task<List<RelaxVideoDataContract>> GetRelaxVideosAsync()
         {
-            return Task.Run(() => _videoController.GeVideoDataContracts().ToList());
+            return Task.Run(() => _videoController.GetVideoDataContracts().ToList());
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace www.Core.Services
         /// </summary>
         public List<RelaxTopTagDataContract> GetTopTag()
         {
-            return _typeController.GeTypeDataContracts().ToList()
+            return _typeController.GetTypeDataContracts().ToList()
                 .Where(t => t.Active == 1 && !string.IsNullOrEmpty(t.Tag))
                 .OrderBy(t => t.Ord)
                 .GroupBy(t => t.Tag).Select(g => g.First())
@@ -63,13 +63,13 @@ namespace www.Core.Services
         /// <summary>
         /// Visitor accounts; the points are the number of active stories, photos and videos the account has posted.
         /// </summary>
-        public Task<List<RelaxAccountDataContract>> GetRelaxAccountDataContractAync()
+        public Task<List<RelaxAccountDataContract>> GetRelaxAccountDataContractAsync()
         {
             return Task.Run(() =>
             {
                 var posts = _storyController.GetStoryDataContracts().Where(s => s.Active == 1).Select(s => s.Userid).ToList()
-                    .Concat(_photoController.GePhotoDataContracts().Where(p => p.Active == 1).Select(p => p.Userid).ToList())
-                    .Concat(_videoController.GeVideoDataContracts().Where(v => v.Active == 1).Select(v => v.Userid).ToList())
+                    .Concat(_photoController.GetPhotoDataContracts().Where(p => p.Active == 1).Select(p => p.Userid).ToList())
+                    .Concat(_videoController.GetVideoDataContracts().Where(v => v.Active == 1).Select(v => v.Userid).ToList())
                     .ToList();
                 return _loginController.GetAllClientUser().ToList()
                     .Where(a => a.Active == 1)
@@ -78,7 +78,7 @@ namespace www.Core.Services
             });
         }
 
-        public Task<List<RelaxFriendlyWebDataContract>> GetRelaxFriendlyWebDataContractAync()
+        public Task<List<RelaxFriendlyWebDataContract>> GetRelaxFriendlyWebDataContractAsync()
         {
             return Task.Run(() => _linkController.GetLinkDataContracts().ToList()
                 .Where(l => l.Active == 1)

@@ -59,7 +59,7 @@ namespace www.Data.DAO
         /// </summary>
         public IQueryable<RelaxPhotoDataContract> GetPhotoDataContract()
         {
-            var rs = _context.PHOTO_REFs.Select(t => new RelaxPhotoDataContract()
+            return _context.PHOTO_REFs.Select(t => new RelaxPhotoDataContract()
             {
                 Id = Convert.ToInt32(t.id),
                 Active = Convert.ToInt32(t.active),
@@ -70,7 +70,6 @@ namespace www.Data.DAO
                 Userid = Convert.ToInt32(t.userId??0),
                 IsDefault = Convert.ToInt32(t.isdefault??0)
             });
-            return rs;
         }
 
         #endregion
@@ -116,10 +115,10 @@ namespace www.Data.DAO
         public void Delete(long iId)
         {
             // Deleting an unknown id does nothing.
-            var objCate = _context.PHOTO_REFs.FirstOrDefault(p => p.id == iId);
-            if (objCate != null)
+            var photo = _context.PHOTO_REFs.FirstOrDefault(p => p.id == iId);
+            if (photo != null)
             {
-                _context.PHOTO_REFs.DeleteOnSubmit(objCate);
+                _context.PHOTO_REFs.DeleteOnSubmit(photo);
                 _context.SubmitChanges();
             }
         }
