@@ -255,11 +255,11 @@ namespace www.Admin
                     {
                         List<RelaxAdvertiseDataContract> lList = new List<RelaxAdvertiseDataContract>();
                         if (lAdvertiseDataContracts == null) return;
-                        var news = lAdvertiseDataContracts.FirstOrDefault(p => p.Id == _id && p.Languagecode == Convert.ToInt32(ddlLanguage.Value));
-                        if (news == null) return;
-                        var oldpath = news.Image;
+                        var advertise = lAdvertiseDataContracts.FirstOrDefault(p => p.Id == _id && p.Languagecode == Convert.ToInt32(ddlLanguage.Value));
+                        if (advertise == null) return;
+                        var oldpath = advertise.Image;
                         if (string.IsNullOrEmpty(filename))
-                            path = news.Image;
+                            path = advertise.Image;
                         else
                             path += filename;
                         var txtprices = txtprice.Value.Split(',');
@@ -292,20 +292,20 @@ namespace www.Admin
                             }
                             foreach (var item in lList)
                             {
-                                var lNews = lAdvertiseDataContracts.FirstOrDefault(p => p.Id == item.Id && p.Languagecode == item.Languagecode);
-                                if (lNews == null) continue;
-                                lNews.Name = item.Name;
-                                lNews.Image = item.Image;
-                                lNews.Link = item.Link;
-                                lNews.Ord = lList[0].Ord;
-                                lNews.Target = item.Target;
-                                lNews.Type = lList[0].Type;
-                                lNews.Decription = item.Decription;
-                                lNews.Active = item.Active;
-                                lNews.Price = item.Price;
-                                lNews.FromDate = item.FromDate;
-                                lNews.ToDate = item.ToDate;
-                                lNews.Active = item.Active;
+                                var advertise = lAdvertiseDataContracts.FirstOrDefault(p => p.Id == item.Id && p.Languagecode == item.Languagecode);
+                                if (advertise == null) continue;
+                                advertise.Name = item.Name;
+                                advertise.Image = item.Image;
+                                advertise.Link = item.Link;
+                                advertise.Ord = lList[0].Ord;
+                                advertise.Target = item.Target;
+                                advertise.Type = lList[0].Type;
+                                advertise.Decription = item.Decription;
+                                advertise.Active = item.Active;
+                                advertise.Price = item.Price;
+                                advertise.FromDate = item.FromDate;
+                                advertise.ToDate = item.ToDate;
+                                advertise.Active = item.Active;
                             }
                             //Change cache
                             _cache.Set("Advertise", lAdvertiseDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });

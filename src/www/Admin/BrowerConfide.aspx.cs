@@ -339,7 +339,7 @@ namespace www.Admin
                             Controllers.Utilities.DeleteFile(Server.MapPath("~/" + delFilename));
                             fufileimages.SaveAs(Server.MapPath("~/" + strFileurlimg));
                         }
-                        var ketdentin = "";
+                        var link = "";
                         foreach (var item in stories)
                         {
                             var existsItem =
@@ -376,7 +376,7 @@ namespace www.Admin
                             if (stories[0].CategoryId == (int) Commons.ECategory.Knowledge ||
                                 stories[0].CategoryId == (int) Commons.ECategory.HeathyFood)
                             {
-                                ketdentin = "http://site.example/Home/NewsDetail/" +
+                                link = "http://site.example/Home/NewsDetail/" +
                                             (item.Languagecode == (int) Commons.ELanguage.VietNam
                                                 ? "vi-VN"
                                                 : (item.Languagecode == (int) Commons.ELanguage.English ? "en-US" : "zh-CN")) + "/" + item.CategoryId + "/" +
@@ -388,7 +388,7 @@ namespace www.Admin
                                 stories[0].CategoryId == (int)Commons.ECategory.Lifestyle ||
                                 stories[0].CategoryId == (int)Commons.ECategory.Affair)
                             {
-                                ketdentin = "http://site.example/Home/StoryDetail/" +
+                                link = "http://site.example/Home/StoryDetail/" +
                                             (item.Languagecode == (int)Commons.ELanguage.VietNam
                                                 ? "vi-VN"
                                                 : (item.Languagecode == (int)Commons.ELanguage.English ? "en-US" : "zh-CN")) + "/" + item.CategoryId + "/" +
@@ -400,14 +400,14 @@ namespace www.Admin
                                 stories[0].CategoryId ==
                                 (int) Commons.ECategory.HowSpiceLoveLifeItUp)
                             {
-                                ketdentin = "http://site.example/Home/AngleSaidDetail/" +
+                                link = "http://site.example/Home/AngleSaidDetail/" +
                                             (item.Languagecode == (int)Commons.ELanguage.VietNam
                                                 ? "vi-VN"
                                                 : (item.Languagecode == (int)Commons.ELanguage.English ? "en-US" : "zh-CN")) + "/" + item.CategoryId + "/" +
                                             item.Id + "/" + item.Tag;
                             }
-                            lblMessageLink.InnerHtml += "<div>"  + HttpUtility.HtmlEncode(ketdentin) + "</div>";
-                            _xmlClass.WriteUrl(ketdentin, DateTime.Now.ToShortDateString(), "hourly", "1");
+                            lblMessageLink.InnerHtml += "<div>"  + HttpUtility.HtmlEncode(link) + "</div>";
+                            _xmlClass.WriteUrl(link, DateTime.Now.ToShortDateString(), "hourly", "1");
                             pnLink.Visible = true;
                         }
                         _cache.Set("News", news, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });

@@ -70,11 +70,11 @@ namespace www.Admin
                     // Insert clears the reply fields through Donew, so it must run before the
                     // recipient and subject are filled in below.
                     Insert();
-                    var lstDetail = lst.FirstOrDefault(p => p.Id == _answerId);
-                    if (lstDetail != null)
+                    var contact = lst.FirstOrDefault(p => p.Id == _answerId);
+                    if (contact != null)
                     {
-                        txtmailto.Value = lstDetail.Email;
-                        txtname.Value = lstDetail.Title;
+                        txtmailto.Value = contact.Email;
+                        txtname.Value = contact.Title;
                     }
                 }
                 else if (e.CommandName == "cmd_delete")
@@ -85,10 +85,10 @@ namespace www.Admin
                     {
                         // This removes the row from the cached list only after the controller
                         // reports the delete succeeded. The cache and the store then stay in step.
-                        var lstDetail = lst.FirstOrDefault(p => p.Id == Convert.ToInt32(e.CommandArgument));
-                        if (lstDetail != null)
+                        var contact = lst.FirstOrDefault(p => p.Id == Convert.ToInt32(e.CommandArgument));
+                        if (contact != null)
                         {
-                            lst.Remove(lstDetail);
+                            lst.Remove(contact);
                             _cache.Set("Contact", lst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                         }
@@ -106,13 +106,13 @@ namespace www.Admin
 
 
 
-                    var lstDetail = lst.FirstOrDefault(p => p.Id == Convert.ToInt32(e.CommandArgument));
-                    if (lstDetail != null)
+                    var contact = lst.FirstOrDefault(p => p.Id == Convert.ToInt32(e.CommandArgument));
+                    if (contact != null)
                     {
                         // This flips between 1 and 0. Any value other than 1, including 0, becomes
                         // 1.
-                        lstDetail.Active = lstDetail.Active == 1 ? 0 : 1;
-                        _contactControllers.Update(lstDetail);
+                        contact.Active = contact.Active == 1 ? 0 : 1;
+                        _contactControllers.Update(contact);
                         // The record was changed in place, so the list in the cache already holds
                         // it. The entry is stored again because the list may be the only reference
                         // left.
@@ -227,19 +227,19 @@ namespace www.Admin
                     // The edited id is kept in the session for Save, which sends it back as
                     // the record Id when updating.
                     _id = Convert.ToInt32(e.CommandArgument);
-                    var lstDetail = lst.FirstOrDefault(p => p.Id == _id);
-                    if (lstDetail != null)
+                    var contact = lst.FirstOrDefault(p => p.Id == _id);
+                    if (contact != null)
                     {
-                        txttitleinfo.Value = lstDetail.Title;
-                        txtcompanyinfo.Value = lstDetail.Company;
+                        txttitleinfo.Value = contact.Title;
+                        txtcompanyinfo.Value = contact.Company;
                         // Save stores Detail HTML-encoded, so it is decoded here before it goes
                         // back into the editor. Otherwise every save would encode it one level
                         // deeper.
-                        txtdetailContact.Value = System.Web.HttpUtility.HtmlDecode(lstDetail.Detail);
+                        txtdetailContact.Value = System.Web.HttpUtility.HtmlDecode(contact.Detail);
                         // The short date is written in the current culture, and Save reads it back
                         // with DateTime.Parse in the same culture.
-                        txtdateinfo.Text = lstDetail.Date.ToShortDateString();
-                        chkactiveinfo.Checked = lstDetail.Active == 1;
+                        txtdateinfo.Text = contact.Date.ToShortDateString();
+                        chkactiveinfo.Checked = contact.Active == 1;
                     }
                     pnviewinfo.Visible = false;
                     pncontrolinfo.Visible = true;
@@ -256,10 +256,10 @@ namespace www.Admin
                     {
                         // This runs only after a successful delete, so the cached list never loses
                         // a row the store still has.
-                        var lstDetail = lst.FirstOrDefault(p => p.Id == Convert.ToInt32(e.CommandArgument));
-                        if (lstDetail != null)
+                        var contact = lst.FirstOrDefault(p => p.Id == Convert.ToInt32(e.CommandArgument));
+                        if (contact != null)
                         {
-                            lst.Remove(lstDetail);
+                            lst.Remove(contact);
                             _cache.Set("Contact", lst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
 
                         }
@@ -276,11 +276,11 @@ namespace www.Admin
 
 
 
-                    var lstDetail = lst.FirstOrDefault(p => p.Id == Convert.ToInt32(e.CommandArgument));
-                    if (lstDetail != null)
+                    var contact = lst.FirstOrDefault(p => p.Id == Convert.ToInt32(e.CommandArgument));
+                    if (contact != null)
                     {
-                        lstDetail.Active = lstDetail.Active == 1 ? 0 : 1;
-                        _contactControllers.Update(lstDetail);
+                        contact.Active = contact.Active == 1 ? 0 : 1;
+                        _contactControllers.Update(contact);
                         _cache.Set("Contact", lst, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         Loaddatainfo();
                     }
@@ -549,11 +549,11 @@ namespace www.Admin
             var lstContact = (List<RelaxContactDataContract>)_cache["Contact"];
             // If no matching row is found, for example after Back reset the id to 0, the send
             // still counts as done and no record is updated.
-            var lstpartner = lstContact.FirstOrDefault(p => p.Id == Convert.ToInt32(_answerId));
-            if (lstpartner != null)
+            var contact = lstContact.FirstOrDefault(p => p.Id == Convert.ToInt32(_answerId));
+            if (contact != null)
             {
-                lstpartner.IsAnswer = 1;
-                _contactControllers.Update(lstpartner);
+                contact.IsAnswer = 1;
+                _contactControllers.Update(contact);
                 _cache.Set("Contact", lstContact, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
             }
 
@@ -669,7 +669,7 @@ namespace www.Admin
                         // Name, Address, Tel, Email, Description and IsAnswer are not set here.
                         // The cached copy below therefore updates only the fields this form edits
                         // and keeps the rest.
-                        var _c = new RelaxContactDataContract
+                        var contact = new RelaxContactDataContract
                         {
                             Id = _id,
                             Company = txtcompanyinfo.Value,
@@ -680,7 +680,7 @@ namespace www.Admin
                             Type = 1
                         };
 
-                        var flagupdate = _contactControllers.Update(_c);
+                        var flagupdate = _contactControllers.Update(contact);
 
                         // If the update reports failure, no message is shown and the cache is left
                         // unchanged.
@@ -689,12 +689,12 @@ namespace www.Admin
                             var lstcontact = lstContactname.FirstOrDefault(p => p.Id == _id);
                             if (lstcontact != null)
                             {
-                                lstcontact.Title = _c.Title;
-                                lstcontact.Company = _c.Company;
-                                lstcontact.Detail = _c.Detail;
-                                lstcontact.Date = _c.Date;
-                                lstcontact.Active = _c.Active;
-                                lstcontact.Type = _c.Type;
+                                lstcontact.Title = contact.Title;
+                                lstcontact.Company = contact.Company;
+                                lstcontact.Detail = contact.Detail;
+                                lstcontact.Date = contact.Date;
+                                lstcontact.Active = contact.Active;
+                                lstcontact.Type = contact.Type;
                             }
                             _cache.Set("Contact", lstContactname, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             lblMessageInfo.InnerText = "Có 1 bản ghi vừa được cập nhập thành công!";
@@ -703,7 +703,7 @@ namespace www.Admin
                     }
                     else
                     {
-                        var _c = new RelaxContactDataContract
+                        var contact = new RelaxContactDataContract
                         {
                             Company = txtcompanyinfo.Value,
                             Title = txttitleinfo.Value,
@@ -715,7 +715,7 @@ namespace www.Admin
 
                         // The Id returned by Add is copied onto the record before caching. Later
                         // edit, toggle and delete commands look records up by that Id.
-                        _c.Id = _contactControllers.Add(_c);
+                        contact.Id = _contactControllers.Add(contact);
 
                         // The cache may have expired, so a new list is started. It then holds only
                         // this record until the entry is reloaded from the store.
@@ -723,7 +723,7 @@ namespace www.Admin
                         {
                             lstContactname = new List<RelaxContactDataContract>();
                         }
-                        lstContactname.Add(_c);
+                        lstContactname.Add(contact);
                         _cache.Set("Contact", lstContactname, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                         lblMessageInfo.InnerText = "Có 1 bản ghi vừa được Thêm thành công !";
                         pnMesageInfo.Visible = true;

@@ -141,13 +141,13 @@ namespace www.Admin
             try
             {
                 _id = Convert.ToInt32(e.CommandArgument);
-                var lAdvertises = (List<RelaxPhotoDataContract>)(_cache["Photo"]);
+                var lPhotos = (List<RelaxPhotoDataContract>)(_cache["Photo"]);
 
-                if (lAdvertises == null)
+                if (lPhotos == null)
                 {
                     return;
                 }
-                var photo = lAdvertises.FirstOrDefault(p => p.Id == _id && p.Languagecode == 1);
+                var photo = lPhotos.FirstOrDefault(p => p.Id == _id && p.Languagecode == 1);
 
                 if (photo == null)
                 {
@@ -173,10 +173,10 @@ namespace www.Admin
                         selectMulti.Visible = (radMultiSelect.Checked);
 
                         // Copies, so that edits not yet saved stay out of the cached list.
-                        var adwithLanguage = lAdvertises.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
-                        _lTranslations = adwithLanguage;
+                        var translations = lPhotos.Where(p => p.Id == _id && p.Languagecode != 1).Select(Controllers.Utilities.Copy).ToList();
+                        _lTranslations = translations;
 
-                        var query = (from c in adwithLanguage
+                        var query = (from c in translations
                                      select new
                                      {
                                          Active = c.Active,
@@ -200,8 +200,8 @@ namespace www.Admin
                     case "cmd_delete":
                         #region
                         DeleteLanguage(1);
-                        lAdvertises.Remove(photo);
-                        _cache.Set("Photo", lAdvertises, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
+                        lPhotos.Remove(photo);
+                        _cache.Set("Photo", lPhotos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                         LoadData();
                         Message("Xóa Thành Công");
                         _id = 0;
@@ -212,7 +212,7 @@ namespace www.Admin
                         {
                             photo.Active = (photo.Active == 1) ? 0 : 1;
                             _photoController.Update(new List<RelaxPhotoDataContract>() { photo });
-                            _cache.Set("Photo", lAdvertises, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
+                            _cache.Set("Photo", lPhotos, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
                             LoadData();
                             Message("Cập nhật Thành Công");
 
@@ -774,7 +774,7 @@ namespace www.Admin
                 #region Edit
                 if (!_insert)
                 {
-                    var lAdvertises = new List<RelaxPhotoDataContract>();
+                    var lPhotos = new List<RelaxPhotoDataContract>();
                     if (lData == null)
                     {
                         return;
@@ -827,13 +827,13 @@ namespace www.Admin
                         Report = dContract.Report,
                         UserBrower = dContract.UserBrower
                     };
-                    lAdvertises.Add(dataContract);
+                    lPhotos.Add(dataContract);
                     if (_lTranslations != null && _lTranslations.Count > 0)
                     {
-                        lAdvertises.AddRange(_lTranslations);
+                        lPhotos.AddRange(_lTranslations);
                     }
 
-                    if (_photoController.Update(lAdvertises))
+                    if (_photoController.Update(lPhotos))
                     {
                         #region upload
                         if (postedFile != null && !string.IsNullOrEmpty(postedFile.FileName))
@@ -846,40 +846,40 @@ namespace www.Admin
                         #region Xử lý date
                         var url = string.Empty;
                         bool isInsert = false;
-                        foreach (var item in lAdvertises)
+                        foreach (var item in lPhotos)
                         {
                             isInsert = false;
-                            var advertise =
+                            var cachedPhoto =
                                 lData.FirstOrDefault(p => p.Id == item.Id && p.Languagecode == item.Languagecode);
-                            if (advertise != null)
+                            if (cachedPhoto != null)
                             {
-                                advertise.Name = item.Name;
-                                advertise.Tag = item.Tag;
-                                advertise.Image = item.Image;
+                                cachedPhoto.Name = item.Name;
+                                cachedPhoto.Tag = item.Tag;
+                                cachedPhoto.Image = item.Image;
 
-                                advertise.Priority = lAdvertises[0].Priority;
-                                advertise.Active = lAdvertises[0].Active;
-                                advertise.Detail = item.Detail;
-                                advertise.Userid = lAdvertises[0].Userid;
-                                advertise.IsDefault = lAdvertises[0].IsDefault;
-                                advertise.CategoryId = lAdvertises[0].CategoryId;
+                                cachedPhoto.Priority = lPhotos[0].Priority;
+                                cachedPhoto.Active = lPhotos[0].Active;
+                                cachedPhoto.Detail = item.Detail;
+                                cachedPhoto.Userid = lPhotos[0].Userid;
+                                cachedPhoto.IsDefault = lPhotos[0].IsDefault;
+                                cachedPhoto.CategoryId = lPhotos[0].CategoryId;
 
-                                advertise.Date = lAdvertises[0].Date;
-                                advertise.View = lAdvertises[0].View;
-                                advertise.UserBrower = lAdvertises[0].UserBrower;
-                                advertise.Report = item.Report;
+                                cachedPhoto.Date = lPhotos[0].Date;
+                                cachedPhoto.View = lPhotos[0].View;
+                                cachedPhoto.UserBrower = lPhotos[0].UserBrower;
+                                cachedPhoto.Report = item.Report;
                             }
                             else
                             {
-                                item.Priority = lAdvertises[0].Priority;
-                                item.Active = lAdvertises[0].Active;
-                                item.Userid = lAdvertises[0].Userid;
-                                item.IsDefault = lAdvertises[0].IsDefault;
-                                item.CategoryId = lAdvertises[0].CategoryId;
+                                item.Priority = lPhotos[0].Priority;
+                                item.Active = lPhotos[0].Active;
+                                item.Userid = lPhotos[0].Userid;
+                                item.IsDefault = lPhotos[0].IsDefault;
+                                item.CategoryId = lPhotos[0].CategoryId;
 
-                                item.Date = lAdvertises[0].Date;
-                                item.View = lAdvertises[0].View;
-                                item.UserBrower = lAdvertises[0].UserBrower;
+                                item.Date = lPhotos[0].Date;
+                                item.View = lPhotos[0].View;
+                                item.UserBrower = lPhotos[0].UserBrower;
 
                                 lData.Add(item);
                                 isInsert = true;
@@ -917,7 +917,7 @@ namespace www.Admin
                 #region insert
                 else
                 {
-                    var lAdvertises = new List<RelaxPhotoDataContract>();
+                    var lPhotos = new List<RelaxPhotoDataContract>();
                     var dataContract = new RelaxPhotoDataContract()
                     {
                         Active = status,
@@ -946,28 +946,28 @@ namespace www.Admin
                         physicalPath = physicalPath + timelog;
                         dataContract.Image = physicalPath;
                     }
-                    lAdvertises.Add(dataContract);
+                    lPhotos.Add(dataContract);
                     if (_lTranslations != null && _lTranslations.Count > 0)
                     {
-                        lAdvertises.AddRange(_lTranslations);
+                        lPhotos.AddRange(_lTranslations);
                     }
 
-                    long id = _photoController.Add(lAdvertises);
+                    long id = _photoController.Add(lPhotos);
 
                     #region Xử lý date
                     var url = string.Empty;
-                    foreach (var item in lAdvertises)
+                    foreach (var item in lPhotos)
                     {
-                        item.Priority = lAdvertises[0].Priority;
-                        item.Active = lAdvertises[0].Active;
-                        item.Userid = lAdvertises[0].Userid;
-                        item.IsDefault = lAdvertises[0].IsDefault;
-                        item.CategoryId = lAdvertises[0].CategoryId;
-                        item.UserBrower = lAdvertises[0].UserBrower;
+                        item.Priority = lPhotos[0].Priority;
+                        item.Active = lPhotos[0].Active;
+                        item.Userid = lPhotos[0].Userid;
+                        item.IsDefault = lPhotos[0].IsDefault;
+                        item.CategoryId = lPhotos[0].CategoryId;
+                        item.UserBrower = lPhotos[0].UserBrower;
 
                         item.Id = id;
-                        item.Date = lAdvertises[0].Date;
-                        item.View = lAdvertises[0].View;
+                        item.Date = lPhotos[0].Date;
+                        item.View = lPhotos[0].View;
 
                         string link = "http://photos.example/Home/PhotoDetail/" + ((item.Languagecode == 1) ? "vi-VN" : ((item.Languagecode == 2) ? "en-US" : "zh-CN")) + "/" + item.Id + "/" + item.Tag;
                         lblMessageLink.InnerHtml += "<div>" + link + "</div>";
@@ -983,7 +983,7 @@ namespace www.Admin
                     {
                         lData = new List<RelaxPhotoDataContract>();
                     }
-                    lData.AddRange(lAdvertises);
+                    lData.AddRange(lPhotos);
                     _cache.Set("Photo", lData, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
 
                     #region upload file

@@ -326,25 +326,25 @@ namespace www.Admin
                                 Utilities.DeleteFile(Server.MapPath("~/" + oldimage));
                                 file.SaveAs(Server.MapPath("~/" + directory));
                             }
-                            var updatelisst = loadlist.FirstOrDefault(p => p.Id == _id);
-                            if (updatelisst != null)
+                            var staff = loadlist.FirstOrDefault(p => p.Id == _id);
+                            if (staff != null)
                             {
-                                updatelisst.Name = contract.Name;
-                                updatelisst.Image = contract.Image;
-                                updatelisst.Identification = contract.Identification;
-                                updatelisst.DateBegin = contract.DateBegin;
-                                updatelisst.DateEnd = contract.DateEnd;
-                                updatelisst.Birthday = contract.Birthday;
-                                updatelisst.Active = contract.Active;
-                                updatelisst.Allowance = contract.Allowance;
-                                updatelisst.Degree = contract.Degree;
-                                updatelisst.Ministry = contract.Ministry;
-                                updatelisst.Email = contract.Email;
-                                updatelisst.Gender = contract.Gender;
-                                updatelisst.Hometown = contract.Hometown;
-                                updatelisst.Tel = contract.Tel;
-                                updatelisst.Salary = contract.Salary;
-                                updatelisst.SalaryRatio = contract.SalaryRatio;
+                                staff.Name = contract.Name;
+                                staff.Image = contract.Image;
+                                staff.Identification = contract.Identification;
+                                staff.DateBegin = contract.DateBegin;
+                                staff.DateEnd = contract.DateEnd;
+                                staff.Birthday = contract.Birthday;
+                                staff.Active = contract.Active;
+                                staff.Allowance = contract.Allowance;
+                                staff.Degree = contract.Degree;
+                                staff.Ministry = contract.Ministry;
+                                staff.Email = contract.Email;
+                                staff.Gender = contract.Gender;
+                                staff.Hometown = contract.Hometown;
+                                staff.Tel = contract.Tel;
+                                staff.Salary = contract.Salary;
+                                staff.SalaryRatio = contract.SalaryRatio;
                             }
                             _cache.Set("Employee", loadlist, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
                             Message("Sửa Thành Công !");
