@@ -292,20 +292,20 @@ namespace www.Admin
                             }
                             foreach (var item in lList)
                             {
-                                var advertise = lAdvertiseDataContracts.FirstOrDefault(p => p.Id == item.Id && p.Languagecode == item.Languagecode);
-                                if (advertise == null) continue;
-                                advertise.Name = item.Name;
-                                advertise.Image = item.Image;
-                                advertise.Link = item.Link;
-                                advertise.Ord = lList[0].Ord;
-                                advertise.Target = item.Target;
-                                advertise.Type = lList[0].Type;
-                                advertise.Decription = item.Decription;
-                                advertise.Active = item.Active;
-                                advertise.Price = item.Price;
-                                advertise.FromDate = item.FromDate;
-                                advertise.ToDate = item.ToDate;
-                                advertise.Active = item.Active;
+                                var cachedAdvertise = lAdvertiseDataContracts.FirstOrDefault(p => p.Id == item.Id && p.Languagecode == item.Languagecode);
+                                if (cachedAdvertise == null) continue;
+                                cachedAdvertise.Name = item.Name;
+                                cachedAdvertise.Image = item.Image;
+                                cachedAdvertise.Link = item.Link;
+                                cachedAdvertise.Ord = lList[0].Ord;
+                                cachedAdvertise.Target = item.Target;
+                                cachedAdvertise.Type = lList[0].Type;
+                                cachedAdvertise.Decription = item.Decription;
+                                cachedAdvertise.Active = item.Active;
+                                cachedAdvertise.Price = item.Price;
+                                cachedAdvertise.FromDate = item.FromDate;
+                                cachedAdvertise.ToDate = item.ToDate;
+                                cachedAdvertise.Active = item.Active;
                             }
                             //Change cache
                             _cache.Set("Advertise", lAdvertiseDataContracts, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(1) });
