@@ -25,7 +25,7 @@ namespace www.Admin
         /// This is the working set of translation rows for the category being edited or created. It
         /// holds every row except the main language, and Save sends it along with the main row.
         /// </summary>
-        private List<RelaxCategoryDataContract> _lTranslations { get { return (List<RelaxCategoryDataContract>)Session["Category._lAdvertiseValue"]; } set { Session["Category._lAdvertiseValue"] = value; } }
+        private List<RelaxCategoryDataContract> _lTranslations { get { return (List<RelaxCategoryDataContract>)Session["Category._lTranslations"]; } set { Session["Category._lTranslations"] = value; } }
         readonly ObjectCache _cache = MemoryCache.Default;
         readonly LanguageController _languageController = new LanguageController();
         readonly CategoryController _categoryController = new CategoryController();

@@ -22,7 +22,7 @@ namespace www.Admin
         /// </summary>
         private bool _inserted { get { return Convert.ToBoolean(Session["Contact._inserted"]); } set { Session["Contact._inserted"] = value; } }
         private long _id { get { return Convert.ToInt64(Session["Contact._id"]); } set { Session["Contact._id"] = value; } }
-        private long _answerId { get { return Convert.ToInt64(Session["Contact._isanswer"]); } set { Session["Contact._isanswer"] = value; } }
+        private long _answerId { get { return Convert.ToInt64(Session["Contact._answerId"]); } set { Session["Contact._answerId"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)
         {

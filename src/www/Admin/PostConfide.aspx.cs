@@ -23,7 +23,7 @@ namespace www.Admin
         private readonly MenuController _menuController = new MenuController();
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly Controllers.XMLClass _xmlClass = new Controllers.XMLClass();
-        private List<RelaxStoryDataContract> _lTranslations { get { return (List<RelaxStoryDataContract>)Session["PostConfide._lAdvertiseValue"]; } set { Session["PostConfide._lAdvertiseValue"] = value; } }
+        private List<RelaxStoryDataContract> _lTranslations { get { return (List<RelaxStoryDataContract>)Session["PostConfide._lTranslations"]; } set { Session["PostConfide._lTranslations"] = value; } }
         private bool _insert { get { return Convert.ToBoolean(Session["PostConfide._insert"]); } set { Session["PostConfide._insert"] = value; } }
         private int _id { get { return Convert.ToInt32(Session["PostConfide._id"]); } set { Session["PostConfide._id"] = value; } }
         private bool _insertNew { get { return Convert.ToBoolean(Session["PostConfide._insertNew"]); } set { Session["PostConfide._insertNew"] = value; } }

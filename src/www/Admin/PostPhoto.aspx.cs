@@ -28,7 +28,7 @@ namespace www.Admin
         private readonly CategoryController _categoryController = new CategoryController();
         private readonly PhotoController _photoController = new PhotoController();
         private XMLClass _xmlClass = new XMLClass();
-        private List<RelaxPhotoDataContract> _lTranslations { get { return (List<RelaxPhotoDataContract>)Session["PostPhoto._lAdvertiseValue"]; } set { Session["PostPhoto._lAdvertiseValue"] = value; } }
+        private List<RelaxPhotoDataContract> _lTranslations { get { return (List<RelaxPhotoDataContract>)Session["PostPhoto._lTranslations"]; } set { Session["PostPhoto._lTranslations"] = value; } }
         private bool _insertNew { get { return Convert.ToBoolean(Session["PostPhoto._insertNew"]); } set { Session["PostPhoto._insertNew"] = value; } }
 
         protected void Page_Load(object sender, EventArgs e)

@@ -23,7 +23,7 @@ namespace www.Admin
         private readonly global::Controllerss.CategoryController _categoryController = new global::Controllerss.CategoryController();
         private readonly VideoController _videoController = new VideoController();
         private readonly XMLClass _xmlClass = new XMLClass();
-        private List<RelaxVideoDataContract> _lTranslations { get { return (List<RelaxVideoDataContract>)Session["PostVideo._lAdvertiseValue"]; } set { Session["PostVideo._lAdvertiseValue"] = value; } }
+        private List<RelaxVideoDataContract> _lTranslations { get { return (List<RelaxVideoDataContract>)Session["PostVideo._lTranslations"]; } set { Session["PostVideo._lTranslations"] = value; } }
         private bool _insert { get { return Convert.ToBoolean(Session["PostVideo._insert"]); } set { Session["PostVideo._insert"] = value; } }
         private int _id { get { return Convert.ToInt32(Session["PostVideo._id"]); } set { Session["PostVideo._id"] = value; } }
         private bool _insertNew { get { return Convert.ToBoolean(Session["PostVideo._insertNew"]); } set { Session["PostVideo._insertNew"] = value; } }

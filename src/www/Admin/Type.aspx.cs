@@ -22,7 +22,7 @@ namespace www.Admin
         int _id { get { return Convert.ToInt32(Session["Type._id"]); } set { Session["Type._id"] = value; } }
         bool _insertNew { get { return Convert.ToBoolean(Session["Type._insertNew"]); } set { Session["Type._insertNew"] = value; } }
         // The translations (every language but the main one) of the type being edited or added.
-        private List<RelaxTypeDataContract> _lTranslations { get { return (List<RelaxTypeDataContract>)Session["Type._lAdvertiseValue"]; } set { Session["Type._lAdvertiseValue"] = value; } }
+        private List<RelaxTypeDataContract> _lTranslations { get { return (List<RelaxTypeDataContract>)Session["Type._lTranslations"]; } set { Session["Type._lTranslations"] = value; } }
         readonly ObjectCache _cache = MemoryCache.Default;
         readonly LanguageController _languageController = new LanguageController();
         readonly TypeController _typeController = new TypeController();
