@@ -43,10 +43,10 @@ namespace Controllerss
                 };
                 _advertiseBo.Add(advertiseRef);
 
-                var lastAdvertise = _advertiseBo.GetDataItem().FirstOrDefault(o => o.Id == advertiseRef.id);
-                if (lastAdvertise != null)
+                var addedAdvertise = _advertiseBo.GetDataItem().FirstOrDefault(o => o.Id == advertiseRef.id);
+                if (addedAdvertise != null)
                 {
-                    result = Convert.ToInt32(lastAdvertise.Id);
+                    result = Convert.ToInt32(addedAdvertise.Id);
                     foreach (var value in advertiseDataContract)
                     {
                         var advertiseValue = new ADVERTISE_VALUE

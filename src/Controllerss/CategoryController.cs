@@ -44,10 +44,10 @@ namespace Controllerss
                 };
                 _categoryBo.Add(categoryRef);
 
-                var lastCategory = _categoryBo.GetCategoryDataContract().FirstOrDefault(o => o.Id == categoryRef.id);
-                if (lastCategory != null)
+                var addedCategory = _categoryBo.GetCategoryDataContract().FirstOrDefault(o => o.Id == categoryRef.id);
+                if (addedCategory != null)
                 {
-                    result = Convert.ToInt32(lastCategory.Id);
+                    result = Convert.ToInt32(addedCategory.Id);
                     foreach (var value in categoryDataContract)
                     {
                         var categoryValue = new CATEGORY_VALUE

@@ -52,10 +52,10 @@ namespace Controllerss
                 };
                 _contactBo.Add(contactRef);
 
-                var lastContact = _contactBo.GetAllContactDataContracts().FirstOrDefault(o => o.Id == contactRef.id);
-                if (lastContact != null)
+                var addedContact = _contactBo.GetAllContactDataContracts().FirstOrDefault(o => o.Id == contactRef.id);
+                if (addedContact != null)
                 {
-                    result = Convert.ToInt32(lastContact.Id);
+                    result = Convert.ToInt32(addedContact.Id);
                 }
 
                 scope.Complete();

@@ -45,10 +45,10 @@ namespace Controllerss
                 };
                 _linkBo.Add(linkRef);
 
-                var lastLink = _linkBo.GetLinkId().FirstOrDefault(o => o.Id == linkRef.id);
-                if (lastLink != null)
+                var addedLink = _linkBo.GetLinkId().FirstOrDefault(o => o.Id == linkRef.id);
+                if (addedLink != null)
                 {
-                    result = Convert.ToInt32(lastLink.Id);
+                    result = Convert.ToInt32(addedLink.Id);
                     foreach (var value in linkDataContract)
                     {
                         var linkValue = new LINK_VALUE

@@ -90,9 +90,9 @@ namespace Controllerss
                     login.memberid = Convert.ToInt32(relaxMemberDataContract.Id);
                 _loginBo.Add(login);
 
-                RelaxLoginsDataContract lastLogin = _loginBo.GetAllUser().FirstOrDefault(o => o.Id == login.id);
-                if (lastLogin != null)
-                    id = Convert.ToInt32(lastLogin.Id);
+                RelaxLoginsDataContract addedLogin = _loginBo.GetAllUser().FirstOrDefault(o => o.Id == login.id);
+                if (addedLogin != null)
+                    id = Convert.ToInt32(addedLogin.Id);
 
                 transactionScope.Complete();
                 return id;
@@ -115,9 +115,9 @@ namespace Controllerss
 
                 _loginBo.Add(login);
 
-                RelaxLoginsDataContract lastLogin = _loginBo.GetAllUser().FirstOrDefault(o => o.Id == login.id);
-                if (lastLogin != null)
-                    id = Convert.ToInt32(lastLogin.Id);
+                RelaxLoginsDataContract addedLogin = _loginBo.GetAllUser().FirstOrDefault(o => o.Id == login.id);
+                if (addedLogin != null)
+                    id = Convert.ToInt32(addedLogin.Id);
 
                 transactionScope.Complete();
                 return id;

@@ -38,10 +38,10 @@ namespace Controllerss
                     };
                     _menuMemberBo.Add(menuMember);
 
-                    RelaxMenuMemberDataContract lastMenuMember =
+                    RelaxMenuMemberDataContract addedMenuMember =
                         _menuMemberBo.GetMenuMemberDataContracts().FirstOrDefault(o => o.Id == menuMember.id);
-                    if (lastMenuMember != null)
-                        lId.Add(Convert.ToInt32(lastMenuMember.Id));
+                    if (addedMenuMember != null)
+                        lId.Add(Convert.ToInt32(addedMenuMember.Id));
                 }
 
                 transactionScope.Complete();

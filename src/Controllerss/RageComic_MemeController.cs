@@ -45,10 +45,10 @@ namespace Controllerss
 
                 // The new id is read back from the inserted row (filled in by the insert). If no row is
                 // found, 0 is returned.
-                RelaxRagcomicMemeDataContract lastMeme = _memeBo.GetRagcomicMemeDataContracts().FirstOrDefault(o => o.Id == comic.id);
-                if (lastMeme != null)
+                RelaxRagcomicMemeDataContract addedMeme = _memeBo.GetRagcomicMemeDataContracts().FirstOrDefault(o => o.Id == comic.id);
+                if (addedMeme != null)
                 {
-                    imemeId = lastMeme.Id;
+                    imemeId = addedMeme.Id;
                 }
 
                 scope.Complete();

@@ -51,9 +51,9 @@ namespace Controllerss
                 };
                 _staffBo.Add(staff);
 
-                RelaxStaffDataContract lastStaff = _staffBo.GetStaffDataContract().FirstOrDefault(o => o.Id == staff.id);
-                if (lastStaff != null)
-                    id = Convert.ToInt32(lastStaff.Id);
+                RelaxStaffDataContract addedStaff = _staffBo.GetStaffDataContract().FirstOrDefault(o => o.Id == staff.id);
+                if (addedStaff != null)
+                    id = Convert.ToInt32(addedStaff.Id);
 
                 transactionScope.Complete();
                 return id;

@@ -37,10 +37,10 @@ namespace Controllerss
                 };
                 _typeBo.Add(typeRef);
 
-                RelaxTypeDataContract lastType = _typeBo.GetTypeDataContract().FirstOrDefault(o => o.Id == typeRef.id);
-                if (lastType != null)
+                RelaxTypeDataContract addedType = _typeBo.GetTypeDataContract().FirstOrDefault(o => o.Id == typeRef.id);
+                if (addedType != null)
                 {
-                    id = Convert.ToInt32(lastType.Id);
+                    id = Convert.ToInt32(addedType.Id);
                     //Insert vao TYPE_VALUE
                     foreach (RelaxTypeDataContract value in typeDataContract)
                     {

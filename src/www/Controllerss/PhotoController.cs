@@ -51,10 +51,10 @@ namespace www.Controllerss
                 _photoReBo.Add(post);
                 // The parent id is read back from the inserted row (filled in by the insert). If
                 // nothing is found, no language rows are written and 0 is returned.
-                var lastPhoto = _photoReBo.GetPhotoDataContract().FirstOrDefault(o => o.Id == post.id);
-                if (lastPhoto != null)
+                var addedPhoto = _photoReBo.GetPhotoDataContract().FirstOrDefault(o => o.Id == post.id);
+                if (addedPhoto != null)
                 {
-                    iPostId = Convert.ToInt32(lastPhoto.Id);
+                    iPostId = Convert.ToInt32(addedPhoto.Id);
                     foreach (var value in photoDataContracts)
                     {
                         PHOTO_VALUE photoValue = new PHOTO_VALUE

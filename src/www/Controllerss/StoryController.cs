@@ -56,10 +56,10 @@ namespace www.Controllerss
                 };
                 _storyBo.Add(newRef);
 
-                RelaxStoryDataContract lastNew = _storyBo.GetStoryId().FirstOrDefault(o => o.Id == newRef.id);
-                if (lastNew != null)
+                RelaxStoryDataContract addedStory = _storyBo.GetStoryId().FirstOrDefault(o => o.Id == newRef.id);
+                if (addedStory != null)
                 {
-                    id = Convert.ToInt32(lastNew.Id);
+                    id = Convert.ToInt32(addedStory.Id);
 
                     //Insert vao NEWS_Value
                     foreach (RelaxStoryDataContract value in storyDataContract)

@@ -49,10 +49,10 @@ namespace www.Controllerss
                 _videoRefBo.Add(video);
                 // The new id is read back from the inserted row (filled in by the insert). If
                 // nothing is found, 0 is returned and no language rows are written.
-                var lastVideo = _videoRefBo.GetVideoDataContract().FirstOrDefault(o => o.Id == video.id);
-                if (lastVideo != null)
+                var addedVideo = _videoRefBo.GetVideoDataContract().FirstOrDefault(o => o.Id == video.id);
+                if (addedVideo != null)
                 {
-                    iPostId = Convert.ToInt32(lastVideo.Id);
+                    iPostId = Convert.ToInt32(addedVideo.Id);
                     foreach (var value in videoDataContracts)
                     {
                         VIDEO_VALUE videoValue = new VIDEO_VALUE
