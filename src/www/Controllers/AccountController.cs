@@ -102,17 +102,7 @@ namespace www.Controllers
                 GetInfoBasic();
 
                 
-                if (_cache["UserClient"] == null)
-                {
-                    
-                    var users = await Task.Run(() => GetLoginDatabase());
-                    if (users.Any())
-                    {
-                        CacheItemPolicy policy = new CacheItemPolicy();
-                        policy.AbsoluteExpiration = System.DateTimeOffset.Now.AddHours(27);
-                        _cache.Set("UserClient", users.ToList(), policy);
-                    }
-                }
+                await Task.Run(() => LoadUserClient());
             }
             catch (Exception)
             { }
@@ -123,6 +113,21 @@ namespace www.Controllers
         private IQueryable<RelaxLoginsDataContract> GetLoginDatabase()
         {
             return _loginController.GetAllClientUser();
+        }
+
+        /// <summary>
+        /// Caches the visitor accounts as "UserClient" for 27 hours when they aren't cached yet.
+        /// </summary>
+        private void LoadUserClient()
+        {
+            if (_cache["UserClient"] == null)
+            {
+                var users = GetLoginDatabase().ToList();
+                if (users.Any())
+                {
+                    _cache.Set("UserClient", users, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
+                }
+            }
         }
 
         //
@@ -183,14 +188,7 @@ namespace www.Controllers
                 await Task.Run(() =>
                 {
                     // The user list expired or was never loaded (e.g. after a restart): read it as Login does, so a returning user is found and not added again
-                    if (_cache["UserClient"] == null)
-                    {
-                        var users = GetLoginDatabase().ToList();
-                        if (users.Any())
-                        {
-                            _cache.Set("UserClient", users, new CacheItemPolicy { AbsoluteExpiration = DateTimeOffset.Now.AddHours(27) });
-                        }
-                    }
+                    LoadUserClient();
                     if (_cache["UserClient"] != null)
                     {
                         var listRelaxLoginsDataContracts = (List<RelaxLoginsDataContract>) _cache["UserClient"];
