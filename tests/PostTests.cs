@@ -272,7 +272,8 @@ namespace Tests
         [Fact]
         public void Admin_gives_two_stories_pictures_of_one_name_then_deletes_both_in_the_chosen_language()
         {
-            var names = new[] { Posts.Uid("Tr"), Posts.Uid("Tr") };
+            // Three stories, as a page break of the 20-row grid can fall between two of them.
+            var names = new[] { Posts.Uid("Tr"), Posts.Uid("Tr"), Posts.Uid("Tr") };
             var site = new Site().Login();
             foreach (var name in names) Posts.Add(site, "/Admin/PostConfide.aspx", "11", name, Posts.Image());
             var keep = Posts.F("ddlStaff", "1", "ddlCategory1", "11", "ddlLanguage", "1");
@@ -290,18 +291,20 @@ namespace Tests
             using (var db = Site.Db())
             {
                 var images = names.Select(n => db.NEWS_REFs.Single(r => r.id == db.NEWS_VALUEs.FirstOrDefault(v => v.name == n).newid).image).ToList();
-                Assert.NotEqual(images[0], images[1]);
+                Assert.Equal(names.Length, images.Distinct().Count());
                 Assert.All(images, i => Assert.True(File.Exists(Path.Combine(Site.WwwDir, i))));
             }
 
-            // Back from a detail, then the checked rows are deleted in the language chosen above the grid.
-            site.Post(keep, Posts.InRow(site, "grid_PostConfide", names[0], "lbtdetail", keep));
+            // Back from the middle story's detail, then two rows of that page are checked and deleted in the
+            // language chosen above the grid.
+            site.Post(keep, Posts.InRow(site, "grid_PostConfide", names[1], "lbtdetail", keep));
             site.Post(keep, "lbtback1");
+            var pair = site.Html.Contains(names[0]) ? names.Take(2).ToArray() : names.Skip(1).ToArray();
             var form2 = new Dictionary<string, string>(keep);
-            foreach (var name in names) form2[Posts.InRow(site, "grid_PostConfide", name, "chkselect", keep)] = "on";
+            foreach (var name in pair) form2[Posts.InRow(site, "grid_PostConfide", name, "chkselect", keep)] = "on";
             site.Post(form2, "lbtdel1");
             Assert.Contains("alert('Có 2bản ghi được Xóa Thành Công')", site.Html);
-            Assert.All(names, n => Assert.Null(Posts.InRow(site, "grid_PostConfide", n, "lbtdetail", keep)));
+            Assert.All(pair, n => Assert.Null(Posts.InRow(site, "grid_PostConfide", n, "lbtdetail", keep)));
         }
 
         [Theory]
