@@ -82,18 +82,25 @@ namespace Tests
         [InlineData("PostNews", "story")]
         public void Second_post_within_a_minute_is_refused_by_the_server_whatever_cookies_the_browser_keeps(string page, string kind)
         {
-            // The two posts fall in the same minute of the clock.
-            if (DateTime.Now.Second > 40) System.Threading.Thread.Sleep((61 - DateTime.Now.Second) * 1000);
-            var visitor = new Visitor();
-            SignedIn(visitor);
-            var first = Posts.Uid("bai");
-            visitor.Send(HttpMethod.Post, "/Home/" + page, Form(first), Tuple.Create("fufile", "anh.png", Png));
-            Assert.NotNull(Saved(kind, first));
-            // The browser keeps only the session cookie.
-            foreach (Cookie c in visitor.Cookies.GetCookies(new Uri(Site.Url)))
-                if (c.Name != "ASP.NET_SessionId") c.Expired = true;
-            var second = Posts.Uid("bai");
-            var html = visitor.Send(HttpMethod.Post, "/Home/" + page, Form(second), Tuple.Create("fufile", "anh.png", Png)).Content.ReadAsStringAsync().Result;
+            string second = null, html = null;
+            for (var tries = 0; tries < 3; tries++)
+            {
+                var visitor = new Visitor();
+                SignedIn(visitor);
+                // The two posts fall in the same minute of the clock.
+                if (DateTime.Now.Second > 40) System.Threading.Thread.Sleep((61 - DateTime.Now.Second) * 1000);
+                var start = DateTime.Now;
+                var first = Posts.Uid("bai");
+                visitor.Send(HttpMethod.Post, "/Home/" + page, Form(first), Tuple.Create("fufile", "anh.png", Png));
+                Assert.NotNull(Saved(kind, first));
+                // The browser keeps only the session cookie.
+                foreach (Cookie c in visitor.Cookies.GetCookies(new Uri(Site.Url)))
+                    if (c.Name != "ASP.NET_SessionId") c.Expired = true;
+                second = Posts.Uid("bai");
+                html = visitor.Send(HttpMethod.Post, "/Home/" + page, Form(second), Tuple.Create("fufile", "anh.png", Png)).Content.ReadAsStringAsync().Result;
+                // A slow answer can carry the second post into the next minute, where it is allowed: try again with a new visitor.
+                if (DateTime.Now.ToString("yyyyMMddHHmm") == start.ToString("yyyyMMddHHmm")) break;
+            }
             Assert.Contains("<p id=\"message\">", html);
             Assert.Null(Saved(kind, second));
         }
