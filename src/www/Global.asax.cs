@@ -21,6 +21,16 @@ namespace www
         }
 
         /// <summary>
+        /// Response.Redirect ends a page by aborting its thread. Where the page swallows that abort (LoginAdmin.Logon's catch),
+        /// Mono can leave it pending on the pool thread, to strike whatever that thread runs next, such as the Task.Run work
+        /// of another request, which is then lost. The request is over here, so a pending abort is cleared.
+        /// </summary>
+        protected void Application_EndRequest(object sender, EventArgs e)
+        {
+            if ((Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) != 0) Thread.ResetAbort();
+        }
+
+        /// <summary>
         /// The first request of a session (public site or back office) sets the language from the browser like
         /// HomeController.GetCulture, because the back office reads Session["LanguageCode"] without setting it.
         /// </summary>
